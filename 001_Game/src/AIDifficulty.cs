@@ -1,0 +1,12 @@
+namespace Game
+{ 
+    /// <summary>
+    /// Order runs from Low to High.
+    /// </summary>
+    public enum AIDifficulty
+    {        
+        Low,
+        Medium,
+        High
+    }
+}

@@ -1,0 +1,12 @@
+using Ixtarex.Engine;
+
+namespace Game
+{
+    /// <summary>
+    /// Tag-only component with no members.
+    /// </summary>
+    [Component("Config/Game Options/DisableObjectOnLowEndTag")]
+    public class DisableObjectOnLowEndTag : TagComponent
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using UserInterface;
+
+namespace Game
+{
+    public class PermanentSwitchGameTask : SNSConflictResolutionGameTask
+    {
+        public PermanentSwitchGameTask(SNSConflictDetails conflictDetails, string credential, string secret)
+            : base(conflictDetails, credential, secret)
+        {
+        }
+
+        protected override void OnRun()
+        {
+            OpenAccountLinkPopup(new AccountLinkPopupData(),
+                onLeft: Finish,
+                onRight: OnSwitch);
+        }
+
+        void OnSwitch()
+        {
+            var popupData = new ConfirmationPopupData()
+            {
+                Title = Localization.ENTRY.ACCOUNT_CONFLICT_CONFIRMATION_POPUP_TITLE,
+                Description = Localization.ENTRY.ACCOUNT_CONFLICT_PERM_SWITCH_POPUP_DESCRIPTION
+            };
+            OpenConfirmationPopup(popupData, onApply: RelinkAndFinish, onCancel: Finish);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Game
+{
+    /// <summary>
+    /// Slot sizes, numbered 0 to 2 in declared order.
+    /// </summary>
+    public enum SlotSize
+    {
+          Small
+        , Medium
+        , Large
+        
+    }
+}

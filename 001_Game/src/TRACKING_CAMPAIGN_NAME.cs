@@ -1,0 +1,34 @@
+namespace Game
+{
+    /// <summary>
+    /// Campaign codes for analytics, in alphabetical order rather than by value.
+    /// </summary>
+    public enum TRACKING_CAMPAIGN_NAME
+    {
+        TRACKING_CAMPAIGN_NAME_ABILITY_CHALLENGE = 361954,
+        TRACKING_CAMPAIGN_NAME_BUILDERS_CAMPAIGN = 344724,
+        TRACKING_CAMPAIGN_NAME_COINS_CHALLENGE = 361952,
+        TRACKING_CAMPAIGN_NAME_EVENT = 344725,
+        TRACKING_CAMPAIGN_NAME_EXPLORERS_CAMPAIGN = 344723,
+        TRACKING_CAMPAIGN_NAME_FREE_BATTLE = 362673,
+        TRACKING_CAMPAIGN_NAME_GEAR_1_CHALLENGE = 361955,
+        TRACKING_CAMPAIGN_NAME_GEAR_2_CHALLENGE = 361956,
+        TRACKING_CAMPAIGN_NAME_GEAR_3_CHALLENGE = 361957,
+        TRACKING_CAMPAIGN_NAME_MASHUP_CAMPAIGN = 357752,
+        TRACKING_CAMPAIGN_NAME_XP_CHALLENGE = 361953,
+
+    }
+
+    /// <summary>
+    /// Campaign codes keyed by game ids 3100 to 3103. Each value must match the named campaign in
+    /// TRACKING_CAMPAIGN_NAME.
+    /// </summary>
+    public enum TRACKING_CAMPAIGN_NAME_game_internal_id
+    {
+        TRACKING_CAMPAIGN_NAME_3100 = 344723, /* EXPLORERS_CAMPAIGN */
+        TRACKING_CAMPAIGN_NAME_3101 = 344724, /* BUILDERS_CAMPAIGN */
+        TRACKING_CAMPAIGN_NAME_3102 = 344725, /* EVENT */
+        TRACKING_CAMPAIGN_NAME_3103 = 357752, /* MASHUP_CAMPAIGN */
+
+    }
+}

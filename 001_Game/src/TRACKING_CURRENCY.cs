@@ -1,0 +1,19 @@
+namespace Game
+{
+    /// <summary>
+    /// Currency codes; hard and paid hard currency have separate codes.
+    /// </summary>
+    public enum TRACKING_CURRENCY
+    {
+        TRACKING_CURRENCY_BIN_CURRENCY = 356383,
+        TRACKING_CURRENCY_GUILD_CURRENCY = 356385,
+        TRACKING_CURRENCY_GUILD_EVENT_CURRENCY = 356386,
+        TRACKING_CURRENCY_HARD_CURRENCY = 121383,
+        TRACKING_CURRENCY_PAID_HARD_CURRENCY = 362180,
+        TRACKING_CURRENCY_PVP_CURRENCY = 356384,
+        TRACKING_CURRENCY_SOFT_CURRENCY_1 = 121384,
+        TRACKING_CURRENCY_TLE_CURRENCY = 356387,
+
+    }
+
+}

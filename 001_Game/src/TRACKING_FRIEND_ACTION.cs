@@ -1,0 +1,15 @@
+namespace Game
+{
+    /// <summary>
+    /// Friend action codes.
+    /// </summary>
+    public enum TRACKING_FRIEND_ACTION
+    {
+        TRACKING_FRIEND_ACTION_ACCEPT_GIFT_FROM_A_USER = 52218,
+        TRACKING_FRIEND_ACTION_INVITE_TO_DOWNLOAD_THE_APPLICATION = 215838,
+        TRACKING_FRIEND_ACTION_SEND_GIFT_TO_A_USER = 52217,
+        TRACKING_FRIEND_ACTION_VISIT_FRIEND = 52212,
+
+    }
+
+}

@@ -1,0 +1,9 @@
+using Ixtarex.Engine;
+
+namespace Game
+{
+    [Component("Dialogues/Dialogue Tag")]
+    public class TagDialogueComponent : TagComponent
+    {
+    }
+}

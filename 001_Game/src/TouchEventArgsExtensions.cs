@@ -1,0 +1,25 @@
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+
+namespace Game
+{
+    /// <summary>
+    /// These shortcuts compare against the three Flash event phases, so a handler can react in only
+    /// one of them.
+    /// </summary>
+    public static class TouchEventArgsExtensions
+    {
+        public static bool IsInCapturePhase(this TouchEventArgs evt)
+        {
+            return evt.Phase == EventPhase.CAPTURING_PHASE;
+        }
+        public static bool IsInTargetPhase(this TouchEventArgs evt)
+        {
+            return evt.Phase == EventPhase.AT_TARGET;
+        }
+        public static bool IsInBubblePhase(this TouchEventArgs evt)
+        {
+            return evt.Phase == EventPhase.BUBBLING_PHASE;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Marker attribute with no data; its presence alone carries meaning.
+	/// </summary>
+	public class PassCheckSumAttribute : Attribute
+	{
+		public PassCheckSumAttribute()
+		{
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using Ixtarex.Engine.UI.Flash.Accessibility;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.GUtils;
+using Ixtarex.Engine.UI.Flash.Media;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Flash.Printing;
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+	/// <summary>
+	/// Represents a focused event.
+	/// </summary>
+	public class FocusEventArgs : Ixtarex.Engine.UI.Flash.Events.Event
+	{
+		/// <summary>
+		/// Focus events bubble by default but are not cancelable, unlike touch events.
+		/// </summary>
+		public FocusEventArgs(bool bubbles = true, bool cancelable = false)
+			: base(bubbles, cancelable)
+		{
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Manhattan {
+    public class ManhattanNet_Binding_Dll {
+    }
+}

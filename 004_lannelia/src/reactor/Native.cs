@@ -1,0 +1,10 @@
+namespace reactor
+{
+    public static class Native
+    {
+        /// <summary>
+        /// Every DllImport in these bindings resolves against this library name.
+        /// </summary>
+        public const string DllName = "nativeengine.dll";
+    }
+}

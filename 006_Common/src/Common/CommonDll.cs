@@ -1,0 +1,10 @@
+namespace Common
+{
+	/// <summary>
+	/// Empty class with no members.
+	/// </summary>
+	public class CommonDll
+	{
+
+	}
+}

@@ -1,0 +1,11 @@
+using UserInterface;
+
+namespace SwfInterface.APCombatHudView
+{
+	/// <summary>
+	/// Label shown while the auto button is off.
+	/// </summary>
+	public class ButtonAutoOffTextField : SwfTextfield
+	{
+	}
+}

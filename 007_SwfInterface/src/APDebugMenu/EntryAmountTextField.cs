@@ -1,0 +1,10 @@
+namespace SwfInterface.APDebugMenu
+{
+	/// <summary>
+	/// Field type bound to the Title member of a stats entry.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/APDebugMenu.swf")]
+	public class EntryAmountTextField : UserInterface.SwfTextfield
+	{
+	}
+}

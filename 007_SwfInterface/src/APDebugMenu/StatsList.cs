@@ -1,0 +1,11 @@
+using UserInterface;
+
+namespace SwfInterface.APDebugMenu
+{
+	/// <summary>
+	/// Scrollable list that holds StatsListEntry rows.
+	/// </summary>
+	public class StatsList : SwfScrollableList
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UserInterface;
+
+namespace SwfInterface.APMinifigSelection
+{
+    /// <summary>
+    /// Plain button with no child elements.
+    /// </summary>
+    public class SavedTeamsButton : SwfButtonSimple {}
+}

@@ -1,0 +1,9 @@
+using UserInterface;
+
+namespace SwfInterface.APMinifigSelection
+{
+    /// <summary>
+    /// The On state button for SetsCheckBox.
+    /// </summary>
+    public class SetsOnButton : SwfButtonSimple {}
+}

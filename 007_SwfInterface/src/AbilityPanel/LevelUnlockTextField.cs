@@ -1,0 +1,6 @@
+namespace SwfInterface.AbilityPanel
+{
+	public class LevelUnlockTextField : SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UserInterface;
+
+namespace SwfInterface.AbilityPanel
+{
+	[SwfAsset("Flash/AbilityPanel.swf")]
+	public class NextLevelTextField : SwfTextfield
+	{
+	}
+}

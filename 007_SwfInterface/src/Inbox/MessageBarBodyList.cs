@@ -1,0 +1,10 @@
+using UserInterface;
+
+namespace SwfInterface.Inbox
+{
+	/// Scrollable Container For MessageBarBody
+	[SwfAsset("Flash/Inbox.swf")]
+	public class MessageBarBodyList : SwfScrollableList
+	{
+	}
+}

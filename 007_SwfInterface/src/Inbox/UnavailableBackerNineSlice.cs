@@ -1,0 +1,10 @@
+using UserInterface;
+
+namespace SwfInterface.Inbox
+{
+	/// Solution For Stylizing The Canceling Dialogue
+	[SwfAsset("Flash/Inbox.swf")]
+	public class UnavailableBackerNineSlice : SwfNineSlice
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace SwfInterface.LoadingScreen
+{
+	/// <summary>
+	/// Text field that shows the loading info message.
+	/// </summary>
+	public class LoadingInfoTextField : UserInterface.SwfTextfield
+	{
+	}
+}

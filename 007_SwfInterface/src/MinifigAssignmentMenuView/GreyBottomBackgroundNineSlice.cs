@@ -1,0 +1,13 @@
+using UserInterface;
+
+namespace SwfInterface.MinifigAssignmentMenuView
+{
+    ///<summary> 
+    //*Environmental Bar   
+    ///</summary>*/
+    [SwfAsset("Flash/MinifigAssignment.swf")] 
+    public class GreyBottomBackgroundNineSlice : SwfNineSlice
+    {
+        
+    }
+}

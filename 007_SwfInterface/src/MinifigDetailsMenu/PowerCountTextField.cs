@@ -1,0 +1,13 @@
+using UserInterface;
+
+namespace SwfInterface.MinifigDetailsMenu
+{
+    ///<summary> 
+    //*Textfield for displaying the power count
+    ///</summary>*/
+    [SwfAsset("Flash/MinifigDetailsMenu.swf")] 
+    public class PowerCountTextField : SwfTextfield
+    {
+        
+    }
+}

@@ -1,0 +1,16 @@
+using UserInterface;
+
+namespace SwfInterface.SetBuilding
+{
+    /// <summary>
+    /// Derives from HudView without the UserInterface prefix that the other views use.
+    /// </summary>
+    [SwfAsset("Flash/SetBuilding.swf")]
+    public class SwfSetBuildingHudView : HudView
+    {
+        public Bag1 Bag1;
+        public Bag2 Bag2;
+        public Bag3 Bag3;
+        public BottomBar Bar;
+    }
+}

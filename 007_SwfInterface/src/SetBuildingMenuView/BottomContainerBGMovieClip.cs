@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The bottom panel background.
+	/// </summary>
+	[global::System.Serializable]
+	public class BottomContainerBGMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

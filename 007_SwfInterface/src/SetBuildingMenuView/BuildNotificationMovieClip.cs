@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The notification badge on the build button.
+	/// </summary>
+	[global::System.Serializable]
+	public class BuildNotificationMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

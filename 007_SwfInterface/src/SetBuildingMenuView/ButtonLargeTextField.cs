@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The large button label.
+	/// </summary>
+	[global::System.Serializable]
+	public class ButtonLargeTextField : UserInterface.SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The small button label.
+	/// </summary>
+	[global::System.Serializable]
+	public class ButtonSmallTextField : UserInterface.SwfTextfield
+	{
+	}
+}

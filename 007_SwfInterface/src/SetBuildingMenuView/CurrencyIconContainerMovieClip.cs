@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// A container for currency icons.
+	/// </summary>
+	[global::System.Serializable]
+	public class CurrencyIconContainerMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

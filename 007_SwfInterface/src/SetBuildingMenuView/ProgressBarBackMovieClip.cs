@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The back layer of the progress bar.
+	/// </summary>
+	[global::System.Serializable]
+	public class ProgressBarBackMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

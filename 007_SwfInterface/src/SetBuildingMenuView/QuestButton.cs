@@ -1,0 +1,12 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// A quest button with a large label.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/SetBuilding.swf")]
+	[global::System.Serializable]
+	public class QuestButton : global::UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.SetBuildingMenuView.ButtonLargeTextField QuestBtnTF;
+	}
+}

@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// A container for the recipe.
+	/// </summary>
+	[global::System.Serializable]
+	public class RecipeContainerMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The set progress text.
+	/// </summary>
+	[global::System.Serializable]
+	public class SetProgressTextField : UserInterface.SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// A container for stat icons.
+	/// </summary>
+	[global::System.Serializable]
+	public class StatIconContainerMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace SwfInterface.SetBuildingMenuView
+{
+	/// <summary>
+	/// The text for the next segment.
+	/// </summary>
+	[global::System.Serializable]
+	public class SubtitleSegmentTextField : UserInterface.SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UserInterface;
+
+namespace SwfInterface.SetDiorama
+{
+    /// <summary>
+    /// Nine-slice tagged with the SetDioramaHud asset file.
+    /// </summary>
+    [SwfAsset("Flash/SetDioramaHud.swf")]
+    public class RewardsListBackerNineSlice : SwfNineSlice { }
+}

@@ -1,0 +1,11 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// The add button, with its icon.
+	/// </summary>
+	[global::System.Serializable]
+	public class AddMFButton : global::UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.SetProductionMenu.AddMFIconMovieClip Icon;
+	}
+}

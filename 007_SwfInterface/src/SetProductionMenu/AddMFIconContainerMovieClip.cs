@@ -1,0 +1,11 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// The icon container of an add slot.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/SetProductionMenu.swf")]
+	[global::System.Serializable]
+	public class AddMFIconContainerMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

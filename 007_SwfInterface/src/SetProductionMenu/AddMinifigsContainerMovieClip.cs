@@ -1,0 +1,10 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// A container for add slots.
+	/// </summary>
+	[global::System.Serializable]
+	public class AddMinifigsContainerMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

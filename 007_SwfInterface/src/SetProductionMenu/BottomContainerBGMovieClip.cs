@@ -1,0 +1,10 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// The bottom panel background.
+	/// </summary>
+	[global::System.Serializable]
+	public class BottomContainerBGMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

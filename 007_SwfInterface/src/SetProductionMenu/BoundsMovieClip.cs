@@ -1,0 +1,10 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// A bounds clip for production.
+	/// </summary>
+	[global::System.Serializable]
+	public class BoundsMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using UserInterface;
+
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// A stat icon container for production. The yield background container is declared alongside
+	/// it.
+	/// </summary>
+	[Serializable]
+	public class StatIconContainerMovieClip : global::UserInterface.SwfMovieClip
+	{
+	}
+
+	[global::UserInterface.SwfAsset("Flash/SetProductionMenu.swf")]
+	[global::System.Serializable]
+	public class BonusYieldBGContainerMovieClip : global::UserInterface.SwfMovieClip
+	{
+	}
+}

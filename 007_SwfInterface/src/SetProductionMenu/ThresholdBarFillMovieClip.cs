@@ -1,0 +1,10 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// The fill of the threshold bar.
+	/// </summary>
+	[global::System.Serializable]
+	public class ThresholdBarFillMovieClip : UserInterface.SwfMovieClip
+	{
+	}
+}

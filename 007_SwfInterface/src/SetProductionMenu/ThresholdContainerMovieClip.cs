@@ -1,0 +1,11 @@
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// A threshold marker with a currency icon.
+	/// </summary>
+	[global::System.Serializable]
+	public class ThresholdContainerMovieClip : UserInterface.SwfMovieClip
+	{
+		public SwfInterface.SetProductionMenu.CurrencyIconContainerMovieClip mThresholdCurrencyIcon;
+	}
+}

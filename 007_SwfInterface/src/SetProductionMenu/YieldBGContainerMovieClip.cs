@@ -1,0 +1,13 @@
+using System;
+using UserInterface;
+
+namespace SwfInterface.SetProductionMenu
+{
+	/// <summary>
+	/// The background of the yield panel.
+	/// </summary>
+	[Serializable]
+	public class YieldBGContainerMovieClip : global::UserInterface.SwfMovieClip
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The skin for a small disabled button.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
+	[global::System.Serializable]
+	public class ButtonSmallDisabledNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+}

@@ -1,0 +1,13 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// Login and connected-state elements for Facebook.
+	/// </summary>
+	[global::System.Serializable]
+	public class FacebookConnect : global::UserInterface.SwfMovieClip
+	{
+		public SwfInterface.Settings.LogInButton LogInBtn;
+
+		public SwfInterface.Settings.ConnectedTextField ConnectedTF;
+	}
+}

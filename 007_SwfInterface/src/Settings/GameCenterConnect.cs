@@ -1,0 +1,13 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// Connected-state and info text for Game Center.
+	/// </summary>
+	[global::System.Serializable]
+	public class GameCenterConnect : global::UserInterface.SwfMovieClip
+	{
+		public SwfInterface.Settings.ConnectedTextField ConnectedTF;
+
+		public SwfInterface.Settings.GCConnectTextField InfoTF;
+	}
+}

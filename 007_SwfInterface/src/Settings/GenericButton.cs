@@ -1,0 +1,11 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// A plain settings button whose label uses the off-text style.
+	/// </summary>
+	[global::System.Serializable]
+	public class GenericButton : UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.Settings.BottomButtonOffTextField TF;
+	}
+}

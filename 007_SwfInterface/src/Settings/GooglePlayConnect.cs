@@ -1,0 +1,13 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// Login and connected-state elements for Google Play.
+	/// </summary>
+	[global::System.Serializable]
+	public class GooglePlayConnect : global::UserInterface.SwfMovieClip
+	{
+		public SwfInterface.Settings.LogInButton LogInBtn;
+
+		public SwfInterface.Settings.ConnectedTextField ConnectedTF;
+	}
+}

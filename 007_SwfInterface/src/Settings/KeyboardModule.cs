@@ -1,0 +1,13 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The keyboard tab, made of a slider and a list of key bindings.
+	/// </summary>
+	[global::System.Serializable]
+	public class KeyboardModule : global::UserInterface.SwfMovieClip
+	{
+		public SwfInterface.Settings.UWPslider UWPSlider;
+
+		public SwfInterface.Settings.InfoList InfoList;
+	}
+}

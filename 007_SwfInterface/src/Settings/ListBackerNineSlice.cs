@@ -1,0 +1,10 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The backer of the settings list.
+	/// </summary>
+	[global::System.Serializable]
+	public class ListBackerNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+}

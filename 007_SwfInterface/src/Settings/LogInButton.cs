@@ -1,0 +1,11 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// A login button whose label uses the short off-text style.
+	/// </summary>
+	[global::System.Serializable]
+	public class LogInButton : UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.Settings.ShortButtonOffTextField TF;
+	}
+}

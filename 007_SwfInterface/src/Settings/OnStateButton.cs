@@ -1,0 +1,11 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The active-state button whose label uses the on-text style.
+	/// </summary>
+	[global::System.Serializable]
+	public class OnStateButton : UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.Settings.BottomButtonTextField TF;
+	}
+}

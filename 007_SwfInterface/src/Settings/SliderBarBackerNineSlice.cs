@@ -1,0 +1,10 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The backer of the slider track.
+	/// </summary>
+	[global::System.Serializable]
+	public class SliderBarBackerNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The on face of a toggle, with a label.
+	/// </summary>
+	[global::System.Serializable]
+	public class ToggleOn : global::UserInterface.SwfMovieClip
+	{
+		public SwfInterface.Settings.CheckBoxTextField TF;
+	}
+}

@@ -1,0 +1,13 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// A slider arrow button with on and off faces.
+	/// </summary>
+	[global::System.Serializable]
+	public class sliderButton : global::UserInterface.SwfButtonSimple
+	{
+		public SwfInterface.Settings.sliderToggleOn On;
+
+		public SwfInterface.Settings.sliderToggleOff Off;
+	}
+}

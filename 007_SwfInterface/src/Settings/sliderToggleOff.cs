@@ -1,0 +1,10 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The off face of a slider button.
+	/// </summary>
+	[global::System.Serializable]
+	public class sliderToggleOff : global::UserInterface.SwfMovieClip
+	{
+	}
+}

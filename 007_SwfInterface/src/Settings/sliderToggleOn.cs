@@ -1,0 +1,10 @@
+namespace SwfInterface.Settings
+{
+	/// <summary>
+	/// The on face of a slider button.
+	/// </summary>
+	[global::System.Serializable]
+	public class sliderToggleOn : global::UserInterface.SwfMovieClip
+	{
+	}
+}

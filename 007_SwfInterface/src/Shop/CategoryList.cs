@@ -1,0 +1,6 @@
+namespace SwfInterface.Shop
+{
+	public class CategoryList : SwfScrollableList
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UserInterface;
+
+namespace SwfInterface.Shop
+{
+	[SwfAsset("Flash/ShopMenu.swf")]
+	public class FourUpItem : SwfMovieClip
+	{
+		public FourUpPlaceholder Placeholder;
+	}
+}

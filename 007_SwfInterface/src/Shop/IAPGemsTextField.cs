@@ -1,0 +1,9 @@
+using UserInterface;
+
+namespace SwfInterface.Shop
+{
+	[SwfAsset("Flash/ShopMenu.swf")]
+	public class IAPGemsTextField : SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,53 @@
+namespace SwfInterface.Shop
+{
+	/// <summary>
+	/// The normal and pressed nine-slice skins for the slim blue button live in ShopMenu.swf.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimBlueBtnNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimBlueBtnPressedNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimButtonIcon : global::UserInterface.SwfMovieClip
+	{
+	}
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimButtonTextField : global::UserInterface.SwfTextfield
+	{
+	}
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimGreenBtnNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimGreenBtnPressedNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+	/// <summary>
+	/// Slim green button. Its label is bound through TF.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimGreenButton : global::UserInterface.SwfButtonSimple
+	{
+		public global::SwfInterface.Shop.SlimButtonTextField TF;
+	}
+	/// <summary>
+	/// The grey slim skin has no pressed counterpart here.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class SlimGreyBtnNineSlice : global::UserInterface.SwfNineSlice
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace SwfInterface.Shop
+{
+	/// <summary>
+	/// The backer clip behind the sale timer.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class ThreeUpSaleTimeBacker : global::UserInterface.SwfMovieClip
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace SwfInterface.Shop
+{
+	/// <summary>
+	/// The text field for the owned amount.
+	/// </summary>
+	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
+	[global::System.Serializable]
+	public class YouOwnTextField : global::UserInterface.SwfTextfield
+	{
+	}
+}

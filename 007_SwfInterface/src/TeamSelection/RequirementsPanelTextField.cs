@@ -1,0 +1,6 @@
+namespace SwfInterface.TeamSelection
+{
+	public class RequirementsPanelTextField : SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UserInterface;
+
+namespace SwfInterface.TeamSelection
+{
+	[SwfAsset("Flash/TeamSelectionMenu.swf")]
+	public class SetViewBounds : SwfMovieClip
+	{
+	}
+}

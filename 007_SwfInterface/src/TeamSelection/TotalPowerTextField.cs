@@ -1,0 +1,6 @@
+namespace SwfInterface.TeamSelection
+{
+	public class TotalPowerTextField : SwfTextfield
+	{
+	}
+}

@@ -1,0 +1,23 @@
+using System.Reflection;
+
+namespace UserInterface
+{
+	/// <summary>
+	/// Keeps a reflected property with its start value and change amount.
+	/// </summary>
+	internal class TweenPropertyInfo
+	{
+		public PropertyInfo pi;
+
+		public object originalValue;
+
+		public object factor;
+
+		public TweenPropertyInfo(PropertyInfo pi, object v1, object v2)
+		{
+			this.pi = pi;
+			originalValue = v1;
+			factor = v2;
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace UserInterface
+{
+	/// <summary>
+	/// Empty type with no members of its own.
+	/// </summary>
+	public class UserInterfaceDll
+	{
+		public UserInterfaceDll ()
+		{
+		}
+	}
+}
