@@ -7,7 +7,7 @@ namespace lannelia {
     /// Base wrapper for online subsystems; subclasses share this handle ownership and the
     /// destroy-on-dispose behavior.
     /// </summary>
-    public class OnlineSystem : System.IDisposable, reactor.INativeReference {
+    public partial class OnlineSystem : System.IDisposable, reactor.INativeReference {
         [reactor.DoNotSerialize]
         private IntPtr self;
         

@@ -3,16 +3,9 @@ using reactor;
 namespace lannelia
 {
   /// <summary>
-  /// Managed view of a native online-service object; it only forwards the native pointer to
-  /// NativeReference.
+  /// Managed view of a native online-service object; its handle code is in OnlineSystem.2.cs.
   /// </summary>
-  public class OnlineSystem : NativeReference
+  public partial class OnlineSystem
   {
-    /// <summary>
-    /// The pointer is passed through unchanged; this class adds no checks of its own.
-    /// </summary>
-    public OnlineSystem(System.IntPtr _self) : base(_self)
-    {
-    }
   }
 } // namespace oizys
