@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using Game.UI.Util;
 using Game.Components.UI;
 
 using Common;
@@ -12,10 +11,7 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Templates;
-using Ixtarex.Templates.UI.Flash.Controller;
 
-using BrickheadBattles.Enum;
-using BrickheadBattles.Display.Action_Phase.Data;
 using UserInterface;
 
 namespace Game

@@ -226,7 +226,7 @@ namespace Game
         CriticalChanceDownTwo    ,
 
         /// <summary>
-        /// Negative special effects follow the twenty stat-down members, starting at 77 + 20 = 97.
+        /// Negative special effects follow the twenty stat-down members, starting at 57 + 20 = 77.
         /// Bodyguard through DebuffImmunity take 50 to 56, and MaxHPDownOne starts at 57.
         /// </summary>
         AbilityBlock            ,

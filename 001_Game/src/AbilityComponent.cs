@@ -4,11 +4,9 @@ namespace Game
     using System.Collections.Generic;
     using System.Linq;
     using System.Runtime;
-    using Game.Authoring.Manhattan;
 
     using Ixtarex.Engine;
     using Ixtarex.Util;
-    using GameUtils;
     using System.ComponentModel;
     using Common;
 

@@ -44,7 +44,7 @@ namespace Game
 						{
 							abilities.Add(new Ability(effects.ToArray(), generalAbilitySettings.Cooldown, generalAbilitySettings.ImpactType, generalAbilitySettings.AttackRange, generalAbilitySettings.TargetType,
 								generalAbilitySettings.DamageType, generalAbilitySettings.IsUltimate, generalAbilitySettings.UltimateCharge,
-								implementationSettings.AnimationName, implementationSettings.ActionTemplate));
+								implementationSettings.AnimationName, implementationSettings.ActionTemplate, CreateUIInfo(minifigId, ability.Name)));
 						}
 					}
 				}
@@ -52,6 +52,17 @@ namespace Game
 				return abilities.ToArray();
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The UI text and icon come from the database entry of the minifig's ability of that name;
+		/// without one the ability name stands for both.
+		/// </summary>
+		static Ability.UIInfo CreateUIInfo(string minifigId, string abilityId)
+		{
+			MinifigAbilityItem item = null;
+			GameDatabase.Instance?.TryGetMinifigItem(minifigId)?.Abilities.TryGetValue(abilityId, out item);
+			return new Ability.UIInfo(item?.NameLoc ?? abilityId, item?.Ranks.FirstOrDefault()?.DescriptionLoc ?? string.Empty, item?.StoreImage ?? abilityId);
 		}
 	}
 }

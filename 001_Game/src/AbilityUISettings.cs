@@ -1,6 +1,5 @@
 namespace Game
 {
-    using GameUtils;
 
     public class AbilityUISettings
     {

@@ -8,14 +8,11 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using Ixtarex.VSSFramework;
-using Ixtarex.VSSFramework.VSSApp;
 using Game.Components.UI;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using Game.Components.Notifications;
 using System;
-using CustomVSS;
 
 namespace Game
 {
@@ -284,7 +281,7 @@ namespace Game
         {
             if (activity != null)
             {
-                var data = Ixtarex.VSSFramework.PlayerProfile.Instance?.AchievementData;
+                var data = PlayerProfile.Instance?.AchievementData;
                 if (data != null)
                 {
                     activity.currValue = 0;
@@ -546,7 +543,7 @@ namespace Game
         private void GiveActivityRewards(AchievementInfo info)
         {
             TRACKING_INCOME_SOURCE source = (info.activityType == ActivityType.Daily) ? TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_DAILY_TASK : TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_ACHIEVEMENT;
-            TRACKING_ITEM_NAME itemName = TRACKING_ITEM_NAME._INVALID;
+            TRACKING_ITEM_NAME itemName = default(TRACKING_ITEM_NAME);
             if (source == TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_ACHIEVEMENT)
             {
                 // A missing tracking enum name leaves itemName at its default value after a failed
@@ -960,7 +957,7 @@ namespace Game
             {
                 mRewardsPopup.AddRewardToList(reward.StoreID, (int)reward.Amount);
             }
-            mRewardsPopup.PushQueued(new PopupPushParams(inheritsLocaleID: false) { AnimatePopUp = false });
+            mRewardsPopup.PushQueued(new PopupPushParams(false) { AnimatePopUp = false });
             // The exit handler is attached after PushQueued and removed on exit, so each popup
             // gets one subscription and grants pending rewards once.
             mRewardsPopup.OnExitRequested += MRewardsPopup_OnExitRequested;

@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 
 using Game.Components.Notifications;
 
-using Cmds = Ixtarex.Sequences.CommandFunctions;
 
 namespace Game
 {

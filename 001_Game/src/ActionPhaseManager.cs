@@ -7,17 +7,12 @@ namespace Game
     using Common;
     using Components;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Sheeva;
     using Ixtarex.Engine.UI.Animation.Tween;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Util;
-    using Manhattan.Utils.Analytics;
     using LorsaRa;
-    using TweenLite = Ixtarex.Engine.UI.Animation.Tween.TweenLite;
-    using APPostBattleScreen = UserInterface.APPostBattleScreen;
     using APCombatHudController = Game.Components.UI.APCombatHudControllerComponent;
     using UIUtils = UserInterface.UIUtils;
-    using TorNet_Client_DotNet_Binding;
     using Game.Components.UI;
     using Game.Components.Audio;
 
@@ -649,7 +644,7 @@ namespace Game
 
                 var worldPos = World.MainCamera.ScreenToWorld(obj.GlobalPos);
 
-                if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TouchEnd)
+                if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TAP)
                 {
                     // The filter by distance to the active camera comes first, so the first
                     // collider hit decides which minifig was tapped.
@@ -672,10 +667,10 @@ namespace Game
                         OnMinifigTapped?.Invoke(this, minifigTarget);
                     }
                 }
-                else if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TouchBegin)
+                else if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.BEGIN)
                 {
                     // While a finger is already held on a minifig, no further info popup opens
-                    // until TouchRelease.
+                    // until the touch ends.
                     if (mHoldingMinifig == true)
                         return;
 
@@ -697,7 +692,7 @@ namespace Game
                         minifigTarget.ShowMinifigInfoPopup();
                     }
                 }
-                else if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TouchRelease)
+                else if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.END)
                 {
                     if (mHoldingMinifig == true)
                         mHoldingMinifig = false;
@@ -705,7 +700,7 @@ namespace Game
             }
             else if (State == ActionPhaseState.AnimatingAbility)
             {
-                if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TouchEnd)
+                if (obj.Type == Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TAP)
                 {
                     var worldPos = World.MainCamera.ScreenToWorld(obj.GlobalPos);
 
@@ -911,7 +906,7 @@ namespace Game
                 GameSoundManager.Instance.PlaySound("play_speed_down_to_1");
             }
 
-            if (ActionPhaseDataManager.Instance.CurrentType == ActionPhaseModeComponent.CampaignEventType.Normal ||
+            if (ActionPhaseDataManager.Instance.CurrentType == ActionPhaseModeComponent.CampaignEventType.None ||
                 ActionPhaseDataManager.Instance.CurrentType == ActionPhaseModeComponent.CampaignEventType.Event)
             {
                 int battleIndex = ActionPhaseDataManager.Instance.CurrentBattleIndex;
@@ -1253,7 +1248,7 @@ namespace Game
             {
                 foreach (MinifigAPController controller in PlayerControllers)
                 {
-                    controller.AbilitiesComponent.GiveSetAbility(playerAbilityTemplates, ActionPhaseDataManager.Instance.CurrentSetSelection);
+                    controller.AbilitiesComponent.GiveSetAbility(playerAbilityTemplates, ActionPhaseDataManager.Instance.CurrentSetSelection, false);
                     BattleStatisticsManager.Instance.AddSetId(TeamId.Player, ActionPhaseDataManager.Instance.CurrentSetSelection);
                 }
             }
@@ -1589,10 +1584,10 @@ namespace Game
         {
             // Resumes the ending once the server connection is back, then unsubscribes and closes
             // the reconnecting popup.
-            if (e.NewState == LorsaRa.ClientServerInterface.State.Connected)
+            if (e.NewState == LorsaRa.ClientServerInterface.State.Running)
             {
                 TorNetServerManager.Instance.StateChangedEvent -= OnTorNetStateChanged;
-                connectionLostPopup.PopIfTopmost(forced: true);
+                connectionLostPopup.PopIfTopmost(true);
                 ItsTheFinalCountdown();
             }
         }
@@ -1603,7 +1598,7 @@ namespace Game
         {
             // The ending cutscene and result only run with a live server connection. Otherwise a
             // reconnecting popup without buttons waits for the connection.
-            if (TorNetServerManager.Instance.CurrentState == LorsaRa.ClientServerInterface.State.Connected)
+            if (TorNetServerManager.Instance.CurrentState == LorsaRa.ClientServerInterface.State.Running)
             {
                 ItsTheFinalCountdown();
             }
@@ -1628,7 +1623,7 @@ namespace Game
             ActionPhaseCutsceneAnimator cutsceneAnimator = TemplateUtils.CreateObject(GameObject, CutSceneSequencerTemplate).GetComponent<ActionPhaseCutsceneAnimator>();
             // Victory requires both no remaining enemies and the final wave. Everything else plays
             // the losing outcome.
-            CutsceneSequenceId sequence = WaveManager.RemainingEnemies == 0 && WaveManager.IsFinalWave ? CutsceneSequenceId.Victory : CutsceneSequenceId.LosingBaseOutcome;
+            CutsceneSequenceId sequence = WaveManager.RemainingEnemies == 0 && WaveManager.IsFinalWave ? CutsceneSequenceId.Victory : CutsceneSequenceId.Defeat;
 
             cutsceneAnimator.SetupSequence(sequence);
             cutsceneAnimator.Play();

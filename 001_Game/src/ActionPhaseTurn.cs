@@ -5,7 +5,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game.Components.UI;
-using Game.Components.UI.Shared;
 using Common;
 
 namespace Game
@@ -317,7 +316,7 @@ namespace Game
 
 				long totalDamageDealt = 0;
 				attackers.ForEach(e => totalDamageDealt += e.Value.Damage);
-				ActionPhaseDataManager.Instance?.AddDamageDealtValue(mIsPlayerTurn ? TeamId.Player : TeamId.CPU, Attacker, totalDamageDealt);
+				ActionPhaseDataManager.Instance?.AddDamageDealtValue(mIsPlayerTurn ? TeamId.Player : TeamId.Enemy, Attacker, totalDamageDealt);
 
 				// Records attacker and defender only when damage landed on someone outside the
 				// attacking team.
@@ -337,7 +336,7 @@ namespace Game
 			IEnumerable<AbilityEffectReport> healers = mAbilityReport.Effects.Values.Where(e => e.Heal > 0);
 			long totalHealingDone = 0;
 			healers.ForEach(e => totalHealingDone += e.Heal);
-			ActionPhaseDataManager.Instance?.AddHealingDoneValue(mIsPlayerTurn ? TeamId.Player : TeamId.CPU, Attacker, totalHealingDone);
+			ActionPhaseDataManager.Instance?.AddHealingDoneValue(mIsPlayerTurn ? TeamId.Player : TeamId.Enemy, Attacker, totalHealingDone);
 
 			mActionPhaseAttackSequencer.PlayAnimationSequence(ability, mAbilityReport);
 			// Cooldown is set after the animation starts; the sandbox flag resets it to 0.

@@ -4,9 +4,8 @@ namespace Game
     
     using System.Linq;
     using System.Collections.Generic;
-    using Tutorial;
+    using static Tutorial;
     using Components.UI;
-    using GameManagement;
 
     using static Game.ActionPhaseManager;
 

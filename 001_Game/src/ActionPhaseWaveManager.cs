@@ -1,15 +1,12 @@
 namespace Game
 {
-	using AssetManifest;
 	using Common;
-	using Collections;
 	using Ixtarex.Engine;
 	using System;
 	using System.Collections.Generic;
 
 	using UserInterface;
 
-	using static AssetManifest.AssetManifestData;
 	using Components.UI;
 
 	//responsible for creating and tracking all waves of the battle
@@ -161,7 +158,7 @@ namespace Game
 				"st_battlestate_intro_dialogue");
 			// Show any dialogue associated with the wave
 			CharacterDialogueController characterDialogueController = new CharacterDialogueController();
-				DialogueData dialogueData = DialogueDatabase.Instance.TryGetDialogue(CurrentDialogueId);
+				DialogueSequence dialogueData = DialogueDatabase.Instance.TryGetDialogue(CurrentDialogueId);
 				characterDialogueController.PlaySequence(dialogueData);
 				characterDialogueController.OnSequenceComplete += onDialogueComplete;
 				// Cleared so the same dialogue does not play twice.

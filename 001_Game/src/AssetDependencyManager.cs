@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Instrumentation;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

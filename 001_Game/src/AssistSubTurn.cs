@@ -1,11 +1,10 @@
 using Game.Components.UI;
-using Game.Components.UI.Shared;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
 using UserInterface;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 using static UserInterface.UIUtils;
 
 namespace Game

@@ -1,5 +1,4 @@
 using Common;
-using Logic;
 using Ixtarex.Engine;
 
 namespace Game

@@ -3,10 +3,8 @@ using lannelia;
 using Game;
 using Game.Components.UI;
 using Game.Components.UI.Popups;
-using Game.Tutorials;
-using Ixtarex.Engine.Keyboard;
+using static Ixtarex.Engine.Keyboard;
 using System;
-using Debug = Ixtarex.Util.Debug;
 using Game.Components;
 
 namespace Game

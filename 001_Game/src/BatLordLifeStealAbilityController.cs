@@ -55,7 +55,7 @@ namespace Game
             CurrentMinifig.PlayAnimation(MainAnimationName);
             
             // Stats bars are hidden for non-main cameras and shown again in OnComplete.
-            if (Camera != CameraType.MAIN)
+            if (Camera != CameraPreset.None)
             {
                 ActionPhaseManager.Instance.SetMinifigStatsBarsVisible(false);
             }
@@ -205,7 +205,7 @@ namespace Game
             mMuzzleFlash = null;
             OnSequenceComplete.Invoke(Report.User);
 
-            if (Camera != CameraType.MAIN)
+            if (Camera != CameraPreset.None)
             {
                 ActionPhaseManager.Instance.SetMinifigStatsBarsVisible(true);
             }

@@ -33,20 +33,19 @@ namespace Game
             {
                 switch (NodeType)
                 {
-                    case CampaignCapKeys.NodeCapType.stage:
-                    case CampaignCapKeys.NodeCapType.episode:
-                    case CampaignCapKeys.NodeCapType.campaign:
-                    case CampaignCapKeys.NodeCapType.story:
+                    case CampaignCapKeys.NodeCapType.Normal:
+                    case CampaignCapKeys.NodeCapType.Hard:
+                    case CampaignCapKeys.NodeCapType.Mashup:
+                    case CampaignCapKeys.NodeCapType.EventNormal:
                         return false;
-                    case CampaignCapKeys.NodeCapType.quest:
-                    case CampaignCapKeys.NodeCapType.sideQuest:
-                    case CampaignCapKeys.NodeCapType.sideStory:
-                    case CampaignCapKeys.NodeCapType.mission:
-                    case CampaignCapKeys.NodeCapType.oneTren:
-                    case CampaignCapKeys.NodeCapType.timeTrial:
-                    case CampaignCapKeys.NodeCapType.dailyMission:
-                    case CampaignCapKeys.NodeCapType.timeAttack:
-                    case CampaignCapKeys.NodeCapType.challenge:
+                    case CampaignCapKeys.NodeCapType.Challenge:
+                    case CampaignCapKeys.NodeCapType.ChallengeScroll:
+                    case CampaignCapKeys.NodeCapType.ChallengeMaterials:
+                    case CampaignCapKeys.NodeCapType.ChallengeCoins:
+                    case CampaignCapKeys.NodeCapType.ChallengeGear1:
+                    case CampaignCapKeys.NodeCapType.ChallengeGear2:
+                    case CampaignCapKeys.NodeCapType.ChallengeGear3:
+                    case CampaignCapKeys.NodeCapType.EventShared:
                         return true;
                     default:
                         return false;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Game
 {
     // BattleRestrictions:  Which team compositions are allowed/recommended in this battle?
-    [Component("Action Phase/BattleRestrictions", recommended : false)]
+    [Component("Action Phase/BattleRestrictions", false)]
     public class BattleRestrictions : GameComponent
     {
         // Description referencing localized text, displayed in battle info UI

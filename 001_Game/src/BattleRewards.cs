@@ -66,7 +66,7 @@ namespace Game
 						GameDatabase.Instance.NodeRewardTables.TryGetValue(info.Key, out var rewardTableItems);
 
 						// Prespecified loot tables were not augmented with branched loot tables, so aggregate the weights
-						var groupedNodeRewardTableItems = rewardTableItems.GroupBy(r => r.Weight)
+						var groupedNodeRewardTableItems = rewardTableItems.GroupBy(r => (float)r.Weight)
 																		  .ToDictionary(r => r.Key, r => r.AsEnumerable());
 
 						// Roll for one of these items, using the weights associated with them.

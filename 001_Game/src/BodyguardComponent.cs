@@ -5,7 +5,6 @@ using Common;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
 using UserInterface;
-using BrickheadBattles.Enum;
 
 namespace Game
 {
@@ -45,7 +44,7 @@ namespace Game
                     // bodyguard takes its place.
                     moveCharacter?.StartTween(
                         new TweenTransform(mainTarget.GameObject.WorldTransform),
-                        new TweenTransform(mainTarget.GameObject.WorldTransform.Translation - mainTarget.GameObject.Front * 0.3f), 0.1f);
+                        new TweenTransform(mainTarget.GameObject.WorldTransform.Translation - mainTarget.GameObject.Front * 0.3f), 0.1f, null);
                     mfBodyguard.GameObject.WorldPosition = mainTarget.GameObject.WorldPosition; // set position to main target
                 
                     mBodyguard = true;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Rendering;
 using Ixtarex.Util;
 
 using Engine = Ixtarex.Engine;

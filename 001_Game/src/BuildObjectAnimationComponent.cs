@@ -4,7 +4,6 @@ using System;
 using Common;
 using Ixtarex.Templates;
 using System.Linq;
-using Game.Singletons;
 using Game.Components;
 using Game.Components.UI;
 
@@ -62,8 +61,8 @@ namespace Game
 
 		bool ForcedState = false;
 
-		private Curve curve;
-		public Curve Curve
+		private Ixtarex.Engine.Curve curve;
+		public Ixtarex.Engine.Curve Curve
 		{
 			get
 			{
@@ -77,7 +76,7 @@ namespace Game
 				// curve to use.
 				if (curve == null)
 				{
-					curve = new Curve();
+					curve = new Ixtarex.Engine.Curve();
 					curve.Add(Vector2.Zero, CurveInterpolation.Linear);
 					curve.Add(Vector2.One, CurveInterpolation.Linear);
 

@@ -52,7 +52,7 @@ namespace Game
 
             // This is a copy of the child list, so taking nodes out below never changes the real
             // container.
-            var containerChildren = new List<GameObject>( caster.TeamType == TeamType.Player ? actionPhaseManager.BattleZone.PlayerSafeZoneContainer.Children
+            var containerChildren = new List<GameObject>( caster.TeamType == TeamId.Player ? actionPhaseManager.BattleZone.PlayerSafeZoneContainer.Children
                 : actionPhaseManager.BattleZone.EnemySafeZoneContainer.Children );
 
             // Determine closest safezone for each minifig to move

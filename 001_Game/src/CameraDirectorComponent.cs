@@ -3,18 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Audio;
-using Ixtarex.Engine.GDX;
-using Ixtarex.Engine.GDX.Culling;
-using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.PlatformUI.Controls;
-using Ixtarex.Engine.Rendering;
-using Ixtarex.Engine.Serialization;
 using Ixtarex.Engine.UI;
-using Ixtarex.Network;
 using Ixtarex.Util;
-using Font = Ixtarex.Engine.GDX.Font;
 
 namespace Game
 {

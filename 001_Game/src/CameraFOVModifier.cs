@@ -9,7 +9,7 @@ namespace Game
     /// framing stays visible, and restores the original FOV when deactivated or destroyed.
     /// </summary>
     [Component(COMPONENTPATH)]
-    public class CameraFOVModifier : Component
+    public class CameraFOVModifier : Ixtarex.Engine.Component
     {
         #region Constants
         public const String COMPONENTPATH = "Graphics/CameraFOVModifier";
@@ -78,7 +78,7 @@ namespace Game
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
             // Skipped in preview play mode, so the camera FOV is not changed there.
-            if (World.PlayMode != PlayMode.PREVIEW)
+            if (World.PlayMode != PlayMode.Preview)
             {
                 RecalculateFOV();
             }

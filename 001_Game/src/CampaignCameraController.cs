@@ -33,13 +33,13 @@ namespace Game
 
             switch (args.Type)
             {
-                case TouchEventArgs.TouchType.Down:
-                    if (args.Phase == EventPhase.BUBBLE_PHASE)
+                case TouchEventArgs.TouchType.BEGIN:
+                    if (args.Phase == EventPhase.Bubbling)
                     {
                         mLastTouchPositionX = args.StagePos.X;
                     }
                     break;
-                case TouchEventArgs.TouchType.Up:
+                case TouchEventArgs.TouchType.END:
                     // Scrolling happens only when the finger lifts, as a single jump, not while
                     // dragging.
                     DoManualScroll(args.StagePos.X);

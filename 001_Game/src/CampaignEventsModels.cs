@@ -1,7 +1,5 @@
 using System;
-using GameDB = Game.GameDB;
 using Common;
-using SocialNetwork;
 using Game;
 using Manhattan;
 

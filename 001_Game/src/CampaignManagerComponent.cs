@@ -342,7 +342,7 @@ namespace Game
 				{
 					// Event types rewrite battleDef.NodeType in place, which changes the default
 					// cap key read below and IsSharedNodeType for later callers.
-					battleDef.NodeType = CampaignCapKeys.NodeCapType.Shared;
+					battleDef.NodeType = CampaignCapKeys.NodeCapType.EventShared;
 					
 					//fixing remaining attempts in the older events
 					if (PermanentEvents.Contains(attemptEvent.Campaign))
@@ -360,7 +360,7 @@ namespace Game
 				}
 				else if (attemptEvent.CurEventType == EventCampaignData.SemEventType.PerNode)
 				{
-					battleDef.NodeType = CampaignCapKeys.NodeCapType.EventNode;
+					battleDef.NodeType = CampaignCapKeys.NodeCapType.EventNormal;
 					var eventCampaignData = attemptEvent as PerNodeEventCampaignData;
 					//set to a default, and set it from the node's data below (hard/easy)
 					var eventMaxAttempts = 0;
@@ -373,7 +373,7 @@ namespace Game
 						maxAttempts = eventMaxAttempts;
 				} else if (attemptEvent.CurEventType == EventCampaignData.SemEventType.Energy)
 				{
-					battleDef.NodeType = CampaignCapKeys.NodeCapType.EventNode;
+					battleDef.NodeType = CampaignCapKeys.NodeCapType.EventNormal;
 					var eventCampaignData = attemptEvent as EnergyEventCampaignData;
 					//set to a default, and set it from the node's data below (hard/easy)
 					var eventMaxAttempts = 0;

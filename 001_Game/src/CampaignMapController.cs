@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Common.Rewards;
 using Game.Components.UI;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Util.Templates;
 
 namespace Game
 {
@@ -502,7 +500,7 @@ namespace Game
             if ( obj.Target != Components.UI.UIRootNode.Instance.Stage )
                 return;
 
-            if ( obj.Type != Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.Began )
+            if ( obj.Type != Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.BEGIN )
                 return;
 
 

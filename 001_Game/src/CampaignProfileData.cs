@@ -14,7 +14,6 @@ using Game.Components.Notifications;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 
-using UI = Ixtarex.Sequences.CommandFunctions;
 
 namespace Game
 {
@@ -66,7 +65,7 @@ namespace Game
         /// </summary>
         public void CheckAllCampaignUnlockRequirements()
         {
-            IEnumerable<Campaign> allCampaigns = GameApplication.Instance.World.EnumerateActiveComponents<Campaign>();
+            IEnumerable<Campaign> allCampaigns = Ixtarex.Engine.GameApplication.Instance.World.EnumerateActiveComponents<Campaign>();
 
             foreach(Campaign campaign in allCampaigns)
             {
@@ -108,7 +107,7 @@ namespace Game
             if (!PlayerProfile.Instance.InventoryData.Items.ContainsKey(campaign.EnergyUsed))
             {
                 // Grants 9999 of the energy type only when the player has none of that type yet.
-                PlayerProfile.Instance.InventoryData.AddEnergy(9999, campaign.EnergyUsed);
+                PlayerProfile.Instance.InventoryData.AddEnergy(9999, campaign.EnergyUsed, false);
             }
 
             // An empty chapter list means unlocked but not viewed; see HasCampaignBeenViewed.

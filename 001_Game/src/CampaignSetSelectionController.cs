@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Game.Components.UI;
 using System;
-using Ixtarex.Engine.Primitives;
 using Common;
 
 namespace Game

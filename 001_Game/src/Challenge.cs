@@ -8,7 +8,7 @@ namespace Game
     [Component("Campaign/ChallengeCampaignComponent", false)]
     public class Challenge : Campaign
     {
-        public CampaignCapKeys.NodeCapType NodeType { get; set; } = CampaignCapKeys.NodeCapType.DailyChallenge;
+        public CampaignCapKeys.NodeCapType NodeType { get; set; } = CampaignCapKeys.NodeCapType.Challenge;
         /// <summary>
         /// Day of the week that this Mission is available
         /// Run In Order Enum starts with 0 = Sunday, etc

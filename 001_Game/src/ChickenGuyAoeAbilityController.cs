@@ -4,7 +4,6 @@ using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Collections.Generic;
 using System.ComponentModel;
-using static Game.AudioLabels;
 
 namespace Game
 {

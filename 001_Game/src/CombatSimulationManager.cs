@@ -3,13 +3,10 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Common;
-using BattleTeam = BrickheadBattles.Display.Action_Phase.BattleTeam;
+using BattleTeam = Game.BattleTeam;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Util;
-using DataComponent = Ixtarex.Templates.DataComponent;
-using TorNet_Client_DotNet_Binding;
-using Ixtarex.Engine.Audio;
 
 namespace Game
 {

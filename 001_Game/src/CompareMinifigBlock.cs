@@ -1,4 +1,3 @@
-using Ixtarex.Polaris.GameServices;
 using Ixtarex.Sequences;
 
 namespace Game

@@ -19,7 +19,7 @@ namespace Game
         /// <summary>
         /// Connection types on which downloads wait unless the player allowed download over data.
         /// </summary>
-        private static readonly OnlineLibsUtilsSystem.ConnectivityType[] sRsestrictedConnectivityTypes = new []{ OnlineLibsUtilsSystem.ConnectivityType.Wifi };
+        private static readonly OnlineLibsUtilsSystem.ConnectivityType[] sRsestrictedConnectivityTypes = new []{ OnlineLibsUtilsSystem.ConnectivityType.MOBILE_CONNECTIVITY };
         
         private Game.Components.UI.DownloadWarningPopupController mWifiPopup;
         private LockedPopupController mNoConnectionPopup;
@@ -116,7 +116,7 @@ namespace Game
                 mWifiPopup.PopIfTopmost(true);
             }
 
-            mWifiPopup = new DownloadWarningPopupController(UILayer.ePopup);
+            mWifiPopup = new DownloadWarningPopupController(UILayer.Popup);
             mWifiPopup.PushOnTop(new PopupPushParams(false) { RequiresOverlay = false });
             GameStateManager.Instance.mShouldShowCannotGoBack = true;
             LogUtils.Info("Showing No Wifi Popup");

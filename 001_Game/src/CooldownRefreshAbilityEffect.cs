@@ -1,5 +1,4 @@
 using Ixtarex.Util;
-using Ixtarex.VSSShared;
 
 namespace Game
 {

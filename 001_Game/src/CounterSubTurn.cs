@@ -5,11 +5,9 @@ namespace Game
     using Common;
     using Common.Text;
     using Components.UI;
-    using Game.AssetManifest;
     using Localization;
-    using Tweening;
     using UserInterface;
-    using UserInterface.Easing;
+    using static UserInterface.Easing;
     
 	using Math = System.Math;
 

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Data.Offline.Config;
 using Newtonsoft.Json.Linq;
 using lannelia;
 using System;

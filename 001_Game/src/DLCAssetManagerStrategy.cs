@@ -84,11 +84,11 @@ namespace Game
 
 		private bool IsErrorRecoverable( ResultCode i_result )
 		{
-			if( i_result != ResultCode.HTTP_TIMEOUT_UPDATE_GET )
+			if( i_result != ResultCode.ErrorSlowConnection )
 			{
 				return true;
 			}
-			else if( i_result == ResultCode.HTTP_UPDATE_GET )
+			else if( i_result == ResultCode.ErrorUpdatingMetaData )
 			{
 				return false;
 			}

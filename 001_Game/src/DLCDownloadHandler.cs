@@ -70,7 +70,7 @@ namespace Game
         /// </summary>
         private Task<Asset> RunInstallation(Asset requestedAsset, TaskCompletionSource<Asset> taskCompletionSource)
         {
-            var installation = mAssetManager.CreateInstallation(SchedulingPolicy.Sequential,
+            var installation = mAssetManager.CreateInstallation(SchedulingPolicy.PushBack,
                 asset => asset == requestedAsset, new DLCInstallationStrategy(this));
 
             installation.OnFinished += OnAssetInstalled;

@@ -24,7 +24,7 @@ namespace Game
         {
             Vector2 center = CameraDirectorComponent.Instance.ActiveCamera.WorldToScreen(
                 base.GameObject.WorldPosition, WorldExtensions.GetUIScreenSize(GameApplication.Instance.World));
-            Spinner = new Game.Spinner("Menus/images/loadscreens/rocket_spinner.png", center, 1f, UILayer.eSpinner);
+            Spinner = new Game.Spinner("Menus/images/loadscreens/rocket_spinner.png", center, 1f, UILayer.Load);
             mLoader = DLCManager.Instance.LoadGameObject(GameObject.Parent, FileToLoad, CreateOptions.None, Spinner, DLCLoadedCallback);
         }
 

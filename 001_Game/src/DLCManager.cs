@@ -6,7 +6,6 @@ using Common;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Manhattan;
-using lannelia;
 
 
 namespace Game
@@ -60,7 +59,7 @@ namespace Game
             mIsInit = true;
 
             lannelia.GameConfig gameConfig = global::OizysManager.Instance.CreationSettings.GetGameConfig();
-            ThreadPoolConfiguration threadPoolConfiguration = new ThreadPoolConfiguration(new ThreadPool(kNumOfDownloadThreads, ThreadPriority.Medium), new ThreadPool(kNumOfDecompressionThreads, ThreadPriority.Low));
+            ThreadPoolConfiguration threadPoolConfiguration = new ThreadPoolConfiguration(new ThreadPool(kNumOfDownloadThreads, ThreadPriority.Normal), new ThreadPool(kNumOfDecompressionThreads, ThreadPriority.Low));
 
             string profile = gameConfig.DLCProfile;
             // A device option profile, when set, overrides the profile from the game config.
@@ -71,7 +70,7 @@ namespace Game
 
             Settings settings = new Settings
             {
-                Prefix = Settings.ManhattanPrefix.Sherpa,
+                Prefix = Settings.ManhattanPrefix.MNHTN,
                 TempFolder = AssetManager.GetDocumentsFolder() + "dlc/temp",
                 InstallationFolder = AssetManager.GetCacheFolder() + "dlc/installed",
                 Platform = GetPlatformString(gameConfig),

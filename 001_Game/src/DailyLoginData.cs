@@ -1,6 +1,4 @@
 using Game;
-using Game.Miscellaneous;
-using SocialNetwork;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 

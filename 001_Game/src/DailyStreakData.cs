@@ -2,7 +2,6 @@ using Game;
 using System.Collections.Generic;
 using Common;
 using Newtonsoft.Json.Linq;
-using Game.Miscellaneous;
 
 namespace Game
 {

@@ -3,7 +3,6 @@ using Ixtarex.Util;
 using Ixtarex.Engine;
 using lannelia;
 using System.Collections.Generic;
-using OizysManager = global::OizysManager;
 
 namespace Game
 {

@@ -6,7 +6,6 @@ using Ixtarex.Sequences;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using Cmds = Ixtarex.Sequences.CommandFunctions;
 
 namespace Game
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using BrickheadBattles.Display.Action_Phase.Data;
-using BrickheadBattles.GameData;
 using System.Linq;
 using System;
 

@@ -86,7 +86,7 @@ namespace Game
 						// Currency is spent before energy is added. The ending balance returned
 						// here goes into the spend event.
 						var endingBalance = playerProfile.InventoryData.SpendHardCurrency(cost);
-						playerProfile.InventoryData.AddEnergy(GameDatabase.Instance.EnergyRefreshAmount, campaign.EnergyUsed);
+						playerProfile.InventoryData.AddEnergy(GameDatabase.Instance.EnergyRefreshAmount, campaign.EnergyUsed, false);
 
 						// The spend event calls GetRefreshCost again before the counter is
 						// incremented, so it matches the cost just spent.
@@ -96,8 +96,8 @@ namespace Game
 
 						TrackingEventHelper.CreateEnergyRefreshedEvent(
 							sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR
-														? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_SEED_BAR
-														: TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_HOME_SCREEN, campaign.EnergyUsed, true);
+														? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_FREEMIUM_BAR
+														: TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, campaign.EnergyUsed, true);
 
 						// The server call is not awaited, so local state changes even if the
 						// request later fails.
@@ -116,8 +116,8 @@ namespace Game
 					()=> {
 						TrackingEventHelper.CreateEnergyRefreshedEvent(
 							sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR
-																										? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_SEED_BAR
-																										: TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_HOME_SCREEN, campaign.EnergyUsed, false);
+																										? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_FREEMIUM_BAR
+																										: TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, campaign.EnergyUsed, false);
 					}
 				);
 			}
@@ -137,13 +137,13 @@ namespace Game
 					var playerProfile = PlayerProfile.Instance;
 					var cost = GetRefreshCost();
 					var endingBalance = playerProfile.InventoryData.SpendHardCurrency(cost);
-					playerProfile.InventoryData.AddEnergy(GameDatabase.Instance.EnergyRefreshAmount, energyType);
+					playerProfile.InventoryData.AddEnergy(GameDatabase.Instance.EnergyRefreshAmount, energyType, false);
 
 					TrackingEventHelper.CreateCurrencySpentEvent(TRACKING_CURRENCY.TRACKING_CURRENCY_HARD_CURRENCY, GetRefreshCost(), TrackingEventHelper.GetInternalItemID(energyType), 0,
 						GameDatabase.Instance.EnergyRefreshAmount, sourceLocation, TRACKING_SPEND_ACTION.TRACKING_SPEND_ACTION_ENERGY_REFRESH, endingBalance);
 
 					TrackingEventHelper.CreateEnergyRefreshedEvent(
-						sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR ? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_SEED_BAR : TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_HOME_SCREEN, 
+						sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR ? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_FREEMIUM_BAR : TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, 
 						energyType, true);
 
 					MoreAsync.FireAndForgetTask(TorNetServerManager.Instance.SendPurchaseExtraEnergy(energyType, GameDatabase.Instance.EnergyRefreshAmount, cost));
@@ -155,7 +155,7 @@ namespace Game
 				},
 				()=> {
 					TrackingEventHelper.CreateEnergyRefreshedEvent(
-						sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR ? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_SEED_BAR : TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_HOME_SCREEN, 
+						sourceLocation == TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR ? TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_FREEMIUM_BAR : TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, 
 						energyType, false);
 				}
 			);

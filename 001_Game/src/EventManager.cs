@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using Ixtarex.Engine;
-using Ixtarex.VSSFramework;
 
 /// <summary>
 /// Global string-keyed event bus holding one multicast delegate per event name.

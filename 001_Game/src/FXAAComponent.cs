@@ -24,7 +24,7 @@ namespace Game
             }
         }
 
-        public PixelFormat[] Formats => new[] { PixelFormat.Rgba8Unorm };
+        public PixelFormat[] Formats => new[] { PixelFormat.R8G8B8A8UNorm };
 
         private void DisposeTargets(Dictionary<int, RenderTarget> targets)
         {

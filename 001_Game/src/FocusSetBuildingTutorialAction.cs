@@ -1,6 +1,6 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace Game
@@ -30,7 +30,7 @@ namespace Game
                 Stage stage = Game.Components.UI.UIRootNode.Instance.Stage;
                 Vector2 ptrPosVec = new Vector2(e.pointX, e.pointY);
                 var ptrPosLocal = stage.GlobalToLocal(ptrPosVec);
-                TouchEventArgs args = new TouchEventArgs(TouchEventArgs.TouchType.TouchBegin, true, true, (int)e.touchId, true, default(Vector2), ptrPosLocal);
+                TouchEventArgs args = new TouchEventArgs(TouchEventArgs.TouchType.BEGIN, true, true, (int)e.touchId, true, default(Vector2), ptrPosLocal);
                 return GetSetGameObject(args.GlobalPos) != null;
             }
             return false;

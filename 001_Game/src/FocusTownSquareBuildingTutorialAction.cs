@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Template;
-using Ixtarex.VSSFramework;
 using System;
 using UserInterface;
 
@@ -44,7 +42,7 @@ namespace Game
                 if (touchEndTime.Subtract(touchTime).TotalMilliseconds < Ixtarex.Engine.SWFComponent.TouchManager.HOLD_DELAY)
                 {
                     TaskCompleted = true;
-                    var newArgs = new Ixtarex.Engine.UI.Flash.Display.TouchEventArgs(Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.TouchEnd, true, true, 0, false, default(Ixtarex.Engine.Vector2), args.StagePos);
+                    var newArgs = new Ixtarex.Engine.UI.Flash.Display.TouchEventArgs(Ixtarex.Engine.UI.Flash.Display.TouchEventArgs.TouchType.END, true, true, 0, false, default(Ixtarex.Engine.Vector2), args.StagePos);
                     Target.ProcessObjectTouched(newArgs);
                 }
             }

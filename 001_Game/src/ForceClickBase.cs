@@ -1,6 +1,6 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
-using Ixtarex.Engine.SWFComponent;
+using static Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.SWFComponent;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface;
 
@@ -43,19 +43,19 @@ namespace Game
                     var ptrPosVec = new Vector2(tp.pointX, tp.pointY);
                     var ptrPosLocal = stage.GlobalToLocal(ptrPosVec);
 
-                    var type = e.type == InputEvent.IEventType.TOUCH_BEGIN ? TouchEventArgs.TouchType.TouchBegin : TouchEventArgs.TouchType.TouchMove;
+                    var type = e.type == InputManager.InputEventType.Touchpad_Began ? TouchEventArgs.TouchType.BEGIN : TouchEventArgs.TouchType.MOVE;
 
                     var args = new TouchEventArgs(type, true, true, (int)tp.touchId, true, default(Vector2), ptrPosLocal);
 
                     // A second TOUCH_BEGIN while a touch is already in progress is ignored, so
                     // touchTime keeps the first press for the hold check.
-                    if (e.type == InputEvent.IEventType.TOUCH_BEGIN && !touchBegan)
+                    if (e.type == InputManager.InputEventType.Touchpad_Began && !touchBegan)
                     {
                         touchTime = ServerTimeManager.GetInstance().GetCurrentTime();
                         touchBegan = true;
                         OnTouchBegin(args);
                     }
-                    else if (e.type == InputEvent.IEventType.TOUCH_END)
+                    else if (e.type == InputManager.InputEventType.Touchpad_Ended)
                     {
                         OnTouchEnd(args);
                         // OnTouchEnd may set TaskCompleted, and TryComplete ends the step at once.
@@ -68,10 +68,10 @@ namespace Game
                 {
                     // A drag off the allowed object cancels the press exactly once, because
                     // touchBegan is cleared before OnTouchOut runs.
-                    if (e.type == InputEvent.IEventType.TOUCH_MOVE && touchBegan)
+                    if (e.type == InputManager.InputEventType.Touchpad_Moved && touchBegan)
                     {
                         touchBegan = false;
-                        var args = new TouchEventArgs(TouchEventArgs.TouchType.TouchOut, true, true, (int)tp.touchId, true, default(Vector2), default(Vector2));
+                        var args = new TouchEventArgs(TouchEventArgs.TouchType.OUT, true, true, (int)tp.touchId, true, default(Vector2), default(Vector2));
                         OnTouchOut(args);
                     }
                 }
@@ -79,7 +79,7 @@ namespace Game
             else if (e is KeyboardEvent)
             {
                 KeyboardEvent keyEvt = e as KeyboardEvent;
-                if (keyEvt.type == InputEvent.IEventType.KEY_DOWN && keyEvt.key == Ixtarex.Engine.InputManager.Key.KEYCODE_BACK)
+                if (keyEvt.type == InputManager.InputEventType.Key_Down && keyEvt.key == Keyboard.Key.Back)
                 {
                     MenuManager menuMgr = World.GetApplicationSystem<MenuManager>();
                     menuMgr.ShowCannotGoBack();
@@ -110,7 +110,7 @@ namespace Game
                 System.TimeSpan span = ServerTimeManager.GetInstance().GetCurrentTime().Subtract(touchTime);
                 if (span.TotalMilliseconds >= TouchManager.HOLD_DELAY)
                 {
-                    var args = new TouchEventArgs(TouchEventArgs.TouchType.TouchHold, true, true, 0, false, default(Vector2), default(Vector2));
+                    var args = new TouchEventArgs(TouchEventArgs.TouchType.HOLD, true, true, 0, false, default(Vector2), default(Vector2));
                     OnTouchHold(args);
                 }
             }

@@ -1,8 +1,8 @@
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
-using Ixtarex.Engine.SWFComponent;
+using static Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.SWFComponent;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface;
 using UserInterface.Controls.CS;
@@ -49,7 +49,7 @@ namespace Game
                     var targetPos = World.MainCamera.WorldToScreen(target.WorldPosition, Game.Components.UI.UIRootNode.Instance.ScaledBounds.Size);
 
                     mVfxObject = Game.Components.UI.TutorialUIController.Instance.AddCallToActionVFX(MinifigVFX, targetPos, 50, 6);
-                    Game.Components.UI.TutorialUIController.Instance.AddCallToActionText(targetPos.X, targetPos.Y - 100, CompleteOnHold ? Game.Components.UI.TutorialUIController.CTATextType.HoldToSee : Game.Components.UI.TutorialUIController.CTATextType.Select);
+                    Game.Components.UI.TutorialUIController.Instance.AddCallToActionText(targetPos.X, targetPos.Y - 100, CompleteOnHold ? Game.Components.UI.TutorialUIController.CTATextType.Hold : Game.Components.UI.TutorialUIController.CTATextType.Tap);
                     mVfxObject.Loop = false;
                     mVfxObject?.Start();
                     Game.Components.UI.TutorialUIController.Instance.PlayCTAAnimation();
@@ -87,7 +87,7 @@ namespace Game
             Game.Components.UI.TutorialUIController.Instance?.RemoveCTAText();
             if (mVfxObject != null)
             {
-                Game.Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.TutorialText, mVfxObject);
+                Game.Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.Tutorial, mVfxObject);
                 mVfxObject = null;
             }
         }
@@ -104,8 +104,8 @@ namespace Game
             var touchLine = World.MainCamera.ScreenToWorld(args.GlobalPos);
             // Only the first enemy hit among those the active camera shows is taken. The touch is
             // kept only if it is the required one.
-            var target = apManager.CameraDirector.ActiveCamera
-                .ApplyFilter(apManager.EnemyControllers.Select(e => e.GameObject))
+            var target = CameraDistanceFilter
+                .ApplyFilter(apManager.CameraDirector.ActiveCamera, apManager.EnemyControllers.Select(e => e.GameObject))
                 .Select(g => g.GetComponent<MinifigAPControllerFrontEnd>())
                 .Where(c => c.GameObject.Components.OfType<ITouchCollider>()
                 .Any(collider => collider.TestLineHit(touchLine)))

@@ -57,13 +57,13 @@ internal class GSAgeGate : GameState {
         if (existingController == null) {
             controller = new IntroController();
             controller.Spawn();
-            controller.ChangeState(UserInterface.IntroView.Screens.LOGIN_SCREEN);
+            controller.ChangeState(UserInterface.IntroView.Screens.Splash);
         }
 	}
     protected override void OnStateStopped() {
         base.OnStateStopped();
-        mAgeGatePopup?.PopIfTopmost(animated:true);
-        mParentalInfoPopup?.PopIfTopmost(animated:true);
+        mAgeGatePopup?.PopIfTopmost(true);
+        mParentalInfoPopup?.PopIfTopmost(true);
         if (controller != null) {
             controller.Despawn();
             controller = null;
@@ -91,10 +91,10 @@ internal class GSAgeGate : GameState {
         Ixtarex.Util.MoreAsync.FireAndForgetTask(TorNetServerManager.Instance.SendCompleteAgeGate(profileFieldsData.GetPlayerAge(), gender));
         // Any stored gender other than Male or Female, including "#", is tracked as
         // prefer-not-to-say.
-        TrackingEventHelper.CreateUserDemographicEvent(profileFieldsData.GetPlayerAge(), (TRACKING_USER_GENDER)(profileFieldsData.mPlayerGender == Game.Components.UI.Popups.Genders.Male.ToString() ? Common.TrackingUtils.TrackingValues.gender_male :
-                                                                   (profileFieldsData.mPlayerGender == Game.Components.UI.Popups.Genders.Female.ToString() ? Common.TrackingUtils.TrackingValues.gender_female : Common.TrackingUtils.TrackingValues.gender_prefer_not_to_say)));
+        TrackingEventHelper.CreateUserDemographicEvent(profileFieldsData.GetPlayerAge(), (TRACKING_USER_GENDER)(profileFieldsData.mPlayerGender == Game.Components.UI.Popups.Genders.Male.ToString() ? TRACKING_USER_GENDER.TRACKING_USER_GENDER_MALE :
+                                                                   (profileFieldsData.mPlayerGender == Game.Components.UI.Popups.Genders.Female.ToString() ? TRACKING_USER_GENDER.TRACKING_USER_GENDER_FEMALE : TRACKING_USER_GENDER.TRACKING_USER_GENDER_NOT_SHARED)));
 
-        mAgeGatePopup.PopIfTopmost(animated:true);
+        mAgeGatePopup.PopIfTopmost(true);
 
         // Rechecked after the age is set, since the new age decides whether the player is
         // restricted.

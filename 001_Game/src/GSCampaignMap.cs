@@ -206,8 +206,8 @@ namespace Game
                     CampaignManagerComponent.Instance.GetEventCampaignByCampaignId(CurrentCampaign.CampaignId, false) != null ?
                         FreemiumBarElementType.EventEnergy :
                         CurrentCampaign.EnergyUsed == "BinEnergy" ?
-                            FreemiumBarElementType.ActionPhaseEnergy :
-                            FreemiumBarElementType.BattleEnergy;
+                            FreemiumBarElementType.BinEnergy :
+                            FreemiumBarElementType.Energy;
 
                 if (hasLeveledUp && CanUnlockNextChapter())
                 {

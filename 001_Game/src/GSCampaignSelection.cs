@@ -63,7 +63,7 @@ namespace Game
                 FreemiumUI.TransitionTo(Localization.CAMPAIGNS.BOARD_INSTRUCTION, FreemiumBarVisualState.Standard, elements : FreemiumElements.ToArray());
 			}
       
-            var transitionComponent = this.GameStateManager.Component.GameObject.GetComponent<GSTransitionComponent>();
+            var transitionComponent = GameStateManager.Component.GameObject.GetComponent<GSTransitionComponent>();
 			// Tutorials start only when this state is the one being loaded, or when no extra
 			// states are stacked above it.
 			if ( transitionComponent != null

@@ -146,7 +146,7 @@ namespace Game
                 mGachaBag.WorldTransform = mCamera.WorldTransform;
                 // Places the bag two units in front of the camera along its own axis, then turns
                 // it to face the camera.
-                mGachaBag.Translate(new Vector3(0, 0, -2), GameObject.Space.Self);
+                mGachaBag.Translate(new Vector3(0, 0, -2), GameObject.Space.Object);
                 mGachaBag.LookAt(mCamera);
                 mGachaBagAnimator = mGachaBag.GetComponent<EmbeddedAnimatorComponent>();
                 mGachaBagAnimator.Loop = false;
@@ -280,7 +280,7 @@ namespace Game
             var parentSize = UIRootNode.Instance.ScaledBounds;
             Vector2 parentSizeVec = new Vector2(parentSize.Width, parentSize.Height);
             Vector2 centerPoint = mCamera.GetComponent<CameraComponent>().WorldToScreen(mGachaBag.WorldPosition, parentSizeVec);
-            Vector2 A = ((InputEvent)obj).LocalPos;
+            Vector2 A = obj.LocalPos;
             Vector2 B = A + line1 * obj.Distance;
 
             // Closest point on line segment vw to point p
@@ -335,7 +335,7 @@ namespace Game
                 {
                     bagFX = TemplateUtils.CreateObject(GameApplication.Instance.World.Root, BagRarityTemplate, CreateOptions.None);
                     bagFX.WorldTransform = mCamera.WorldTransform;
-                    bagFX.Translate(new Vector3(0, 0, -1), GameObject.Space.Self);
+                    bagFX.Translate(new Vector3(0, 0, -1), GameObject.Space.Object);
                     bagFX.WorldRotation = Quaternion.FromEulerDeg(new Vector3(90, 0, 0));
                     bagFX.GetComponent<EmbeddedAnimatorComponent>().EventHandlers += GSGachaSequence_EventHandlers;
                 }

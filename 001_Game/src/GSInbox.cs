@@ -6,9 +6,7 @@ using Ixtarex.Engine.UI;
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
-using GameTracking;
 using Game.Utils;
-using Tracking;
 
 namespace Game
 {
@@ -152,7 +150,7 @@ namespace Game
 				
 				// A leaderboard rank is sent only for the leaderboard reward source; every other
 				// source sends 0.
-				RewardUtils.TryGiveRewards(rewardInfos, source: data.TrackingSource, leaderboard_rank: data.TrackingSource == TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_LEADERBOARD_REWARD_RECEIVED ? TorNetServerManager.Instance.MyRankForPVPFight : 0);
+				RewardUtils.TryGiveRewards(rewardInfos, source: data.TrackingSource, criteria: default, incomeStep: data.TrackingSource == TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_LEADERBOARD_REWARD_RECEIVED ? TorNetServerManager.Instance.MyRankForPVPFight : 0);
 			}
 		}
 	}

@@ -2,7 +2,6 @@ using Common;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
-using Ixtarex.VSSFramework;
 using System.Timers;
 
 namespace Game

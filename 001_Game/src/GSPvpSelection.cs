@@ -1,4 +1,5 @@
 using Ixtarex.Engine;
+using LogUtils = Common.LogUtils;
 
 using Game.Components.UI;
 using Game.Localization;

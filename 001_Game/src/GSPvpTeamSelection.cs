@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Engine.Assets;
 using Game.Components.UI;
 // Other
 using Ixtarex.Util;
@@ -55,7 +54,7 @@ public class GSPvpTeamSelection : GSTeamSelection {
         TeamSelectionUI.Setup(mInitialMFData);
         TeamSelectionUI.Push();
         TeamSelectionUI.OnStartButtonClicked += OnStartBattle;
-		TeamSelectionUI.AnimateCloseList(speed:1);
+		TeamSelectionUI.AnimateCloseList(durationMS:1);
 		FreemiumBarController.Instance.TransitionTo(Game.Localization.ENTRY.MINIFIG_SELECTION_TITLE, FreemiumBarVisualState.Standard);
 
     }

@@ -122,7 +122,7 @@ namespace Game
 			string title = Localization.ENTRY.SET_DETAILS_TITLE;
 			FreemiumBarElementType[] visibleElements =
 			{
-				FreemiumBarElementType.None
+				FreemiumBarElementType.SoftCurrency
 			};
 
 			FreemiumBarController freemiumBar = FreemiumBarController.Instance;

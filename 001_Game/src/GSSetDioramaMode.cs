@@ -27,9 +27,9 @@ namespace Game
         {
 			CurrentTheme = dioramaTheme == ThemeID.None ? SetDioramaController.Instance.DefaultDiorama : dioramaTheme;
             // This assignment overwrites the one above, so a constructor called with ThemeID.None
-            // always starts on Town. The DefaultDiorama getter is still evaluated for that case
+            // always starts on City. The DefaultDiorama getter is still evaluated for that case
             // and its result is discarded.
-            CurrentTheme = dioramaTheme == ThemeID.None ? ThemeID.Town : dioramaTheme;
+            CurrentTheme = dioramaTheme == ThemeID.None ? ThemeID.City : dioramaTheme;
 
             TrackingScreen = TRACKING_SCREEN.TRACKING_SCREEN_NEIGHBOURHOODS;
         }
@@ -53,7 +53,7 @@ namespace Game
 
         private void OnEaseInComplete()
         {
-            UIRootNode.Instance.GetLayer(UILayer.CustomUI).MouseChildren = true;
+            UIRootNode.Instance.GetLayer(UILayer.OverHud).MouseChildren = true;
         }
 
         protected override void OnStateStopped()
@@ -132,7 +132,7 @@ namespace Game
             
             // Minimizing the app cancels any tool drag in progress, so a drag cannot stay
             // half-finished.
-            GameApplication.Instance.World.AppMinimized += OnAppMinimized;
+            GameApplication.Instance.AppMinimized += OnAppMinimized;
         }
 
         private void OnAppMinimized()
@@ -146,10 +146,10 @@ namespace Game
             RemoveUIListeners();
             mViewController.Despawn();
             SetDioramaController.Instance?.RemoveDiorama();
-            GameApplication.Instance.World.AppMinimized -= OnAppMinimized;
+            GameApplication.Instance.AppMinimized -= OnAppMinimized;
             // Input is restored here in case the state is suspended during an ease-in that would
             // otherwise leave the UI layer locked.
-            if (UIRootNode.Instance != null) UIRootNode.Instance.GetLayer(UILayer.CustomUI).MouseChildren = true;
+            if (UIRootNode.Instance != null) UIRootNode.Instance.GetLayer(UILayer.OverHud).MouseChildren = true;
         }
 
         private void OnSetDioramaClicked(string storeId)
@@ -158,7 +158,7 @@ namespace Game
             // generic coming-soon popup.
             if (GameDatabase.Instance.TryGetSetItem(storeId) != null)
             {
-                GameStateManager.Instance.GoToState<GSSetDetailsMode>(new GSSetDetailsMode(storeId));
+                GameStateManager.Instance.GoToState<GSSetDetailsMode>(new GSSetDetailsMode(storeId, false));
                 if (SetDioramaController.Instance.CurrentSet != null)
                 {
                     SetDioramaController.Instance.CurrentSet.GameObject.Enabled = false;
@@ -195,7 +195,7 @@ namespace Game
                 GameSoundManager.Instance.PlaySound("play_menu_select");
                 // UI input stays blocked until OnEaseInComplete, so taps cannot reach
                 // half-animated cards.
-                UIRootNode.Instance.GetLayer(UILayer.CustomUI).MouseChildren = false;
+                UIRootNode.Instance.GetLayer(UILayer.OverHud).MouseChildren = false;
 
                 CurrentTheme = current;
                 SetDioramaController.Instance.SpawnDiorama(CurrentTheme);

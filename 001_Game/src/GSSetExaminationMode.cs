@@ -5,12 +5,11 @@ using UserInterface;
 using static OizysManager;
 using GL = Game.Localization;
 using GAME_LOCALE = Game.Localization.ENTRY;
-using GameDLC;
 using Newtonsoft.Json;
 using System.Timers;
 using lannelia;
 using Ixtarex.Engine.UI.Flash.Display;
-using static InputManagerComponent;
+using static Game.InputManagerComponent;
 
 namespace Game
 {

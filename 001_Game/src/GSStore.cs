@@ -31,12 +31,12 @@ namespace Game
         private Components.UI.NotEnoughResourcesPopupController mNECPopup;
 
         private Components.UI.NotificationPopupController mDelayedIAPPopup =
-            new Components.UI.NotificationPopupController(UILayer.HighPriority);
+            new Components.UI.NotificationPopupController(UILayer.Popup);
 
         private SpendConfirmationPopupController mSpendPopup;
 
         private NotificationPopupController mAltTransactionPopup =
-            new NotificationPopupController(UILayer.HighPriority);
+            new NotificationPopupController(UILayer.Popup);
 
         /// <summary>
         /// Tracking ID for the current purchase attempt. Empty if not attempting
@@ -48,7 +48,7 @@ namespace Game
             // Only the Gems category counts as the real-money shop for tracking; every other
             // category reports the general shop screen.
             return mController.CurrentCategory == StoreType.Gems
-                ? TRACKING_SCREEN.TRACKING_SCREEN_IAP_SHOP
+                ? TRACKING_SCREEN.TRACKING_SCREEN_IAP_STORE
                 : TRACKING_SCREEN.TRACKING_SCREEN_SHOP;
         }
 
@@ -183,7 +183,7 @@ namespace Game
                         args.Result >= IAPError.UnableToPurchaseOfferAtThisTime)
                     {
                         mAltTransactionPopup =
-                            new NotificationPopupController(UILayer.HighPriority);
+                            new NotificationPopupController(UILayer.Popup);
                         mAltTransactionPopup.PushOnTop();
                         mAltTransactionPopup.SetTitle(STORE.PURCHASE_LIMIT_TITLE);
                         mAltTransactionPopup.SetDescription(args.ErrorMsg);
@@ -192,7 +192,7 @@ namespace Game
                     else
                     {
                         mAltTransactionPopup =
-                            new NotificationPopupController(UILayer.HighPriority);
+                            new NotificationPopupController(UILayer.Popup);
                         mAltTransactionPopup.PushOnTop();
                         mAltTransactionPopup.SetTitle(STORE.PURCHASE_FAILED_TITLE);
                         mAltTransactionPopup.SetDescription(STORE.PURCHASE_FAILED_DESC,
@@ -280,7 +280,7 @@ namespace Game
         {
             mAltTransactionPopup?.QueuePop();
             //Then show a normal "Your item will show up later" popup.
-            mDelayedIAPPopup = new NotificationPopupController(UILayer.HighPriority);
+            mDelayedIAPPopup = new NotificationPopupController(UILayer.Popup);
             mDelayedIAPPopup.PushOnTop();
             mDelayedIAPPopup.SetTitle(ENTRY.INBOX_DELAYED_IAP_TITLE);
             mDelayedIAPPopup.SetDescription(ENTRY.INBOX_DELAYED_IAP_DESC);
@@ -337,7 +337,7 @@ namespace Game
 
                 //Show a pop up waiting for the transaction to go through.
                 mAltTransactionPopup =
-                    new NotificationPopupController(UILayer.HighPriority);
+                    new NotificationPopupController(UILayer.Popup);
                 mAltTransactionPopup.PushOnTop();
                 mAltTransactionPopup.SetTitle(STORE.STORE_TRANSACTION_TITLE);
                 mAltTransactionPopup.SetDescription(STORE.STORE_TRANSACTION_PROGRESS);

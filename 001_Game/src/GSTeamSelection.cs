@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using UserInterface;
 using static Game.Components.UI.LoadingScreenControllerComponent;
 using Game.Components.UI.Data;
-using TorNet.Common;
 using Game.Localization;
 
 namespace Game
@@ -149,7 +148,7 @@ namespace Game
 							campaignData.SharedMinifigIds[guestData.PlayerCredentials] = mfStoreIds;
 						}
 
-						AchievementManager.Instance.UpdateAchievements(ActivitySubType.UsedSharedMinifig, 1, saveToServer: true);
+						AchievementManager.Instance.UpdateAchievements(ActivitySubType.UsedSharedMinifig, 1, updateNotifications: true);
 					}
 
 					var templateName = actionPhaseDataManager.CurrentBattle.BattleFieldTemplatePath;

@@ -3,7 +3,6 @@ using Game.Components.UI;
 using Ixtarex.Engine;
 using Ixtarex.VSS;
 using LogUtils = Common.LogUtils;
-using SMM = Common.ServerMessage.ServerMessageManager;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -118,7 +117,7 @@ namespace Game
 
                     LobbyCameraController lobbyCameraController = rotationParent.GetComponent<LobbyCameraController>();
                     if ( lobbyCameraController != null )
-                        lobbyCameraController.StartAutoRotateCamera(toTargetRotation.ToEulerDeg() * Vector3.Up);
+                        lobbyCameraController.StartAutoRotateCamera(toTargetRotation.ToEulerDeg() * Vector3.Up, lobbyCameraController.AutoRotateDuration);
                     break;
                 }
             }
@@ -160,7 +159,7 @@ namespace Game
             // a popup that was just pushed.
             if (uiPopupMgr.ActivePopupCount == 0 && stateCmp != null && (stateCmp.StateToLoad is GSTownSquare || !stateCmp.RefObject.ExtraStatesInStack.Any()))
             {
-                if (!TutorialManager.Instance.CheckAndStartTutorials(TutorialSystem.RequiredScreen.PipTown, null))
+                if (!TutorialManager.Instance.CheckAndStartTutorials(RequiredScreen.PipTown, null))
                 {
                     PanToUnbuiltBuilding();
                 }
@@ -195,7 +194,7 @@ namespace Game
 
             PlayerProfile.Instance.CampaignProfileData.CheckAllCampaignUnlockRequirements();
             PlayerProfile.Instance.ProfileFieldsData.GivePendingRewards();
-            TutorialManager.Instance.CheckAndLoadTutorial(TutorialSystem.RequiredScreen.PipTown, false);
+            TutorialManager.Instance.CheckAndLoadTutorial(RequiredScreen.PipTown, false);
 
             Components.UI.FreemiumBarController.Instance?.Hide();
             if(Components.UI.BottomBarController.Instance != null) Components.UI.BottomBarController.Instance.Visible = false;

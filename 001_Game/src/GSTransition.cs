@@ -9,7 +9,7 @@ using Game.Components.UI;
 
 namespace Game
 {
-	[Ixtarex.Engine.Component(componentDisplayName: "Game State/GSTransitionComponent", hideInInspector: true)]
+	[Ixtarex.Engine.Component("Game State/GSTransitionComponent", true)]
 	public class GSTransitionComponent : ObjectHolderComponent<GSTransition>
 	{
 		public GameState StateToLoad

@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Game;
-using Game.PlayerProfileComponents;
 using Common;
 using Game.Components.UI;
 using System.Collections.Generic;

@@ -1,9 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
-using Game.Database;
-using UserInterface.Widgets;
 using LogUtils = Common.LogUtils;
-using Game.Database.ObjectTypes;
 using Ixtarex.Collections;
 using Newtonsoft.Json;
 
@@ -12,7 +9,7 @@ namespace Game
 	/// <summary>
 	/// Abstract base component that game components derive from. It adds no members.
 	/// </summary>
-	[Component("Game/GameBaseComponent", isAbstract = true)]
+	[Component("Game/GameBaseComponent", true)]
 	public class GameComponent : Component
 	{
 

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Input;
 using Ixtarex.Templates;
 using Common;
 using System.Runtime.Serialization.Json;

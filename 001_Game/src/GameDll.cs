@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Geometry;
-using Ixtarex.Engine.Instrumentation;
 using Ixtarex.Util;
 
 namespace Game

@@ -11,8 +11,8 @@ namespace Game
 {
   public class GameState
   {
-    protected TrackingManagerComponent.TRACKING_SCREEN TrackingScreen;
-    public virtual TrackingManagerComponent.TRACKING_SCREEN GetTrackingScreen() => TrackingScreen;
+    protected TRACKING_SCREEN TrackingScreen;
+    public virtual TRACKING_SCREEN GetTrackingScreen() => TrackingScreen;
 
     public string PointcutLocation { get; protected set; }
 
@@ -52,9 +52,9 @@ namespace Game
     }
     private void TornetServer_StateChangedEvent(object sender, LorsaRa.StateChangedEventArgs e )
     {
-      if( e.NewState == LorsaRa.ClientServerInterface.State.Authorized )
+      if( e.NewState == LorsaRa.ClientServerInterface.State.Running )
       {
-        if( e.PreviousState == LorsaRa.ClientServerInterface.State.Connecting )
+        if( e.PreviousState == LorsaRa.ClientServerInterface.State.StartingUp )
         { 
           // A first connection that follows a lost session still sends the player back to the town
           // square.
@@ -62,12 +62,12 @@ namespace Game
           {
             HandleDisconnect();
           }
-          TrackingEventHelper.CreateServerConnectEvent( TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_SUCCESS);
+          TrackingEventHelper.CreateServerConnectEvent( TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_SUCCESS);
         }
         else if( PlayerProfile.Instance.IsInit && e.PreviousState == LorsaRa.ClientServerInterface.State.Reconnecting)
         {
           // reconnect when the player has already loaded in
-          TrackingEventHelper.CreateServerConnectEvent( TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_RESUMED_SUCCESS : TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_HARD_RECONNECT_SUCCESS);
+          TrackingEventHelper.CreateServerConnectEvent( TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_PAUSED_RECONNECT_SUCCESS : TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_RECONNECT_SUCCESS);
           mRecentlyResumed = false;
         }
       }
@@ -90,18 +90,18 @@ namespace Game
           // server-side drop.
           if(OnlineUtils.HasConnectivity())
           {
-            TrackingEventHelper.CreateServerConnectEvent(TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_RESUMED_FAILURE : TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_HARD_RECONNECT_FAILURE);
+            TrackingEventHelper.CreateServerConnectEvent(TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_PAUSED_RECONNECT_FAIL : TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_RECONNECT_FAIL);
             // A failed reconnect records two events: the reconnect failure, then the hard
             // disconnect.
-            TrackingEventHelper.CreateServerConnectEvent( TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_HARD_DISCONNECT );
+            TrackingEventHelper.CreateServerConnectEvent( TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_HARD_DISCONNECT );
             mRecentlyResumed = false;
           }
         }
-        else if( e.PreviousState == LorsaRa.ClientServerInterface.State.Connecting )
+        else if( e.PreviousState == LorsaRa.ClientServerInterface.State.StartingUp )
         {
           if(OnlineUtils.HasConnectivity())
           {
-            TrackingEventHelper.CreateServerConnectEvent( TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_FAILURE );
+            TrackingEventHelper.CreateServerConnectEvent( TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_FAILURE );
           }
         }
         if(this.ShouldShowDisconnectionPopup())
@@ -109,15 +109,15 @@ namespace Game
           TorNetServerManager.Instance.SpawnDisconnectedPopup();
         }
       } 
-      else if( e.NewState == LorsaRa.ClientServerInterface.State.Authorizing )
+      else if( e.NewState == LorsaRa.ClientServerInterface.State.StartingUp )
       {
-        // Going from Authorized back to Authorizing counts as a disconnect that was recovered from
+        // Going from Running back to StartingUp counts as a disconnect that was recovered from
         // on its own.
-        if( e.PreviousState == LorsaRa.ClientServerInterface.State.Authorized )
+        if( e.PreviousState == LorsaRa.ClientServerInterface.State.Running )
         {
           if( OnlineUtils.HasConnectivity() )
           {
-            TrackingEventHelper.CreateServerConnectEvent(TrackingEventHelper.TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_RESUMED_HARD_DISCONNECT : TrackingEventHelper.TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_HARD_DISCONNECT_SUCCESS);
+            TrackingEventHelper.CreateServerConnectEvent(TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_GAME_SERVER, mRecentlyResumed ? TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_PAUSED_SOFT_DISCONNECT : TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_SOFT_DISCONNECT);
           }
         }
       }

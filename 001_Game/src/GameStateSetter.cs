@@ -6,7 +6,7 @@ namespace Game
 	/// Stub component for setting the game state on Component.Start().
 	/// </summary>
 	[Ixtarex.Engine.Component(
-		componentDisplayName: "Game State/", hideInInspector: false)]
+		"Game State/", false)]
 	public sealed class GameStateSetter : GameComponent
 	{
 		[System.ComponentModel.Description("Sets the current state to this value if one doesn't already exist.")]

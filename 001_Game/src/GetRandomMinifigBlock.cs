@@ -1,4 +1,3 @@
-using Ixtarex.Polaris.GameServices;
 using Ixtarex.Sequences;
 using System.Collections.Generic;
 using System.Linq;

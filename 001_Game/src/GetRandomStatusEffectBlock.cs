@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Polaris.GameServices;
 using Ixtarex.Sequences;
 using System;
 using System.Collections.Generic;

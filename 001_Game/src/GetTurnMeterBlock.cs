@@ -1,5 +1,4 @@
 using Ixtarex.Sequences;
-using Ixtarex.VSSFramework;
 using System;
 using System.Linq;
 

@@ -1,8 +1,7 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GraphicsSystem;
+using static Ixtarex.Engine.GraphicsSystem;
 using Math = System.Math;
-using IDrawable = Ixtarex.Engine.GraphicsSystem.IDrawable;
 
 namespace Game
 {
@@ -314,7 +313,7 @@ namespace Game
                 if (mSceneTarget != null && !mCurrentTarget.IsScreenTarget)
                 {
                     UpdateMaterialParameters(mGhostingEffect);
-                    const PixelFormat SIMPLE_BLUR_FORMAT = PixelFormat.A8R8G8B8;
+                    const PixelFormat SIMPLE_BLUR_FORMAT = PixelFormat.R8G8B8A8UNorm;
                     const int SIMPLE_BLUR_SIZE = 512;
                     const DepthFormat DEPTH_FORMAT = DepthFormat.Depth16;
 

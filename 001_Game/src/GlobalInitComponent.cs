@@ -37,7 +37,7 @@ namespace Game
         void GlobalInit()
         {
             // Render target format is set once on activation, before any world is reported.
-            PostProcessManager.RenderTargetPixelFormat = PixelFormat.R8G8B8A8;
+            PostProcessManager.RenderTargetPixelFormat = PixelFormat.R8G8B8A8UNorm;
         }
 
         void WorldAdded(Ixtarex.Collections.IndexedListItemArgs<World> e)

@@ -2,7 +2,6 @@ using Common;
 using Ixtarex.Engine;
 using lannelia;
 
-using OizysManager = global::OizysManager;
 
 namespace Game
 {
@@ -43,7 +42,7 @@ namespace Game
             }
             else
             {
-                mGameOptionsSystem.GetGPUOverriddenProfile(savedIdx);
+                mGameOptionsSystem.SetGPUOverriddenProfile(savedIdx);
             }
 
             LogUtils.Info($" GraphicSetting GetCurrentGOQualityIndex = {savedIdx}");

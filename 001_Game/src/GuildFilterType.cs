@@ -1,4 +1,3 @@
-using Om.Sas.AppGuild;
 
 namespace Game
 {

@@ -1,8 +1,6 @@
 using Common;
-using Ixtarex.Animation;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
-using Ixtarex.Math;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

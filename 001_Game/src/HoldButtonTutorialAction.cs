@@ -1,6 +1,6 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
-using Ixtarex.Engine.SWFComponent;
+using static Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.SWFComponent;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface;
 
@@ -69,7 +69,7 @@ namespace Game
             }
             else
             {
-                TouchEventArgs touchArgs = new TouchEventArgs(TouchEventArgs.TouchType.TouchOut, true, true, args.TouchID, true, default(Vector2), default(Vector2));
+                TouchEventArgs touchArgs = new TouchEventArgs(TouchEventArgs.TouchType.OUT, true, true, args.TouchID, true, default(Vector2), default(Vector2));
                 ((InteractiveObject)ClickedTarget)?.DispatchTouchOut(touchArgs);
 
                 InputManagerComponent.Instance?.ClearAllTouches();
@@ -88,7 +88,7 @@ namespace Game
             if (ClickedTarget != null)
             {
                 ((InteractiveObject)ClickedTarget)?.DispatchTouchOut(args);
-                TouchEventArgs endArgs = new TouchEventArgs(TouchEventArgs.TouchType.TouchEnd, true,true,args.TouchID,true, default(Vector2), args.StagePos);
+                TouchEventArgs endArgs = new TouchEventArgs(TouchEventArgs.TouchType.END, true,true,args.TouchID,true, default(Vector2), args.StagePos);
                 ((InteractiveObject)ClickedTarget)?.DispatchTouchEnd(endArgs);
                 ClickedTarget = null;
 
@@ -107,7 +107,7 @@ namespace Game
                 SwfButtonSimple button = ClickedTarget?.Parent as SwfButtonSimple;
                 if (button.HeldTime >= TouchManager.HOLD_DELAY)
                 {
-                    TouchEventArgs touchArgs = new TouchEventArgs(TouchEventArgs.TouchType.TouchHold, true, true, 0, false, default(Vector2), default(Vector2));
+                    TouchEventArgs touchArgs = new TouchEventArgs(TouchEventArgs.TouchType.HOLD, true, true, 0, false, default(Vector2), default(Vector2));
                     ((InteractiveObject)ClickedTarget)?.DispatchTouchHold(touchArgs);
 
                     if (!mIsInSecondLife)

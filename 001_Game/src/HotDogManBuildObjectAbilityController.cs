@@ -1,10 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Level;
-using Ixtarex.Physics;
-using Ixtarex.Sound;
 using lannelia;
-using oizys.Ability;
-using oizys.Debugging;
 using Ixtarex.Sequences;
 
 namespace Game

@@ -1,12 +1,10 @@
-using Game.Reward;
-using GameTracking;
+using static Game.Reward;
 using Ixtarex.Engine;
-using Ixtarex.Engine.LocalizationExtensions;
+using static Ixtarex.Engine.LocalizationExtensions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tracking;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Game.Localization;
 using System.Collections.Generic;
-using Ixtarex.Engine.Instrumentation;
 using Ixtarex.Util;
 using Common;
 using System.ComponentModel;
@@ -11,7 +10,7 @@ using System;
 
 namespace Game
 {
-	[Component(path: "World/Scene/IconDatabase", false)]
+	[Component("World/Scene/IconDatabase", false)]
 	public class IconDatabase : GameComponent
 	{
 		private List<IconIdPath> mItems;
@@ -28,8 +27,8 @@ namespace Game
 		/// <returns>Icon path.</returns>
 		public static string GetPathForIcon(IconId icon) => Instance?.mItems?.Where(i => i.IconId == icon)?.FirstOrDefault()?.Path;
 
-		[Editor(editor: CustomEditor.ComponentList, catName: "Database")]
-		[DataBridgeTransient, FileName(filter: "Images", extension: " *.png;*.tga")]
+		[Ixtarex.Util.Editor(editor: CustomEditor.ComponentList, catName: "Database")]
+		[DataBridgeTransient, FileName("Images", " *.png;*.tga")]
 		public List<IconIdPath> Items
 		{
 			get
@@ -107,7 +106,7 @@ namespace Game
 			[DataBridgeTransient]
 			public IconId IconId { get; private set; }
 
-			[FileName(filter: "Images", extension: " *.png;*.tga")]
+			[FileName("Images", " *.png;*.tga")]
 			[DataBridgeTransient]
 			public string Path { get; set; } = string.Empty;
 

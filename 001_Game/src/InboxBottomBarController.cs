@@ -28,7 +28,7 @@ namespace Game
 			View.Radio.OnSelectedButtonChanged += OnRadioTapped;
 			
 			// Added to the layer before the widths are set, so the text width can be measured.
-			UIRootNode.Instance.AddToLayer(UserInterface.UILayer.kTop, View);
+			UIRootNode.Instance.AddToLayer(UserInterface.UILayer.Menu, View);
 
 			// Each tab is sized to its text plus 20 px of padding, then its bounds are regenerated
 			// so the hit area matches.
@@ -42,7 +42,7 @@ namespace Game
 
 		public void Cleanup()
 		{
-			UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.kTop, View);
+			UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Menu, View);
 		}
 		
 		public void Resize(float width)
@@ -67,7 +67,7 @@ namespace Game
 			View.Radio.X = View.BG.Width - View.Radio.Width - 20;
 
 			LayoutUtils.LegoAnchor(View, HorizontalAnchor.RIGHT, 20, true);
-			LayoutUtils.LegoAnchor(View, VerticalAnchor.BELOW_TITLE, 10, true);
+			LayoutUtils.LegoAnchor(View, VerticalAnchor.TOP, 10, true);
 		}
 		
 		private void SetSelectedRadio(string target)

@@ -35,7 +35,7 @@ namespace Game
         {
             View = new MessageBar();
             View.Btn.ButtonTap += OnRewardTapped;
-            UIRootNode.Instance.AddToLayer(UILayer.IN_GAME_LAYER, View);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, View);
             View.MessageBounds.Init(typeof(MessageBarBodyTextField), new VerticalLayout());
             View.MessageBounds.OnItemSet += OnMessageSet;
             View.MessageBounds.List.Snap = false;
@@ -115,7 +115,7 @@ namespace Game
 
         public void Cleanup()
         {
-            UIRootNode.Instance.RemoveFromLayer(UILayer.IN_GAME_LAYER, View);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, View);
         }
 
         private void FormatTuna(SecuredGiftMessageData data)
@@ -231,7 +231,7 @@ namespace Game
             if (File.Exists(localPath))
             {
                 View.Header.Visible = true;
-                View.Header.SwapImage(GetAssetPath(assetId), UIUtils.MovieClipScaleMode.SCALE_TO_FIT);
+                View.Header.SwapImage(GetAssetPath(assetId), UIUtils.MovieClipScaleMode.ConstrainAll);
             }
             else
             {
@@ -254,7 +254,7 @@ namespace Game
         private async Task<bool> DownloadHeaderImageAsync(string assetId)
         {
             GaiaRequest resp = await OizysManager.GetSystem<GaiaSystem>().GetAssetURLAsync(assetId);
-            if (resp.ResponseCode == GaiaSystem.ResponseCode.OK)
+            if (resp.ResponseCode == GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL)
             {
                 string url = resp.GetResponseStr();
                 // GetResponse blocks this async method until the server replies. The body is read
@@ -297,7 +297,7 @@ namespace Game
         {
             if (mData == null) return;
             var tf = sender as MessageBarBodyTextField;
-            tf.AntiSpillType = AntiSpillType.HSCALE;
+            tf.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             tf.SetText(mData.Message);
         }
 
@@ -319,7 +319,7 @@ namespace Game
                 item.ExpandBtn.Visible = false;
                 item.Placeholder.Visible = true;
                 var reward = mData.Items.ElementAt(index);
-                item.Placeholder.SwapCollectibleClipWithAmount(reward.Item1, reward.Item2);
+                CollectibleClipUtils.SwapCollectibleClipWithAmount(item.Placeholder, reward.Item1, reward.Item2);
             }
 
         }

@@ -75,7 +75,7 @@ namespace Game
 					try
 					{
 						JToken messageType;
-						JToken messageData;
+						JToken messageData = null;
 
 						//Tempos can either come as a message from Hermes or as a daily gift incentive from CDN
 						//Ignore CDN type

@@ -10,7 +10,7 @@ namespace Game
     [SequenceBlock("Increment Variable", "Action/Lego")]
     public class IncrementVariableBlock : ActionBlock
     {
-        public SequenceProperty IncrementValue;
+        public SequenceProperty<int> IncrementValue;
 
         Connection OutConnection;
         Connection ObjectConnection;

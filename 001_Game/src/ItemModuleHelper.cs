@@ -69,7 +69,7 @@ public class ItemModuleHelper
 
         {
             MovieClip image = ((DisplayObjectContainer)Module.GetChildByName<MovieClip>("ImageContainer")).GetChildByName<MovieClip>("Image");
-            if (UIUtils.LoadImageFromURI(imagePath, image, UIUtils.MovieClipScaleMode.STRECH))
+            if (UIUtils.LoadImageFromURI(imagePath, image, UIUtils.MovieClipScaleMode.ConstrainAll))
             {
                 DisplayObject loadedImage = image.GetChildByName("LoadImageFromURI.Name");
                 // Moves the loaded image up by its own height, which lines its bottom edge up with
@@ -88,10 +88,10 @@ public class ItemModuleHelper
             ((DisplayObjectContainer)Module).GetChildByName("RarityTag").Visible = false;
         }
         else {
-            UIUtils.LoadImageFromURI(tierImage, (DisplayObjectContainer)Module.GetChildByName<MovieClip>("RarityTag"), UIUtils.MovieClipScaleMode.STRECH);
+            UIUtils.LoadImageFromURI(tierImage, (DisplayObjectContainer)Module.GetChildByName<MovieClip>("RarityTag"), UIUtils.MovieClipScaleMode.ConstrainAll);
         }
 
-        UIUtils.LoadImageFromURI(backerImage, (DisplayObjectContainer)Module.GetChildByName<MovieClip>("BackerImage"), UIUtils.MovieClipScaleMode.STRECH);
+        UIUtils.LoadImageFromURI(backerImage, (DisplayObjectContainer)Module.GetChildByName<MovieClip>("BackerImage"), UIUtils.MovieClipScaleMode.ConstrainAll);
 
         // Only the local parameter gets this fallback; RarityString stays empty, so the VFX
         // switches pick no rarity case for such a tile.

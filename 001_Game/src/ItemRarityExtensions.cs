@@ -1,7 +1,6 @@
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Engine;
-using static Game.GamePlayConstants;
 using Common;
 
 namespace Game

@@ -1,4 +1,3 @@
-using Ixtarex.Animation;
 using Ixtarex.Engine;
 using Common;
 

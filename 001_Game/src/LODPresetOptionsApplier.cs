@@ -4,7 +4,7 @@ using Ixtarex.Engine;
 
 namespace Game
 {
-    [Component(InstanceClassName = "Config/Game Option/LODPresetOptionsApplier", GenerateSampleXml = false)]
+    [Component("Config/Game Option/LODPresetOptionsApplier", false)]
     public class LODPresetOptionsApplier : GameComponent
     {
         public override void OnPostStart()

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.SWFComponent;
+using static Ixtarex.Engine.SWFComponent;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Transitions;
 using Common;
 using Ixtarex.Util;
 using Game.Utils;
@@ -117,7 +116,7 @@ namespace Game
 		{
 			// Pre-update listeners, the orientation poll and the base update all run only in Play
 			// mode.
-			if(GameApplication.Instance?.World?.PlayMode == PlayMode.Play)
+			if(GameApplication.Instance?.World?.PlayMode == PlayMode.Playing)
 			{
 				if (OnPreUpdate != null)
 				{
@@ -130,7 +129,7 @@ namespace Game
 		
 		public override void OnEditorUpdate()
 		{
-			if(GameApplication.Instance?.World?.PlayMode != PlayMode.Play)
+			if(GameApplication.Instance?.World?.PlayMode != PlayMode.Playing)
 			{
 				base.OnEditorUpdate();
 			}

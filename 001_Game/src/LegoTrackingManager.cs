@@ -5,7 +5,6 @@ using System.IO;
 using Ixtarex.Util;
 using Ixtarex.Engine;
 using Common;
-using Oizys.Diagnostics;
 
 namespace Game
 {

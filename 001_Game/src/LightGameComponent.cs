@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Util;
 using Ixtarex.Engine;
+using Component = Ixtarex.Engine.Component;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using Ixtarex.Sequences;

@@ -5,11 +5,10 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Util;
 using SwfInterface;
 using System;
-using UserInterface.Systems.Menu;
 
 namespace Game
 {
-    [Component(path: "World/LobbyCameraController", false)]
+    [Component("World/LobbyCameraController", false)]
     public class LobbyCameraController : Component
     {
         /// <summary>
@@ -392,10 +391,10 @@ namespace Game
 
             switch (touchEvent.Type)
             {
-                case TouchEventArgs.TouchType.TOUCH_BEGIN:
+                case TouchEventArgs.TouchType.BEGIN:
                     // Only the target phase is handled here. The same handler is also subscribed
                     // to the bubble phase, and those events fall through.
-                    if (touchEvent.Phase == EventPhase.TARGET)
+                    if (touchEvent.Phase == EventPhase.Target)
                     {
                         // If two fingers are on the screen, stop whatever we are doing and do the pinch thing.
                         if (mInputManager.GetTouchCount() > 1)
@@ -435,7 +434,7 @@ namespace Game
 
                     break;
 
-                case TouchEventArgs.TouchType.TOUCH_MOVE:
+                case TouchEventArgs.TouchType.MOVE:
                     // Drags only rotate when the touch began on this target, and only with exactly
                     // one finger down.
                     if (mState.IsSet(StateID.TouchTarget))
@@ -452,7 +451,7 @@ namespace Game
 
                     break;
 
-                case TouchEventArgs.TouchType.TOUCH_END: {
+                case TouchEventArgs.TouchType.END: {
                         // Only lifting the primary finger ends the touch-target state.
                         if (touchEvent.PrimaryTouch)
                         {

@@ -1,11 +1,8 @@
 using Common;
-using Ixtarex.Animation;
 using Ixtarex.Engine;
-using Ixtarex.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System;
-using static Game.CameraDirector;
 
 namespace Game
 {
@@ -97,7 +94,7 @@ namespace Game
                 // when the battle is not sped up.
                 if ( Report.User.IsPlayerTeam && SlowMoAtAnimationStart && LastEnemy && ActionPhaseManager.Instance.BattleSpeed <= ActionPhaseManager.Instance.DefaultSpeed)
                 {
-                    CameraDirector.ForceAnimateAbility( MainTarget.WorldPosition );
+                    CameraDirector.ForceAnimateAbility( MainTarget.WorldPosition, 1f );
                     ActionPhaseManager.Instance.SlowMotionMultiplier = 0.3f;
                     GameSoundManager.Instance.GlobalAudioActor.SetState( "state_battle", "st_battlestate_epic_final_move" );
                     var gac = base.World.GetGlobalComponent<Ixtarex.VSS.AudioGlobalActorComponent>();
@@ -122,7 +119,7 @@ namespace Game
 
                 if ( is_player && !SlowMoAtAnimationStart && LastEnemy && ActionPhaseManager.Instance.BattleSpeed <= ActionPhaseManager.Instance.DefaultSpeed)
                 {
-                    CameraDirector.ForceAnimateAbility( MainTarget.WorldPosition );
+                    CameraDirector.ForceAnimateAbility( MainTarget.WorldPosition, 1f );
                     ActionPhaseManager.Instance.SlowMotionMultiplier = 0.3f;
                     GameSoundManager.Instance.GlobalAudioActor.SetState( "state_battle", "st_battlestate_epic_final_move" );
                     var gac = base.World.GetGlobalComponent<Ixtarex.VSS.AudioGlobalActorComponent>();

@@ -1,11 +1,9 @@
-using Game.Reward;
-using GameTracking;
+using static Game.Reward;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tracking;
 
 namespace Game
 {

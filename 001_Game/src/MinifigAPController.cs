@@ -5,7 +5,7 @@ using Ixtarex.Engine;
 
 namespace Game
 {
-    [Component("Action Phase/MinifigAPController", persistent: false)]
+    [Component("Action Phase/MinifigAPController", false)]
     public class MinifigAPController : Ixtarex.Engine.Component
     {
         #region Constants

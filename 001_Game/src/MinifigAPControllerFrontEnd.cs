@@ -1,19 +1,15 @@
 using Common;
 using Ixtarex.Engine;
-using Game.Compression;
 using System;
 using System.Collections.Generic;
-using TornDotNet;
 using static Game.GameDatabase;
 using Game.Components.UI;
-using Game.Components.Sound;
 using UserInterface;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Tween;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Animation;
 using System.Linq;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 
 namespace Game
 {
@@ -304,7 +300,7 @@ namespace Game
                     Vector2 health = GetScreenPosition(Vector3.Up * 0.25f);
                     
                     UIUtils.GenerateFloatingDigits((int)healing, health, new Vector2(rx, -120 + ry), 
-                        FloatingDigits.AnimationType.HealingCirc, 0xcb000);
+                        FloatingDigits.AnimationType.FloatUp, 0xcb000);
                 };
 
                 QueueFloatingText(generateDigits);
@@ -325,7 +321,7 @@ namespace Game
                 Vector2 health = GetScreenPosition(Vector3.Up * 0.25f);
                 // The amount is negated so damage reads as a negative number. Critical hits get a
                 // different colour.
-                UIUtils.GenerateFloatingDigits(-(int)damage, health, new Vector2(rx, -120 + ry), FloatingDigits.AnimationType.DamageCirc, isCriticalHit? (uint)0xee8e00 : 0xc90000);
+                UIUtils.GenerateFloatingDigits(-(int)damage, health, new Vector2(rx, -120 + ry), FloatingDigits.AnimationType.FallDown, isCriticalHit? (uint)0xee8e00 : 0xc90000);
                 LogUtils.Info($"{"GameObject"} has taken {damage} points of damage with {HP} remaining.");
             };
 
@@ -545,7 +541,7 @@ namespace Game
             Targeted = false;
             List<GameTask> tasks = new List<GameTask>
             {
-                new AnimateMinifigTask(GameObject, AnimClip.battle_die.ToString(), WillRevive? 3 : 1),
+                new AnimateMinifigTask(GameObject, AnimationName.kMinifigDie.ToString(), WillRevive? 3 : 1),
                 new GenericGameTask(() => GameObject.Enabled = false),
                 new GenericGameTask(() =>
                 {

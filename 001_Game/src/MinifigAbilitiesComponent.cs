@@ -77,7 +77,7 @@ namespace Game
 						//GX2 Hack due to lack of support for texture for texture rotation in AO2_Roll_Brick_ground
 						if(texture.Contains("brick_effects"))
 						{
-							tex.WrapMode = new TextureWrap(TextureWrap.Modes.ClampToBorder);
+							tex.WrapMode = TextureWrap.Clamp;
 						}
 						
 						// Each call adds to the list without checking for duplicates, so a
@@ -89,7 +89,7 @@ namespace Game
 
 		private void SpawnAbility(GameObject parent, string template)
 		{
-			var obj = parent.CreateObject(template);
+			var obj = TemplateUtils.CreateObject(parent, template);
 			PreloadAbilityTextures(template);
 			var abilities = obj.GetComponents<AbilityComponent>();
 			foreach (var ability in abilities)
@@ -107,7 +107,7 @@ namespace Game
 		/// </summary>
 		private void SpawnSetAbility(GameObject parent, string template, string setId, bool isEnemy)
 		{
-			GameObject go = parent.CreateObject(template);
+			GameObject go = TemplateUtils.CreateObject(parent, template);
 			string[] delimitedForConvert = template.Split('/');
 			string convertedWithoutType = delimitedForConvert[delimitedForConvert.Length - 1].Replace(".tx", "");	// Changes path to just "BandittoGloveSmash"
 			// If the set is unknown, the spawned object is still created but its abilities are

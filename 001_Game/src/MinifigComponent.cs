@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using glitch.scene;
 
 namespace Game
 {

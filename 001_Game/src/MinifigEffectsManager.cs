@@ -2,12 +2,11 @@ using Game;
 using Game.Components.UI;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation.Tween;
-using Manhattan.Data.Reports.Defs.Components.Combat;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UserInterface;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 
 namespace Game
 {

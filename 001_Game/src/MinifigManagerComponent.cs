@@ -6,6 +6,7 @@ using Common;
 using Game.Components.Notifications;
 using Game.Components.UI;
 using Ixtarex.Engine;
+using Component = Ixtarex.Engine.Component;
 using Ixtarex.Util;
 
 namespace Game

@@ -6,7 +6,6 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Common;
-using Ixtarex.WWM;
 
 namespace Game
 {

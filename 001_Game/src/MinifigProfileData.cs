@@ -121,10 +121,10 @@ namespace Game
                 {
                     if(mfData.Growth.Level >= item.Stats.LevelRequirement)
                     {
-                        return MinifigGear.SlotState.EquipReady;
+                        return MinifigGear.SlotState.Equippable;
                     }
                     //One ready to equip but level too low
-                    return MinifigGear.SlotState.LockedLevel;
+                    return MinifigGear.SlotState.LockedEquippable;
                 }
 
                 if(item.CanCraft(1, true))
@@ -132,10 +132,10 @@ namespace Game
                     //We can craft the recipe one
                     if(mfData.Growth.Level >= item.Stats.LevelRequirement)
                     {
-                        return MinifigGear.SlotState.CraftReady;
+                        return MinifigGear.SlotState.Craftable;
                     }
                     //Recipe ready but level too low
-                    return MinifigGear.SlotState.RecipeLockedLevel;
+                    return MinifigGear.SlotState.LockedCraftable;
                 }
             }
             return MinifigGear.SlotState.Empty;

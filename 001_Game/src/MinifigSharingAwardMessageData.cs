@@ -1,10 +1,8 @@
-using Game.Reward;
-using GameTracking;
+using static Game.Reward;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using Tracking;
 
 namespace Game
 {

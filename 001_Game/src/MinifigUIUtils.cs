@@ -1,20 +1,12 @@
 using Common;
 using Common.Text;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Geometry;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Game.Localization;
 using System.Collections.Generic;
 using System.Linq;
 using SwfInterface;
 using UserInterface;
-using UserInterface.Systems.MinifigCommon;
-using BitmapText.Component;
-using BitmapText.Components;
-using Ixtarex.Engine.Services;
-using Ixtarex.Services;
-using Ixtarex.Engine.Services.XP;
-using BitmapText.Systems;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace Game

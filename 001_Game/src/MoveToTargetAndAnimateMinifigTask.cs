@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Event;
 
 
 namespace Game

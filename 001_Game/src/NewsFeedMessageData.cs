@@ -4,7 +4,6 @@ using Newtonsoft.Json.Linq;
 using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
-using Tracking;
 using Common;
 
 namespace Game

@@ -9,20 +9,14 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using lannelia;
-using Ixtarex.Engine.Alchemy;
 using Game;
 using Game.Components.UI;
 using Game.Components.UI.Popups;
-using MonoTouch;
 using Newtonsoft.Json.Linq;
-using Attribute = oizys.Attribute;
 using UserInterface;
 using Debug = System.Diagnostics.Debug;
 using Object = System.Object;
-using Ixtarex.Engine.DataPersistence;
 using Common;
-using Game.Analytics;
-using Game.Components.UI.ShopStore;
 
 /// <summary>
 /// Component that owns the OnlineSystemManager, wires its native callbacks, forwards CRM popups and
@@ -90,7 +84,7 @@ public class OizysManager : Component
     /// <summary>
     /// Returns whether the OnlineSystemManager has been succesfully initialized.
     /// </summary>
-    public bool IsInitialized { get { return OnlineSystemManager.GetStatus() == lannelia.SystemManager.Status.Initialized; } }
+    public bool IsInitialized { get { return OnlineSystemManager.GetStatus() == (int)lannelia.OnlineSystemManager.BridgeStatus.INITIALIZED; } }
 
     /// <summary>
     /// Name of the Oizys configuration file.
@@ -175,7 +169,7 @@ public class OizysManager : Component
 
     /// <summary>
     /// Holds the goto redirect seen while a CRM popup is closing; it is run on the next Update
-    /// after the Closed state.
+    /// after the CLOSED state.
     /// </summary>
     private string cachedRedirect;
     public bool isNoFreeSpacePopupShown = false;
@@ -252,14 +246,14 @@ public class OizysManager : Component
         Action checkFreeSpaceAgain = () => { CheckFreeSpace(OnHasEnoughSpace, spaceRequired); };
         // The overlay cannot be dismissed by tapping outside, so the player can only leave through
         // a new space check.
-        NotificationPopupController popup = new NotificationPopupController(UILayer.URGENT_INFO_POPUP) { OverlayClosable = false };
+        NotificationPopupController popup = new NotificationPopupController(UILayer.OverTutorial) { OverlayClosable = false };
 
         Action popupSets = () =>
         {
-            popup.SetTitle(Localization.ENTRY.STORAGE_TITLE);
+            popup.SetTitle(Game.Localization.ENTRY.STORAGE_TITLE);
             // Shown in decimal megabytes, e.g. 40000000 bytes displays as 40.
-            popup.SetDescription(Localization.ENTRY.STORAGE_TEXT, spaceRequired/1000000);
-            popup.SetButtonText(Localization.ENTRY.BUTTON_OK);
+            popup.SetDescription(Game.Localization.ENTRY.STORAGE_TEXT, spaceRequired/1000000);
+            popup.SetButtonText(Game.Localization.ENTRY.BUTTON_OK);
         };
 
         popup.OnConfirm += checkFreeSpaceAgain;
@@ -340,10 +334,10 @@ public class OizysManager : Component
         {
             switch (args.ActionType)
             {
-                case CRMSystem.ActionType.Message:
+                case CRMSystem.ActionType.CRM_ACTION_POPUP:
                     GetSystemInternal<CRMSystem>().LaunchPopUp(args.JsonData);
                     break;
-                case CRMSystem.ActionType.DataUpdate:
+                case CRMSystem.ActionType.CRM_ACTION_GIFT_SECURED:
                     MoreAsync.FireAndForgetTask(TorNetServerManager.Instance.SendCheckPendingTransactions());
                     break;
                 default:
@@ -360,7 +354,7 @@ public class OizysManager : Component
     {
         UIPopupManager uiPopupManager = UIPopupManager.Instance;
 
-        if (state == PopupsSystem.PopupState.Closed)
+        if (state == PopupsSystem.PopupState.CLOSED)
         {
             JObject data = new JObject();
             GetSystemInternal<CRMSystem>().TriggerPointcut("close_popup", data.ToString());
@@ -375,11 +369,11 @@ public class OizysManager : Component
             // The redirect runs in Update rather than here, after the close has finished.
             triggerRedirectNextUpdate = true;
         }
-        else if (state == PopupsSystem.PopupState.Opening)
+        else if (state == PopupsSystem.PopupState.SHOWN)
         {
             uiPopupManager.PushOnTop(m_CRMOverlayPopup);
         }
-        else if (state == PopupsSystem.PopupState.Closing)
+        else if (state == PopupsSystem.PopupState.REDIRECT)
         {
             // Splits on the first colon only, so "goto:Shop_General" gives "goto" and
             // "Shop_General"; redirectMsg is assumed non-null here.
@@ -563,7 +557,7 @@ public class OizysManager : Component
         if (String.IsNullOrEmpty(mAlias) || force)
         {
             var resp = await GetSystemInternal<GaiaSystem>().AddAliasAsync();
-            if (resp.ResponseCode == lannelia.GaiaSystem.ResponseCode.OK)
+            if (resp.ResponseCode == lannelia.GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL)
             {
                 var aliasObj = Newtonsoft.Json.Linq.JObject.Parse(resp.GetResponseStr());
                 // Assumes the response JSON contains an "alias" field; a missing field throws
@@ -585,24 +579,24 @@ public class OizysManager : Component
 
         if (qualityProfile.Contains("Low"))
         {
-            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.Minimum;
-            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.Minimum;
+            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.LOW;
+            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.LOW;
         }
         else if (qualityProfile.Contains("Medium"))
         {
-            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.Medium;
-            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.Medium;
+            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.MEDIUM;
+            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.MEDIUM;
         }
         else
         {
-            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.High;
-            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.High;
+            settings.ThreadPoolConfiguration = ManhattanInitSettings.DeviceQualityConfig.HIGH;
+            settings.DecompressionConfiguration = ManhattanInitSettings.DeviceQualityConfig.HIGH;
         }
     }
 
     private void OnGaiaInit(object sender, GaiaSystem.GaiaRequestArgs args)
     {
-        if (args.Response.ResponseCode != GaiaSystem.ResponseCode.OK)
+        if (args.Response.ResponseCode != GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL)
         {
             LogUtils.Warning(string.Format("Gaia init failed with code: {0}", args.Response.ResponseCode));
         }
@@ -612,7 +606,7 @@ public class OizysManager : Component
 
     private void OnAuthComplete(object sender, GaiaSystem.AuthArgs args)
     {
-        if (args.Response.ResponseCode == GaiaSystem.ResponseCode.OK)
+        if (args.Response.ResponseCode == GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL)
         {
             TrackingEventHelper.CreateServerConnectEvent(TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_JANUS, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_SUCCESS);
         }
@@ -620,8 +614,8 @@ public class OizysManager : Component
         {
             LogUtils.Warning(string.Format("Auth failed with code: {0}, message: {1}", args.Response.ResponseCode, args.BannedMsg));
 
-            // Only FORBIDDEN is tracked as blocked; other failures are logged only.
-            if ((GaiaSystem.ResponseCode)args.Response.ResponseCode == GaiaSystem.ResponseCode.FORBIDDEN)
+            // Only REQUEST_FORBIDDEN is tracked as blocked; other failures are logged only.
+            if ((GaiaSystem.ResponseCode)args.Response.ResponseCode == GaiaSystem.ResponseCode.REQUEST_FORBIDDEN)
             {
                 TrackingEventHelper.CreateServerConnectEvent(TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_JANUS, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_BLOCKED);
             }
@@ -641,19 +635,19 @@ public class OizysManager : Component
             // then throw.
             OnlineFrameworkSystem.PrivacyErrorCodes response = await GetSystemInternal<OnlineFrameworkSystem>()
             .SetCoppaInfoAsync((uint)PlayerProfile.Instance.ProfileFieldsData.GetPlayerAge(), 
-                OnlineFrameworkSystem.GENDER.UNKNOWN, 
+                OnlineFrameworkSystem.GENDER.UNSPECIFIED, 
                 OnlineLibsUtilsSystemExt.GetCountryCodeWithCoppaOverride(GetSystem<OnlineLibsUtilsSystem>()));
 
             // Social networks are started only when the privacy call succeeds and the player is
             // not age-restricted; otherwise the result is false.
-            if (response == OnlineFrameworkSystem.PrivacyErrorCodes.kPRIVACY_NO_ERROR && !PlayerProfile.Instance.ProfileFieldsData.IsPlayerAgeRestricted())
+            if (response == OnlineFrameworkSystem.PrivacyErrorCodes.OPERATION_SUCCESS && !PlayerProfile.Instance.ProfileFieldsData.IsPlayerAgeRestricted())
             {
                 GetSystemInternal<SocialSystem>().InitSocialNetworks();
                 m_SocialSystemInitCompletionSource.SetResult(true);
             }
             else
             {
-                if (response != OnlineFrameworkSystem.PrivacyErrorCodes.kPRIVACY_NO_ERROR)
+                if (response != OnlineFrameworkSystem.PrivacyErrorCodes.OPERATION_SUCCESS)
                 {
                     LogUtils.Error($"Failed to set coppa info in OF error code {response}");
                 }
@@ -681,7 +675,7 @@ public class OizysManager : Component
         OnlineSystemManager.Update((UInt32)GameApplication.Instance.World.DeltaTime.Milliseconds);
         if (!m_OnlineSystemInitCompletionSource.Task.IsCompleted)
         {
-            if (OnlineSystemManager.GetStatus() == lannelia.SystemManager.Status.Initialized)
+            if (OnlineSystemManager.GetStatus() == (int)lannelia.OnlineSystemManager.BridgeStatus.INITIALIZED)
             {
                 m_OnlineSystemInitCompletionSource.SetResult(null);
             }

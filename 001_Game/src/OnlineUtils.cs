@@ -7,8 +7,8 @@ namespace Game
         public static bool HasConnectivity()
         {
             OnlineLibsUtilsSystem.ConnectivityType status = global::OizysManager.GetSystem<OnlineLibsUtilsSystem>().GetConnectivityType();
-            // Unknown-state results count as offline, as does NONE.
-            return (status != OnlineLibsUtilsSystem.ConnectivityType.NONE && status != OnlineLibsUtilsSystem.ConnectivityType.FAILED_TO_RETRIVE);
+            // Unknown-state results count as offline, as does NO_CONNECTIVITY.
+            return (status != OnlineLibsUtilsSystem.ConnectivityType.NO_CONNECTIVITY && status != OnlineLibsUtilsSystem.ConnectivityType.UNKNOWN_CONNECTIVITY);
         }
     }
 }

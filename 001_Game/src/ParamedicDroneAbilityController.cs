@@ -1,5 +1,4 @@
 using Common;
-using Ixtarex.Animation;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Common;
-using Ixtarex.WWM;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Game;
 using UI = Game.Components.UI;
 using Ixtarex.Engine;
+using Component = Ixtarex.Engine.Component;
 using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Common;
-using Game.Components.BindItemData;
 using Game.Components.Online;
 using Game.Components.UI;
 using Ixtarex.Templates;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.VSSFramework;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Common;

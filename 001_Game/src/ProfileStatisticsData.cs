@@ -1,4 +1,3 @@
-using Game.Managers;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

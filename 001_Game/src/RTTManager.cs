@@ -72,10 +72,10 @@ namespace Game
 			if (mRTTWorldTemplate != "" && mRTTWorld == null)
 			{
 				mRTTWorld = new World(false, true, false, mRTTWorldTemplate, false);
-				// Switching to PLAY and straight back to STOP puts the new world through a
+				// Switching to Playing and straight back to Stopped puts the new world through a
 				// play-mode change once before it is left stopped.
-				mRTTWorld.PlayMode = Ixtarex.Engine.PlayMode.PLAY;
-				mRTTWorld.PlayMode = Ixtarex.Engine.PlayMode.STOP;
+				mRTTWorld.PlayMode = Ixtarex.Engine.PlayMode.Playing;
+				mRTTWorld.PlayMode = Ixtarex.Engine.PlayMode.Stopped;
 			}
         }
 

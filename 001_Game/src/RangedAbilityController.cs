@@ -52,7 +52,7 @@ namespace Game
             GameTaskUtils.RunInSequence(tasks);
 
             // Hide minifig stats during camera movements
-            if (Camera != CameraType.None)
+            if (Camera != CameraPreset.None)
             {
                 ActionPhaseManager.Instance.SetMinifigStatsBarsVisible(false);
             }
@@ -219,7 +219,7 @@ namespace Game
             OnSequenceComplete?.Invoke(Report.User);
 
             // Restores the stats bars that Play hid for camera moves.
-            if (Camera != CameraType.None)
+            if (Camera != CameraPreset.None)
             {
                 ActionPhaseManager.Instance.SetMinifigStatsBarsVisible(true);
             }

@@ -2,7 +2,6 @@ namespace Game
 {
     using Ixtarex.Engine;
     using Ixtarex.Sequences;
-    using GameUtils;
     using Common;
     using System;
     using System.Collections.Generic;

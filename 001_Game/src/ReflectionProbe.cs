@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.GraphicsSystem;
+using Component = Ixtarex.Engine.Component;
+using static Ixtarex.Engine.GraphicsSystem;
 using Ixtarex.Util;
 using System;
 using System.ComponentModel;
@@ -271,7 +272,7 @@ namespace Game
             {
                 // The local texture is disposed after SetValue, so the global parameter must keep
                 // a reference that outlives this handle.
-                using (var test = Texture.FromFile("Shaders/Engine/brdf_lut.ktx", CreateOptions.NoMipMaps))
+                using (var test = Texture.FromFile("Shaders/Engine/brdf_lut.ktx", Texture.CreateOptions.None))
                 {
                     test.WrapMode = TextureWrap.Clamp;
                     reflBrdfLut.SetValue(test);

@@ -4,7 +4,6 @@ namespace Game
 	using Game.Components;
 	using Game.Components.Notifications;
 	using Game.Components.UI;
-	using Ixtarex.Collections.Generic;
 	using Ixtarex.Engine;
 	using System;
 	using System.Collections;
@@ -273,7 +272,7 @@ namespace Game
 				{
 					if(evtID.Value)
 					{
-						EventCampaignData eventCampaign = campaignMgr.GetEventCampaignById(evtID.Key, getVisible: false);
+						EventCampaignData eventCampaign = campaignMgr.GetEventCampaignById(evtID.Key, refresh: false);
 
 						if (eventCampaign != null && eventCampaign.EventTimeInfo.EventActive)
 						{
@@ -403,7 +402,7 @@ namespace Game
 				Type = ResourceLocationType.Neighbourhood
 			};
 
-			IReadOnlyList<SetReward> rewards = GameDatabase.Instance?.TryGetRewardsForSet(setId);
+			IEnumerable<SetReward> rewards = GameDatabase.Instance?.TryGetRewardsForSet(setId);
 			if (rewards == null)
 			{
 				return info;

@@ -10,8 +10,8 @@ namespace Game
         protected override void OnRun()
         {
             OpenAccountLinkPopup(new AccountLinkPopupData(),
-                onLeft: Finish,
-                onRight: OnSwitch);
+                onLeftButtonClicked: Finish,
+                onRightButtonClicked: OnSwitch);
         }
 
         void OnSwitch()
@@ -21,7 +21,7 @@ namespace Game
                 Title = Localization.ENTRY.ACCOUNT_CONFLICT_CONFIRMATION_POPUP_TITLE,
                 Description = Localization.ENTRY.ACCOUNT_CONFLICT_REV_SWITCH_POPUP_DESCRIPTION
             };
-            OpenConfirmationPopup(popupData, onApply: RelinkAndFinish, onCancel: Finish);
+            OpenConfirmationPopup(popupData, onConfirm: RelinkAndFinish, onCancel: Finish);
         }
     }
 }

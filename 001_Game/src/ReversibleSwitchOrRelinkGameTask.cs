@@ -13,7 +13,7 @@ namespace Game
             {
                 Title = Localization.ENTRY.ACCOUNT_CONFLICT_SWITCH_OR_RELINK_DESCRIPTION
             };
-            OpenAccountLinkPopup(popupData, onLeft: Finish, onRight: OnSwitch, onRelink: OnRelink);
+            OpenAccountLinkPopup(popupData, onLeftButtonClicked: Finish, onRightButtonClicked: OnSwitch, onBottomButtonClicked: OnRelink);
         }
 
         void OnSwitch()
@@ -23,7 +23,7 @@ namespace Game
                 Title = Localization.ENTRY.ACCOUNT_CONFLICT_CONFIRMATION_POPUP_TITLE,
                 Description = Localization.ENTRY.ACCOUNT_CONFLICT_REV_SWITCH_POPUP_DESCRIPTION
             };
-            OpenConfirmationPopup(popupData, onApply: RelinkAndFinish, onCancel: Finish);
+            OpenConfirmationPopup(popupData, onConfirm: RelinkAndFinish, onCancel: Finish);
         }
 
         void OnRelink()
@@ -35,8 +35,8 @@ namespace Game
                 RightButton = Localization.ENTRY.ACCOUNT_CONFLICT_RELINK_BUTTON
 
             };
-            OpenAccountLinkPopup(popupData, onLeft: () => OpenRelinkConfirmationPopup(SNSRelinkAllTarget.Me),
-                                            onRight: () => OpenRelinkConfirmationPopup(SNSRelinkAllTarget.Them));
+            OpenAccountLinkPopup(popupData, onLeftButtonClicked: () => OpenRelinkConfirmationPopup(SNSRelinkAllTarget.Me),
+                                            onRightButtonClicked: () => OpenRelinkConfirmationPopup(SNSRelinkAllTarget.Them));
         }
 
         void OpenRelinkConfirmationPopup(SNSRelinkAllTarget relinkTarget)
@@ -46,7 +46,7 @@ namespace Game
                 Title = Localization.ENTRY.ACCOUNT_CONFLICT_CONFIRMATION_POPUP_TITLE,
                 Description = Localization.ENTRY.ACCOUNT_CONFLICT_RELINK_ALL_POPUP_DESCRIPTION
             };
-            OpenConfirmationPopup(popupData, onApply: () => RelinkAllAndFinish(relinkTarget), onCancel: Finish);
+            OpenConfirmationPopup(popupData, onConfirm: () => RelinkAllAndFinish(relinkTarget), onCancel: Finish);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Ixtarex.VSSShared;
 
 namespace Game
 {

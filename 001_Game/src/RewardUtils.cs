@@ -36,7 +36,7 @@ namespace Game
             return TryGiveRewards(rewardInfos, source, criteria);
         }
 
-        public static bool TryGiveRewards(List<Reward> rewards, TRACKING_INCOME_SOURCE source, TRACKING_ITEM_NAME criteria)
+        public static bool TryGiveRewards(List<Reward> rewards, TRACKING_INCOME_SOURCE source, TRACKING_ITEM_NAME criteria = default)
         {
             var rewardInfos = new List<RewardInfo>();
             foreach (var r in rewards) rewardInfos.Add(r.ToInfo());

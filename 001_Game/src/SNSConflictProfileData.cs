@@ -5,7 +5,7 @@ using Common;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using lannelia;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {

@@ -6,7 +6,7 @@ using Game.Components.UI;
 using Game.Components.UI.Popups;
 using Ixtarex.Engine;
 using LocalizationExtensions = Ixtarex.Engine.LocalizationExtensions;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {
@@ -38,7 +38,7 @@ namespace Game
         /// Secret of the currently signed-in profile, sent with the social credential so the server
         /// knows both sides of the conflict.
         /// </summary>
-        private string MySecret => OizysManager.GetSystem<GaiaSystem>().GetCredentialDetail(GaiaSystem.Credentials.FullySignedin, GaiaSystem.CredentialDetail.SecretId);
+        private string MySecret => OizysManager.GetSystem<GaiaSystem>().GetCredentialDetail(GaiaSystem.Credentials.ANONYMOUS, GaiaSystem.CredentialDetail.PASSWORD);
 
         public SNSConflictResolutionGameTask(SNSConflictDetails conflictDetails, string credential, string secret)
         {
@@ -136,7 +136,7 @@ namespace Game
                 LogUtils.Assert(mAccountLinkPopup != null, "At this point popup is not supposed to be null");
                 if (mAccountLinkPopup != null)
                 {
-                    mAccountLinkPopup.PopIfTopmost(animate: true);
+                    mAccountLinkPopup.PopIfTopmost(showNext: true);
                     mAccountLinkPopup = null;
                 }
             }

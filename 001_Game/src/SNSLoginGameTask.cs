@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using Common;
 using Game.Components.UI.Popups;
 using lannelia;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {

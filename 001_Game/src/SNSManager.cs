@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using Common;
 using Ixtarex.Engine;
 using lannelia;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {

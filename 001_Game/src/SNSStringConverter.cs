@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using lannelia;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {
@@ -12,8 +12,8 @@ namespace Game
         /// </summary>
         private static ValueTuple<SNS, string>[] SNSToString = {
                 (SNS.Facebook, "facebook"),
-                (SNS.GoogleplayGames, "googleplaygames"),
-                (SNS.Gamecenter, "gamecenter"),
+                (SNS.GameAPI, "googleplaygames"),
+                (SNS.GameCenter, "gamecenter"),
         };
 
         public static string ToString(SNS sns)

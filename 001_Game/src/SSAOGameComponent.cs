@@ -1,12 +1,9 @@
 using System;
 using System.ComponentModel;
-using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Manhattan;
 using Ixtarex.Util;
 using lannelia;
 
-using Keyframe = Ixtarex.Engine.KeyframeAnimationTrack.Keyframe<Game.InputListenerData>;
 
 namespace Game
 {

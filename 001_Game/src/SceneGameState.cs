@@ -6,9 +6,6 @@ using Common;
 using Game.Components;
 using lannelia;
 using static OizysManager;
-using OzPopupInfo = oizys.GaiaSystem.PopupInfo;
-using OzPopupBtn = oizys.GaiaPlugin.PopupButtonProperty;
-using FuseCore;
 using UserInterface;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -35,14 +32,14 @@ namespace Game
 
                 // A previously shown upgrade or maintenance popup blocks startup even if the new
                 // check passes.
-                if ( status == GaiaSystem.PandoraUpdateStatus.REQUIRED_UPGRADE || TorNetServerManager.Instance.LastShownMaintenancePopup == "upgrade_required" )
+                if ( status == GaiaSystem.PandoraUpdateStatus.UPDATE_REQUIRED || TorNetServerManager.Instance.LastShownMaintenancePopup == "upgrade_required" )
                 {
                     DisplayVersionStatusPopup();
                     // This awaits a task that is never completed, so loading stops here for good
                     // while the blocking popup stays up.
                     await eternal.Task;
                 }
-                else if(status == GaiaSystem.PandoraUpdateStatus.MAINTENANCE_BLOCK || TorNetServerManager.Instance.LastShownMaintenancePopup == "maintenance_block")
+                else if(status == GaiaSystem.PandoraUpdateStatus.MAINENANCE_BLOCK || TorNetServerManager.Instance.LastShownMaintenancePopup == "maintenance_block")
                 {
                     TorNetServerManager.Instance.SpawnMaintenancePopup ( "maintenance_block" );
                     await eternal.Task;
@@ -56,7 +53,7 @@ namespace Game
                 await Instance.AuthCompleteTask;
                 // A Forbidden auth result means a banned account. Its popup is shown and loading
                 // is blocked for good.
-                if ( Instance.AuthCompleteTask.Result == System.Net.HttpStatusCode.Forbidden )
+                if ( Instance.AuthCompleteTask.Result == GaiaSystem.ResponseCode.REQUEST_FORBIDDEN )
                 {
                     DisplayBanPopup();
                     await eternal.Task;
@@ -144,7 +141,7 @@ namespace Game
                     response = en.Item2;
                 }
 
-                if ( responseCode != GaiaSystem.ResponseCode.SUCCESS || string.IsNullOrEmpty( response ) )
+                if ( responseCode != GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL || string.IsNullOrEmpty( response ) )
                 {
                     // This only logs, and the DLC manager is still initialised with the null or
                     // empty response.
@@ -187,7 +184,7 @@ namespace Game
             // asset URL fails, no ban popup appears.
             GaiaRequest resp = await GetSystem<GaiaSystem>().GetAssetURLAsync( "ban_tool_custom_messages" );
 
-            if ( resp.ResponseCode == GaiaSystem.ResponseCode.SUCCESS )
+            if ( resp.ResponseCode == GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL )
             {
                 string url = resp.GetResponseStr();
                 WebRequest req = WebRequest.Create( url );
@@ -223,7 +220,7 @@ namespace Game
             popupController.PushOnTop(null);
             popupController.SetTitle( Game.Localization.ENTRY.UPDATE_MANDATORY_TITLE );
             popupController.SetDescription( Game.Localization.ENTRY.UPDATE_MANDATORY_MESSAGE );
-            popupController.SetLayer( UILayer.BLOCKER4 );
+            popupController.SetLayer( UILayer.OverTutorial );
             popupController.SetButtonVisibility( false );
         }
 

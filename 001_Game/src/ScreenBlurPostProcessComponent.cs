@@ -1,6 +1,6 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GraphicsSystem;
+using static Ixtarex.Engine.GraphicsSystem;
 
 namespace Game
 {

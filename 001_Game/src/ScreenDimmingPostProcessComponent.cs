@@ -1,5 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.GraphicsSystem;
+using static Ixtarex.Engine.GraphicsSystem;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ namespace Game
 {
     using Ixtarex.Engine;
     using Ixtarex.Sequences;
-    using GameUtils;
     using System;
     using System.Collections.Generic;
     using System.Linq;
@@ -92,7 +91,7 @@ namespace Game
 
         private MinifigAPController SearchLowestHealth(List<MinifigAPController> minifigs)
         {
-            float lowest = int.MaxValue;
+            double lowest = int.MaxValue;
             MinifigAPController result = null;
 
             foreach(MinifigAPController minifig in minifigs)

@@ -1,11 +1,8 @@
-using Game.Reward;
-using GameTracking;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tracking;
 
 namespace Game
 {

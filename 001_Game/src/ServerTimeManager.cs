@@ -2,7 +2,7 @@ using System;
 using System.Diagnostics;
 using Ixtarex.Engine;
 using LorsaRa;
-using TorNet.ClientServerInterface;
+using static LorsaRa.ClientServerInterface;
 
 namespace Game
 {
@@ -112,6 +112,6 @@ namespace Game
             mRequest = null;
         }
 
-        private bool IsServerRunning() => TorNetServerManager.Instance?.CurrentState == State.ClientRegistered;
+        private bool IsServerRunning() => TorNetServerManager.Instance?.CurrentState == State.Running;
     }
 }

@@ -1,6 +1,5 @@
 namespace Game
 {
-    using GameUtils;
     using System.Collections.Generic;
 
     using Ixtarex.Engine;

@@ -127,7 +127,7 @@ namespace Game
                 return;
             }
                 
-            if (obj.Type == TouchEventArgs.TouchType.Up)
+            if (obj.Type == TouchEventArgs.TouchType.END)
             {
                 GameObject hit = FindCollidedSet(obj.GlobalPos);
                 

@@ -54,7 +54,7 @@ namespace Game
             BtnContainer = new SwfInterface.SetDiorama.BottomButtonsContainer();
             Game.Utils.LayoutUtils.LegoAnchor(BtnContainer, Ixtarex.Engine.UI.Layout.HorizontalAnchor.Center, 0);
             Game.Utils.LayoutUtils.LegoAnchor(BtnContainer, Ixtarex.Engine.UI.Layout.VerticalAnchor.Center, 0);
-            Game.Components.UI.UIRootNode.Instance.AddToLayer(UserInterface.UILayer.HUD, BtnContainer);
+            Game.Components.UI.UIRootNode.Instance.AddToLayer(UserInterface.UILayer.Hud, BtnContainer);
 
             mDragTool = new ToolItemMovieClip();
             BtnContainer.AddChild(mDragTool);
@@ -97,7 +97,7 @@ namespace Game
         /// </summary>
         public void Destroy()
         {
-            Game.Components.UI.UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.HUD, BtnContainer);
+            Game.Components.UI.UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Hud, BtnContainer);
             PlayerProfile.Instance.InventoryValueChangedEvent -= OnInventoryChanged;
             BtnContainer = null;
         }
@@ -178,9 +178,9 @@ namespace Game
 
             UserInterface.TweenLite.To(mDragTool, timeToSnap, new UserInterface.TweenLiteArgs
             {
-                x = mToolIconInitPos.X, 
-                y = mToolIconInitPos.Y, 
-                alpha = 0.01f
+                X = mToolIconInitPos.X, 
+                Y = mToolIconInitPos.Y, 
+                Alpha = 0.01f
             }, kToolSnapTweenTag);
         }
 
@@ -199,7 +199,7 @@ namespace Game
                     BtnContainer.ToolBtn, instant ? 0 : kBtnAnimateOutTime,
                     new UserInterface.TweenLiteArgs
                     {
-                        y = mToolBtnInitY + kBtnAnimationShift, alpha =  0,
+                        Y = mToolBtnInitY + kBtnAnimationShift, Alpha =  0,
                         OnComplete = (_, __) => BtnContainer.ToolBtn.Visible = false
                     },
                     kToolBtnTweenTag);
@@ -215,7 +215,7 @@ namespace Game
             BtnContainer.ToolBtn.Alpha = 0;
             UserInterface.TweenLite.To(
                 BtnContainer.ToolBtn, instant ? 0 : kBtnAnimateInTime,
-                new UserInterface.TweenLiteArgs { y = mToolBtnInitY, alpha = 1 },
+                new UserInterface.TweenLiteArgs { Y = mToolBtnInitY, Alpha = 1 },
                 kToolBtnTweenTag);
         }
 

@@ -96,7 +96,7 @@ namespace Game
                     GameObject setAnchor = CurrentSet.GetUIAnchors().FirstOrDefault(obj => obj.Name == setObject.Name);
                     if (setAnchor != null)
                     {
-                        GameObject explosionVFX = setAnchor.CreateObject("Templates/VFX/minifigs/vfx_set_collection.tx");
+                        GameObject explosionVFX = TemplateUtils.CreateObject(setAnchor, "Templates/VFX/minifigs/vfx_set_collection.tx");
                         explosionVFX.WorldTransform = setAnchor.WorldTransform;
                         explosionVFX.LocalScale = Vector3.One * 2;
 
@@ -156,7 +156,7 @@ namespace Game
 
             if (diorama != null)
             {
-                mCurrentDiorama = diorama.Template.CreateObject(GameObject);
+                mCurrentDiorama = TemplateUtils.CreateObject(GameObject, diorama.Template);
                 var setDiorama = mCurrentDiorama.GetOrAddComponent<SetDiorama>();
 
                 mCurrentDiorama.GetComponent<SetDioramaAnimationsController>()?.Init();

@@ -32,7 +32,7 @@ namespace Game
             mRewardsListContainer.TitleTF.SetText(Localization.ENTRY.POSSIBLE_LOOT_TITLE);
             RewardsList.OnItemSet += OnRewardItemSet;
             
-            Game.Components.UI.UIRootNode.Instance.AddToLayer(UserInterface.UILayer.HUD, mRewardsListContainer);
+            Game.Components.UI.UIRootNode.Instance.AddToLayer(UserInterface.UILayer.Hud, mRewardsListContainer);
 
             AnimateHideRewards(true);
         }
@@ -63,7 +63,7 @@ namespace Game
         {
             UserInterface.TweenMax.KillAllByTag(kTweenTag);
 
-            Game.Components.UI.UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.HUD, mRewardsListContainer);
+            Game.Components.UI.UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Hud, mRewardsListContainer);
             mRewardsListContainer = null;
         }
 
@@ -112,7 +112,7 @@ namespace Game
                 mRewardsListContainer, instant ? 0 : kAnimateInTime,
                 new UserInterface.TweenLiteArgs
                 {
-                    y = InitPosition.Y, alpha = endAlpha
+                    Y = InitPosition.Y, Alpha = endAlpha
                 }, kTweenTag);
         }
 
@@ -124,8 +124,8 @@ namespace Game
                 mRewardsListContainer, instant ? 0 : kAnimateOutTime,
                 new UserInterface.TweenLiteArgs
                 {
-                    y = InitPosition.Y + kAnimationShift, 
-                    alpha =  0,
+                    Y = InitPosition.Y + kAnimationShift, 
+                    Alpha =  0,
                     OnComplete = (_, __) => mRewardsListContainer.Visible = false
                 }, kTweenTag);
         }

@@ -1,6 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using static InputManagerComponent;
+using static Game.InputManagerComponent;
 
 namespace Game
 {
@@ -72,12 +72,12 @@ namespace Game
             mLastDist = 0;
             switch( touchEvent.Type )
             {
-                case TouchEventArgs.TouchType.Hold:
+                case TouchEventArgs.TouchType.HOLD:
                 {
                     mLastTouchPos = touchEvent.StagePos;
                     break;
                 }
-                case TouchEventArgs.TouchType.Drag:
+                case TouchEventArgs.TouchType.MOVE:
                 {
                     if( !mLastTouchPos.IsNaN )
                     {
@@ -112,7 +112,7 @@ namespace Game
                     }
                     break;
                 }
-                case TouchEventArgs.TouchType.Release:
+                case TouchEventArgs.TouchType.END:
                 {
                     mLastTouchPos = Vector2.NaN;
                     break;

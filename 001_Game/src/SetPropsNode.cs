@@ -5,7 +5,6 @@ using static Common.LogUtils;
 using System.ComponentModel;
 using Game.Components;
 using GL = Game.Localization;
-using SL = Game.Components.SimpleLocalizationManager;
 using Ixtarex.Templates;
 
 namespace Game

@@ -1,6 +1,5 @@
 using Guid = System.Guid;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Input;
 using Ixtarex.VSS;
 using Ixtarex.Engine.Math;
 

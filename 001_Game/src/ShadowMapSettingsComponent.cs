@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Engine;
+using Component = Ixtarex.Engine.Component;
 using System.ComponentModel;
 
 namespace Game

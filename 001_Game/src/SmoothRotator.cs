@@ -36,14 +36,14 @@ namespace Game
 
         private void OnTouchAction(TouchEventArgs obj)
         {
-            if (obj.Type == TouchEventArgs.TouchType.TOUCH_BEGIN)
+            if (obj.Type == TouchEventArgs.TouchType.BEGIN)
             {
                 mAutoRotate = false;
                 mTouchOrigin = obj.StagePos;
             }
-            else if(obj.Type == TouchEventArgs.TouchType.TOUCH_END)
+            else if(obj.Type == TouchEventArgs.TouchType.END)
                 mAutoRotate = true;
-            else if (obj.Type == TouchEventArgs.TouchType.TOUCH_MOVE)
+            else if (obj.Type == TouchEventArgs.TouchType.MOVE)
             {
                 Rotate(mTouchOrigin, obj.StagePos);
                 // The origin moves with each move event, so every call rotates only by the step

@@ -29,7 +29,7 @@ namespace Game
         }
 
 
-        public Spinner(string bitmap, Vector2 position, float scale = 1, UILayer uiLayer = UILayer.LOADING_LAYER)
+        public Spinner(string bitmap, Vector2 position, float scale = 1, UILayer uiLayer = UILayer.Load)
         {
             mBitmap = bitmap;
             mPosition = position;

@@ -1,7 +1,7 @@
 using lannelia;
 using Ixtarex.Engine;
 using LocalizationExtensions = Ixtarex.Engine.LocalizationExtensions;
-using SNS = oizys.SocialSystem.SNS;
+using SNS = lannelia.SocialSystem.SNS;
 
 namespace Game
 {

@@ -1,5 +1,5 @@
 using System.Linq;
-using Ixtarex.Engine.GraphicsSystem;
+using static Ixtarex.Engine.GraphicsSystem;
 using Ixtarex.Engine;
 
 namespace Game

@@ -1,4 +1,3 @@
-using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using System;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Ixtarex.Util;
-using Game.BattleModifiers;
 
 namespace Game
 {

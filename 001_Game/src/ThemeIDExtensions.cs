@@ -1,6 +1,4 @@
-using static ThemeManager;
 using GL = Game.Localization;
-using SL = Game.Components.SimpleLocalizationManager;
 
 namespace Game
 {

@@ -18,14 +18,8 @@ using Game.Components.UI.Popups;
 
 using lannelia;
 using Common;
-using Game.Activities;
-using Game.BuildingComponents;
-using static Game.Components.GameProfileSystem;
-using static Game.Transmissions.MinifigShareTransmission;
 using System.Diagnostics;
-using Game.Components.UI.Election;
 using System.IO.Compression;
-using static Game.Components.UpdateZipManager;
 
 namespace Game {
 	/// <summary>
@@ -453,7 +447,7 @@ namespace Game {
 		/// </summary>
 		private string kServerType = "server_36";
 		[Ixtarex.Templates.TemplateIgnore(true)]
-		public OnlineConfig.ConnectionTypeEnum ConnectionType { get; set; }= OnlineConfig.ConnectionTypeEnum.Anonymous;
+		public OnlineConfig.ConnectionTypeEnum ConnectionType { get; set; }= OnlineConfig.ConnectionTypeEnum.QuickLaunch;
 
 		/// <summary>
 		/// Created once, on the first Init. Every other member null-checks it, because requests or
@@ -463,10 +457,10 @@ namespace Game {
 
 		public event EventHandler<StateChangedEventArgs> StateChangedEvent;
 		/// <summary>
-		/// Starts Offline and is changed only by the interface's StateChangedEvent.
-		/// SendTransmissionToGameServer treats only Closed as disconnected.
+		/// Starts Initial and is changed only by the interface's StateChangedEvent.
+		/// SendTransmissionToGameServer treats only ShutDown as disconnected.
 		/// </summary>
-		public ClientServerInterface.State CurrentState { get; private set; } = ClientServerInterface.State.Offline;
+		public ClientServerInterface.State CurrentState { get; private set; } = ClientServerInterface.State.Initial;
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		[System.ComponentModel.Browsable(false)]
 		public bool HasDisconected { get; set; } = false;
@@ -529,8 +523,8 @@ namespace Game {
 		/// </summary>
 		TaskCompletionSource<object> mShutdownTaskCompletionSource = null;
 		/// <summary>
-		/// Returns a task that completes once the interface reports Offline or Closed. If there is
-		/// no interface, or it is already Offline or Closed, the returned task is already complete.
+		/// Returns a task that completes once the interface reports Initial or ShutDown. If there is
+		/// no interface, or it is already Initial or ShutDown, the returned task is already complete.
 		/// </summary>
 		public Task ShutDown()
 		{
@@ -539,7 +533,7 @@ namespace Game {
 				return Task.CompletedTask;
 			}
 
-			if (CurrentState == ClientServerInterface.State.Offline || CurrentState == ClientServerInterface.State.Closed)
+			if (CurrentState == ClientServerInterface.State.Initial || CurrentState == ClientServerInterface.State.ShutDown)
 			{
 				return Task.CompletedTask;
 			}
@@ -559,7 +553,7 @@ namespace Game {
 			// later ShutDown call starts a fresh wait.
 			void OnDisconnect (object sender, StateChangedEventArgs args)
 			{
-				if (args.NewState == ClientServerInterface.State.Offline || args.NewState == ClientServerInterface.State.Closed)
+				if (args.NewState == ClientServerInterface.State.Initial || args.NewState == ClientServerInterface.State.ShutDown)
 				{
 					ClientServerInterface.StateChangedEvent -= OnDisconnect;
 					mShutdownTaskCompletionSource.TrySetResult(null);
@@ -610,7 +604,7 @@ namespace Game {
 			if (serverTimeManager.IsInitialized)
 			{
 				var serverTime = serverTimeManager.GetCurrentTime();
-				Game.Components.TimeCheckerManager.Instance.Update(serverTime);
+				Game.TimeCheckerManager.Instance.Update(serverTime);
 			}
 
 			
@@ -677,7 +671,7 @@ namespace Game {
 
 		/// <summary>
 		/// The first call builds the interface, config and event subscriptions. Later calls only
-		/// restart with the saved config, and only while Offline or Closed. In any other state they
+		/// restart with the saved config, and only while Initial or ShutDown. In any other state they
 		/// do nothing.
 		/// </summary>
 		public void Init()
@@ -688,12 +682,12 @@ namespace Game {
 			{
 				// Both callbacks are bound here. The interface calls them to resolve service URLs
 				// and to encrypt the access token during login.
-				ClientServerInterface = new ClientServerInterface(GetServiceUrl, EncryptToken, ClientServerInterface.OperationMode.Mojo);
+				ClientServerInterface = new ClientServerInterface(GetServiceUrl, EncryptToken, ClientServerInterface.OperationMode.Online);
                 LogUtils.Info("[TorNetMgr] Gaia Init Received. Starting TorNet");
                 mCredential = OizysManager.GetSystem<GaiaSystem>().GetCredential();
                 Crashlytics.Instance?.SetString(mCredential, "credential");
 
-                var displayString = OizysManager.GetSystem<GaiaSystem>().GetCredentialDetail(GaiaSystem.Credentials.PandoraOperation, GaiaSystem.CredentialDetail.DisplayString);
+                var displayString = OizysManager.GetSystem<GaiaSystem>().GetCredentialDetail(GaiaSystem.Credentials.ANONYMOUS, GaiaSystem.CredentialDetail.USERNAME);
 				var dataCenter = OizysManager.GetSystem<GaiaSystem>().GetDataCenter();
 				var clientId = OizysManager.Instance.CreationSettings.GetGameConfig().ClientID;
 				
@@ -720,7 +714,7 @@ namespace Game {
 				// Starts the five-minute maintenance poll used by OnUpdate.
 				mEveTimer.Restart();
 			}
-			else if (CurrentState == ClientServerInterface.State.Offline || CurrentState == ClientServerInterface.State.Closed)
+			else if (CurrentState == ClientServerInterface.State.Initial || CurrentState == ClientServerInterface.State.ShutDown)
 			{
 				ClientServerInterface.StartUp(config);
 			}
@@ -737,16 +731,16 @@ namespace Game {
 			StateChangedEvent?.Invoke (this, e);
 			CurrentState = e.NewState;
 
-			// Closed triggers an automatic reconnect. Pending callbacks are failed with
+			// ShutDown triggers an automatic reconnect. Pending callbacks are failed with
 			// ClientDisconnected, and StartUp reuses the config from the first Init.
-			if (e.NewState == ClientServerInterface.State.Closed)
+			if (e.NewState == ClientServerInterface.State.ShutDown)
 			{
 				HasDisconected = true;
 				ClientServerInterface.Purge();
 				ClearTransmissions();
 				ClientServerInterface.StartUp(config);
 			}
-			else if(e.NewState == ClientServerInterface.State.Ready)
+			else if(e.NewState == ClientServerInterface.State.Running)
 			{
 				// Removes the disconnected popup only if this component pushed it, and only if it
 				// is still on top.
@@ -931,9 +925,9 @@ namespace Game {
 		/// </summary>
 		private Task<TResponseType> SendTransmissionToGameServer<TResponseType>(string action, JObject data = null) where TResponseType: TorNetResponse, new()
 		{
-			// Only Closed fails immediately. In other non-Ready states the post is still
+			// Only ShutDown fails immediately. In other non-Running states the post is still
 			// attempted.
-			if (CurrentState == ClientServerInterface.State.Closed)
+			if (CurrentState == ClientServerInterface.State.ShutDown)
 			{
 				var errorResponse = new TResponseType();
 				errorResponse.ResponseCode = ResponseCodes.ClientDisconnected;
@@ -1420,7 +1414,7 @@ namespace Game {
 			if( !force )
 			{
 				if( StoreManagerComponent.Instance.HaveStoreConfig( store ) &&
-					GameProfileSystem.PlayerProfile.Instance.StoreProfileData.Stores.TryGetValue( store, out var sdata ) )
+					PlayerProfile.Instance.StoreProfileData.Stores.TryGetValue( store, out var sdata ) )
 				{
 					dataContainer.Add("seed", sdata.StoreSeed);
 				}
@@ -1625,7 +1619,7 @@ namespace Game {
 			await Task.WhenAny (taskToAwait, delayTask);
 
 			if (!taskToAwait.IsCompleted) {
-				var serverWaitPopup = new ServerWaitPopupController(UILayer.DEFAULT_FULL_SCREEN_MENU);
+				var serverWaitPopup = new ServerWaitPopupController(UILayer.Menu);
 				serverWaitPopup.PushOnTop();
 
 				serverWaitPopup.SetTitle("Waiting For Server");
@@ -1645,7 +1639,7 @@ namespace Game {
 
 		public void SpawnDisconnectedPopup()
 		{
-			// Pushed only once until the Ready state clears the flag, so repeated disconnects do
+			// Pushed only once until the Running state clears the flag, so repeated disconnects do
 			// not stack popups.
 			if (!mPushedDisconnectedPopup)
 			{
@@ -1692,7 +1686,7 @@ namespace Game {
 				mMaintenancePopup.SetDescription((string)mMaintenanceMessageJson["maintenance_block"]["message"]["en"]);
 			}
 
-			mMaintenancePopup.SetLayer( global::UserInterface.UILayer.DEFAULT_FULL_SCREEN_MENU );
+			mMaintenancePopup.SetLayer( global::UserInterface.UILayer.Menu );
 
 			mMaintenancePopup.SetButtonVisibility(false);
 		}
@@ -1790,7 +1784,7 @@ namespace Game {
 
 		public bool IsInReadyState()
 		{
-			if (CurrentState == ClientServerInterface.State.Ready)
+			if (CurrentState == ClientServerInterface.State.Running)
 				return true;
 			else
 				return false;
@@ -1806,7 +1800,7 @@ namespace Game {
 			url = result.Item2;
 			var code = result.Item1;
 
-			if (code == lannelia.GaiaSystem.ResponseCode.kOK) {
+			if (code == lannelia.GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL) {
 				return HttpStatusCode.OK;
 			} else
 				return (HttpStatusCode)result.Item1;

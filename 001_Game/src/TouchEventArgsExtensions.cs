@@ -11,15 +11,15 @@ namespace Game
     {
         public static bool IsInCapturePhase(this TouchEventArgs evt)
         {
-            return evt.Phase == EventPhase.CAPTURING_PHASE;
+            return evt.Phase == EventPhase.Capturing;
         }
         public static bool IsInTargetPhase(this TouchEventArgs evt)
         {
-            return evt.Phase == EventPhase.AT_TARGET;
+            return evt.Phase == EventPhase.Target;
         }
         public static bool IsInBubblePhase(this TouchEventArgs evt)
         {
-            return evt.Phase == EventPhase.BUBBLING_PHASE;
+            return evt.Phase == EventPhase.Bubbling;
         }
     }
 }

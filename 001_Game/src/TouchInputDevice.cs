@@ -238,7 +238,7 @@ namespace Game
         {
             switch(touchEvent.Type)
             {
-                case Flash.TouchEventArgs.TouchType.TOUCH_BEGIN:
+                case Flash.TouchEventArgs.TouchType.BEGIN:
                 {
                     // Each touch id should be unique among live touches; a repeated begin only
                     // asserts and still adds a second entry.
@@ -250,7 +250,7 @@ namespace Game
                     InitialTouch = touchEvent.StagePos;
                     break;
                 }
-                case Flash.TouchEventArgs.TouchType.TOUCH_MOVE:
+                case Flash.TouchEventArgs.TouchType.MOVE:
                 {
                     TouchInfo info = CachedInfo.Find(touchInfo => touchInfo.TouchID == touchEvent.TouchID);
                     // A move for an unknown id is recovered by caching it at the current position,
@@ -273,8 +273,8 @@ namespace Game
                     }
                     break;
                 }
-                case Flash.TouchEventArgs.TouchType.TOUCH_END:
-                case Flash.TouchEventArgs.TouchType.TOUCH_TAP:
+                case Flash.TouchEventArgs.TouchType.END:
+                case Flash.TouchEventArgs.TouchType.TAP:
                 {
                     /// filtering moves at capture phase:
                     PassedThresholdThisPhase = false;
@@ -317,7 +317,7 @@ namespace Game
         {
             // Only moves are filtered; begin, tap, hold and end always reach OnTouch and the
             // bindings.
-            if(touchEvent.Type == Flash.TouchEventArgs.TouchType.TOUCH_MOVE)
+            if(touchEvent.Type == Flash.TouchEventArgs.TouchType.MOVE)
             {
                 if(MoveThresholdFilter(touchEvent.StagePos))
                 {

@@ -74,11 +74,11 @@ namespace Game
 		{
 			// While the feature is locked, a click still reaches the controller and a touch-down
 			// does no bounce.
-			if (!PlayerProfile.Instance.HasUnlockedTownSquareFeature(ObjectType) && obj.Type == TouchEventArgs.TouchType.Click)
+			if (!PlayerProfile.Instance.HasUnlockedTownSquareFeature(ObjectType) && obj.Type == TouchEventArgs.TouchType.TAP)
 			{
 				TownSquareController.Instance.OnTownSquareObjectClicked(ObjectType);
 			}
-			else if (obj.Type == TouchEventArgs.TouchType.Down)
+			else if (obj.Type == TouchEventArgs.TouchType.BEGIN)
 			{
 				if (!TownSquareController.Instance.TownSquareBuildings.ContainsKey(ObjectType))
 				{
@@ -94,7 +94,7 @@ namespace Game
 					TriggerBuildingBounce(building);
 				}
 			}
-			else if (obj.Type == TouchEventArgs.TouchType.Click)
+			else if (obj.Type == TouchEventArgs.TouchType.TAP)
 			{
 				TownSquareController.Instance.OnTownSquareObjectClicked(ObjectType);
 			}

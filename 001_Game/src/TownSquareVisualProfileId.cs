@@ -14,5 +14,6 @@ namespace Game
         DAWN_NO_ROCK2,
         SUNNY,
         FINAL,
+        NONE,
     }
 }

@@ -1,11 +1,6 @@
 using System.Linq;
 using System.Collections.Generic;
-using Ixtarex.Utils;
-using Game.Databag;
-using Game.Databag.Tracking;
-using Game.Components.Map;
 using Game.Components.UI;
-using Packages;
 using Game;
 
 namespace Game
@@ -724,9 +719,8 @@ namespace Game
 		{
 			Dictionary<string, object> paramDictionary = new Dictionary<string, object>();
 			
-			// Exactly one filter flag is 1, chosen by the location. The None location counts as
-			// the campaign filter.
-			paramDictionary["campaign_filter_used"] = resourceLocation == ResourceLocationType.None ? 1 : 0;
+			// Exactly one filter flag is 1, chosen by the location.
+			paramDictionary["campaign_filter_used"] = resourceLocation == ResourceLocationType.Campaign ? 1 : 0;
 			paramDictionary["challenges_filter_used"] = (resourceLocation == ResourceLocationType.Challenge) ? 1 : 0;
 			paramDictionary["events_filter_used"] = (resourceLocation == ResourceLocationType.Event) ? 1 : 0;
 			paramDictionary["guildraids_filter_used"] = (resourceLocation == ResourceLocationType.Guild) ? 1 : 0;

@@ -1,19 +1,15 @@
 using System;
 using SwfInterface;
-using Ixtarex.Common.Versioning;
-using Ixtarex.Core.CommandConsole;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.SWF.AS3;
 using Ixtarex.Sequences;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Util;
 using System.Linq;
 using UserInterface;
 using UserInterface.Controls.CS;
 using Common;
-using Ixtarex.Engine.Input;
 using System.Threading.Tasks;
 
 
@@ -198,7 +194,7 @@ namespace Game
 
 				// It must be in the tutorial layer before it can be added to the topmost render
 				// list.
-				Components.UI.UIRootNode.Instance.AddToLayer(UILayer.TUTORIALS, vfx);
+				Components.UI.UIRootNode.Instance.AddToLayer(UILayer.Tutorial, vfx);
 
 				// Render it above the tutorial emphise object so we can see it.
 				legoSwfComponent.AddToTopmostRenderList(vfx);
@@ -245,7 +241,7 @@ namespace Game
 			if (vfx != null)
 			{
 				legoSwfComponent.RemoveFromTopmostRenderList(vfx);
-				Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.TUTORIALS, vfx);
+				Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.Tutorial, vfx);
 			}
 
 			// The fields are cleared so a repeated Destroy, or a stray shine callback, finds
@@ -404,7 +400,7 @@ namespace Game
                 vfx.MouseChildren = false;
                 vfx.Loop = false;
 
-                Components.UI.UIRootNode.Instance.AddToLayer(UILayer.TUTORIALS, vfx);
+                Components.UI.UIRootNode.Instance.AddToLayer(UILayer.Tutorial, vfx);
                 legoSwfComponent.AddToTopmostRenderList(vfx);
             }
             // Each shine completion replays the one-shot effect.
@@ -441,7 +437,7 @@ namespace Game
             if (vfx != null)
             {
                 legoSwfComponent.RemoveFromTopmostRenderList(vfx);
-                Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.TUTORIALS, vfx);
+                Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.Tutorial, vfx);
             }
 
             vfx = null;

@@ -4,7 +4,6 @@ using Ixtarex.Util;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Tor;
 
 namespace Game
 {
@@ -195,7 +194,7 @@ namespace Game
         {
             AchievementManager am = AchievementManager.Instance;
             am.UpdateAchievements(
-                TorActivityFilters.kTutorialFTUE,
+                ActivitySubType.CompleteTutorialStep,
                 1,
                 new List<string>() { (sender as Tutorial).TutorialType.ToString() },
                 true

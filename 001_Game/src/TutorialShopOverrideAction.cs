@@ -7,7 +7,6 @@ using Game.Components.UI;
 using Common;
 using lannelia;
 using Newtonsoft.Json;
-using Game.Components.UI.Screen;
 using Ixtarex;
 using LorsaRa;
 
@@ -40,15 +39,15 @@ namespace Game
             StoreManagerComponent sm = StoreManagerComponent.Instance;
             // Slot 0 holds just the tutorial item, so the override leaves a single entry.
             Dictionary<int, List<OfflineItemsSystem.OfflineItem>> temp = new Dictionary<int, List<OfflineItemsSystem.OfflineItem>>() { { 0, new List<OfflineItemsSystem.OfflineItem> { item } } };
-            // If the store is not ready, the override is deferred to OnStoreReady. The handler is
+            // If the store is not ready, the override is deferred to OnStoreInitialized. The handler is
             // never unsubscribed, so every ready event repeats it.
-            if (sm.IsStoreReady)
+            if (sm.IsStoreInitialized)
             {
                 sm.OverrideOfflineStoreItems(StoreType.Bundles, temp);
             }
             else
             {
-                sm.OnStoreReady += () =>
+                sm.OnStoreInitialized += () =>
                 {
                     sm.OverrideOfflineStoreItems(StoreType.Bundles, temp);
                 };

@@ -20,7 +20,7 @@ namespace Game
 	/// <summary>
 	/// Tweens the object's position and rotation over time, following the battle speed.
 	/// </summary>
-	[Ixtarex.Engine.Component(componentDisplayName: "Game/Actions/TweenTransformAction", hideInInspector: false)]
+	[Ixtarex.Engine.Component(categoryAndName: "Game/Actions/TweenTransformAction", hidden: false)]
 	public class TweenTransformAction : Component
 	{
 		private float BattleSpeed = 1;

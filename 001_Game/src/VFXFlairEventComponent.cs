@@ -1,5 +1,4 @@
 using Common;
-using Common.Components.Audio;
 using Game;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;

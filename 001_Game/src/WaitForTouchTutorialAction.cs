@@ -1,5 +1,5 @@
 using System;
-using Ixtarex.VSSFramework;
+using Ixtarex.Engine;
 
 namespace Game
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Tweening;
 using Ixtarex.Engine;
 
 namespace Game

@@ -96,7 +96,7 @@ namespace Ixtarex.Engine
 			}
 			if (started)
 			{
-				if (base.World.PlayMode == EditorPlayMode.Playing)
+				if (base.World.PlayMode == PlayMode.Playing)
 				{
 					Time += base.World.DeltaTime;
 				}

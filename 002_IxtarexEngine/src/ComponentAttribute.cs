@@ -11,10 +11,17 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// DefaultIcon is never set here, so it stays null.
 		/// </summary>
-		public ComponentAttribute(string categoryAndName, bool hidden = false)
+		public ComponentAttribute(string categoryAndName, bool hidden = false, bool createByDefault = false, bool promote = true)
 		{
 			CategoryAndName = categoryAndName;
 			Hidden = hidden;
+			Promote = promote;
 		}
+
+		public ComponentAttribute() { }
+
+		public bool Promote { get; private set; } = true;
+		public string InstanceClassName { get => CategoryAndName; set => CategoryAndName = value; }
+		public bool GenerateSampleXml { get; set; }
 	}
 }

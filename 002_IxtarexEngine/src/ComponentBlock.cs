@@ -61,7 +61,7 @@ namespace Ixtarex.Engine
                 var type = typeof(ScriptableAttribute);
 
                 // Only types marked Scriptable are offered.
-                foreach (var x in ComponentAssemblies.ComponentTypes.Where(x => x.CustomAttributes().Any(y => y.AttributeType == type)))
+                foreach (var x in ComponentAssemblies.ComponentTypes.Where(x => x.CustomAttributes.Any(y => y.AttributeType == type)))
                     d.Add(x.FullName, x.FullName);
 
                 return d;

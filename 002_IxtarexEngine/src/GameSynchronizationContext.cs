@@ -42,9 +42,9 @@ namespace Ixtarex.Engine
 
 			internal readonly object state;
 
-			internal readonly ManuelParentSlim reset;
+			internal readonly ManualResetEventSlim reset;
 
-			public WorkItem(SendOrPostCallback callback, object state, ManuelParentSlim reset)
+			public WorkItem(SendOrPostCallback callback, object state, ManualResetEventSlim reset)
 			{
 				if (callback == null)
 				{
@@ -238,7 +238,7 @@ namespace Ixtarex.Engine
 				}
 				else
 				{
-					using (ManuelParentSlim manuelParentSlim = new ManuelParentSlim())
+					using (ManualResetEventSlim manuelParentSlim = new ManualResetEventSlim())
 					{
 						workItems.Enqueue(new WorkItem(callback, state, manuelParentSlim));
 						this.WorkItemAdded?.Invoke();

@@ -148,22 +148,22 @@ namespace Ixtarex.Engine
                 // Max shrinks the shorter side instead: ratio 2 gives qWidth = 1 and qHeight =
                 // 0.5.
                 case SpriteBordersNormalization.Max:
-                    qWidth = Math.Min(1, texRatio);
-                    qHeight = Math.Min(1, 1 / texRatio);
+                    qWidth = System.Math.Min(1, texRatio);
+                    qHeight = System.Math.Min(1, 1 / texRatio);
                     break;
 
                 // Average takes the midpoint of Min and Max: ratio 2 gives qWidth = 1.5 and
                 // qHeight = 0.75.
                 case SpriteBordersNormalization.Average:
-                    qWidth = 0.5f * (Math.Max(1, texRatio) + Math.Min(1, texRatio));
-                    qHeight = 0.5f * (Math.Max(1, 1 / texRatio) + Math.Min(1, 1 / texRatio));
+                    qWidth = 0.5f * (System.Math.Max(1, texRatio) + System.Math.Min(1, texRatio));
+                    qHeight = 0.5f * (System.Math.Max(1, 1 / texRatio) + System.Math.Min(1, 1 / texRatio));
                     break;
 
                 // Min scales the longer axis up so UV borders stay square in texture space: a
                 // 200x100 texture gives ratio 2, so qWidth = 2 and qHeight = 1.
                 case SpriteBordersNormalization.Min:
-                     qWidth = Math.Max(1, texRatio);
-                     qHeight = Math.Max(1, 1 / texRatio);
+                     qWidth = System.Math.Max(1, texRatio);
+                     qHeight = System.Math.Max(1, 1 / texRatio);
                      break;
             }
 

@@ -1,4 +1,3 @@
-using Ixtarex.Collections;
 using Ixtarex.Sequences;
 using System;
 using System.Collections.Generic;

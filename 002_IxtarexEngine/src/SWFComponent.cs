@@ -485,14 +485,14 @@ namespace Ixtarex.Engine
                         break;
 
                     case ScaleModes.ShowAll:
-                        scale = Math.Min(xscale, yscale);
+                        scale = System.Math.Min(xscale, yscale);
                         translation = new Vector3(
                             stage.GlobalViewport.Width / 2.0f - referenceResolution.X * scale / 2.0f,
                             stage.GlobalViewport.Height / 2.0f - referenceResolution.Y * scale / 2.0f, 0);
                         break;
 
                     case ScaleModes.NoBorder:
-                        scale = Math.Max(xscale, yscale);
+                        scale = System.Math.Max(xscale, yscale);
                         translation = new Vector3(
                             stage.GlobalViewport.Width / 2.0f - referenceResolution.X * scale / 2.0f,
                             stage.GlobalViewport.Height / 2.0f - referenceResolution.Y * scale / 2.0f, 0);
@@ -754,7 +754,7 @@ namespace Ixtarex.Engine
                             (int)touchEvent.touchId, controller.primary, localPosition, stagePosition);
                     topMost.DispatchTouchMove(evt);
 
-                    controller.maxDistanceSq = Math.Max(globalPosition.DistanceSq(controller.beginScreenPos), controller.maxDistanceSq);
+                    controller.maxDistanceSq = System.Math.Max(globalPosition.DistanceSq(controller.beginScreenPos), controller.maxDistanceSq);
                 }
                 else if (touchEvent.type == InputManager.InputEventType.Touchpad_Ended)
                 {

@@ -104,7 +104,7 @@ namespace Ixtarex.Engine
                     XDocument doc = sequenceCache.GetXml(SequencePath);
                     if (doc != null)
                     {
-                        this.sequence = SequenceLoader.FromXml(doc, null, true, false, false, true, Path.GetFullPath(Path.Combine(GameApplication.Instance.DataPath, SequencePath)));
+                        this.sequence = SequenceLoader.FromXml(doc, null, true, false, false, true, System.IO.Path.GetFullPath(System.IO.Path.Combine(GameApplication.Instance.DataPath, SequencePath)));
                     }
                 }
                 catch (Exception e)

@@ -3,7 +3,6 @@ namespace Ixtarex.Engine
 	using System.ComponentModel;
 	using System.Runtime.CompilerServices;
 	using Ixtarex.Aspects;
-	using glitch.effect;
 	using glitch.scene;
 	using UI.Flash.Geom;
 	using Ixtarex.Templates;
@@ -21,7 +20,7 @@ namespace Ixtarex.Engine
 		/// Vertex layout for the quad: position, one texture coordinate set and one vertex color,
 		/// bound to the shader by the attributes on each field.
 		/// </summary>
-		protected struct Vertex
+		protected internal struct Vertex
 		{
 			[VertexPosition]
 			public Vector3 Position;

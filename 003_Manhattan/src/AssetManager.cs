@@ -597,6 +597,12 @@ public class AssetManager : IDisposable, INativeReference
         ConstructNative(i_strategy, i_assetSelectorFunction, i_assetSorterFunction);
     }
 
+    public AssetManager(AssetManagerStrategy i_strategy) : this(i_strategy, Static_AssetSelector, Static_AssetSorter)
+    {
+        mWeakHandle = GCHandleReferenceCounter.Retain(this, GCHandleType.Weak, 1);
+        SetWeakGCHandle(mWeakHandle);
+    }
+
     private IntPtr mWeakHandle = IntPtr.Zero;
 
     protected void SetWeakGCHandle(
@@ -1218,8 +1224,7 @@ public class AssetManager : IDisposable, INativeReference
 
     private void OnDispose(bool disposing)
     {
-        // mWeakHandle starts as zero and nothing in this class ever sets it, so this call may
-        // receive zero.
+        // mWeakHandle is set by the public constructor.
         GCHandleReferenceCounter.Release(mWeakHandle);
         mWeakHandle = IntPtr.Zero;
     }

@@ -46,6 +46,12 @@ public class IAPSystem : OnlineSystem {
 		return __ret;
 	}
 
+	/// <summary>Buys the item, passing the payload that comes back with the transaction.</summary>
+	public int IAPBuy(string id, string payload) {
+		int __ret = IAPSystem_IAPBuyWithPayload(((INativeReference)this).Self, id, payload);
+		return __ret;
+	}
+
 	public int RestorePurchases() {
 		int __ret = IAPSystem_RestorePurchases(((INativeReference)this).Self);
 		return __ret;
@@ -82,6 +88,8 @@ public class IAPSystem : OnlineSystem {
 
 	[DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
 	private static extern int IAPSystem_IAPBuy(IntPtr self, string id);
+	[DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
+	private static extern int IAPSystem_IAPBuyWithPayload(IntPtr self, string id, string payload);
 
 	[DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
 	private static extern int IAPSystem_RestorePurchases(IntPtr self);
@@ -96,12 +104,16 @@ public class IAPSystem : OnlineSystem {
 	public class TransactionCompletedArgs : EventArgs {
 		public TransactionCompletedArgs(string itemsStr, int res) {
 			Items = itemsStr;
-			Result = res;
+			Result = (IAPError)res;
 		}
 
 		public string Items;
 
-		public int Result;
+		public IAPError Result;
+
+		/// <summary>The platform's message for a failed purchase, and the id of the transaction (neither is given by the native callback).</summary>
+		public string ErrorMsg;
+		public string TransactionId;
 	}
 
 	[Serializable]
@@ -111,6 +123,8 @@ public class IAPSystem : OnlineSystem {
 		}
 
 		public Item[] items;
+
+		public IAPPromotion promotion;
 	}
 
 	[Serializable]

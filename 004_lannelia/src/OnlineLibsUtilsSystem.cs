@@ -15,6 +15,9 @@ namespace lannelia {
         private static extern IntPtr OnlineLibsUtilsSystem_GetCountryCode(IntPtr self);
         
         [DllImport(reactor.Native.DllName, CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr OnlineLibsUtilsSystem_GetCountryCodeBySource(IntPtr self, OnlineLibsUtilsSystem.CountryCodeSource source);
+        
+        [DllImport(reactor.Native.DllName, CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
         private static extern bool OnlineLibsUtilsSystem_EnableLogging(IntPtr self);
         /// <summary>
@@ -30,6 +33,10 @@ namespace lannelia {
         
         public string GetCountryCode() {
             return Marshal.PtrToStringAnsi(OnlineLibsUtilsSystem_GetCountryCode(((reactor.INativeReference)(this)).Self));
+        }
+        
+        public string GetCountryCodeBySource(OnlineLibsUtilsSystem.CountryCodeSource source) {
+            return Marshal.PtrToStringAnsi(OnlineLibsUtilsSystem_GetCountryCodeBySource(((reactor.INativeReference)(this)).Self, source));
         }
         
         /// <summary>
@@ -55,6 +62,13 @@ namespace lannelia {
             MOBILE_CONNECTIVITY = 9,
             WIFI_CONNECTIVITY = 10,
             WIMAX_CONNECTIVITY = 11,
+        }
+        /// <summary>
+        /// Where a country code is read from; the numbers are part of the native contract.
+        /// </summary>
+        public enum CountryCodeSource {
+            DEVICE = 0,
+            NETWORK = 1,
         }
     }
 }

@@ -7,5 +7,6 @@ namespace lannelia
   /// </summary>
   public partial class OnlineSystem
   {
+    protected System.IntPtr Self { get { return self; } }
   }
 } // namespace oizys

@@ -362,6 +362,11 @@ public class OnlineSystemManager : lannelia.SystemManager
         OnlineSystemManager_SetApplicationDataPath(((INativeReference)this).Self, sb);
     }
 
+    public void SetApplicationCachePath(string sb)
+    {
+        OnlineSystemManager_SetApplicationCachePath(((INativeReference)this).Self, sb);
+    }
+
     public string GetApplicationDataPath()
     {
         return Marshal.PtrToStringAnsi(OnlineSystemManager_GetApplicationDataPath(((INativeReference)this).Self));
@@ -418,6 +423,8 @@ public class OnlineSystemManager : lannelia.SystemManager
     static extern IntPtr OnlineSystemManager_GetStandardPathForDataAssets(IntPtr self);
     [DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
     static extern void OnlineSystemManager_SetApplicationDataPath(IntPtr self, String sb);
+    [DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
+    static extern void OnlineSystemManager_SetApplicationCachePath(IntPtr self, String sb);
     [DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]
     static extern IntPtr OnlineSystemManager_GetApplicationDataPath(IntPtr self);
     [DllImport("nativeengine.dll", CallingConvention = CallingConvention.Cdecl)]

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.SWFComponent;
+using static Ixtarex.Engine.SWFComponent;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace SwfInterface

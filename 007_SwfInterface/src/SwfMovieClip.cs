@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.ActionScript;
-using Ixtarex.Engine.UI.Constraints;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;

@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Input;
 using Ixtarex.Engine.UI.Layout;
 using System;
 

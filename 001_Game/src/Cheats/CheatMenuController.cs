@@ -125,7 +125,7 @@ namespace Game.Cheats
             return mView.AddButton(name, callback);
         }
 
-        public CheatMenuList AddList<T>(string name, Action<CheatMenuClickEvent> callback, Index index, List<string> options, List<T> data)
+        public CheatMenuList AddList<T>(string name, Action<CheatMenuClickEvent> callback, Common.Index index, List<string> options, List<T> data)
         {
             return mView.AddList<T>(name, callback, index, options, data);
         }

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
 using Common;
 
-using static UserInterface.SwfButton;
 using static UserInterface.UIUtils;
 using static SwfInterface.SwfTextfield;
 using static UserInterface.TagUtils;
@@ -15,7 +14,6 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using UserInterface;
-using SwfInterface.SwfInterface;
 
 namespace Game.Components
 {
@@ -167,7 +165,7 @@ namespace Game.Components
 						// The image path is built from the lowercased enum name, so each ThemeLogo
 						// value needs a matching lego_logo_<name>.png asset.
 						string themeLogoStr = SetUnlocked.ThemeLogo.ToString().ToLower();
-						mView.AlternativeBoxArt.ThemeBanner.SwapImage($"Menus/images/sets/setBuild/lego_logo_{themeLogoStr}.png", MovieClipScaleMode.RESIZE_MIN);
+						mView.AlternativeBoxArt.ThemeBanner.SwapImage($"Menus/images/sets/setBuild/lego_logo_{themeLogoStr}.png", MovieClipScaleMode.ConstrainAll);
 						mView.AlternativeBoxArt.IdTF.IsLocalized = false;
 						mView.AlternativeBoxArt.IdTF.SetText($"{SetUnlocked.Number}");
 						mView.AlternativeBoxArt.MadeInTF.SetText("Made In");
@@ -199,7 +197,7 @@ namespace Game.Components
 						mView.AlternativeLegoLogo.Visible = false;
 
 						string themeLogoStr = SetUnlocked.ThemeLogo.ToString().ToLower();
-						mView.BoxInfo.ThemeBanner.SwapImage($"Menus/images/sets/setBuild/lego_logo_{themeLogoStr}.png", MovieClipScaleMode.RESIZE_MIN);
+						mView.BoxInfo.ThemeBanner.SwapImage($"Menus/images/sets/setBuild/lego_logo_{themeLogoStr}.png", MovieClipScaleMode.ConstrainAll);
 						mView.BoxInfo.IdTF.IsLocalized = false;
 						mView.BoxInfo.IdTF.SetText($"{SetUnlocked.Number}");
 						mView.BoxInfo.MadeInTF.SetText("Made In");
@@ -226,11 +224,11 @@ namespace Game.Components
 			// The flash is added on top of every other child and plays even when visible is false
 			// or the set lookup fails. It removes itself on its last frame.
 			var screenFlash = new SwfInterface.BuildSequence.ScreenFlash();
-			mView.AddChildAt(screenFlash, mView.Children.Length);
+			mView.AddChildAt(screenFlash, mView.NumChildren);
 			
 			screenFlash.AddFrameScript(screenFlash.TotalFrames - 1, RemoveScreenFlash);
-			screenFlash.LegoAnchor(HorizontalAnchor.PROPORTIONAL, 0f);
-			screenFlash.LegoAnchor(VerticalAnchor.PROPORTIONAL, 0f);
+			screenFlash.LegoAnchor(HorizontalAnchor.STRETCH, 0f);
+			screenFlash.LegoAnchor(VerticalAnchor.STRETCH, 0f);
 			screenFlash.Play();
 		}
 		
@@ -266,7 +264,7 @@ namespace Game.Components
 				if (SetUnlocked != null)
 				{
 					mView.SetInfo.TitleTF.SetText(SetUnlocked.SetNameLoc);
-					mView.BuildSecret.Talisman.Image.SwapImage(SetUnlocked.GetFullTalismanFlatPath(), MovieClipScaleMode.RESIZE_MIN);
+					mView.BuildSecret.Talisman.Image.SwapImage(SetUnlocked.GetFullTalismanFlatPath(), MovieClipScaleMode.ConstrainAll);
 					mView.SetInfo.Tags.Y = mView.SetInfo.TitleTF.Y + mView.SetInfo.TitleTF.Height + 15f;
 					float parentWidth = mView.SetInfo.Tags.Width;
 					
@@ -415,7 +413,7 @@ namespace Game.Components
 				return Vector2.NaN;
 			}
 			
-			return mView.BuildSecret.Talisman.LocalToGlobal();
+			return mView.BuildSecret.Talisman.LocalToGlobal(Vector2.Zero);
 		}
 
 		protected override void OnSetupView(IUIView view)
@@ -465,7 +463,7 @@ namespace Game.Components
 			}
 			
 			SkipBtn = new SwfInterface.BuildSequence.SkipButton();
-			UI.UIRootNode.Instance.AddToLayer(UILayer.OVER_SCENE, SkipBtn);
+			UI.UIRootNode.Instance.AddToLayer(UILayer.UnderHud, SkipBtn);
 			SkipBtn.LegoAnchor(HorizontalAnchor.LEFT, 24f);
 			SkipBtn.LegoAnchor(VerticalAnchor.BOTTOM, 24f);
 			SkipBtn.ButtonTap += OnSkipTapped;
@@ -483,8 +481,8 @@ namespace Game.Components
 			mView.AlternativeBoxArt.LegoAnchor(HorizontalAnchor.RIGHT, 0);
 			mView.AlternativeBoxArt.LegoAnchor(VerticalAnchor.BOTTOM, 0);
 			
-			mView.BoxInfo.LegoIcon.SwapImage("Menus/images/sets/setBuild/lego_logo.png", MovieClipScaleMode.RESIZE_MIN);
-			mView.AlternativeLegoLogo.LegoIcon.SwapImage("Menus/images/sets/setBuild/lego_logo.png", MovieClipScaleMode.RESIZE_MIN);
+			mView.BoxInfo.LegoIcon.SwapImage("Menus/images/sets/setBuild/lego_logo.png", MovieClipScaleMode.ConstrainAll);
+			mView.AlternativeLegoLogo.LegoIcon.SwapImage("Menus/images/sets/setBuild/lego_logo.png", MovieClipScaleMode.ConstrainAll);
 			
 			mView.AlternativeLegoLogo.Visible = false;
 			mView.AlternativeBoxArt.Visible = false;
@@ -551,7 +549,7 @@ namespace Game.Components
 			
 			Widget.MouseEnabled = Widget.MouseChildren = false;
 			Widget.LoopTimeline = true;
-			UI.UIRootNode.Instance.AddToLayer(UILayer.OVER_SCENE, Widget);
+			UI.UIRootNode.Instance.AddToLayer(UILayer.UnderHud, Widget);
 			Widget.LegoAnchor(HorizontalAnchor.CENTER, 0f);
 			Widget.LegoAnchor(VerticalAnchor.CENTER, 0f);
 			
@@ -569,7 +567,7 @@ namespace Game.Components
 			}
 			
 			ReplayBtn = new SwfInterface.BuildSequence.ReplayButton();
-			UI.UIRootNode.Instance.AddToLayer(UILayer.OVER_SCENE, ReplayBtn);
+			UI.UIRootNode.Instance.AddToLayer(UILayer.UnderHud, ReplayBtn);
 			ReplayBtn.LegoAnchor(HorizontalAnchor.RIGHT, 0f);
 			ReplayBtn.LegoAnchor(VerticalAnchor.BOTTOM, 0f);
 			ReplayBtn.ButtonTap += OnReplayTapped;
@@ -586,7 +584,7 @@ namespace Game.Components
 			Arrows.AddFrameScript("End", (mc) => { mc.Stop(); });
 			
 			Arrows.MouseEnabled = Arrows.MouseChildren = false;
-			UI.UIRootNode.Instance.AddToLayer(UILayer.OVER_SCENE, Arrows);
+			UI.UIRootNode.Instance.AddToLayer(UILayer.UnderHud, Arrows);
 			Arrows.LegoAnchor(HorizontalAnchor.CENTER, 0f);
 			Arrows.LegoAnchor(VerticalAnchor.TOP, 50f);
 		}
@@ -609,10 +607,10 @@ namespace Game.Components
 			// they must be removed here explicitly.
 			IsInit = false;
 			TweenMax.KillAllByTag(kEndingTag);
-			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.OVER_SCENE, SkipBtn);
-			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.OVER_SCENE, Widget);
-			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.OVER_SCENE, ReplayBtn);
-			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.OVER_SCENE, Arrows);
+			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.UnderHud, SkipBtn);
+			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.UnderHud, Widget);
+			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.UnderHud, ReplayBtn);
+			UI.UIRootNode.Instance.RemoveFromLayer(UILayer.UnderHud, Arrows);
 		}
 		
 		private void UpdatePosition()

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Examples.NineSlice;
 using Game.Localization;
 using Ixtarex.Engine.UI.Controls;
 using SwfInterface;
@@ -16,7 +15,6 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface;
 using Game.Components.Notifications;
-using Ixtarex.Engine.Entity;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Text.RegularExpressions;
 using Ixtarex.Util;
@@ -94,7 +92,7 @@ namespace Game.Components
             mMessageBarController = null;
 
             mItemControllers.Clear();
-            UIRootNode.Instance.RemoveFromLayer(UILayer.Screen, mNoMessagesBubble);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mNoMessagesBubble);
             mNoMessagesBubble = null;
         }
 
@@ -153,7 +151,7 @@ namespace Game.Components
         void SetupMessageBubble()
         {
             mNoMessagesBubble = new NoMessagesBubble();
-            UIRootNode.Instance.AddToLayer(UILayer.Screen, mNoMessagesBubble);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mNoMessagesBubble);
             mNoMessagesBubble.LegoAnchor(VerticalAnchor.Bottom, 0);
             mNoMessagesBubble.LegoAnchor(HorizontalAnchor.Right, 0);
             mNoMessagesBubble.TF.VAlign = TextFormatVAlign.Top;

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Util.Timers;
 using TimeS = System.TimeSpan;
 
 namespace Game.Components

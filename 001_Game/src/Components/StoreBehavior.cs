@@ -1,5 +1,4 @@
 using Common;
-using Game.Components.State;
 using Game.Components.UI;
 using System;
 using System.Collections.Generic;
@@ -41,7 +40,7 @@ namespace Game.Components
             {
                 // INVALID with no attribute maps to an empty list, so callers looping over the
                 // result do nothing for it.
-                if (target != StoreType.INVALID)
+                if (target != StoreType.None)
                     types.Add(target);
             }
             return types;

@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using LifetimeAttribute = Ixtarex.Engine.ComponentAttribute;
 using lannelia;
-using Oizys;
 using System.Collections.Generic;
 using System;
 using Common;
@@ -10,17 +9,12 @@ using System.Text;
 using System.Linq;
 using Game.Components.Store;
 using Game.Components.UI;
-using Game.Managers;
 using Newtonsoft.Json;
 using static lannelia.CRMSystem;
 using static lannelia.IAPSystem;
 using System.Threading.Tasks;
 using Game;
 using Newtonsoft.Json.Linq;
-using OldHudWidgetTrays;
-using PVFSchema;
-using Analytics;
-using Game.Components.Popup;
 
 namespace Game.Components
 {
@@ -628,7 +622,7 @@ public sealed class StoreManagerComponent : GameComponent
 				bool isBlindbag = GameDatabase.Instance.GachaBoxes.ContainsKey(item.StoreId);
 
 				RewardUtils.TryGiveRewards(response.ItemsAwarded.Select(v => new GachaReward(v.Key, v.Value)).ToList(),
-					isBlindbag ? TRACKING_INCOME_SOURCE.blind_bag_purchase : TRACKING_INCOME_SOURCE.store_purchase,
+					isBlindbag ? TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_LOTTERY_GACHA : TRACKING_INCOME_SOURCE.TRACKING_INCOME_SOURCE_SHOP_PURCHASE,
 					(TRACKING_ITEM_NAME)TrackingEventHelper.GetInternalItemID(item.StoreId));
 
                 if (item.StoreId == "BlindBagRewards_Free")

@@ -7,8 +7,6 @@ using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Util;
-using Game.Util;
-using OizysOnline.Inbox;
 using Game.Components.UI;
 
 
@@ -367,7 +365,7 @@ namespace Game.Components
 			// Returns early for any Move, and for any touch that is neither on the stage nor an
 			// Up. Because && binds tighter than ||, only stage taps and Up events reach the hit
 			// test.
-			if (obj.Target != UIRootNode.Instance.Stage && obj.Type != TouchEventArgs.TouchType.Up || obj.Type == TouchEventArgs.TouchType.Move)
+			if (obj.Target != UIRootNode.Instance.Stage && obj.Type != TouchEventArgs.TouchType.END || obj.Type == TouchEventArgs.TouchType.MOVE)
 				return;
 
 			List<TownSquareObjectComponent> hits = new List<TownSquareObjectComponent>();

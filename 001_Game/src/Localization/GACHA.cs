@@ -1,4 +1,3 @@
-using Ixtarex.Common;
 
 namespace Game.Localization
 {

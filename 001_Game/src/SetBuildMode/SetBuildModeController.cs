@@ -108,7 +108,7 @@ namespace Game.SetBuildMode
 
         private void OnAutumLeavesComplete(object sender, AnimatorEventArgs e)
         {
-            if (e.Name == AnimatorComponent.CLIP_END_EVENT)
+            if (e.Name == "clipEnd")
             {
                 mAnimator.EventHandlers -= OnAutumLeavesComplete;
                 // The unbuilt model is destroyed only after the transition clip ends, so it stays
@@ -132,7 +132,7 @@ namespace Game.SetBuildMode
 
         private void OnBuildUpComplete(object sender, AnimatorEventArgs e)
         {
-            if (e.Name == AnimatorComponent.CLIP_END_EVENT)
+            if (e.Name == "clipEnd")
             {
                 // A clip end with Time above 0 means the build reached its end going forward. Time
                 // at 0 means scrubbing backwards reached the start, which the else branch handles
@@ -194,10 +194,10 @@ namespace Game.SetBuildMode
         {
             // Touches are ignored while the TorNet server is not connected, so the sequence cannot
             // move on offline.
-            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.CONNECTED)
+            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.Running)
                 return;
 
-            if(obj.Type == TouchEventArgs.TouchType.TOUCH_STATIONARY_EVENT)
+            if(obj.Type == TouchEventArgs.TouchType.TAP)
             {
                 mAutoSkipBoxArtTimer.Tick -= MAutoSkipBoxArtTimer_Tick;
                 InputManagerComponent.Instance.TouchEventCallback -= GotoBoxPose;
@@ -217,7 +217,7 @@ namespace Game.SetBuildMode
 
         private void GotoInfoPose(TouchEventArgs obj)
         {
-            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.CONNECTED)
+            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.Running)
                 return;
 
             // Go backwards in the chain, fade out to black, and move to the info pose that should be presented.
@@ -227,10 +227,10 @@ namespace Game.SetBuildMode
 
         private void ShowBoxTransition(TouchEventArgs obj)
         {
-            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.CONNECTED)
+            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.Running)
                 return;
 
-            if (obj.Type == TouchEventArgs.TouchType.TOUCH_STATIONARY_EVENT)
+            if (obj.Type == TouchEventArgs.TouchType.TAP)
             {
                 InputManagerComponent.Instance.TouchEventCallback -= ShowBoxTransition;
                 ExitState(obj);
@@ -282,13 +282,13 @@ namespace Game.SetBuildMode
 
         private void OnBuildUpTouchAction(TouchEventArgs obj)
         {
-            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.CONNECTED)
+            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.Running)
                 return;
 
             // A stationary tap shows the skip button and restarts a 3000 ms timer to hide it
             // again. The previous timer is cancelled so an earlier timer can't hide the button too
             // soon.
-            if (obj.Type == TouchEventArgs.TouchType.TOUCH_STATIONARY_EVENT)
+            if (obj.Type == TouchEventArgs.TouchType.TAP)
             {
                 mViewController.ToggleButtonVisibility(true);
                 //hide the skip button after three seconds
@@ -302,16 +302,16 @@ namespace Game.SetBuildMode
                     }
                 });
             }
-            else if (obj.Type == TouchEventArgs.TouchType.TOUCH_BEGAN_EVENT)
+            else if (obj.Type == TouchEventArgs.TouchType.BEGIN)
             {
                 mScrubTapPos = obj.StagePos;
             }
-            else if (obj.Type == TouchEventArgs.TouchType.TOUCH_LEFT_EVENT)
+            else if (obj.Type == TouchEventArgs.TouchType.OUT)
             {
                 // When the touch leaves, a zero-length drag is scrubbed, which sets DefaultSpeed.
                 Scrub(mScrubTapPos, mScrubTapPos);
             }
-            else if (obj.Type == TouchEventArgs.TouchType.TOUCH_MOVED_EVENT)
+            else if (obj.Type == TouchEventArgs.TouchType.MOVE)
             {
                 Scrub(mScrubTapPos, obj.StagePos);
             }

@@ -38,6 +38,7 @@ namespace Common
             if (!condition)
             {
                 GetStackInfo(out var fileName, out var methodName, out var line);
+                Log.Error(GetDebugMessage(message), file: fileName, func: methodName, line: line);
 
                 OnError();
             }
@@ -46,16 +47,19 @@ namespace Common
         public static void Info(string message)
         {
             GetStackInfo(out var fileName, out var methodName, out var line);
+            Log.Info(message, file: fileName, func: methodName, line: line);
         }
 
         public static void Warning(string message)
         {
             GetStackInfo(out var fileName, out var methodName, out var line);
+            Log.Warning(message, file: fileName, func: methodName, line: line);
         }
 
         public static void Error(string message)
         {
             GetStackInfo(out var fileName, out var methodName, out var line);
+            Log.Error(GetDebugMessage(message), file: fileName, func: methodName, line: line);
 
             OnError();
         }

@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.TableLoader;
-using Ixtarex.Engine.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using System;

@@ -4,7 +4,7 @@ namespace SwfInterface.APDebugMenu
 	/// Field type bound to the Title member of a stats entry.
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/APDebugMenu.swf")]
-	public class EntryAmountTextField : UserInterface.SwfTextfield
+	public class EntryAmountTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.APDebugMenu
 	/// Field type bound to the Amount member of a stats entry.
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/APDebugMenu.swf")]
-	public class EntryTitleTextField : UserInterface.SwfTextfield
+	public class EntryTitleTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -1,6 +1,5 @@
 using UserInterface;
 using SwfInterface.GuildManage;
-using SwfLib.Buttons;
 
 namespace SwfInterface.GuildManage
 {

@@ -1,6 +1,5 @@
 using UserInterface;
 using SwfInterface.GuildMinifigSharing;
-using SwfLib.Buttons;
 
 namespace SwfInterface.GuildMinifigSharing
 {

@@ -1,6 +1,5 @@
 using UserInterface;
 using SwfInterface.GuildNavigation;
-using SwfLib.Buttons;
 
 namespace SwfInterface.GuildNavigation
 {

@@ -1,7 +1,5 @@
 using UserInterface;
 using SwfInterface.GuildSearch;
-using SwfLib.Buttons;
-using SwfLib.Data;
 
 namespace SwfInterface.GuildSearch
 {

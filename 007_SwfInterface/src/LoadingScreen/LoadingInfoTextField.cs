@@ -3,7 +3,7 @@ namespace SwfInterface.LoadingScreen
 	/// <summary>
 	/// Text field that shows the loading info message.
 	/// </summary>
-	public class LoadingInfoTextField : UserInterface.SwfTextfield
+	public class LoadingInfoTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -25,7 +25,7 @@ namespace SwfInterface.ResourceFinder
         /// another file means changing the path on each class that uses it.
         /// </summary>
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class BattlesRemainingContainer : global::UserInterface.SwfMovieClip
+        public class BattlesRemainingContainer : global::SwfInterface.SwfMovieClip
         {
             /// <summary>
             /// Holds the text field that shows the count of battles left.
@@ -38,7 +38,7 @@ namespace SwfInterface.ResourceFinder
         /// code can fill either one the same way.
         /// </summary>
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class CostAutoButton : global::UserInterface.SwfButtonSimple
+        public class CostAutoButton : global::SwfInterface.SwfButtonSimple
         {
             /// <summary>
             /// Holds the clip that shows which energy type is spent. Its own child is a placeholder
@@ -50,7 +50,7 @@ namespace SwfInterface.ResourceFinder
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class CostBattleButton : global::UserInterface.SwfButtonSimple
+        public class CostBattleButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.EnergyContainer EnergyType;
             public global::SwfInterface.ResourceFinder.BattleButtonTextField LabelTF;
@@ -62,7 +62,7 @@ namespace SwfInterface.ResourceFinder
         /// shop module.
         /// </summary>
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class ExploreButton : global::UserInterface.SwfButtonSimple
+        public class ExploreButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.ExploreButtonTextField LabelTF;
             public global::SwfInterface.ResourceFinder.ShopButtonCostTextField CostTF;
@@ -72,7 +72,7 @@ namespace SwfInterface.ResourceFinder
         /// This button has no SwfAsset attribute and is only used as the Off and On states of
         /// SwfFilterListCheckBox.
         /// </summary>
-        public class FilterButton : global::UserInterface.SwfButtonSimple
+        public class FilterButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.SwfFilterListIcon Icon;
         }
@@ -80,41 +80,41 @@ namespace SwfInterface.ResourceFinder
         /// <summary>
         /// Untagged, and used only inside SwfFilterContainer.
         /// </summary>
-        public class FilterRefreshButton : global::UserInterface.SwfButtonSimple
+        public class FilterRefreshButton : global::SwfInterface.SwfButtonSimple
         {
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class FreeAutoButton : global::UserInterface.SwfButtonSimple
-        {
-            public global::SwfInterface.ResourceFinder.BattleButtonLongTextField LabelTF;
-        }
-        
-        [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class FreeBattleButton : global::UserInterface.SwfButtonSimple
+        public class FreeAutoButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.BattleButtonLongTextField LabelTF;
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class InfoButton : global::UserInterface.SwfButtonSimple
+        public class FreeBattleButton : global::SwfInterface.SwfButtonSimple
+        {
+            public global::SwfInterface.ResourceFinder.BattleButtonLongTextField LabelTF;
+        }
+        
+        [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
+        public class InfoButton : global::SwfInterface.SwfButtonSimple
         {
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class MedBlueButton : global::UserInterface.SwfButtonSimple
+        public class MedBlueButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.ChallengeButtonTextField LabelTF;
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class MedGreenButton : global::UserInterface.SwfButtonSimple
+        public class MedGreenButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.ChallengeButtonTextField LabelTF;
         }
         
         [global::UserInterface.SwfAsset("Flash/ResourceFinderMenu.swf")]
-        public class SkipReplayTimerButton : global::UserInterface.SwfButtonSimple
+        public class SkipReplayTimerButton : global::SwfInterface.SwfButtonSimple
         {
             public global::SwfInterface.ResourceFinder.SkipReplayButtonCostTextField CostTF;
         }
@@ -204,10 +204,6 @@ namespace SwfInterface.ResourceFinder
         public class SwfResourceFinderItemInfo : SwfMovieClip
         {
             public global::SwfInterface.ResourceFinder.ShardInfo ShardProgress;
-            /// <summary>
-            /// The field type AmountOwned is declared in neither of these files.
-            /// OwnedCountTextField, declared below, is not referenced by this class.
-            /// </summary>
             public global::SwfInterface.ResourceFinder.AmountOwned OwnedCount;
             public global::SwfInterface.ResourceFinder.SwfResourceInfoTitleTextField ItemNameTF;
             public global::SwfInterface.ResourceFinder.SwfResourceAmountOwnedTextField AmountOwnedTF;
@@ -713,6 +709,11 @@ namespace SwfInterface.ResourceFinder
 
         public class OwnedCountTextField : SwfTextfield
         {
+        }
+
+        public class AmountOwned : SwfMovieClip
+        {
+            public OwnedCountTextField TF;
         }
 
         public class ShardsTextField : SwfTextfield

@@ -8,13 +8,13 @@ namespace SwfInterface.SetBuildingMenuView
 	/// </summary>
 	[SwfAsset("Flash/SetBuilding.swf")]
 	[Serializable]
-	public class BackgroundNineSlice : global::UserInterface.SwfNineSlice
+	public class BackgroundNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 
 	[global::UserInterface.SwfAsset("Flash/SetBuilding.swf")]
 	[global::System.Serializable]
-	public class HeaderNineSlice : global::UserInterface.SwfNineSlice
+	public class HeaderNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

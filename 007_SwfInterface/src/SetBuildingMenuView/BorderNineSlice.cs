@@ -8,7 +8,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// </summary>
 	[SwfAsset("Flash/SetBuilding.swf")]
 	[Serializable]
-	public class BorderNineSlice : global::UserInterface.SwfNineSlice
+	public class BorderNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

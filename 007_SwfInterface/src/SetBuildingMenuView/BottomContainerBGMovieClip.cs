@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The bottom panel background.
 	/// </summary>
 	[global::System.Serializable]
-	public class BottomContainerBGMovieClip : UserInterface.SwfMovieClip
+	public class BottomContainerBGMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

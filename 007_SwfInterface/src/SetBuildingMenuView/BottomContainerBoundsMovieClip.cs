@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The bounds clip of the bottom panel.
 	/// </summary>
 	[global::System.Serializable]
-	public class BottomContainerBoundsMovieClip : UserInterface.SwfMovieClip
+	public class BottomContainerBoundsMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

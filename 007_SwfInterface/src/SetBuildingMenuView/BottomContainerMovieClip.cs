@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The lower panel, with the build button, progress, recipe and next segment.
 	/// </summary>
 	[global::System.Serializable]
-	public class BottomContainerMovieClip : UserInterface.SwfMovieClip
+	public class BottomContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetBuildingMenuView.BuildNextButton BuildNextBtn;
 

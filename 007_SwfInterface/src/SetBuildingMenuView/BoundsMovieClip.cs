@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A bounds clip with no named children.
 	/// </summary>
 	[global::System.Serializable]
-	public class BoundsMovieClip : UserInterface.SwfMovieClip
+	public class BoundsMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A build button that carries a notification and both large and small labels.
 	/// </summary>
 	[global::System.Serializable]
-	public class BuildNextButton : global::UserInterface.SwfButtonSimple
+	public class BuildNextButton : global::SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.SetBuildingMenuView.BuildNotificationMovieClip Notification;
 

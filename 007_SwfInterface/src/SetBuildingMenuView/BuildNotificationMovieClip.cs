@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The notification badge on the build button.
 	/// </summary>
 	[global::System.Serializable]
-	public class BuildNotificationMovieClip : UserInterface.SwfMovieClip
+	public class BuildNotificationMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

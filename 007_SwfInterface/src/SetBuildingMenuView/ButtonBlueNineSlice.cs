@@ -5,7 +5,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SetBuilding.swf")]
 	[global::System.Serializable]
-	public class ButtonBlueNineSlice : UserInterface.SwfNineSlice
+	public class ButtonBlueNineSlice : SwfInterface.SwfNineSlice
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The large button label.
 	/// </summary>
 	[global::System.Serializable]
-	public class ButtonLargeTextField : UserInterface.SwfTextfield
+	public class ButtonLargeTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

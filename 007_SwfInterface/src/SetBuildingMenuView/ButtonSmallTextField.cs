@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The small button label.
 	/// </summary>
 	[global::System.Serializable]
-	public class ButtonSmallTextField : UserInterface.SwfTextfield
+	public class ButtonSmallTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

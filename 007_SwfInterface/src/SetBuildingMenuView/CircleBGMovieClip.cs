@@ -8,7 +8,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// </summary>
 	[SwfAsset("Flash/SetBuilding.swf")]
 	[Serializable]
-	public class CircleBGMovieClip : global::UserInterface.SwfMovieClip
+	public class CircleBGMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

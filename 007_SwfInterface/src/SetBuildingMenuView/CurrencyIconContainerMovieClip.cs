@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A container for currency icons.
 	/// </summary>
 	[global::System.Serializable]
-	public class CurrencyIconContainerMovieClip : UserInterface.SwfMovieClip
+	public class CurrencyIconContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The back layer of the progress bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarBackMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarBackMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

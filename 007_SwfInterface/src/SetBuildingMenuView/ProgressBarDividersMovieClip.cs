@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The divider marks on the progress bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarDividersMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarDividersMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The fill of the set progress bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarFillMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarFillMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

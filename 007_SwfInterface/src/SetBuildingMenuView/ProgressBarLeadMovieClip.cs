@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The leading edge of the progress bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarLeadMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarLeadMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A progress bar made of lead, fill, dividers and back layers.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetBuildingMenuView.ProgressBarLeadMovieClip BarLead;
 

@@ -5,7 +5,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SetBuilding.swf")]
 	[global::System.Serializable]
-	public class QuestButton : global::UserInterface.SwfButtonSimple
+	public class QuestButton : global::SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.SetBuildingMenuView.ButtonLargeTextField QuestBtnTF;
 	}

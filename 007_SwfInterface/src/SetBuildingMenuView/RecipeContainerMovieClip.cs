@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A container for the recipe.
 	/// </summary>
 	[global::System.Serializable]
-	public class RecipeContainerMovieClip : UserInterface.SwfMovieClip
+	public class RecipeContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

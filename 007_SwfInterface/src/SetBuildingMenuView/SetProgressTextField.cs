@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The set progress text.
 	/// </summary>
 	[global::System.Serializable]
-	public class SetProgressTextField : UserInterface.SwfTextfield
+	public class SetProgressTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// A container for stat icons.
 	/// </summary>
 	[global::System.Serializable]
-	public class StatIconContainerMovieClip : UserInterface.SwfMovieClip
+	public class StatIconContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetBuildingMenuView
 	/// The text for the next segment.
 	/// </summary>
 	[global::System.Serializable]
-	public class SubtitleSegmentTextField : UserInterface.SwfTextfield
+	public class SubtitleSegmentTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The label type that DoneButton uses.
 	/// </summary>
 	[global::System.Serializable]
-	public class AddMFBtnTextField : UserInterface.SwfTextfield
+	public class AddMFBtnTextField : SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The add button, with its icon.
 	/// </summary>
 	[global::System.Serializable]
-	public class AddMFButton : global::UserInterface.SwfButtonSimple
+	public class AddMFButton : global::SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.SetProductionMenu.AddMFIconMovieClip Icon;
 	}

@@ -8,7 +8,7 @@ namespace SwfInterface.SetProductionMenu
 	/// </summary>
 	[SwfAsset("Flash/SetProductionMenu.swf")]
 	[Serializable]
-	public class AddMFHighlightContainerMovieClip : global::UserInterface.SwfMovieClip
+	public class AddMFHighlightContainerMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

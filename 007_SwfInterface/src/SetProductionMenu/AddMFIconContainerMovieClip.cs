@@ -5,7 +5,7 @@ namespace SwfInterface.SetProductionMenu
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SetProductionMenu.swf")]
 	[global::System.Serializable]
-	public class AddMFIconContainerMovieClip : UserInterface.SwfMovieClip
+	public class AddMFIconContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

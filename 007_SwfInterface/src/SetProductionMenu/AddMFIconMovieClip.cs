@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The icon of the add button.
 	/// </summary>
 	[global::System.Serializable]
-	public class AddMFIconMovieClip : UserInterface.SwfMovieClip
+	public class AddMFIconMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

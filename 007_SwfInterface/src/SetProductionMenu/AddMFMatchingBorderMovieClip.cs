@@ -8,7 +8,7 @@ namespace SwfInterface.SetProductionMenu
 	/// </summary>
 	[SwfAsset("Flash/SetProductionMenu.swf")]
 	[Serializable]
-	public class AddMFMatchingBorderMovieClip : global::UserInterface.SwfMovieClip
+	public class AddMFMatchingBorderMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.SetProductionMenu
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SetProductionMenu.swf")]
 	[global::System.Serializable]
-	public class AddMinifigContainerMovieClip : UserInterface.SwfMovieClip
+	public class AddMinifigContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.AddMFMatchingBorderMovieClip borderMatch;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A container for add slots.
 	/// </summary>
 	[global::System.Serializable]
-	public class AddMinifigsContainerMovieClip : UserInterface.SwfMovieClip
+	public class AddMinifigsContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

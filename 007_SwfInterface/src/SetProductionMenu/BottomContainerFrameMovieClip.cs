@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The frame of the bottom panel.
 	/// </summary>
 	[global::System.Serializable]
-	public class BottomContainerFrameMovieClip : global::UserInterface.SwfMovieClip
+	public class BottomContainerFrameMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The lower production panel.
 	/// </summary>
 	[global::System.Serializable]
-	public class BottomContainerMovieClip : UserInterface.SwfMovieClip
+	public class BottomContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.AddMinifigsContainerMovieClip AddMinifigsContainer;
 

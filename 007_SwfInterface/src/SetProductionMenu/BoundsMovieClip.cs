@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A bounds clip for production.
 	/// </summary>
 	[global::System.Serializable]
-	public class BoundsMovieClip : UserInterface.SwfMovieClip
+	public class BoundsMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

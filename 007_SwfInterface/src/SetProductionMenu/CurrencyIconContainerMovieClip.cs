@@ -7,7 +7,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A currency icon container for production.
 	/// </summary>
 	[Serializable]
-	public class CurrencyIconContainerMovieClip : global::UserInterface.SwfMovieClip
+	public class CurrencyIconContainerMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A threshold bar made of a marker, a stat icon, a fill and a backer.
 	/// </summary>
 	[global::System.Serializable]
-	public class ProgressBarContainerMovieClip : UserInterface.SwfMovieClip
+	public class ProgressBarContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.ThresholdContainerMovieClip mThresholdContainer;
 

@@ -8,13 +8,13 @@ namespace SwfInterface.SetProductionMenu
 	/// it.
 	/// </summary>
 	[Serializable]
-	public class StatIconContainerMovieClip : global::UserInterface.SwfMovieClip
+	public class StatIconContainerMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 
 	[global::UserInterface.SwfAsset("Flash/SetProductionMenu.swf")]
 	[global::System.Serializable]
-	public class BonusYieldBGContainerMovieClip : global::UserInterface.SwfMovieClip
+	public class BonusYieldBGContainerMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

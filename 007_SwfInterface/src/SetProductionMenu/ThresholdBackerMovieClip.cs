@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The backer of the threshold bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ThresholdBackerMovieClip : UserInterface.SwfMovieClip
+	public class ThresholdBackerMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

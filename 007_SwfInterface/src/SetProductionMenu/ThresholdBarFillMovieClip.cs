@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The fill of the threshold bar.
 	/// </summary>
 	[global::System.Serializable]
-	public class ThresholdBarFillMovieClip : UserInterface.SwfMovieClip
+	public class ThresholdBarFillMovieClip : SwfInterface.SwfMovieClip
 	{
 	}
 }

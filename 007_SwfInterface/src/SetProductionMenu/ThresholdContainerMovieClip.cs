@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A threshold marker with a currency icon.
 	/// </summary>
 	[global::System.Serializable]
-	public class ThresholdContainerMovieClip : UserInterface.SwfMovieClip
+	public class ThresholdContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.CurrencyIconContainerMovieClip mThresholdCurrencyIcon;
 	}

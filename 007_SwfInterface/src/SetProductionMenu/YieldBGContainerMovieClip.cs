@@ -7,7 +7,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The background of the yield panel.
 	/// </summary>
 	[Serializable]
-	public class YieldBGContainerMovieClip : global::UserInterface.SwfMovieClip
+	public class YieldBGContainerMovieClip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// A bonus line made of a value and a currency icon.
 	/// </summary>
 	[global::System.Serializable]
-	public class YieldBonusContainerMovieClip : UserInterface.SwfMovieClip
+	public class YieldBonusContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.BonusTextField YieldBonusValueText;
 

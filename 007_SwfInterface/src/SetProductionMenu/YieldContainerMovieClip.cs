@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The yield panel. Bonus_0 and Bonus_1 are the two bonus slots.
 	/// </summary>
 	[global::System.Serializable]
-	public class YieldContainerMovieClip : UserInterface.SwfMovieClip
+	public class YieldContainerMovieClip : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.SetProductionMenu.YieldTextField YieldCoinsText;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.SetProductionMenu
 	/// The zoom button. It has no children.
 	/// </summary>
 	[global::System.Serializable]
-	public class ZoomButton : global::UserInterface.SwfButtonSimple
+	public class ZoomButton : global::SwfInterface.SwfButtonSimple
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class ButtonDisabledContainer : global::UserInterface.SwfMovieClip
+	public class ButtonDisabledContainer : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

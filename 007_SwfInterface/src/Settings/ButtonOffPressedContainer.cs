@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class ButtonOffPressedContainer : global::UserInterface.SwfMovieClip
+	public class ButtonOffPressedContainer : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

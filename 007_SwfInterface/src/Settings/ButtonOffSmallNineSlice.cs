@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The skin for a small off button, used for the slider handle.
 	/// </summary>
 	[global::System.Serializable]
-	public class ButtonOffSmallNineSlice : global::UserInterface.SwfNineSlice
+	public class ButtonOffSmallNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

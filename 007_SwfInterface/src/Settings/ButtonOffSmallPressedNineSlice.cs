@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The skin for a small pressed button, used for the slider handle.
 	/// </summary>
 	[global::System.Serializable]
-	public class ButtonOffSmallPressedNineSlice : global::UserInterface.SwfNineSlice
+	public class ButtonOffSmallPressedNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class ButtonOnNineSlice : global::UserInterface.SwfNineSlice
+	public class ButtonOnNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

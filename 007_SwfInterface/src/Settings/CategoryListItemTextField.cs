@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class CategoryListItemTextField : global::UserInterface.SwfTextfield
+	public class CategoryListItemTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

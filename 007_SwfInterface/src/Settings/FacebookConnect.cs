@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// Login and connected-state elements for Facebook.
 	/// </summary>
 	[global::System.Serializable]
-	public class FacebookConnect : global::UserInterface.SwfMovieClip
+	public class FacebookConnect : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.LogInButton LogInBtn;
 

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// buttons.
 	/// </summary>
 	[global::System.Serializable]
-	public class GLConnectModule : global::UserInterface.SwfMovieClip
+	public class GLConnectModule : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.GooglePlayConnect GooglePlay;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// Connected-state and info text for Game Center.
 	/// </summary>
 	[global::System.Serializable]
-	public class GameCenterConnect : global::UserInterface.SwfMovieClip
+	public class GameCenterConnect : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.ConnectedTextField ConnectedTF;
 

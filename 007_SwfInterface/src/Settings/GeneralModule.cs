@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The general tab of the settings menu on UWP.
 	/// </summary>
 	[global::System.Serializable]
-	public class GeneralModule : global::UserInterface.SwfMovieClip
+	public class GeneralModule : global::SwfInterface.SwfMovieClip
 	{
 		/// <summary>
 		/// These fields repeat the ones in SettingsModule, but they bind to children of this clip

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// A plain settings button whose label uses the off-text style.
 	/// </summary>
 	[global::System.Serializable]
-	public class GenericButton : UserInterface.SwfButtonSimple
+	public class GenericButton : SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.Settings.BottomButtonOffTextField TF;
 	}

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// Login and connected-state elements for Google Play.
 	/// </summary>
 	[global::System.Serializable]
-	public class GooglePlayConnect : global::UserInterface.SwfMovieClip
+	public class GooglePlayConnect : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.LogInButton LogInBtn;
 

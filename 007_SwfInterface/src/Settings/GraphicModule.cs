@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The graphics tab on UWP. It has no named children.
 	/// </summary>
 	[global::System.Serializable]
-	public class GraphicModule : global::UserInterface.SwfMovieClip
+	public class GraphicModule : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

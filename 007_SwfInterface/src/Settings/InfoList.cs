@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// A scrollable list for keyboard info.
 	/// </summary>
 	[global::System.Serializable]
-	public class InfoList : UserInterface.SwfScrollableList
+	public class InfoList : SwfInterface.SwfScrollableList
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class KeyContainer : global::UserInterface.SwfMovieClip
+	public class KeyContainer : global::SwfInterface.SwfMovieClip
 	{
 		public global::SwfInterface.Settings.LocationListItemTextField LocationTF;
 

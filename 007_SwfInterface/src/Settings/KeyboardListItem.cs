@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class KeyboardListItem : global::UserInterface.SwfMovieClip
+	public class KeyboardListItem : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.CategoryListItemTextField CategoryTF;
 

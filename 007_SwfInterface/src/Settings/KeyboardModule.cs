@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The keyboard tab, made of a slider and a list of key bindings.
 	/// </summary>
 	[global::System.Serializable]
-	public class KeyboardModule : global::UserInterface.SwfMovieClip
+	public class KeyboardModule : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.UWPslider UWPSlider;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The backer of the settings list.
 	/// </summary>
 	[global::System.Serializable]
-	public class ListBackerNineSlice : global::UserInterface.SwfNineSlice
+	public class ListBackerNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

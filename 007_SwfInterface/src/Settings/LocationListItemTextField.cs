@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class LocationListItemTextField : global::UserInterface.SwfTextfield
+	public class LocationListItemTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

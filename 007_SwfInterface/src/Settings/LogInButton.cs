@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// A login button whose label uses the short off-text style.
 	/// </summary>
 	[global::System.Serializable]
-	public class LogInButton : UserInterface.SwfButtonSimple
+	public class LogInButton : SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.Settings.ShortButtonOffTextField TF;
 	}

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The active-state button whose label uses the on-text style.
 	/// </summary>
 	[global::System.Serializable]
-	public class OnStateButton : UserInterface.SwfButtonSimple
+	public class OnStateButton : SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.Settings.BottomButtonTextField TF;
 	}

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The settings module used outside UWP.
 	/// </summary>
 	[global::System.Serializable]
-	public class SettingsModule : global::UserInterface.SwfMovieClip
+	public class SettingsModule : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.SettingsTitleTextField LanguageTitleTF;
 

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/SettingsMenu.swf")]
 	[global::System.Serializable]
-	public class ShortButtonDisabledContainer : global::UserInterface.SwfMovieClip
+	public class ShortButtonDisabledContainer : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

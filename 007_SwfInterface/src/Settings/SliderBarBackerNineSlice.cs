@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The backer of the slider track.
 	/// </summary>
 	[global::System.Serializable]
-	public class SliderBarBackerNineSlice : global::UserInterface.SwfNineSlice
+	public class SliderBarBackerNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

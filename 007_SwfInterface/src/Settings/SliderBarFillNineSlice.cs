@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The fill of the slider, also used for its bounds.
 	/// </summary>
 	[global::System.Serializable]
-	public class SliderBarFillNineSlice : global::UserInterface.SwfNineSlice
+	public class SliderBarFillNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Settings
 	/// but are separate children.
 	/// </summary>
 	[global::System.Serializable]
-	public class SoundBarButton : global::UserInterface.SwfButtonSimple
+	public class SoundBarButton : global::SwfInterface.SwfButtonSimple
 	{
 		public global::SwfInterface.Settings.ButtonOffSmallPressedNineSlice HandleOn;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The off face of a toggle, with a label.
 	/// </summary>
 	[global::System.Serializable]
-	public class ToggleOff : global::UserInterface.SwfMovieClip
+	public class ToggleOff : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.CheckBoxTextField TF;
 	}

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The on face of a toggle, with a label.
 	/// </summary>
 	[global::System.Serializable]
-	public class ToggleOn : global::UserInterface.SwfMovieClip
+	public class ToggleOn : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.CheckBoxTextField TF;
 	}

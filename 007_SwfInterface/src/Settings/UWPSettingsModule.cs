@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// Settings for UWP. The radio picks which of the three modules to show.
 	/// </summary>
 	[global::System.Serializable]
-	public class UWPSettingsModule : global::UserInterface.SwfMovieClip
+	public class UWPSettingsModule : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.KeyboardModule Keyboard;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// A keyboard list scroller with a grab and arrow buttons.
 	/// </summary>
 	[global::System.Serializable]
-	public class UWPslider : global::UserInterface.SwfMovieClip
+	public class UWPslider : global::SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Settings.sliderGrab slidergrab;
 

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// A slider arrow button with on and off faces.
 	/// </summary>
 	[global::System.Serializable]
-	public class sliderButton : global::UserInterface.SwfButtonSimple
+	public class sliderButton : global::SwfInterface.SwfButtonSimple
 	{
 		public SwfInterface.Settings.sliderToggleOn On;
 

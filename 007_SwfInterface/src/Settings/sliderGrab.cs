@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The draggable grab of the slider.
 	/// </summary>
 	[global::System.Serializable]
-	public class sliderGrab : global::UserInterface.SwfMovieClip
+	public class sliderGrab : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The off face of a slider button.
 	/// </summary>
 	[global::System.Serializable]
-	public class sliderToggleOff : global::UserInterface.SwfMovieClip
+	public class sliderToggleOff : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

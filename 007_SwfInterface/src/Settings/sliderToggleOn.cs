@@ -4,7 +4,7 @@ namespace SwfInterface.Settings
 	/// The on face of a slider button.
 	/// </summary>
 	[global::System.Serializable]
-	public class sliderToggleOn : global::UserInterface.SwfMovieClip
+	public class sliderToggleOn : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

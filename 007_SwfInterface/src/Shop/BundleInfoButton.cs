@@ -5,7 +5,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class BundleInfoButton : global::UserInterface.SwfButtonSimple
+	public class BundleInfoButton : global::SwfInterface.SwfButtonSimple
 	{
 	}
 }

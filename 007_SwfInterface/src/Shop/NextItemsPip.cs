@@ -8,7 +8,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[SwfAsset("Flash/ShopMenu.swf")]
 	[Serializable]
-	public class NextItemsPip : global::UserInterface.SwfMovieClip
+	public class NextItemsPip : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class NotificationTextField : global::UserInterface.SwfTextfield
+	public class NotificationTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -5,18 +5,18 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class ResourceAmount : global::UserInterface.SwfMovieClip
+	public class ResourceAmount : global::SwfInterface.SwfMovieClip
 	{
 		public global::SwfInterface.Shop.ResourceAmountTextField TF;
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class ResourceAmountTextField : global::UserInterface.SwfTextfield
+	public class ResourceAmountTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class TextBackerNineSlice : global::UserInterface.SwfNineSlice
+	public class TextBackerNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

@@ -6,7 +6,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class ShopItem : global::UserInterface.SwfMovieClip
+	public class ShopItem : global::SwfInterface.SwfMovieClip
 	{
 		public global::SwfInterface.Shop.ItemTitleTextField TitleTF;
 

@@ -5,32 +5,32 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimBlueBtnNineSlice : global::UserInterface.SwfNineSlice
+	public class SlimBlueBtnNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimBlueBtnPressedNineSlice : global::UserInterface.SwfNineSlice
+	public class SlimBlueBtnPressedNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimButtonIcon : global::UserInterface.SwfMovieClip
+	public class SlimButtonIcon : global::SwfInterface.SwfMovieClip
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimButtonTextField : global::UserInterface.SwfTextfield
+	public class SlimButtonTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimGreenBtnNineSlice : global::UserInterface.SwfNineSlice
+	public class SlimGreenBtnNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimGreenBtnPressedNineSlice : global::UserInterface.SwfNineSlice
+	public class SlimGreenBtnPressedNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	/// <summary>
@@ -38,7 +38,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimGreenButton : global::UserInterface.SwfButtonSimple
+	public class SlimGreenButton : global::SwfInterface.SwfButtonSimple
 	{
 		public global::SwfInterface.Shop.SlimButtonTextField TF;
 	}
@@ -47,7 +47,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class SlimGreyBtnNineSlice : global::UserInterface.SwfNineSlice
+	public class SlimGreyBtnNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

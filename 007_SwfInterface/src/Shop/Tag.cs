@@ -8,7 +8,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[SwfAsset("Flash/ShopMenu.swf")]
 	[Serializable]
-	public class Tag : UserInterface.SwfMovieClip
+	public class Tag : SwfInterface.SwfMovieClip
 	{
 		public SwfInterface.Shop.TagTextField TF;
 	}

@@ -8,7 +8,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[SwfAsset("Flash/ShopMenu.swf")]
 	[Serializable]
-	public class TagTextField : global::UserInterface.SwfTextfield
+	public class TagTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class ThreeUpPlaceholder : global::UserInterface.SwfMovieClip
+	public class ThreeUpPlaceholder : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -5,7 +5,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class ThreeUpSaleTimerTextField : global::UserInterface.SwfTextfield
+	public class ThreeUpSaleTimerTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

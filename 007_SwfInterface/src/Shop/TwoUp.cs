@@ -5,12 +5,12 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class TwoUpBundlePlaceholder : global::UserInterface.SwfMovieClip
+	public class TwoUpBundlePlaceholder : global::SwfInterface.SwfMovieClip
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class TwoUpDescTextField : global::UserInterface.SwfTextfield
+	public class TwoUpDescTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 	/// <summary>
@@ -18,12 +18,12 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class TwoUpPlaceholder : global::UserInterface.SwfMovieClip
+	public class TwoUpPlaceholder : global::SwfInterface.SwfMovieClip
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class TwoUpSlimPlaceholder : global::UserInterface.SwfMovieClip
+	public class TwoUpSlimPlaceholder : global::SwfInterface.SwfMovieClip
 	{
 	}
 }

@@ -10,7 +10,7 @@ namespace SwfInterface.Shop
 	}
 	[SwfAsset("Flash/ShopMenu.swf")]
 	[Serializable]
-	public class UnavailableImagePlaceholder : global::UserInterface.SwfMovieClip
+	public class UnavailableImagePlaceholder : global::SwfInterface.SwfMovieClip
 	{
 	}
 	/// <summary>
@@ -18,7 +18,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[global::UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class UnavailablePane : global::UserInterface.SwfMovieClip
+	public class UnavailablePane : global::SwfInterface.SwfMovieClip
 	{
 		public global::SwfInterface.Shop.UnavailableImagePlaceholder Placeholder;
 
@@ -27,7 +27,7 @@ namespace SwfInterface.Shop
 
 	[global::UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class UnavailableTextField : global::UserInterface.SwfTextfield
+	public class UnavailableTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 
@@ -36,7 +36,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[global::UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class WeeklyBackerNineSlice : global::UserInterface.SwfNineSlice
+	public class WeeklyBackerNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 }

@@ -2,12 +2,12 @@ namespace SwfInterface.Shop
 {
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class YellowBtnNineSlice : global::UserInterface.SwfNineSlice
+	public class YellowBtnNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class YellowBtnPressedNineSlice : global::UserInterface.SwfNineSlice
+	public class YellowBtnPressedNineSlice : global::SwfInterface.SwfNineSlice
 	{
 	}
 	/// <summary>
@@ -15,7 +15,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class YellowButton : global::UserInterface.SwfButtonSimple
+	public class YellowButton : global::SwfInterface.SwfButtonSimple
 	{
 		public global::SwfInterface.Shop.ButtonTextField TF;
 	}

@@ -5,7 +5,7 @@ namespace SwfInterface.Shop
 	/// </summary>
 	[UserInterface.SwfAsset("Flash/ShopMenu.swf")]
 	[global::System.Serializable]
-	public class YouOwnTextField : global::UserInterface.SwfTextfield
+	public class YouOwnTextField : global::SwfInterface.SwfTextfield
 	{
 	}
 }

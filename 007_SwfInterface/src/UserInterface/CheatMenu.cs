@@ -94,7 +94,7 @@ namespace UserInterface
         public List<object> Data { get; private set; } = null;
         public int Index { get; set; } = 0;
 
-        public CheatMenuList(CheatMenuTab parent, string name, Action<CheatMenuClickEvent> callback, Index index, List<object> options, List<object> data) : base(UICheatItemType.List, parent, name, callback)
+        public CheatMenuList(CheatMenuTab parent, string name, Action<CheatMenuClickEvent> callback, Common.Index index, List<object> options, List<object> data) : base(UICheatItemType.List, parent, name, callback)
         {
             Options = options;
             Data = data;

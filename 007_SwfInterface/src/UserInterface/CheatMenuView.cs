@@ -185,7 +185,7 @@ namespace UserInterface
 			return button;
 		}
 
-		public CheatMenuList AddList<T>(string name, Action<CheatMenuClickEvent> callback, Index index, List<string> options, List<T> data)
+		public CheatMenuList AddList<T>(string name, Action<CheatMenuClickEvent> callback, Common.Index index, List<string> options, List<T> data)
 		{
 			// Options and data are parallel lists: both non-empty and of equal length, since each
 			// option label pairs with the value at the same position.

@@ -59,7 +59,7 @@ namespace UserInterface
 
 		private SwfMovieClip CreateNumberText(int number, uint color)
 		{			
-			Color32 strokeColor = color.Color32FromRGB();
+			Color32 strokeColor = ColorUtils.Color32FromRGB(color);
             SwfMovieClip numberContainer = new SwfMovieClip();
 			// Zero gets "+" when floating up and "-" when falling down.
 			if (number > 0 || (number == 0 && mAnimType == AnimationType.FloatUp)) {

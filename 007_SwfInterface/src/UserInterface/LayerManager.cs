@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.MainLoop;
+using static Ixtarex.Engine.MainLoop;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.VFX;

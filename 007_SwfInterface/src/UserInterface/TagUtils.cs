@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.HighLevel;
-using Ixtarex.UIFramework.Components;
 using static UserInterface.TagUtils.TagData;
 
 namespace UserInterface

@@ -1,5 +1,5 @@
 using System;
-using static Ixtarex.Engine.UI.Animation.Tween;
+using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace UserInterface
@@ -62,6 +62,7 @@ namespace UserInterface
 		private float endSaturation = 0;
 
 		private EaseDelegate ease;
+		private static readonly EaseDelegate DefaultEase = Easing.None.EaseNone;
 
 		// onStart
 		public TweenDelegate OnStart = null;

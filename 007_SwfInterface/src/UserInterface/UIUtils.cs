@@ -1,15 +1,11 @@
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Scripting;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.HighLevel;
-using Ixtarex.UIFramework.Components;
-using Ixtarex.UIFramework.Utils;
 using Ixtarex.Util;
 using SwfInterface;
 using System;
@@ -414,7 +410,7 @@ namespace UserInterface
         /// as described in the <see cref="ColorTransform"/> constructor.
         /// </summary>
         /// <param name="target"> Accepts any DisplayObject, either a graphic asset directly or an entire MovieClip. </param>
-        public static void Advanced(DisplayObject target, float redMultiplier, int redOffset, float greenMultiplier, int greenOffset, float blueMultiplier, int blueOffset, float alphaMultiplier, int alphaOffset)
+        public static void Advanced(this DisplayObject target, float redMultiplier, int redOffset, float greenMultiplier, int greenOffset, float blueMultiplier, int blueOffset, float alphaMultiplier, int alphaOffset)
         {
             if (target == null)
                 return;

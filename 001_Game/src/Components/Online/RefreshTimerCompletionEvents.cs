@@ -1,12 +1,9 @@
 using System.Linq;
 using Game.Components.Online;
 using Game.Components.UI;
-using Game.Components.UI.Screen;
 using Ixtarex;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine;
-using Game.Components.Login;
-using Game.Components.BindItemData;
 using LorsaRa;
 
 namespace Game.Components.Online
@@ -22,7 +19,7 @@ namespace Game.Components.Online
             PlayerProfile profile = PlayerProfile.Instance;
 
             //Reset daily login streak if a day is missed
-            if ((TimeUtils.GetStartOfToday() - timer.EndTime).Days > 0)
+            if ((TimeUtils.GetStartOfToday(timer.TimeZone == TimerTimeZone.Global ? System.DateTimeKind.Utc : System.DateTimeKind.Local) - timer.EndTime).Days > 0)
             {
                 profile.ProfileStatistics.ResetCurrentLogInStreak();
                 profile.DailyStreakData.ResetLoginStreak();

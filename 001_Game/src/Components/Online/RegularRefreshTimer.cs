@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Online;
 using System;
 using System.Linq;
 
@@ -57,16 +56,16 @@ namespace Game.Components.Online
                     // The times must be listed in ascending order, because this takes the first
                     // reset later than now today. When none is left, First throws and the catch
                     // moves to tomorrow's first time.
-                    resetTime = GameDatabase.Instance.RegularRefreshTimes[mId].First(t => TimeUtils.GetStartOfToday(timeKind).SafeAddTimeSpan(t) > currentTime);
+                    resetTime = GameDatabase.Instance.RegularRefreshTimes[mId].First(t => TimeUtils.GetStartOfToday(timeKind).Add(t) > currentTime);
                     
-                    resetTimeStamp = TimeUtils.GetStartOfToday(timeKind).SafeAddTimeSpan(resetTime);
+                    resetTimeStamp = TimeUtils.GetStartOfToday(timeKind).Add(resetTime);
                 }
                 catch (Exception)
                 {
                     // This also throws when the list for the id is empty, and that exception
                     // escapes Refresh.
                     resetTime = GameDatabase.Instance.RegularRefreshTimes[mId].First();
-                    resetTimeStamp = TimeUtils.GetStartOfTomorrow(timeKind).SafeAddTimeSpan(resetTime);
+                    resetTimeStamp = TimeUtils.GetStartOfTomorrow(timeKind).Add(resetTime);
                 }
 
                 mEndTime = resetTimeStamp;

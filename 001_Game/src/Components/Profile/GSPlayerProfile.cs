@@ -134,7 +134,7 @@ namespace Game.Components.Profile
 
             // The spinner is attached to the slot while the load runs. The callback gets null when
             // nothing loaded, and the animator setup is skipped then.
-            var loader = DLCManager.Instance.LoadGameObject(parent, template, default(CreateOptions), Spinner.MakeSpinnerForAsyncMinifigLoad(parent) , loaded: (mf) =>
+            var loader = DLCManager.Instance.LoadGameObject(parent, template, default(CreateOptions), Spinner.MakeSpinnerForAsyncMinifigLoad(parent) , callback: (mf) =>
             {
                 if (mf != null)
                 {

@@ -9,7 +9,7 @@ using Ixtarex.Engine.UI.Layout;
 using SwfInterface;
 using SwfInterface.APCharacterStats;
 using UserInterface;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 using Vector2 = Ixtarex.Engine.Vector2;
 
 namespace Game.Components.UI {
@@ -197,7 +197,7 @@ namespace Game.Components.UI {
         public void SetSelected(bool selected) {
             if (selected) {
                 mView.Backer.GotoAndStop("Selected");
-            } else if(mView.Backer.CurrentFrameLabel == "Selected") {
+            } else if(mView.Backer.CurrentLabel == "Selected") {
                 mView.Backer.GotoAndStop("Unselected");
             }
             mView.Action.Selected.Visible = selected;
@@ -206,7 +206,7 @@ namespace Game.Components.UI {
         public void SetTargeted(bool targeted) {
             if (targeted) {
                 mView.Backer.GotoAndStop("Targeted");
-            } else if (mView.Backer.CurrentFrameLabel == "Targeted") {
+            } else if (mView.Backer.CurrentLabel == "Targeted") {
                 mView.Backer.GotoAndStop("Unselected");
             }
         }
@@ -243,7 +243,7 @@ namespace Game.Components.UI {
         /// </summary>
         protected override void OnSetupView(IUIView view) {
             mView = view as SwfCharacterStatsHudView;
-            mHealthBar = new SwfDelayedProgressBar(mView.HPGuide, mView.HP) { Direction = SwfDelayedProgressBar.FillDirection.LeftRight };
+            mHealthBar = new SwfDelayedProgressBar(mView.HPGuide, mView.HP) { Direction = SwfDelayedProgressBar.FillDirection.Left };
             mTurnRadial = new SwfDelayedProgressRadial(mView.Action.Main, mView.Action.Empty, mView.Action.Full);
 
             // Initialize values (default false)

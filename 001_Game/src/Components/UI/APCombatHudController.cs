@@ -751,8 +751,8 @@ namespace Game.Components.UI
             string talismanFlatPath = set?.GetFullTalismanFlatPath();
 
             // The tile's parent is shown only if the icon swap reports success.
-            setTile.Parent.Visible = setTile.FullIcon.SetBtn.SetIcon.SwapImage(fullIconPath, UIUtils.MovieClipScaleMode.ASPECT_RATIO);
-            setTalisman.SetIcon.SwapImage(talismanFlatPath, UIUtils.MovieClipScaleMode.ASPECT_RATIO);
+            setTile.Parent.Visible = setTile.FullIcon.SetBtn.SetIcon.SwapImage(fullIconPath, UIUtils.MovieClipScaleMode.ConstrainAll);
+            setTalisman.SetIcon.SwapImage(talismanFlatPath, UIUtils.MovieClipScaleMode.ConstrainAll);
 
             // Removing the handler before adding it avoids stacking handlers when the sets are set
             // up again.
@@ -831,7 +831,7 @@ namespace Game.Components.UI
 
             for (int i = 0; i < abilities.Count; i++)
             {
-                if (abilities[i].UISettings.Type == AbilityType.Active || 
+                if (abilities[i].UISettings.Type == AbilityType.Special || 
                     abilities[i].UISettings.Type == AbilityType.Special || 
                     abilities[i].UISettings.Type == AbilityType.Ultimate)
                 {

@@ -3,13 +3,10 @@ using System;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation.Tween;
-using Ixtarex.Engine.UI.CompositeControls;
-using Ixtarex.Engine.UI.Control.Utils;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Externals;
 using Game.Utils;
 using SwfInterface;
 using SwfInterface.APInfoPopupView;
@@ -285,7 +282,7 @@ namespace Game.Components.UI
                 return;
 
             // Fades to transparent and then pops, but only if this popup is still topmost.
-            TweenLite.To(mPopup.BasePopupMC, kFadeDuration, new TweenLiteArgs(alpha: 0f, after: (x, y) => PopIfTopmost()));
+            TweenLite.To(mPopup.BasePopupMC, kFadeDuration, new TweenLiteArgs(alpha: 0f, onComplete: (x, y) => PopIfTopmost()));
         }
 
         /// <summary>
@@ -398,7 +395,7 @@ namespace Game.Components.UI
 
             protected override void SetText()
             {
-                AbilityPopupMC.MessageTF.RawTextField.AntiSpillType = AntiSpillType.BIDI;
+                AbilityPopupMC.MessageTF.RawTextField.AntiSpillType = AntiSpillType.Normal;
                 AbilityPopupMC.TitleTF.Text = TitleText;
                 AbilityPopupMC.MessageTF.Text = MainText;
                 // The counter is shown only for active abilities with a cooldown of zero or more.

@@ -104,7 +104,7 @@ namespace Game.Components.UI
             AbilityDescriptionList.OnItemSet += this.OnAbilityDescriptionListItemSet;
             AbilityDescriptionList.OnScroll += (e) => OnListScroll(this.mView.AbilityDescriptionScrollBar, kAbilityDescriptionTag, e);
             AbilityDescriptionList.OnIdle += () => OnListIdle(this.mView.AbilityDescriptionScrollBar, kAbilityDescriptionTag);
-            AbilityDescriptionList.ListPadding = new ListPadding(top: 0.0f, bottom: 6.0f);
+            AbilityDescriptionList.ListPadding = new ListPadding(top: 0.0f, bottom: 6.0f, left: 0.0f, right: 0.0f);
             AbilityDescriptionList.RemoveMask();
             // Converts a 6-pixel fade to a fraction of list height for the gradient stops; on a
             // 120-high list the stops are 0, 0.05, 0.95, 1.
@@ -120,7 +120,7 @@ namespace Game.Components.UI
             StatusEffectsList.OnItemSet += this.OnStatusEffectsListItemSet;
             StatusEffectsList.OnScroll += (e) => OnListScroll(this.mView.StatusEffectsScrollBar, kStatusEffectsTag, e);
             StatusEffectsList.OnIdle += () => OnListIdle(this.mView.StatusEffectsScrollBar, kStatusEffectsTag);
-            StatusEffectsList.ListPadding = new ListPadding(top: 6.0f, bottom: 6.0f);
+            StatusEffectsList.ListPadding = new ListPadding(top: 6.0f, bottom: 6.0f, left: 0.0f, right: 0.0f);
             StatusEffectsList.RemoveMask();
             // Same as the ability list but with a 12-pixel fade, so on a 240-high list the stops
             // are 0, 0.05, 0.95, 1.
@@ -208,7 +208,7 @@ namespace Game.Components.UI
         private void OnAbilityDescriptionListItemSet(MovieClip sender, int index)
         {
             AbilityDescriptionTextField textfield = sender as AbilityDescriptionTextField;
-            textfield.AntiSpillType = AntiSpillType.KERN;
+            textfield.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             textfield.SetText(mAbilityInfoText);
         }
 
@@ -219,11 +219,11 @@ namespace Game.Components.UI
             int amountStacked = curEffect.AmountStacked;
             int duration = curEffect.Duration;
             // Effect types whose name contains "Token" get a distinct title colour.
-            bool isToken = curEffect.Data.Type.Name().Contains("Token");
+            bool isToken = curEffect.Data.Type.ToString().Contains("Token");
 
-            buffItem.Icon.SwapImage(curEffect.Data.UISettings.IconName, UIUtils.MovieClipScaleMode.FILL);
+            buffItem.Icon.SwapImage(curEffect.Data.UISettings.IconName, UIUtils.MovieClipScaleMode.ConstrainAll);
             buffItem.TitleTF.TextColor = isToken ? (uint)15778640 : 0xFFFFFF;
-            buffItem.MessageTF.RawTextField.AntiSpillType = AntiSpillType.KERN;
+            buffItem.MessageTF.RawTextField.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
 
             buffItem.TitleTF.SetText(curEffect.Data.UISettings.NameLoc);
             buffItem.MessageTF.SetText(curEffect.Data.UISettings.DescriptionLoc);
@@ -237,7 +237,7 @@ namespace Game.Components.UI
             if (buffItem.Stack.Visible)
             {
                 buffItem.Stack.MultiplierTF.IsLocalized = false;
-                buffItem.Stack.AmountTF.AntiSpillType = AntiSpillType.KERN;
+                buffItem.Stack.AmountTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
                 buffItem.Stack.MultiplierTF.SetText("x");
                 buffItem.Stack.AmountTF.SetText(amountStacked);
                 // Backer width is the text span plus the left inset mirrored on the right plus 4,
@@ -255,7 +255,7 @@ namespace Game.Components.UI
 
             if (buffItem.Duration.Visible)
             {
-                buffItem.Duration.AmountTF.AntiSpillType = AntiSpillType.KERN;
+                buffItem.Duration.AmountTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
                 buffItem.Duration.TurnsTF.IsUpperCase = true;
 
                 // Effects that do something when they expire are drawn in orange so the
@@ -277,7 +277,7 @@ namespace Game.Components.UI
 
         private void SetMinifigCardData()
         {
-            MinifigCard.Minifig.SwapImage(mMfItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.FILL);
+            MinifigCard.Minifig.SwapImage(mMfItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
             MinifigCard.LevelTF.SetText(mGrowth.Level);
             // Gear levels start at 1 while frames are indexed from 0.
             MinifigCard.GearRank.GotoAndStop(mGrowth.Gear.Level - 1);
@@ -386,8 +386,8 @@ namespace Game.Components.UI
                 abilityLevel = mOwnedAbilities[index].Value;
             }
             string abilityImagePath = $"Menus/images/abilities/{abilityItem.StoreImage}_ready.png";
-            buttonToAdd.Off.Item.Placeholder.SwapImage(abilityImagePath, UIUtils.MovieClipScaleMode.FIT) ;
-            buttonToAdd.On.Item.Placeholder.SwapImage(abilityImagePath, UIUtils.MovieClipScaleMode.FIT);
+            buttonToAdd.Off.Item.Placeholder.SwapImage(abilityImagePath, UIUtils.MovieClipScaleMode.ConstrainAll) ;
+            buttonToAdd.On.Item.Placeholder.SwapImage(abilityImagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
             buttonToAdd.Level.MouseEnabled = buttonToAdd.Level.MouseChildren = false;
             buttonToAdd.Level.LevelTF.SetText(abilityLevel);
             buttonToAdd.Level.Visible = abilityLevel > 0;
@@ -419,7 +419,7 @@ namespace Game.Components.UI
             MinifigAbilityItem abilityItem = mOwnedAbilities[index].Key;
 
             // Falls back to the pressed background when the off state has no plain one.
-            SwfMovieClip bg = button.Off.BG ?? button.Off.BG_Pressed;
+            SwfMovieClip bg = (SwfMovieClip)button.Off.BG ?? button.Off.BG_Pressed;
             SwfMovieClip bgPressed = button.On.BG_Pressed;
             // The ability type name in lower case must match a frame label on the background
             // clips.

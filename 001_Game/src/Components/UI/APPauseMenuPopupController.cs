@@ -92,7 +92,7 @@ namespace Game.Components.UI
             if (mView != null)
             {
                 // Controls description box layout and visibility
-                mView.Exclaimation.Visible = mDefinition.VictoryCondition != BattleVictoryCondition.DestroyBase;
+                mView.Exclaimation.Visible = mDefinition.VictoryCondition != VictoryCondition.DefeatAllEnemies;
                 // When the exclamation icon shows, the text box starts after the icon and loses
                 // its width. For example, a 300-wide box with a 40-wide icon becomes 260 wide and
                 // moves right by 40.

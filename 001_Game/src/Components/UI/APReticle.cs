@@ -60,7 +60,7 @@ namespace Game.Components.UI {
 
             // The caller owns the returned bitmap and must pass it to RemoveReticle to take it off
             // the dialog layer.
-            layers.AddToLayer(UILayer.Dialog, bitmap);
+            layers.AddToLayer(UILayer.Dialogue, bitmap);
             return bitmap;
         }
 
@@ -69,7 +69,7 @@ namespace Game.Components.UI {
 
             LogUtils.Assert(layers != null, "Unable to find Layer Manager.");
 
-            layers?.RemoveFromLayer(UILayer.Dialog, clip);
+            layers?.RemoveFromLayer(UILayer.Dialogue, clip);
         }
         #endregion
 

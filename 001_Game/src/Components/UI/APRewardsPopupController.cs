@@ -77,7 +77,7 @@ namespace Game.Components.UI
             var gameDB = GameDatabase.Instance;
 
             var energyCurrency = gameDB.TryGetCurrencyItem(mCampaign.EnergyUsed);
-            mView.Buttons.SimBtn.Placeholder.SwapImage(energyCurrency?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.ScaleToFit);
+            mView.Buttons.SimBtn.Placeholder.SwapImage(energyCurrency?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.ConstrainAll);
 
             var hasLootCost = mBattleDef.LootCost > 0;
             mView.Buttons.SimBtn.Placeholder.Visible = hasLootCost;
@@ -213,7 +213,7 @@ namespace Game.Components.UI
 
             mView.Buttons.SkipBtn.Visible = true;
             mView.Buttons.SkipBtn.Alpha = 0f;
-            TweenLite.To(mView.Buttons.SkipBtn, 300, new TweenLiteArgs(alphaTo: 1f,
+            TweenLite.To(mView.Buttons.SkipBtn, 300, new TweenLiteArgs(alpha: 1f,
                 onComplete: (x, y) => mView.Buttons.SkipBtn.ButtonTap += OnSkipButtonTap)
             );
 
@@ -232,7 +232,7 @@ namespace Game.Components.UI
             // The sim button is shown but disabled when looting is not allowed, so the player
             // still sees it.
             mView.Buttons.SimBtn.Disabled = !(canLoot);
-            TweenLite.To(mView.Buttons.SimBtn, 300, new TweenLiteArgs(alphaTo: 1f,
+            TweenLite.To(mView.Buttons.SimBtn, 300, new TweenLiteArgs(alpha: 1f,
                 onComplete: (x, y) => mView.Buttons.SimBtn.ButtonTap += OnSimButtonTap)
             );
         }

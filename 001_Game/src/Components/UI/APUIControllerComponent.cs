@@ -141,7 +141,7 @@ namespace Game.Components.UI
             // No match event is tracked when the player asked to leave the battle.
             if (!ActionPhaseManager.Instance.HasRequestedExit)
             {
-                TrackingEventHelper.CreateMatchPlayedEvent(playerWon ? TRACKING_RESULT.VICTORY : TRACKING_RESULT.DEFEAT);
+                TrackingEventHelper.CreateMatchPlayedEvent(playerWon ? TRACKING_RESULT.TRACKING_RESULT_WIN : TRACKING_RESULT.TRACKING_RESULT_LOSE);
             }
 
             // Unhooked again in OnBattleResultsTouch and ForceCloseRewards, so the handler runs
@@ -215,7 +215,7 @@ namespace Game.Components.UI
                     var sequence = DialogueDatabase.Instance.TryGetDialogue(b.OnBattleEndDialogueKey);
                     apDialogue.PlaySequence(sequence);
                     apDialogue.OnSequenceComplete += (string s) => QuitActionPhase();
-                    APCombatHudControllerComponent.Instance?.HideAllUI();
+                    APCombatHudControllerComponent.Instance?.HideAllUI(false);
                 }
                 else
                 {

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Common.InventorySystem;
 using Game.Utils;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
-using Manhattan.EntityComponentSystem;
 using SwfInterface;
 using SwfInterface.AbilityPanel;
 using UserInterface;
@@ -123,7 +121,7 @@ namespace Game.Components.UI
 
         public override void Init()
         {
-            UIRootNode.Instance.AddToLayer(UILayer.LEVEL3, mView);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mView);
             SetupLayout();
 
             mView.SeeMoreBtn.OnStateChanged += ToggleTiersExpansion;
@@ -190,7 +188,7 @@ namespace Game.Components.UI
             mView.AbilityBG.GotoAndStop(label);
             mView.AbilityLock.Visible = rank <= 0;
             AbilityPlaceholder ph = rank > 0 ? mView.AbilityIcon.Placeholder : mView.AbilityIcon.PlaceholderLocked;
-            ph.SwapImage(iconImagePath, UIUtils.MovieClipScaleMode.SHOW_ALL_CENTERED);
+            ph.SwapImage(iconImagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
             mView.AbilityTitleTF.SetText(AbilityData.NameLoc);
             mView.AbilityTypeTF.SetText(AbilityData.Type.GetLoc());
 
@@ -198,7 +196,7 @@ namespace Game.Components.UI
             mView.AbilityTypeTF.X = mView.AbilityBG.X + mView.AbilityBG.Width + 8f;
             mView.Effects.X = mView.AbilityBG.X + mView.AbilityBG.Width + 8f;
             mView.LevelUpCondition.RequirementTypeTF.IsUpperCase = mView.LevelUpCondition.RequiresTF.IsUpperCase = true;
-            mView.SeeMoreBtn.SetCheckState(false);
+            mView.SeeMoreBtn.SetCheckState(false, false);
 
             SetStatusEffects(data, AbilityRank);
             SetTiersListData(data, AbilityRank);
@@ -227,7 +225,7 @@ namespace Game.Components.UI
                 mView.UnlockCondition.LevelScoreTF.SetText(ability.UnlockLevel);
             }
             mView.UnlockCondition.UnlocksAtTF.SetText(Localization.ENTRY.TITLE_UNLOCKS_AT);
-            mView.UnlockCondition.DescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTI_SPILL_TYPE_BREAK;
+            mView.UnlockCondition.DescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.WordWrap;
             mView.UnlockCondition.DescriptionTF.SetText(ability.DescriptionLoc);
         }
 
@@ -344,7 +342,7 @@ namespace Game.Components.UI
             if (animate) {
                 // The slide target is the viewport's right edge, which puts the panel fully off
                 // screen.
-                mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs(callback: (ITween tween, object param) => {
+                mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs(onComplete: (ITween tween, object param) => {
                     callback?.Invoke();
                 }) {
                     X = x,
@@ -380,7 +378,7 @@ namespace Game.Components.UI
                 // An animated Show first jumps the panel off screen, so the slide always starts
                 // from the right edge.
                 Hide(false, () => {
-                    mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs(callback: (ITween tween, object param) => {
+                    mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs(onComplete: (ITween tween, object param) => {
                         callback?.Invoke();
                     }) {
                         X = finalX,
@@ -480,7 +478,7 @@ namespace Game.Components.UI
 
                     if (statusEffect != null) {
                         string iconName = statusEffect?.UISettings.IconName;
-                        statusEffectItem.Icon.SwapImage(iconName, UIUtils.MovieClipScaleMode.SHOW_ALL_ISOTROPIC);
+                        statusEffectItem.Icon.SwapImage(iconName, UIUtils.MovieClipScaleMode.ConstrainAll);
                         // tier is 0-based while rank is 1-based, so at rank 1 the effects of tiers
                         // 0 and 1 both show as unlocked.
                         statusEffectItem.GotoAndStop(rank >= tier ? "Unlocked" : "Locked");
@@ -558,14 +556,14 @@ namespace Game.Components.UI
         void SetCurrentEffectItemData(AbilityTierListItem item, string description)
         {
             item.GotoAndStop(kFrameLabelDescription);
-            item.CurrentDescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTI_SPILL_TYPE_BREAK;
+            item.CurrentDescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.WordWrap;
             item.CurrentDescriptionTF.SetText(description);
         }
 
         void SetTierEffectItemData(AbilityTierListItem item, string description, int abilityIndex, int cooldownDifference)
         {
             item.GotoAndStop(kFrameLabelEffect);
-            item.TierDescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTI_SPILL_TYPE_BREAK;
+            item.TierDescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.WordWrap;
             // The reduced-cooldown wording is shown only for tiers not reached yet; owned tiers
             // show their plain description.
             if (cooldownDifference > 0 && abilityIndex > AbilityRank)
@@ -705,7 +703,7 @@ namespace Game.Components.UI
             // Resize handler is removed here as well as in Hide, so a destroyed panel never gets
             // resize events.
             mView.Stage.StageResized -= ResizePanelToScreen;
-            UIRootNode.Instance.RemoveFromLayer(UILayer.LEVEL3, mView);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mView);
         }
     }
 }

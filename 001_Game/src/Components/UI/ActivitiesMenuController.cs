@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Common;
+using Ixtarex.Engine;
 using UserInterface;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash;
@@ -10,10 +11,8 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using Game.Localization;
 using SwfInterface;
-using SwfInterface.Achievements;
 using SwfInterface.Activities;
 using Game.Utils;
-using Game.Events;
 using Newtonsoft.Json.Linq;
 using lannelia;
 
@@ -151,7 +150,7 @@ namespace Game.Components.UI
 				mView.BottomBar.SetSelectedButton(previous, false);
 
 				//Launch generic popup
-				NotificationPopupController notificationController = new NotificationPopupController(UILayer.DIALOG);
+				NotificationPopupController notificationController = new NotificationPopupController(UILayer.Dialogue);
 
 				notificationController.PushQueued(null);
 				notificationController.SetTitle             (ENTRY.TITLE_ERROR);
@@ -477,7 +476,7 @@ namespace Game.Components.UI
 							// Only a parsable StoreType other than NONE changes the category;
 							// otherwise the store opens at its default.
 							if(System.Enum.TryParse(redirectSplit[1], out targetType))
-								if(targetType != StoreType.NONE)
+								if(targetType != StoreType.None)
 									store.GotoCategory(targetType);
 						}
 						break;

@@ -1,11 +1,8 @@
 namespace Game.Components.UI
 {
-    using GLLocalization;
-    using Ixtarex.Engine.Services;
     using Ixtarex.Engine.UI;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Text;
-    using Ixtarex.VSSFramework;
     using SwfInterface;
     using System;
     using System.Collections.Generic;

@@ -2,7 +2,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Shape;
 using SwfInterface;
 using SwfInterface.AdvancedGuildSearch;
 using System;
@@ -77,7 +76,7 @@ namespace Game.Components.UI
             //name field
             mView.NameTF.TextChanged += NameTF_TextChanged;
 
-            mView.NameTF.TextfieldType = TextfieldType.INPUT_TEXT;
+            mView.NameTF.TextfieldType = TextfieldType.InputText;
             mView.NameTF.IsLocalized = true;
             // Setting a non-empty value first makes the later empty SetText register as a change.
             mView.NameTF.SetText(".");
@@ -91,7 +90,7 @@ namespace Game.Components.UI
             mView.ResetBtn.ButtonTap += ResetBtn_ButtonTap;
 
             //player id field
-            mView.PlayerIDContainer.PlayerID.TextfieldType = TextfieldType.INPUT_TEXT;
+            mView.PlayerIDContainer.PlayerID.TextfieldType = TextfieldType.InputText;
             mView.PlayerIDContainer.PlayerID.TextChanged += PlayerIdTF_TextChanged;
             mView.PlayerIdTF.SetText("PLAYER ID");
             mView.PlayerIDContainer.PlayerIDPlaceholderTF.SetText(Localization.GUILDS.SEARCH_ID_PLACEHOLDER);
@@ -166,7 +165,7 @@ namespace Game.Components.UI
             if (obj != null)
             {
                 // A null selection leaves both the flag and CountryCode as they were.
-                mView.CountryBtn.Image.SwapImage("Menus/images/countryflags/" + obj.FlagPath, UIUtils.MovieClipScaleMode.FillCropCenter);
+                mView.CountryBtn.Image.SwapImage("Menus/images/countryflags/" + obj.FlagPath, UIUtils.MovieClipScaleMode.ConstrainAll);
                 searchData.CountryCode = obj.Code;
             }
         }

@@ -8,14 +8,11 @@ namespace Game.Components.UI
   using Ixtarex.Engine.UI.Flash.Display;
   using Ixtarex.Engine.UI.Flash.Text;
   using UserInterface.Controls.CS;
-  using UserInterface.Controls.Native;
   using UserInterface;
-  using BehindGame.UTILS.TRACKING_EVENT;
   using Game.Components.UI.Data;
   using SwfInterface;
   using SwfInterface.AssemblePopup;
-  using UserInterface.UIUtils;
-  using BehindGame.UTILS;
+  using static UserInterface.UIUtils;
   using Game;
   
   [AssociatedView(typeof(SwfAssemblePopupView))]
@@ -123,7 +120,7 @@ namespace Game.Components.UI
       MinifigItem mfItem = GameDatabase.Instance.TryGetMinifigItem(storeId);
       var minifigManager = MinifigManagerComponent.Instance;
       MinifigData unlockedData = minifigManager.GetUnlockedMinifigByStoreId(storeId);
-      this.mView.AssemblableItem.Placeholder.SwapImage(mfItem.GetFullBustImagePath(), MovieClipScaleMode.Scale);
+      this.mView.AssemblableItem.Placeholder.SwapImage(mfItem.GetFullBustImagePath(), MovieClipScaleMode.ConstrainAll);
       this.mView.AssemblableItem.NameTF.SetText(mfItem.MinifigNameLoc);
       this.mView.AssemblableItem.NameTF.Align = TextFormatAlign.Center;
       int currentShards = (int)PlayerProfile.Instance.InventoryData.ItemCount(mMinifigId);
@@ -138,7 +135,7 @@ namespace Game.Components.UI
       this.mSetId = storeId;
       SetItem setItem = GameDatabase.Instance.TryGetSetItem(storeId);
       LegoSetData unlockedData = PlayerProfile.Instance.LegoSetsProfileData.GetLegoSetData(storeId);
-      this.mView.AssemblableItem.Placeholder.SwapImage(setItem.GetFullIconImagePath(), MovieClipScaleMode.Scale);
+      this.mView.AssemblableItem.Placeholder.SwapImage(setItem.GetFullIconImagePath(), MovieClipScaleMode.ConstrainAll);
       this.mView.AssemblableItem.NameTF.SetText(setItem.SetNameLoc);
       mView.AssemblableItem.NameTF.Align = TextFormatAlign.Center;
       int currentShards = (int)PlayerProfile.Instance.InventoryData.ItemCount(mSetId);

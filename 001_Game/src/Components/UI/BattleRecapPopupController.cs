@@ -9,12 +9,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface;
 using Ixtarex.Engine.UI.Layout;
 using UserInterface.Controls.CS;
-using UserInterface.Spins;
-using UserInterface.Player.Menu;
-using Ixtarex.Net;
 using Ixtarex.Engine.UI.Flash.Text;
-using UserInterface.MenuTransition;
-using UserInterface.Toast;
 using Newtonsoft.Json;
 
 
@@ -249,8 +244,8 @@ namespace Game.Components.UI
 					mView.PvpAnim.RankBackerNew.TierTitleTF.SetText(PvpTierUtils.GetTierTitle(mNewPvpTier));
 					mView.PvpAnim.RankBackerOld.TierTitleTF.SetText(PvpTierUtils.GetTierTitle(mOldPvpTier));
 
-					mView.PvpAnim.TierIconNew.Icon.SwapImage(PvpTierUtils.GetTierImagePath(mNewPvpTier, false), UserInterface.UIUtils.MovieClipScaleMode.EXACTFIT);
-					mView.PvpAnim.TierIconOld.Icon.SwapImage(PvpTierUtils.GetTierImagePath(mOldPvpTier, false), UserInterface.UIUtils.MovieClipScaleMode.EXACTFIT);
+					mView.PvpAnim.TierIconNew.Icon.SwapImage(PvpTierUtils.GetTierImagePath(mNewPvpTier, false), UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
+					mView.PvpAnim.TierIconOld.Icon.SwapImage(PvpTierUtils.GetTierImagePath(mOldPvpTier, false), UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
 
 					PlayerProfile player = PlayerProfile.Instance;
 					mView.PvpAnim.NameplatePlayer.TF.SetText(player?.PlayerName);

@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
-using Game.Sound;
 using Game.Components.Notifications;
 using Notification = SwfInterface.ShelfBottomBar.Notification;
 
@@ -101,7 +100,7 @@ namespace Game.Components.UI
 
             // The chat button sits on the HUD layer rather than inside the bar view, so it has to
             // be removed separately.
-            UIRootNode.Instance?.RemoveFromLayer(UILayer.HudMenus, ChatBtn);
+            UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, ChatBtn);
             ChatBtn = null;
             return base.Despawn();
         }
@@ -118,12 +117,12 @@ namespace Game.Components.UI
             mView.LegoAnchor(HorizontalAnchor.RIGHT, 7f);
             mView.LegoAnchor(VerticalAnchor.BOTTOM, 7f);
 
-            mView.Layer = UILayer.HudMenus;
+            mView.Layer = UILayer.Hud;
 
             ChatBtn = new ChatButton();
             ChatBtn.LegoAnchor(HorizontalAnchor.LEFT, 10f);
             ChatBtn.LegoAnchor(VerticalAnchor.BOTTOM, 8f);
-            UIRootNode.Instance.AddToLayer(UILayer.HudMenus, ChatBtn, -1);
+            UIRootNode.Instance.AddToLayer(UILayer.Hud, ChatBtn, -1);
 
             SetupButtons();
             SetupNotifications();

@@ -20,7 +20,7 @@ namespace Game.Components.UI
 			Cleanup();
 
 			mView = new SwfInterface.TeamSelection.BottomLeftBar();
-			UIRootNode.Instance.AddToLayer(UILayer.Top, mView);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, mView);
 			Game.Utils.LayoutUtils.LegoAnchor(mView, HorizontalAnchor.Left, 5f);			
 			Game.Utils.LayoutUtils.LegoAnchor(mView, VerticalAnchor.Bottom, 5f);
 
@@ -32,7 +32,7 @@ namespace Game.Components.UI
 			if(mView != null) {
 				// The root may already be gone during teardown, so removal is skipped then, but
 				// the view reference is still dropped.
-				UIRootNode.Instance?.RemoveFromLayer(UILayer.Top, mView);
+				UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, mView);
 				mView = null;
 			}
 		}

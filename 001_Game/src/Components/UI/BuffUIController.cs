@@ -1,6 +1,6 @@
 using SwfInterface;
 using SwfInterface.APCharacterStats;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Filters;
 
@@ -54,7 +54,7 @@ namespace Game.Components.UI {
             Icon.TF.UpdateFilter(new DropShadowFilter(0, 0, 3f, false));
             string uiIconName = data?.UISettings?.IconName;
             if (!string.IsNullOrEmpty( uiIconName)) {
-                Icon.Placeholder.SwapImage(uiIconName, UIUtils.MovieClipScaleMode.SizeMatch);
+                Icon.Placeholder.SwapImage(uiIconName, MovieClipScaleMode.ConstrainAll);
             }
         }
 

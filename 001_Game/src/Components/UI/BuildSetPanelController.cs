@@ -1,28 +1,17 @@
 using Game.Utils;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Instrumentation;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Oizys;
-using Oizys.Ixtarex.Oizys;
-using OizysNativeInterface;
-using SimpleJSON;
 using SwfInterface;
 using SwfInterface.BuildPanel;
 using System;
 using UserInterface;
-using static Address.ItemWalletController;
-using static FacebookTexturesLoader;
-using static InventoryWindow;
-using static Oizys.Ixtarex.Oizys.TrigOsEventManager;
-using static Overwrite;
-using static SidePanelController;
-using static TorClientCore;
-using static UIUtils;
+using static Game.Components.UI.SidePanelController;
+using static UserInterface.UIUtils;
 
 namespace Game.Components.UI {
     /// <summary>
@@ -52,7 +41,7 @@ namespace Game.Components.UI {
         }
 
         public override void Init() {
-            UIRootNode.Instance.AddToLayer(UILayer.GAME_HUD_LAYER, mView);
+            UIRootNode.Instance.AddToLayer(UILayer.Hud, mView);
             SetupLayout();
 
             mView.BuildBtn.TF.SetText(Localization.ENTRY.BUTTON_BUILD_SET);
@@ -146,7 +135,7 @@ namespace Game.Components.UI {
 
             if (ability.Ranks.Count > 0) {
                 AbilityRank rank = ability.Ranks[0];
-                mView.UnlockCondition.DescriptionTF.AntiSpillType = AntiSpillType.Wordwrap;
+                mView.UnlockCondition.DescriptionTF.AntiSpillType = AntiSpillType.WordWrap;
                 mView.UnlockCondition.DescriptionTF.SetText(rank.DescriptionLoc);
             }
         }
@@ -260,7 +249,7 @@ namespace Game.Components.UI {
 
             mAnimationTween?.Kill();
 
-            UIRootNode.Instance.RemoveFromLayer(UILayer.GAME_HUD_LAYER, mView);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Hud, mView);
         }
     }
 }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Common;
-using Ixtarex.Engine.Analytics;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Manhattan.Messaging.Response.MultiSimBattle;
 using SwfInterface.LevelSelector;
 using UserInterface;
 using System.Linq;

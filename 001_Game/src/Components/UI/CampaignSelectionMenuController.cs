@@ -10,9 +10,10 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using SwfInterface.CampaignSelectionMenu;
+using SwfInterface;
 using UserInterface;
 using UserInterface.Controls.CS;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 using Form = SwfInterface.CampaignSelectionMenu.SwfCampaignSelectionMenuView;
 
 namespace Game.Components.UI
@@ -250,8 +251,8 @@ namespace Game.Components.UI
         protected void SetCampaignData( CampaignCardMovieClip card, Campaign data, int index, bool isLocked, bool isActive = true )
         {
             card.TitleTF.Text = data.CampaignNameLocKey;
-            card.Question.Visible = !card.ImageActive.SwapImage( data.MenuImage, UIUtils.MovieClipScaleMode.LAZY_FILL );
-            card.ImageLocked.SwapImage( data.MenuImage, UIUtils.MovieClipScaleMode.LAZY_FILL );
+            card.Question.Visible = !card.ImageActive.SwapImage( data.MenuImage, UIUtils.MovieClipScaleMode.ConstrainAll );
+            card.ImageLocked.SwapImage( data.MenuImage, UIUtils.MovieClipScaleMode.ConstrainAll );
             card.Info.InfoTF.Text = data.DescriptionLoc;
             card.Info.Visible = false;
 
@@ -398,8 +399,8 @@ namespace Game.Components.UI
             card.GoBtn.PlayShineAnimation();
 
             //Play Unlock Graphic Update.
-            TweenLite.To( card.ImageLocked, 20, new TweenLiteArgs { alpha = 0 } );
-            TweenLite.To( card.ImageActive, 20, new TweenLiteArgs { alpha = 1 } );
+            TweenLite.To( card.ImageLocked, 20, new TweenLiteArgs { Alpha = 0 } );
+            TweenLite.To( card.ImageActive, 20, new TweenLiteArgs { Alpha = 1 } );
             SetupUnlockBdae( card );
         }
 

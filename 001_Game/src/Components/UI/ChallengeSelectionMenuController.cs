@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using SwfInterface;
 using UserInterface;
-using UserInterface.Event;
 using CampaignSelectionMenu = SwfInterface.CampaignSelectionMenu;
 
 namespace Game.Components.UI

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Common;
 using Game.Utils;
 using UserInterface;
-using TileGame;
 
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;

@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine;
 using UserInterface;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Layout;
 using SwfInterface.LockedPopup;
 
 namespace Game.Components.UI

@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation.Tween;
-using Ixtarex.Engine.UI.Flash.Core;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -10,9 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UserInterface;
-using static FacebookTexturesLoader;
-using static Overwrite;
-using static UIUtils;
+using static UserInterface.UIUtils;
 
 namespace Game.Components.UI {
     /// <summary>
@@ -60,7 +57,7 @@ namespace Game.Components.UI {
             Common.LogUtils.Assert((stats != null), $"Unable to find GearStats for {target.StoreId}.");
 
             if (stats != null) {
-                mRecipe = new GearRecipe(stats);
+                mRecipe = new GearRecipe(stats, null, 1);
                 float panelWidth = GetEstimatedPanelWidth();
                 SetBackerWidth(panelWidth + kBackerShadowPadding);
 

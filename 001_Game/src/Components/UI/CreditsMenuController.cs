@@ -96,7 +96,7 @@ namespace Game.Components.UI
             CreditsList.Init(typeof(SwfInterface.Credits.CreditsListItem), new VerticalLayout() { VSpacing = 0f });
             CreditsList.OnItemSet += OnItemSet;
             CreditsList.AutoScroll = true;
-            CreditsList.ScrollDirection = ListScrollingDirection.BOTTOM_TO_TOP;
+            CreditsList.ScrollDirection = ListScrollingDirection.Backward;
             // Auto-scroll runs upward without snapping, giving a continuous roll.
             CreditsList.MoveDistancePx = 10;
             CreditsList.List.Snap = false;
@@ -137,8 +137,8 @@ namespace Game.Components.UI
             var hasPpl = mCreditItems[index].People?.Count > 0;
 
             // Workaround - clipping described description is required, otherwise it will squish the title in ActionScript.
-            (item.TitleTF.RawTextField as Textfield).AntiSpillType = AntiSpillType.CLIPPING;
-            (item.DescriptionTF.RawTextField as Textfield).AntiSpillType = AntiSpillType.CLIPPING;
+            (item.TitleTF.RawTextField as Textfield).AntiSpillType = AntiSpillType.None;
+            (item.DescriptionTF.RawTextField as Textfield).AntiSpillType = AntiSpillType.None;
 
             string strId = string.Empty;
 

@@ -122,7 +122,7 @@ namespace Game.Components.UI
                         LogUtils.Assert(minifig != null, "Cannot find valid minifig item with id " + tempInfo.targetMinifigStoreId);
                         if (minifig != null)
                         {
-                            item.MinifigImage.SwapImage(minifig.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ScaleInAndOut);
+                            item.MinifigImage.SwapImage(minifig.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
                         }
                     }
 
@@ -327,18 +327,18 @@ namespace Game.Components.UI
             {
                 // Frame setup runs only on a frame change, and the countdown text below is
                 // refreshed on every tick.
-                if(mItem.CurrentFrameLabel != kEnergyReadyFrameLabel)
+                if(mItem.CurrentLabel != kEnergyReadyFrameLabel)
                 {
                     mItem.GotoAndStop(kEnergyReadyFrameLabel);
                     mItem.ClaimBtn.Disabled = mInfo.activityState == ActivityState.Claimed;
 
                     mItem.EnergyTitleTF.SetText(mInfo.title);
-                    mItem.ExpiryTimer.TitleTF.AntiSpillType = AntiSpillType.Left;
+                    mItem.ExpiryTimer.TitleTF.AntiSpillType = AntiSpillType.Normal;
                     mItem.ExpiryTimer.TitleTF.TextColor = kColorGreen;
                     mItem.ExpiryTimer.TimerTF.TextColor = kColorGreen;
                     mItem.ExpiryTimer.TitleTF.SetText(Localization.DAILIES.DAILIES_ENERGY_EXPIRES);
 
-                    mItem.NextTimer.TitleTF.AntiSpillType = AntiSpillType.Left;
+                    mItem.NextTimer.TitleTF.AntiSpillType = AntiSpillType.Normal;
                     mItem.NextTimer.TitleTF.SetText(Localization.DAILIES.DAILIES_NEXT_FREE_ENERGY);
 
                     mItem.ExpiryTimer.X = mItem.EnergyTitleTF.X + mItem.EnergyTitleTF.TextWidth + 16;
@@ -356,12 +356,12 @@ namespace Game.Components.UI
             }
             else
             {
-                if (mItem.CurrentFrameLabel != kEnergyClaimedFrameLabel)
+                if (mItem.CurrentLabel != kEnergyClaimedFrameLabel)
                 {
                     mItem.GotoAndStop(kEnergyClaimedFrameLabel);
                     mItem.ClaimBtn.Disabled = true;
 
-                    mItem.NextTimer.TitleTF.AntiSpillType = AntiSpillType.Left;
+                    mItem.NextTimer.TitleTF.AntiSpillType = AntiSpillType.Normal;
                     mItem.NextTimer.TitleTF.SetText(Localization.DAILIES.DAILIES_NEXT_FREE_ENERGY);
 
                     mItem.NextTimer.TimerTF.X = mItem.NextTimer.Backer.X = mItem.NextTimer.TitleTF.TextWidth + 8;

@@ -1,10 +1,7 @@
 using System.Linq;
 using Ixtarex.Engine;
-using Game.Sound;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface;
-using Game.Components.Promo;
-using SwfInterface.Tooltip;
 
 namespace Game.Components.UI
 {

@@ -4,20 +4,13 @@ using System.Linq;
 using SwfInterface.DescriptionPanel;
 using UserInterface;
 using Common;
-using Common.Gameplay.Utils;
 using Game.Utils;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.Tasks;
-using SwfInterface.MinigameCards;
-using SwfInterface.SwfDescription;
-using SwfInterface.SwfMinigameInfo;
 using SwfInterface;
-using UserInterface.TagUtils;
-using UserInterface.Animation;
-using Game.CinematicManager;
+using static UserInterface.TagUtils;
 using Ixtarex.Engine.UI.Flash.Geom;
 
 namespace Game.Components.UI
@@ -42,7 +35,7 @@ namespace Game.Components.UI
 
 		public override void Init()
 		{
-			UIRootNode.Instance.AddToLayer(UserInterface.UILayer.UI, mView, -1);
+			UIRootNode.Instance.AddToLayer(UserInterface.UILayer.Menu, mView, -1);
 			SetupLayout();
 			Hide(false);
 		}
@@ -130,7 +123,7 @@ namespace Game.Components.UI
 
 			mAnimationTween?.Kill();
 
-			UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.UI, mView);
+			UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Menu, mView);
 		}
 		void ClearGraphicalTags()
 		{

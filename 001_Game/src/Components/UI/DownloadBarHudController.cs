@@ -1,10 +1,10 @@
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface.DLCHud;
+using UserInterface;
 using Common;
 using Game.Localization;
-using Game.NG;
-using Game.GameMain;
 
 namespace Game.Components.UI
 {

@@ -3,10 +3,7 @@ using Ixtarex;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Reporting;
 using Ixtarex.Sequences;
-using Ixtarex.SVSSFramework.Common.Controls;
-using Ixtarex.UserInterface.ExternalInterface;
 using UserInterface;
 using static Ixtarex.Engine.UI.Flash.Display.TouchEventArgs;
 using Control = Ixtarex.Engine.UI.Controls.Control;
@@ -14,14 +11,11 @@ using Object = System.Object;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.Animation;
 using Game.Localization;
 using SwfInterface;
 using SwfInterface.DownloadWarning;
 using Ixtarex.Engine.UI;
-using static Game.Components.MainMenuController;
-using Ixtarex.Engine.InputManager;
-using SwfInterface.ThanksForPlaying;
+using static Ixtarex.Engine.InputManager;
 
 namespace Game.Components.UI
 {
@@ -52,7 +46,7 @@ namespace Game.Components.UI
         protected InputHook InputHook = null;
         private DisplayObject ClickedTarget = null;
 
-        public DownloadWarningPopupController(UILayer layer = UILayer.System)
+        public DownloadWarningPopupController(UILayer layer = UILayer.Popup)
         {
             Layer = layer;
         }
@@ -143,7 +137,7 @@ namespace Game.Components.UI
             args = new TouchEventArgs(args.Type, true, true, args.TouchID, true, containerPos, args.StagePos);
             // Dispatch goes to the object found under the point, not to the hook target, so the
             // button shows its pressed state.
-            clickedObject.DispatchBeginTouch(args);
+            ((InteractiveObject)clickedObject).DispatchBeginTouch(args);
         }
 
         protected void OnTouchEnd(TouchEventArgs args)
@@ -158,7 +152,7 @@ namespace Game.Components.UI
         {
             if (ClickedTarget != null)
             {
-                ClickedTarget.DispatchTouchOut(args);
+                ((InteractiveObject)ClickedTarget).DispatchTouchOut(args);
                 ClickedTarget = null;
             }
         }
@@ -187,7 +181,7 @@ namespace Game.Components.UI
             // Touch ends inside a scrollable list are not dispatched, because the list would
             // otherwise take over the input.
             if (l == null)
-                obj.DispatchTouchEnd(args);
+                ((InteractiveObject)obj).DispatchTouchEnd(args);
         }
 
         /// <summary>
@@ -210,18 +204,18 @@ namespace Game.Components.UI
                     Vector2 stagePos = new Vector2(touchPadEvent.pointX, touchPadEvent.pointY);
                     Vector2 localPos = myStage.GlobalToLocal(stagePos);
 
-                    TouchType type = (e.type == EventType.EventTypeTouch) ? TouchType.BEGIN : TouchType.END;
+                    TouchType type = (e.type == InputEventType.Touchpad_Began) ? TouchType.BEGIN : TouchType.END;
                     // The local position is left as default here because OnTouchBegin rebuilds the
                     // args with coordinates local to the object that was hit.
                     TouchEventArgs args = new TouchEventArgs(type, true, true, (int)touchPadEvent.touchId, true, default(Vector2), localPos); //force isOverTarget true to use the target out state
 
-                    if (e.type == EventType.EventTypeTouch)
+                    if (e.type == InputEventType.Touchpad_Began)
                     {
                         touchTime = ServerTimeManager.GetInstance().GetCurrentTime();
                         touchBegan = true;
                         OnTouchBegin(args);
                     }
-                    else if (e.type == EventType.EventTypeTouchEnd)
+                    else if (e.type == InputEventType.Touchpad_Ended)
                     {
                         OnTouchEnd(args);
                         touchBegan = false;
@@ -232,7 +226,7 @@ namespace Game.Components.UI
                     // A move off a button after a touch began cancels the press: the button gets a
                     // touch-out and touchBegan resets, so a later release elsewhere does not tap
                     // it.
-                    if (e.type == EventType.EventTypeTouchMove && touchBegan)
+                    if (e.type == InputEventType.Touchpad_Moved && touchBegan)
                     {
                         touchBegan = false;
                         TouchEventArgs args = new TouchEventArgs(TouchType.OUT, true, true, (int)touchPadEvent.touchId, true, default(Vector2), default(Vector2));

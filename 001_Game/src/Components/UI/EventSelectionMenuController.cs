@@ -3,14 +3,12 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Tweens;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UserInterface;
 
 using Ixtarex.Engine;
-using Game.Collections;
 using Game.Utils;
 
 using Common;

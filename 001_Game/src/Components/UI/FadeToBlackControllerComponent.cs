@@ -48,7 +48,7 @@ namespace Game.Components.UI
 
             mTween = TweenLite.To(target: mFadeClip,
                 duration: durationMS,
-                args: new TweenLiteArgs
+                vars: new TweenLiteArgs
                 {
                     Alpha = 1f,
                     Delay = delayMS,
@@ -56,7 +56,7 @@ namespace Game.Components.UI
                     OnStart = (ITween tween, object obj) =>
                     {
                         //enforce that only black clip is shown
-                        UIRootNode.Instance?.Children.ForEach(c => c.Visible = c == UIRootNode.Instance.GetLayer(UILayer.Always));
+                        UIRootNode.Instance?.Children.ForEach(c => c.Visible = c == UIRootNode.Instance.GetLayer(UILayer.Load));
                     },
                     OnComplete = (ITween tween, object obj) =>
                     {
@@ -79,7 +79,7 @@ namespace Game.Components.UI
 
             mTween = TweenLite.To(target: mFadeClip,
                 duration: durationMS,
-                args: new TweenLiteArgs
+                vars: new TweenLiteArgs
                 {
                     Delay = 200,
                     Alpha = 0f,
@@ -108,7 +108,7 @@ namespace Game.Components.UI
         public override void OnStop()
         {
             if (mFadeClip.Visible) FadeOutOfBlack(0); //clip was left visible -> force complete
-            UIRootNode.Instance?.RemoveFromLayer(UILayer.Always, mFadeClip);
+            UIRootNode.Instance?.RemoveFromLayer(UILayer.Load, mFadeClip);
             base.OnStop();
         }
 
@@ -127,7 +127,7 @@ namespace Game.Components.UI
             s.Graphics.EndFill();
             s.Alpha = 0f;
             s.Visible = false;
-            UIRootNode.Instance?.AddToLayer(UILayer.Always, s);
+            UIRootNode.Instance?.AddToLayer(UILayer.Load, s);
             return s;
         }
     }

@@ -8,7 +8,6 @@ using Ixtarex.Engine.UI.Flash.Events;
 using SwfInterface;
 using SwfInterface.FilterSortPopup;
 using UserInterface;
-using static Ixtarex.Engine.UserInterfaceExtensions;
 
 namespace Game.Components.UI
 {

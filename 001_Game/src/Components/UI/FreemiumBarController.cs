@@ -4,7 +4,7 @@ using System.Linq;
 
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.MainLoop;
+using static Ixtarex.Engine.MainLoop;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -79,7 +79,7 @@ namespace Game.Components.UI
 				CurrencyPlaceholder placeholder = bar.Placeholder;
 
 				CurrencyItem item = GameDatabase.Instance.TryGetCurrencyItem(storeId);
-				placeholder.SwapImage(item.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.Cover);
+				placeholder.SwapImage(item.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.ConstrainAll);
 
 				bar.TF.MouseEnabled = false;
 				// The handler is removed before it is added so that calling SetBarType again
@@ -119,7 +119,7 @@ namespace Game.Components.UI
 					case "BinEnergy":
 					case "Energy":
 						InsufficientEnergyPopupController popup = new InsufficientEnergyPopupController(mStoreId);
-						popup.SetText(Localization.ENERGY_PURCHASE_TITLE);
+						popup.SetText(Localization.ENTRY.ENERGY_PURCHASE_TITLE);
 						popup.OnBuy += () => EnergyUtils.TryPurchaseExtraEnergy(mStoreId, TRACKING_SCREEN.TRACKING_SCREEN_FREEMIUM_BAR);
 						popup.OnCancel += () => TrackingEventHelper.CreateEnergyRefreshedEvent(TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_FREEMIUM_BAR, mStoreId, false);
 						popup.PushQueued();
@@ -464,8 +464,8 @@ namespace Game.Components.UI
 
 			BackModule.Elements.SubTitleTF.TextChanged -= BackTitleChanged;
 
-			UIRootNode.Instance?.RemoveFromLayer(UILayer.Freemium, BackModule);
-			UIRootNode.Instance?.RemoveFromLayer(UILayer.Freemium, PlayerModule);
+			UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, BackModule);
+			UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, PlayerModule);
 
 			mView = null;
 			BackModule = null;
@@ -572,7 +572,7 @@ namespace Game.Components.UI
 				return;
 			}
 
-			BackModule.Elements.TitleTF.AntiSpillType = AntiSpillType.Vertical;
+			BackModule.Elements.TitleTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_RESIZE;
 			BackModule.Elements.TitleTF.Multiline = false;
 
 			BackModule.Elements.TitleTF.SetText(text, param);
@@ -595,7 +595,7 @@ namespace Game.Components.UI
 				return;
 			}
 
-			BackModule.Elements.SubTitleTF.AntiSpillType = AntiSpillType.Vertical;
+			BackModule.Elements.SubTitleTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_RESIZE;
 			BackModule.Elements.SubTitleTF.Multiline = false;
 
 			BackModule.Elements.SubTitleTF.SetText(text);
@@ -812,7 +812,7 @@ namespace Game.Components.UI
 			mView.LegoAnchor(VerticalAnchor.Top, 5);
 			mView.LegoAnchor(HorizontalAnchor.Right, 5);
 
-			mView.Layer = UILayer.Freemium;
+			mView.Layer = UILayer.OverHud;
 			mView.CurrencyPlacement.Visible = false;
 
 			PlayerModule = new PlayerElement();
@@ -820,10 +820,10 @@ namespace Game.Components.UI
 			PlayerModule.LegoAnchor(HorizontalAnchor.Left, 5);
 			PlayerModule.LegoAnchor(VerticalAnchor.Top, 14);
 			PlayerModule.NameTF.MouseEnabled = PlayerModule.NameTF.MouseChildren = false;
-			UIRootNode.Instance.AddToLayer(UILayer.Freemium, PlayerModule);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, PlayerModule);
 
 			BackModule = new BackModule() { Name = "BackModule" };
-			UIRootNode.Instance.AddToLayer(UILayer.Freemium, BackModule);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, BackModule);
 
 			BackModule.Elements.TitleTF.TextChanged += BackTitleChanged;
 			BackModule.Elements.SubTitleTF.TextChanged += BackTitleChanged;
@@ -920,7 +920,7 @@ namespace Game.Components.UI
 			{
 				LegoSafeAreaInsets insets = LayoutUtils.GetInsets();
 
-				int check = BackModule.Elements.TitleTF.RawTextField.TextWidth + BackModule.Elements.SubTitleTF.RawTextField.TextWidth;
+				float check = BackModule.Elements.TitleTF.RawTextField.TextWidth + BackModule.Elements.SubTitleTF.RawTextField.TextWidth;
 
 				// With empty title and subtitle, the backer only needs to fit the back button, its
 				// margins and the safe-area inset.
@@ -1059,8 +1059,8 @@ namespace Game.Components.UI
 			NewsBtn.Visible = PlayerProfile.Instance.PlayerLevel >= GameDatabase.Instance.LevelGatedContent["Inbox"];
 			SocialBtn.Visible = false;
 
-			SocialBtn.TF.SetText(Localization.BUTTON_SOCIAL);
-			NewsBtn.TF.SetText(Localization.BUTTON_INBOX);
+			SocialBtn.TF.SetText(Localization.ENTRY.BUTTON_SOCIAL);
+			NewsBtn.TF.SetText(Localization.ENTRY.BUTTON_INBOX);
 		}
 
 		private void NewsButtonClicked(object sender, EventArgs e)

@@ -28,7 +28,7 @@ namespace Game.Components.UI
         /// </summary>
         private const float kMinAspectRatio = 1.33f;
         private const float kMaxAspectRatio = 2.17f;
-        private static UILayer kTargetLayer = UILayer.UILayer_Skip;
+        private static UILayer kTargetLayer = UILayer.Dialogue;
 
         private static readonly Color32 kYellow = new Color32((byte)255, (byte)246, (byte)000, (byte)255);
         private static readonly Color32 kTeal = new Color32((byte)000, (byte)246, (byte)255, (byte)255);
@@ -112,14 +112,14 @@ namespace Game.Components.UI
 
         private void OnTouchEvent(TouchEventArgs args)
         {
-            // Taps are ignored unless the server side is in the cutscene state.
-            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.GameStateCutscene)
+            // Taps are ignored unless the server link is running.
+            if (TorNetServerManager.Instance.CurrentState != LorsaRa.ClientServerInterface.State.Running)
             {
                 return;
             }
 
             // Only the start of a touch advances, so one tap moves one step.
-            if (args.Type != TouchEventArgs.TouchType.Began)
+            if (args.Type != TouchEventArgs.TouchType.BEGIN)
             {
                 return;
             }
@@ -257,7 +257,7 @@ namespace Game.Components.UI
             {
                 this.mDialogueViewObj = GameSwfManager.CreateManagedSwfObject<SwfCharacterDialogueHudView>();
                 this.LayerManager.AddToLayer(GSCharacterDialogueMode.kTargetLayer, this.mDialogueViewObj);
-                this.mDialogueViewObj.DialogueTF.AntiSpillType = AntiSpillType.VAShrink;
+                this.mDialogueViewObj.DialogueTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             }
 
             if (this.mSkipBtn == null)

@@ -4,7 +4,6 @@ using SwfInterface;
 using SwfInterface.GachaOddsInfoPopup;
 using System;
 using System.Collections.Generic;
-using static Ixtarex.Engine.UserInterfaceExtensions;
 
 namespace Game.Components.UI
 {

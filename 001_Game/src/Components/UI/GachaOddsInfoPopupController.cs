@@ -1,19 +1,16 @@
-using Ixtarex.Engine.Analytics.Tracking;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Animation.Event;
+using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using OpFramework.Logic;
 using SwfInterface.GachaOddsInfoPopup;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using SwfInterface;
 using UserInterface;
-using UserInterface.Managers;
 using Game.Utils;
 
 namespace Game.Components.UI
@@ -157,7 +154,7 @@ namespace Game.Components.UI
             // bubble title. For example, 3 amounts give 282 and 12 amounts give 884.
             dropChanceList.Width = Math.Max(Math.Min(884, dataLength * 94), minWidth);
             dropChanceList.Init(typeof(DropChanceItem), listLayout);
-            dropChanceList.HAlignmentType = ListItemHAlignment.CENTER;
+            dropChanceList.HAlignmentType = ListItemHAlignment.Center;
 
             // The backer is 10 units wider than the list, giving it a small margin.
             bubble.Backer.ResizeWidth(dropChanceList.Width + 10);

@@ -1,13 +1,12 @@
-using Ixtarex.Engine.Analytics.Tracking;
 using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Newtonsoft.Json.Linq;
-using OpFramework.Logic;
 using SwfInterface.GachaOddsPopup;
+using SwfInterface;
 using System;
 using UserInterface;
-using UserInterface.Managers;
 using Game.Utils;
 using System.Collections.Generic;
 using Game.Components.UI.Menus.Shop;
@@ -186,7 +185,7 @@ namespace Game.Components.UI
                     if (itemCategory != null)
                     {
                         itemCategory.Icon.GotoAndStop(iconLabel);
-                        itemCategory.Amount.TF.AntiSpillType = AntiSpillType.RF;
+                        itemCategory.Amount.TF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_RESIZE;
                         itemCategory.TitleTF.SetText(nameStr);
 
                         // A range is shown only when max exceeds min; otherwise the single amount

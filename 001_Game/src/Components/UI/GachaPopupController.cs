@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
 using Common;
 using SwfInterface.Gacha;
-using Ixtarex.Events;
 
 namespace Game.Components.UI
 {

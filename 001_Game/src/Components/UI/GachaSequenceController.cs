@@ -6,13 +6,13 @@ using System.Threading.Tasks;
 using SwfInterface;
 using SwfInterface.Gacha;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Input;
 using Ixtarex.Util;
 using UserInterface;
 using UserInterface.Controls.CS;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 using Common;
 using Game.Utils;
 
@@ -75,7 +75,7 @@ namespace Game.Components.UI
             mView.AnchorBounds = new Ixtarex.Engine.UI.Flash.Geom.Rectangle( 0.0f, 0.0f, screenSize.X, screenSize.Y );
 
             // Anchor everything for mobile use
-            mView.Anchor( Ixtarex.Engine.UI.Layout.HorizontalAnchor.FIT, 0 );
+            mView.Anchor( Ixtarex.Engine.UI.Layout.HorizontalAnchor.STRETCH, 0 );
             LayoutUtils.LegoAnchor( mView.GestureContainer, Ixtarex.Engine.UI.Layout.HorizontalAnchor.STRETCH );
             LayoutUtils.LegoAnchor( mView.GestureContainer, Ixtarex.Engine.UI.Layout.VerticalAnchor.STRETCH );
 
@@ -122,7 +122,7 @@ namespace Game.Components.UI
                 LayoutUtils.LegoAnchor( tutorialWidget, Ixtarex.Engine.UI.Layout.HorizontalAnchor.CENTER );
                 LayoutUtils.LegoAnchor( tutorialWidget, Ixtarex.Engine.UI.Layout.VerticalAnchor.CENTER );
 
-                UIRootNode.Instance.AddToLayer( UILayer.OverlayLayer, tutorialWidget );
+                UIRootNode.Instance.AddToLayer( UILayer.OverHud, tutorialWidget );
                 tutorialWidget.Play( );
             }
         }
@@ -132,7 +132,7 @@ namespace Game.Components.UI
             // make sure that the gesture controller exists and the menuview isn't destroying itself
             if( mView != null && tutorialWidget != null )
             {
-                UIRootNode.Instance.RemoveFromLayer( UILayer.OverlayLayer, tutorialWidget );
+                UIRootNode.Instance.RemoveFromLayer( UILayer.OverHud, tutorialWidget );
                 tutorialWidget = null;
             }
         }
@@ -716,7 +716,7 @@ namespace Game.Components.UI
                 // image swap shard with correct shard.
                 GameDatabase data = GameDatabase.Instance;
                 var texturePath = data.GetItemImage( Reward.Id );
-                ShardMC?.ShardImage?.Image?.SwapImage( texturePath, MovieClipScaleMode.SHOWALL );
+                ShardMC?.ShardImage?.Image?.SwapImage( texturePath, MovieClipScaleMode.ConstrainAll );
             }
 
             /// <summary>
@@ -745,14 +745,14 @@ namespace Game.Components.UI
                 var texturePath = data.GetItemImage( Reward.Id );
                 ShardFX.Shards.Children.ForEach( ( DisplayObject shard ) =>
                 {
-                    ( shard as ShardImageFX )?.SwapImage( texturePath, MovieClipScaleMode.SHOWALL );
+                    ( shard as ShardImageFX )?.SwapImage( texturePath, MovieClipScaleMode.ConstrainAll );
                 } );
                 // make sure we have the ShardSequenceContainer to access its ShardImage
                 ShardSequenceContainer container = shardContainer as ShardSequenceContainer;
                 if( container != null )
                 {
                     // image swap the shard to display the correct reward
-                    container.ShardImage?.Image?.SwapImage( texturePath, MovieClipScaleMode.SHOWALL );
+                    container.ShardImage?.Image?.SwapImage( texturePath, MovieClipScaleMode.ConstrainAll );
                 }
 
                 shardContainer.AddChild( ShardFX );
@@ -786,7 +786,7 @@ namespace Game.Components.UI
                     frontVFX.Y = container.ShardImage.Y;
                     frontVFX.UniformScale = 1500.0f;
                     frontVFX.Loop = false;
-                    View.AddChildAt( frontVFX, View.Children.Length );
+                    View.AddChildAt( frontVFX, View.NumChildren );
                     VFXList.Add( frontVFX );
                 }
             }

@@ -1,11 +1,11 @@
 using System;
 using Common;
-using Game.Gui;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface;
+using MinifigDetailsMenu = SwfInterface.MinifigDetailsMenu;
 using UserInterface;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 
 namespace Game.Components.UI
 {

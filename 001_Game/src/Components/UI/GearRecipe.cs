@@ -2,20 +2,18 @@ using System;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation.Tween;
-using Ixtarex.Engine.UI.Collections;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Utils;
 using Game.Utils;
 using SwfInterface;
 using UserInterface;
-using UserInterface.TagUtils;
+using static UserInterface.TagUtils;
 using Common;
 using System.Collections.Generic;
 using System.Linq;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 
 namespace Game.Components.UI
 {

@@ -1,16 +1,14 @@
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Localization;
-using Oizys;
 using SwfInterface.GuildCreate;
 using System;
 using UserInterface;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 
 namespace Game.Components.UI
 {
@@ -216,7 +214,7 @@ namespace Game.Components.UI
         {
             if (obj != null)
             {
-                mView.CountrySelector.Image.SwapImage("Menus/images/countryflags/" + obj.FlagPath, MovieClipScaleMode.KeepRatio);
+                mView.CountrySelector.Image.SwapImage("Menus/images/countryflags/" + obj.FlagPath, MovieClipScaleMode.ConstrainAll);
                 mView.CountrySelector.TF.SetText(obj.Country);
                 mChosenCountryCode = obj.Code;
             }
@@ -314,7 +312,7 @@ namespace Game.Components.UI
             // GuildFrequency values run contiguously from Daily (0) up to Weekly.
             if (mGuildFrequencyIndex == 0)
             {
-                mGuildFrequencyIndex = (int)GuildFrequency.Weekly;
+                mGuildFrequencyIndex = (int)GuildFrequency.Occasionally;
             }
             else
             {
@@ -329,7 +327,7 @@ namespace Game.Components.UI
             GameSoundManager.Instance.PlaySound("play_menu_select");
 
             // Steps forward and wraps past Weekly back to Daily, e.g. Weekly -> Daily.
-            if (mGuildFrequencyIndex < (int)GuildFrequency.Weekly)
+            if (mGuildFrequencyIndex < (int)GuildFrequency.Occasionally)
             {
                 mGuildFrequencyIndex++;
             }
@@ -348,7 +346,7 @@ namespace Game.Components.UI
             // Same wrap-around as frequency, over the contiguous range Casual..Serious.
             if (mGuildSeriousnessIndex == (int)GuildSeriousness.Casual)
             {
-                mGuildSeriousnessIndex = (int)GuildSeriousness.Serious;
+                mGuildSeriousnessIndex = (int)GuildSeriousness.PrettySerious;
             }
             else
             {
@@ -362,7 +360,7 @@ namespace Game.Components.UI
         {
             GameSoundManager.Instance.PlaySound("play_menu_select");
 
-            if (mGuildSeriousnessIndex < (int)GuildSeriousness.Serious)
+            if (mGuildSeriousnessIndex < (int)GuildSeriousness.PrettySerious)
             {
                 mGuildSeriousnessIndex++;
             }
@@ -385,7 +383,7 @@ namespace Game.Components.UI
         {
             // mChosenDecalIndex must be within 0..DecalIcons.Length-1 or this throws.
             string iconName = DecalIcons[mChosenDecalIndex];
-            mView.DecalInfo.Icon.SwapImage(UIUtils.GuildIconPath(iconName), MovieClipScaleMode.KeepRatio);
+            mView.DecalInfo.Icon.SwapImage(UIUtils.GuildIconPath(iconName), MovieClipScaleMode.ConstrainAll);
         }
 
         private void UpdateDecalBacker()
@@ -393,8 +391,8 @@ namespace Game.Components.UI
             Color32 fillColor = ColorUtils.Color32FromRGB(Colors[mChosenBackerColorIndex]);
             Color32 borderColor = ColorUtils.Color32FromRGB(Colors[mChosenBorderColorIndex]);
 
-            mView.DecalInfo.BackgroundTint.Tint(fillColor);
-            mView.DecalInfo.BorderTint.Tint(borderColor);
+            UIUtils.Tint(mView.DecalInfo.BackgroundTint, fillColor);
+            UIUtils.Tint(mView.DecalInfo.BorderTint, borderColor);
         }
 
         private void UpdateLanguage()

@@ -133,7 +133,7 @@ namespace Game.Components.UI
             BackgroundSwatch_TouchTap(mBackerIndex, BackerSwatchList[mBackerIndex]);
 
             string decalId = GuildCreateMenuController.DecalIcons[mDecalIndex];
-            mView.Icon.SwapImage(UIUtils.GuildIconPath(decalId), UIUtils.MovieClipScaleMode.ALL_INSIDE);
+            mView.Icon.SwapImage(UIUtils.GuildIconPath(decalId), UIUtils.MovieClipScaleMode.ConstrainAll);
 
             GameSoundManager.Instance.PlaySound("play_menu_popup");
 
@@ -147,7 +147,7 @@ namespace Game.Components.UI
         {
             var clip = sender as GuildLogoListItem;
             string iconId = GuildCreateMenuController.DecalIcons[index];
-            clip.Image.SwapImage(UIUtils.GuildIconPath(iconId), UIUtils.MovieClipScaleMode.ALL_INSIDE);
+            clip.Image.SwapImage(UIUtils.GuildIconPath(iconId), UIUtils.MovieClipScaleMode.ConstrainAll);
             clip.Selected.Visible = index == mDecalIndex;
         }
 
@@ -162,7 +162,7 @@ namespace Game.Components.UI
 
             mDecalIndex = index;
             string decalId = GuildCreateMenuController.DecalIcons[mDecalIndex];
-            mView.Icon.SwapImage(UIUtils.GuildIconPath(decalId), UIUtils.MovieClipScaleMode.ALL_INSIDE);
+            mView.Icon.SwapImage(UIUtils.GuildIconPath(decalId), UIUtils.MovieClipScaleMode.ConstrainAll);
             selectedItem.Selected.Visible = true;
 
             GameSoundManager.Instance.PlaySound("play_menu_select");

@@ -11,8 +11,6 @@ using Ixtarex.Util;
 using UserInterface;
 using static UserInterface.UIUtils;
 using Common;
-using SceneManager = Ixtarex.Engine.SceneManager;
-using Ticker = Ixtarex.TorNet.Client.Ticker;
 using Game.Utils;
 
 namespace Game.Components.UI
@@ -68,8 +66,8 @@ namespace Game.Components.UI
 
             UIRootNode uIRootNode = UIRootNode.Instance;
 
-            uIRootNode.RemoveFromLayer(UILayer.MenuLayer, mBottomBar);
-            uIRootNode.RemoveFromLayer(UILayer.MenuLayer, mMemberLists);
+            uIRootNode.RemoveFromLayer(UILayer.Menu, mBottomBar);
+            uIRootNode.RemoveFromLayer(UILayer.Menu, mMemberLists);
         }
 
         public void SetGuild(GuildData guild)
@@ -149,7 +147,7 @@ namespace Game.Components.UI
         private void SetupBottomBar()
         {
             mBottomBar = new SwfInterface.GuildManage.BottomBar();
-            UIRootNode.Instance.AddToLayer(UILayer.MenuLayer, mBottomBar);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mBottomBar);
 
             mBottomBar.PromoteBtn.TF.IsUpperCase = true;
             mBottomBar.DemoteBtn.TF.IsUpperCase = true;
@@ -167,7 +165,7 @@ namespace Game.Components.UI
         private void SetupMemberLists()
         {
             mMemberLists = new SwfInterface.GuildManage.MemberListsPane();
-            UIRootNode.Instance.AddToLayer(UILayer.MenuLayer, mMemberLists);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mMemberLists);
 
             mMemberLists.Filters.FilterBtn.TF.IsUpperCase = true;
             mMemberLists.Filters.SortBtn.TF.IsUpperCase = true;
@@ -240,21 +238,21 @@ namespace Game.Components.UI
 
                 if (index >= 0 && index < countries.Count)
                 {
-                    mView.GuildInfo.CountryImage.SwapImage("Menus/images/countryflags/" + countries[index].FlagPath, MovieClipScaleMode.NO_SCALE);
+                    mView.GuildInfo.CountryImage.SwapImage("Menus/images/countryflags/" + countries[index].FlagPath, MovieClipScaleMode.None);
                 }
             }
             else
             {
-                mView.GuildInfo.CountryImage.SwapImage("Menus/images/countryflags/" + countries[0].FlagPath, MovieClipScaleMode.NO_SCALE);
+                mView.GuildInfo.CountryImage.SwapImage("Menus/images/countryflags/" + countries[0].FlagPath, MovieClipScaleMode.None);
             }
 
-            mView.GuildInfo.Logo.Icon.SwapImage(mGuildData.IconPath, MovieClipScaleMode.NO_SCALE);
+            mView.GuildInfo.Logo.Icon.SwapImage(mGuildData.IconPath, MovieClipScaleMode.None);
 
             Color32 backgroundColor = ColorUtils.Color32FromRGB(mGuildData.IconBackerColor);
             Color32 borderColor = ColorUtils.Color32FromRGB(mGuildData.IconBorderColor);
 
-            mView.GuildInfo.Logo.BackgroundTint.Tint(backgroundColor);
-            mView.GuildInfo.Logo.BorderTint.Tint(borderColor);
+            UIUtils.Tint(mView.GuildInfo.Logo.BackgroundTint, backgroundColor);
+            UIUtils.Tint(mView.GuildInfo.Logo.BorderTint, borderColor);
 
             // The header is filled from mGuildData (the guild passed to SetGuild), but the list
             // rows come from the server manager's MyGuildData, so the two can show different
@@ -436,13 +434,13 @@ namespace Game.Components.UI
         /// </summary>
         private void MLogoCreatorPopup_OnLogoConfirmed(int backgroundIndex, int borderIndex, int decalIndex)
         {
-            mView.GuildInfo.Logo.Icon.SwapImage(UIUtils.GuildIconPath(GuildCreateMenuController.DecalIcons[decalIndex]), MovieClipScaleMode.NO_SCALE);
+            mView.GuildInfo.Logo.Icon.SwapImage(UIUtils.GuildIconPath(GuildCreateMenuController.DecalIcons[decalIndex]), MovieClipScaleMode.None);
 
             Color32 backgroundColor = ColorUtils.Color32FromRGB(GuildCreateMenuController.Colors[backgroundIndex]);
             Color32 borderColor = ColorUtils.Color32FromRGB(GuildCreateMenuController.Colors[borderIndex]);
 
-            mView.GuildInfo.Logo.BackgroundTint.Tint(backgroundColor);
-            mView.GuildInfo.Logo.BorderTint.Tint(borderColor);
+            UIUtils.Tint(mView.GuildInfo.Logo.BackgroundTint, backgroundColor);
+            UIUtils.Tint(mView.GuildInfo.Logo.BorderTint, borderColor);
 
             // lets clean up!
             mLogoCreatorPopup.OnLogoConfirmed -= MLogoCreatorPopup_OnLogoConfirmed;

@@ -1,6 +1,6 @@
 using Game.Components.UI.Data;
 using Ixtarex.Engine;
-using Ixtarex.Engine.InputManager;
+using static Ixtarex.Engine.InputManager;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface.MinifigCollectionMenuView;
 using System;

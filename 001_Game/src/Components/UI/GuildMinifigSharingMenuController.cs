@@ -2,21 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Oizys;
 using lannelia;
 using UserInterface;
-using Ixtarex.Engine.Events;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Game.Components.GameEvents;
 using Game.Utils;
 using Game.Localization;
 using Game.Components.UI.Data;
 using SwfInterface.GuildMinifigSharing;
+using SwfInterface;
 
 namespace Game.Components.UI
 {
@@ -164,11 +162,11 @@ namespace Game.Components.UI
         private void SetupListPane()
         {
             mListContainer = new ListsPane();
-            UIRootNode.Instance.AddToLayer(UILayer.MENU, mListContainer);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mListContainer);
 
             GridLayout itemLayout = new GridLayout
             {
-                Orientation = GridLayout.GridLayoutOrientation.HORIZONTAL,
+                Orientation = GridLayout.GridLayoutOrientation.horizontal,
                 CellWidth = 0.2f,
                 HSpacing = -10
             };
@@ -277,7 +275,7 @@ namespace Game.Components.UI
 
             // The list pane was added to the menu layer apart from the view, so it has to be
             // removed here.
-            UIRootNode.Instance.RemoveFromLayer(UILayer.MENU, mListContainer);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mListContainer);
         }
 
         private void SetYourMinifig(MinifigData data, string roleTag)
@@ -481,7 +479,7 @@ namespace Game.Components.UI
                     Value = filter,
                     NameLoc = MinifigFilterSortExtensions.GetLoc(filter)
                 }).ToList(),
-                "", GUILDS.MINIFIGS_FILTERS_TITLE);
+                "", GUILDS.SHARED_MINIFIGS_TITLE);
 
             mFilterPopup.AddThemeFilters(IgnoredFilterThemes.ToList());
             mFilterPopup.AddRoleFilters(IgnoredFilterTags.ToList());

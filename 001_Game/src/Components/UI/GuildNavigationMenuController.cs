@@ -1,20 +1,16 @@
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
-using Game.Components.Avatar;
 using Common;
-using Game.DataProvider;
 using Game.Localization;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Components.Title;
 using Ixtarex.Engine.UI.Controls;
 using Game.Utils;
 using Ixtarex.Engine.UI.Layout;
 using SwfInterface;
 using SwfInterface.GuildNavigation;
 using System;
-using TorNet_Client_DotNet_Binding;
 using UserInterface;
-using UserInterface.UIUtils;
+using static UserInterface.UIUtils;
 
 namespace Game.Components.UI
 {
@@ -84,7 +80,7 @@ namespace Game.Components.UI
             mBannerModule = new ManageBannerButton();
 
             
-            UIRootNode.Instance.AddToLayer(UILayer.GUI, mBannerModule);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mBannerModule);
             mBannerModule.LegoAnchor(VerticalAnchor.TOP);
             mBannerModule.LegoAnchor(HorizontalAnchor.LEFT, 50,true);
 
@@ -101,7 +97,7 @@ namespace Game.Components.UI
 
         private void OnRemovedFromStage(object sender, EventArgs e)
         {
-            UIRootNode.Instance.RemoveFromLayer(UILayer.GUI, mBannerModule);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mBannerModule);
         }
 
         private void SetupButtons(bool hasGuild)
@@ -171,12 +167,12 @@ namespace Game.Components.UI
             // banner is hidden below.
             if (hasGuild)
             {
-                mBannerModule.Icon.SwapImage(mGuildData.IconPath, MovieClipScaleMode.FILL);
+                mBannerModule.Icon.SwapImage(mGuildData.IconPath, MovieClipScaleMode.ConstrainAll);
                 // An alpha of 255 makes the tint fully opaque.
                 var bannerColor = Common.ColorUtils.Color32FromRGB(mGuildData.IconBackerColor, 255);
                 var borderColor = Common.ColorUtils.Color32FromRGB(mGuildData.IconBorderColor, 255);
-                mBannerModule.BackgroundTint.Tint(bannerColor);
-                mBannerModule.BorderTint.Tint(borderColor); // border color
+                UIUtils.Tint(mBannerModule.BackgroundTint, bannerColor);
+                UIUtils.Tint(mBannerModule.BorderTint, borderColor); // border color
             }
 
             SetupButtons(hasGuild);

@@ -59,7 +59,7 @@ namespace Game.Components.UI
             mView.Visible = false;
             mView.OverlayFilter.Visible = false;
 
-            mView.Anchor(HorizontalAnchor.IGNORE_BARS, 0);
+            mView.Anchor(HorizontalAnchor.STRETCH, 0);
             mView.NoGuildsMessage.TF.SetText(Localization.GUILDS.SEARCH_EMPTY);
             mView.NoGuildsMessage.TF.VAlign = Ixtarex.Engine.UI.Flash.Text.TextFormatVAlign.Middle;
 
@@ -201,18 +201,18 @@ namespace Game.Components.UI
                 int countryIndex = countryCodeInfos.FindIndex(country => country.Code == data.CountryCode);
                 if (countryIndex >= 0 && countryIndex < countryCodeInfos.Count)
                 {
-                    item.CountryImage.SwapImage("Menus/images/countryflags/" + countryCodeInfos[countryIndex].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.FILL);
+                    item.CountryImage.SwapImage("Menus/images/countryflags/" + countryCodeInfos[countryIndex].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
                 }
             }
             else
-                item.CountryImage.SwapImage("Menus/images/countryflags/" + countryCodeInfos[0].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.FILL);
+                item.CountryImage.SwapImage("Menus/images/countryflags/" + countryCodeInfos[0].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
 
             item.DescriptionTF.SetText(Localization.GUILDS.GUILD_DESC, data.Seriousness.GetLoc(), data.RaidFrequency.GetLoc());
-            item.Logo.Icon.SwapImage(data.IconPath, UserInterface.UIUtils.MovieClipScaleMode.FILL);
+            item.Logo.Icon.SwapImage(data.IconPath, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
             var clr = ColorUtils.Color32FromRGB(data.IconBackerColor);
             var brd = ColorUtils.Color32FromRGB(data.IconBorderColor);
-            item.Logo.BackgroundTint.Tint(clr);
-            item.Logo.BorderTint.Tint(brd);
+            UIUtils.Tint(item.Logo.BackgroundTint, clr);
+            UIUtils.Tint(item.Logo.BorderTint, brd);
 
             item.JoinBtn.TF.SetText(data.Privacy == GuildPrivacy.Public ? Localization.GUILDS.BUTTON_JOIN : Localization.GUILDS.BUTTON_REQUEST);
             item.JoinBtn.Data = data;

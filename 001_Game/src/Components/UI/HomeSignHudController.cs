@@ -1,12 +1,12 @@
 using Common;
 using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.Localization;
 using SwfInterface.HomeSignHud;
 using UserInterface;
 using System.Collections.Generic;
-using Game.Assets;
 using System;
 using Game.Components.Notifications;
 
@@ -75,7 +75,7 @@ namespace Game.Components.UI
 
             if (signWithTF.SetNameTF != null)
             {
-                signWithTF.SetNameTF.AntiSpillType = AntiSpillType.LEFT;
+                signWithTF.SetNameTF.AntiSpillType = AntiSpillType.Normal;
                 signWithTF.SetNameTF.SetText(signType.GetLoc());
             }
             else
@@ -121,7 +121,7 @@ namespace Game.Components.UI
         {
             BuildButton button = new BuildButton();
 
-            button.TF.AntiSpillType = AntiSpillType.LEFT;
+            button.TF.AntiSpillType = AntiSpillType.Normal;
             button.TF.SetText(ENTRY.BTN_BUILD);
 
             button.X = anchorPos.X - button.Width / 2;

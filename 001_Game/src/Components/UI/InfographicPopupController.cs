@@ -146,7 +146,7 @@ namespace Game.Components.UI
 		private void OnListIndexChanged(int previous, int current)
 		{
 			// The name must match the "Slide_{i}" format given to the pips in InitRadio.
-			RadioList.SetSelectedButton($"Slide_{current}");
+			RadioList.SetSelectedButton($"Slide_{current}", false);
 		}
 
 		private void OnConfirmClicked(object sender, EventArgs e) => OnCloseTapped(sender, null);

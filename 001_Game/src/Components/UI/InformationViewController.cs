@@ -34,12 +34,12 @@ namespace Game.Components.UI
 
 		public void Setup() {
 			View = new SwfInterface.TeamSelection.InfoPanelView();
-			UIRootNode.Instance.AddToLayer(UILayer.Top, View);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, View);
 			Game.Utils.LayoutUtils.LegoAnchor(View, HorizontalAnchor.Left, 0f);
 			Game.Utils.LayoutUtils.LegoAnchor(View, VerticalAnchor.Top, 18f);
 
 			View.TF.Multiline = false;
-			View.TF.AntiSpillType = AntiSpillType.Vertical;
+			View.TF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_RESIZE;
 
 			View.AddChild(mTagContainer);
 			mTagContainer.Y = View.Template.Y;
@@ -99,7 +99,7 @@ namespace Game.Components.UI
 
 		public void Cleanup() {
 			if(View != null) {
-				UIRootNode.Instance?.RemoveFromLayer(UILayer.Top, View);
+				UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, View);
 				View = null;
 			}
 		}

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Input;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.IO;
@@ -122,7 +121,7 @@ namespace Game.Components.UI
             var freeDiskBytes = 0;
            Common.LogUtils.Error($"FREE SPACE: {freeDiskBytes}B {freeDiskBytes / 1024}KB {freeDiskBytes / 1024 / 1024}MB {freeDiskBytes / 1024 / 1024 / 1024}GB");
             Common.LogUtils.Error($"ELAPSED TIME: {mStopWatch.ElapsedMilliseconds}");
-            mNotEnoughSpacePopUp = new NotificationPopupController(UserInterface.UILayer.HudMenus);
+            mNotEnoughSpacePopUp = new NotificationPopupController(UserInterface.UILayer.Hud);
             mNotEnoughSpacePopUp.PushOnTop(new UserInterface.PopupPushParams(false) { RequiresOverlay = false });
             mNotEnoughSpacePopUp.SetTitle("Not enough space");
             mNotEnoughSpacePopUp.SetDescription("Not enough space");
@@ -161,7 +160,7 @@ namespace Game.Components.UI
                     {
                         // The screen is swapped only once the image is fully transparent, which
                         // hides the switch.
-                        Controller.ChangeState(nextScreen);
+                        Controller.ChangeState((UserInterface.IntroView.Screens)nextScreen);
                         state = State.FadingIn;
                         currentScreen = nextScreen;
                     }

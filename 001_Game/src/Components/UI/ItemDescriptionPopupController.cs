@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Layout;
 using SwfInterface;
 using SwfInterface.ItemDescription;
 using UserInterface;
-using ValueType = Ixtarex.Sequences.ValueType;
 
 namespace Game.Components.UI
 {

@@ -62,7 +62,7 @@ namespace Game.Components.UI
 				CellHeight = 0.5f,
 				CellWidth = 0.16f,
 				HSpacing = -6,
-				Orientation = GridLayout.GridLayoutOrientation.BOTTOM_RIGHT
+				Orientation = GridLayout.GridLayoutOrientation.horizontal
 			};
 			List.Init(typeof(ListItem), layout, true);
 			List.OnItemSet += OnItemSet;
@@ -99,7 +99,7 @@ namespace Game.Components.UI
 			{
 				// The first-time badge shows only for real items flagged FirstTime.
 				item.First.Visible = reward.FirstTime;
-				item.Placeholder.SwapCollectibleClipWithAmount(reward.StoreID, (int)reward.Amount);
+				CollectibleClipUtils.SwapCollectibleClipWithAmount(item.Placeholder, reward.StoreID, (int)reward.Amount);
 				item.Placeholder.Alpha = 1;
 			}
 		}

@@ -4,18 +4,15 @@ using System.Linq;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.Generic;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Util;
-using Game.Model.Availability;
 using Game.Utils;
 using Common;
-using Game.Tutorial;
-using Game.Manager;
+using static Game.Tutorial;
 using UserInterface;
 using SwfInterface;
 using SwfInterface.LevelUpPanel;
@@ -134,7 +131,7 @@ namespace Game.Components.UI
             LevelBtn.ButtonTap += OnLevelUpPressed;
             LevelBtn.SetupId();
 
-            mView.InsufficientXP.InsufficientTF.AntiSpillType = AntiSpillType.AntiSpillTypeDepth;
+            mView.InsufficientXP.InsufficientTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
 
             mLevelWidget = new LevelingWidgetController(mView.LevelWidget);
             mLevelWidget.OnChanged += OnWidgetChanged;

@@ -2,15 +2,10 @@ using System;
 using Game.Utils;
 using Ixtarex.Engine;
 using UserInterface;
-using Game.Sound;
 using Ixtarex.Engine.UI.Flash.Display;
 using SwfInterface.LoadingScreen;
 using System.IO;
-using SwfInterface.Tooltip;
 using Common;
-using Game.Analytics;
-using Game.Analytics.Tracking;
-using Game.Task;
 
 namespace Game.Components.UI
 {
@@ -55,7 +50,7 @@ namespace Game.Components.UI
         protected override void OnSetupView(IUIView view)
         {
             mView = view as SwfLoadingScreenMenuView;
-            mView.Layer = UILayer.Under;
+            mView.Layer = UILayer.Load;
 
             //Initialize spinning logo
             mSpinner = new UserInterface.CSBitmap("Menus/images/loadscreens/rocket_spinner.png", 141f, 141f);
@@ -190,7 +185,7 @@ namespace Game.Components.UI
         {
             if (currentlyLoading && loadStartTime.HasValue)
             {
-                if(currentAction != TRACKING_ACTION_NAME.NONE)
+                if(currentAction != TRACKING_ACTION_NAME.TRACKING_ACTION_NAME_NA)
                 TrackingEventHelper.CreateLoadingTimesEvent(currentAction, Math.Max(0, DateTime.UtcNow.Subtract(loadStartTime.Value).Seconds));
                 loadStartTime = null;
                 currentlyLoading = false;

@@ -16,7 +16,7 @@ namespace Game.Components.UI
 		// ================================== VARIABLES ================================== //
 		public event Action OnClose;
 		private SwfLockedPopupView	mView;
-		private UILayer				mLayer = UILayer.CurrencyExchangePopup;
+		private UILayer				mLayer = UILayer.Popup;
 		private String mTitleText = String.Empty;
 		private String mDescriptionText = String.Empty;
 		/// <summary>
@@ -138,7 +138,7 @@ namespace Game.Components.UI
 					popup.SetButtonVisibility(false);
 					popup.SetTitle(title);
 					popup.SetDescription(description);
-					popup.SetLayer(UILayer.Popup10);
+					popup.SetLayer(UILayer.Popup);
 				});
 
 				popup.OnPush += pushedAction;
@@ -150,7 +150,7 @@ namespace Game.Components.UI
 				popup.SetButtonVisibility(false);
 				popup.SetTitle(title);
 				popup.SetDescription(description);
-				popup.SetLayer(UILayer.Popup10);
+				popup.SetLayer(UILayer.Popup);
 			}
 			return popup;
 		}

@@ -13,8 +13,6 @@ using SwfInterface;
 using SwfInterface.Activities;
 using SwfInterface.LoginCalendar;
 using UserInterface;
-using Game.Appearances;
-using Game.Data;
 
 namespace Game.Components.UI
 {
@@ -31,12 +29,12 @@ namespace Game.Components.UI
         private List<RewardItemController> mStreakControllers = new List<RewardItemController>();
         private List<RewardItemController> mCalendarControllers = new List<RewardItemController>();
 
-        public LoginCalendarController(BottomBarCheckBox btn) : base(btn)
+        public LoginCalendarController(BottomBarCheckBox btn) : base(btn, null)
         {
             UIRootNode.Instance.GameSwfManager.LoadResourcesForType(typeof(SwfLoginCalendarMenuView));
 
             mView = new SwfLoginCalendarMenuView();
-            UIRootNode.Instance.AddToLayer(UILayer.System, mView);
+            UIRootNode.Instance.AddToLayer(UILayer.Popup, mView);
 
             NotAvailableText = Localization.ENTRY.ACTIVITY_LOCKED_CALENDAR;
             mView.Anchor(HorizontalAnchor.Center);
@@ -136,7 +134,7 @@ namespace Game.Components.UI
           if (minifig != null)
           {
             mView.MonthlyRewardTF.SetText("Get {0}", (minifig.MinifigNameLoc));
-            mView.BustPlaceholder.SwapImage(minifig.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.FillAndCrop);
+            mView.BustPlaceholder.SwapImage(minifig.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
           }
         }
 
@@ -211,7 +209,7 @@ namespace Game.Components.UI
         public override void Cleanup()
         {
             // The null check lets cleanup run while the UI root is already torn down.
-            UIRootNode.Instance?.RemoveFromLayer(UILayer.System, mView);
+            UIRootNode.Instance?.RemoveFromLayer(UILayer.Popup, mView);
         }
 
         public override void UpdateTimers()

@@ -254,7 +254,7 @@ namespace Game.Components.UI
         {
             GridLayout gridLayout = new GridLayout
             {
-                Orientation = GridLayout.GridLayoutOrientation.ROW_BY_ROW,
+                Orientation = GridLayout.GridLayoutOrientation.horizontal,
                 CellWidth = 0.2f,
                 HSpacing = 0.0f,
                 VSpacing = 0.0f
@@ -306,7 +306,7 @@ namespace Game.Components.UI
             bool isReadyToAssemble = data.IsLocked && data.ShardProgress >= 100;
 
             item.PowerTab.PowerTF.TextColor = isReadyToAssemble ? 0xd0fd1eu : 0xf0c350u;
-            item.Minifig.Image.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.CENTER);
+            item.Minifig.Image.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.ConstrainAll);
             item.MinifigNameTF.SetText(data.LocNameId);
             item.LevelTF.SetText(data.Level);
             MinifigUIUtils.SetRankOnStarStrip(item.StarStrip, data.Rank);
@@ -554,12 +554,12 @@ namespace Game.Components.UI
                 if(mFilteredListMfs.Count == 0) {
                     mFilteredListMfs = GetMinifigListData();
                 }
-                GSMinifigDetails gs = new GSMinifigDetails(storeId, mFilteredListMfs.ToList(), showCarousel: false);
+                GSMinifigDetails gs = new GSMinifigDetails(storeId, mFilteredListMfs.ToList());
                 // When details are already showing they are reset in place instead of pushing
                 // another state.
                 if (gsm.CurrentGameState is GSMinifigDetails)
                 {
-                    (gsm.CurrentGameState as GSMinifigDetails).ResetDetails(storeId, mFilteredListMfs.ToList(), showCarousel: false);
+                    (gsm.CurrentGameState as GSMinifigDetails).ResetDetails(storeId, mFilteredListMfs.ToList());
                 }
                 else
                 {

@@ -10,14 +10,15 @@ using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Game.Server;
+using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
 using Ixtarex.Util;
 using SwfInterface.MinifigDetailsMenu;
+using SwfInterface;
 using UserInterface;
 using Text = Game.Localization.ENTRY;
 using Timer = Ixtarex.Engine.UI.Flash.Display.Timer;
-using static Common.TrackingEventHelper;
+using static Game.TrackingEventHelper;
 
 namespace Game.Components.UI
 {
@@ -402,7 +403,7 @@ namespace Game.Components.UI
             {
                 Delay = 500,
                 Alpha = 1f,
-                OnStart = (x, y) => panel?.Show()
+                OnStart = (x, y) => panel?.Show(false)
             }, kAnimationTag);
 
         }
@@ -537,9 +538,9 @@ namespace Game.Components.UI
             mBottomRightModule.Name = "BottomRight";
 
             var root = UIRootNode.Instance;
-            root.AddToLayer(UILayer.Content, mGearModule);
-            root.AddToLayer(UILayer.Content, mBottomLeftModule);
-            root.AddToLayer(UILayer.Content, mBottomRightModule);
+            root.AddToLayer(UILayer.Menu, mGearModule);
+            root.AddToLayer(UILayer.Menu, mBottomLeftModule);
+            root.AddToLayer(UILayer.Menu, mBottomRightModule);
 
             mAbilityModule.LegoAnchor(VerticalAnchor.TOP, 90, true);
             mAbilityModule.LegoAnchor(HorizontalAnchor.CENTER, 0, true);
@@ -558,9 +559,9 @@ namespace Game.Components.UI
         private void ClearModules()
         {
             var root = UIRootNode.Instance;
-            root.RemoveFromLayer(UILayer.Content, mBottomLeftModule);
-            root.RemoveFromLayer(UILayer.Content, mBottomRightModule);
-            root.RemoveFromLayer(UILayer.Content, mGearModule);
+            root.RemoveFromLayer(UILayer.Menu, mBottomLeftModule);
+            root.RemoveFromLayer(UILayer.Menu, mBottomRightModule);
+            root.RemoveFromLayer(UILayer.Menu, mGearModule);
         }
 
         protected override void OnFocusIn()
@@ -763,8 +764,8 @@ namespace Game.Components.UI
 
         private void SetAbilityItem(AbilityClip abilityItem, string imagePath, int rank)
         {
-            abilityItem.Ready.Placeholder.SwapImage(imagePath, UIUtils.MovieClipScaleMode.NoBorder);
-            abilityItem.LockedPlaceholder.SwapImage(imagePath, UIUtils.MovieClipScaleMode.NoBorder);
+            abilityItem.Ready.Placeholder.SwapImage(imagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
+            abilityItem.LockedPlaceholder.SwapImage(imagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
     
             abilityItem.Ready.GotoAndStop(rank == 0 ? "Locked" : "Ready");
             abilityItem.LockedPlaceholder.Visible = rank == 0;
@@ -801,7 +802,7 @@ namespace Game.Components.UI
                 rank = minifig.Growth.AbilityRanks[index];
             }
             var ability = mAbilityData[index];
-            SwfMovieClip local = button.Off.BG ?? button.Off.BG_Pressed;
+            SwfMovieClip local = (SwfMovieClip)button.Off.BG ?? button.Off.BG_Pressed;
             SwfMovieClip local2 = button.On.BG_Pressed;
             string type = ability.Type.ToString().ToLower();
             var stringType = rank <= 0 ? type + "_locked" : type;
@@ -920,7 +921,7 @@ namespace Game.Components.UI
                 AchievementManager.Instance.UpdateAchievements(ActivitySubType.UpgradeAbility, 1);
 
                 // Let the server know about our upgraded ability.
-                TorNetServerManager.Instance.SendUpgradeMinifigAbility(minifig.StoreId, abilityIndex, currentRank + 1, cost).FireAndForget();
+                TorNetServerManager.Instance.SendUpgradeMinifigAbility(minifig.StoreId, abilityIndex, currentRank + 1, cost).FireAndForgetTask();
 
                 // Refresh the UI to reflect the new ability rank.
                 var controller = ActivePanel as AbilityPanelController<PanelType>;
@@ -945,7 +946,7 @@ namespace Game.Components.UI
                 {
                     var title = "Max Ability Reached";
                     var text = "Max ability rank reached. Need more rank costs in ability cost table.";
-                    var popup = new NotificationPopupController(UILayer.Window3);
+                    var popup = new NotificationPopupController(UILayer.Popup);
                     popup.PushQueued();
                     popup.SetTitle(title);
                     popup.SetDescription(text);
@@ -992,7 +993,7 @@ namespace Game.Components.UI
 
             // All visible panels, including the target, are hidden before the target is shown
             // again, so only one side panel is open afterwards.
-            mSidePanels?.Where(c => c.IsVisible).ForEach(c => c.Hide());
+            mSidePanels?.Where(c => c.IsVisible).ForEach(c => c.Hide(false));
             if (!panel.IsVisible)
             {
                 panel.Show(animateTo);
@@ -1201,7 +1202,7 @@ namespace Game.Components.UI
                 // the scene behind the finder.
                 DestroyYourRoom();
                 gameStateManager.GoToState<GSResourceFinder>(new GSResourceFinder(id));
-                TrackingEventHelper.CreateFindFeatureAccessed (TrackingEventHelper.TRACKING_SCREEN.TRACKING_SCREEN_MINIFIG_DETAILS);
+                TrackingEventHelper.CreateFindFeatureAccessed (TRACKING_SCREEN.TRACKING_SCREEN_MINIFIG_DETAILS);
             }
         }
 
@@ -1213,7 +1214,7 @@ namespace Game.Components.UI
             {
                 DestroyYourRoom();
                 gameStateManager.GoToState<GSResourceFinder>(new GSResourceFinder(item, required));
-                TrackingEventHelper.CreateFindFeatureAccessed(TrackingEventHelper.TRACKING_SCREEN.TRACKING_SCREEN_MINIFIG_DETAILS);
+                TrackingEventHelper.CreateFindFeatureAccessed(TRACKING_SCREEN.TRACKING_SCREEN_MINIFIG_DETAILS);
             }
         }
 
@@ -1451,7 +1452,7 @@ namespace Game.Components.UI
             FastRandom fastRandom = new FastRandom();
             int randomIndex = fastRandom.Next(0, availableTriviaCount);
 
-            mBottomRightModule.TriviaInfo.DescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.Off;
+            mBottomRightModule.TriviaInfo.DescriptionTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.None;
 
             MinifigTriviaItem randomTrivia = availableTrivia[randomIndex];
             mBottomRightModule.TriviaInfo.IndexTF.SetText(randomIndex + 1);
@@ -1630,7 +1631,7 @@ namespace Game.Components.UI
 
             // Details loading runs without being awaited. Camera activation and centering happen
             // only if the details file loads and contains a details_cam child.
-            LoadDetailsAndActivateCamAsync().FireAndForget();
+            LoadDetailsAndActivateCamAsync().FireAndForgetTask();
 
             // The combine button starts disabled in SetupButtons and is enabled only after a model
             // has loaded, so gear-up cannot start before the model is loaded.
@@ -1711,7 +1712,7 @@ namespace Game.Components.UI
             // ratio was rounded just above.
             if (aspectRatio == n) return; // this is the base so bail here
 
-            Vector2 anchorPos = mGearModule.MinifigAnchor.LocalToGlobal();
+            Vector2 anchorPos = mGearModule.MinifigAnchor.LocalToGlobal(Vector2.Zero);
 
             if (target != null && !target.IsDisposed())
             {
@@ -1857,7 +1858,7 @@ namespace Game.Components.UI
             if (obj.Target == UIRootNode.Instance.Stage) return;
 
             // What type of input was it? 
-            if (obj.Type == TouchEventArgs.TouchType.Began)
+            if (obj.Type == TouchEventArgs.TouchType.BEGIN)
             {
                 mLastTouchPos = obj.StagePos;
                 // Did I touch the minifig
@@ -1867,7 +1868,7 @@ namespace Game.Components.UI
                     TryActivateDetailsCam();
                 }
             }
-            else if (obj.Type == TouchEventArgs.TouchType.Moved)
+            else if (obj.Type == TouchEventArgs.TouchType.MOVE)
             {
                 // Rotate
                 if (mIsMFTapped && !mLastTouchPos.IsNaN && !mIsAnimActive)
@@ -1903,7 +1904,7 @@ namespace Game.Components.UI
                         deltaPosX = 0;
 
                     Vector3 euler = Vector3.Up * deltaPosX;
-                    modelGO.Rotate(Quaternion.FromEulerDeg(euler), GameObject.Space.Self);
+                    modelGO.Rotate(Quaternion.FromEulerDeg(euler), GameObject.Space.Object);
                     // Rotate can move the object, so the position saved before the rotation is
                     // restored to make the drag only spin the model in place.
                     modelGO.LocalPosition = lastPosition;
@@ -1914,7 +1915,7 @@ namespace Game.Components.UI
                     mIsMFMoving = true;
                 }
             }
-            else if (obj.Type == TouchEventArgs.TouchType.Ended)
+            else if (obj.Type == TouchEventArgs.TouchType.END)
             {
                 // A release with no drag counts as a tap and plays the cheer clip. Any other
                 // release, including one that never hit the model, starts a new slerp timer.

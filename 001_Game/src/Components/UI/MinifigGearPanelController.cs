@@ -3,20 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Extensions;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using UserInterface;
-using Game.UI.Components;
 using SwfInterface;
 using SwfInterface.GearPanel;
 using Math = System.Math;
 using Object = System.Object;
 using Game.Utils;
-using Tornado;
 
 namespace Game.Components.UI
 {
@@ -106,9 +103,9 @@ namespace Game.Components.UI
             var root = UIRootNode.Instance;
             // Layer add order sets stacking: backer at the bottom, then the crafting view, then
             // the panel on top.
-            root.AddToLayer(UILayer.POPUP, mCraftingBacker);
-            root.AddToLayer(UILayer.POPUP, mCraftingView);
-            root.AddToLayer(UILayer.POPUP, mView);
+            root.AddToLayer(UILayer.Popup, mCraftingBacker);
+            root.AddToLayer(UILayer.Popup, mCraftingView);
+            root.AddToLayer(UILayer.Popup, mView);
 
             // Setup the crafting backer
             mCraftingBacker.Graphics.BeginFill(new Color32(0, 0, 0, 50));
@@ -238,7 +235,7 @@ namespace Game.Components.UI
 
             // Fraction of used-by items on screen. 3 shown out of 6 gives a bar half as wide as
             // its background, and it is clamped to at most 1.
-            var percentage = ((int) mView.UsedBy.List.GetDisplayedItems().GetCount()).ToFloat() / mUsedByStoreIds.Count.ToFloat();
+            var percentage = ((float) mView.UsedBy.List.GetDisplayedItems().GetCount()) / mUsedByStoreIds.Count;
             percentage = GameMath.Clamp01(percentage);
             var listBounds = mView.UsedBy.List.OuterBounds;
             var itemBounds = mView.UsedBy.List.GetDisplayedItems().GetAlignmentBounds(null);
@@ -297,7 +294,7 @@ namespace Game.Components.UI
             var calculator = GameDatabase.Instance.GetMinifigAttributesCalculator(storeId);
             item.MinifigLevelTF.SetText(minifigData.Growth.Level);
             item.PowerTF.SetText(calculator.GetPowerLevel(minifigData.Growth));
-            item.MinifigHead.SwapImage(configItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.NO_SCALING);
+            item.MinifigHead.SwapImage(configItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.None);
             // Rank and gear level start at 1 and frames at 0, hence the minus 1.
             item.Stars.GotoAndStop(minifigData.Growth.Rank - 1);
             item.Gear.GotoAndStop(minifigData.Growth.Gear.Level - 1);
@@ -515,9 +512,9 @@ namespace Game.Components.UI
             mView.Stage.StageResized -= ResizePanelToScreen;
 
             var root = UIRootNode.Instance;
-            root.RemoveFromLayer(UILayer.POPUP, mView);
-            root.RemoveFromLayer(UILayer.POPUP, mCraftingBacker);
-            root.RemoveFromLayer(UILayer.POPUP, mCraftingView);
+            root.RemoveFromLayer(UILayer.Popup, mView);
+            root.RemoveFromLayer(UILayer.Popup, mCraftingBacker);
+            root.RemoveFromLayer(UILayer.Popup, mCraftingView);
         }
 
         #endregion

@@ -12,7 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UserInterface;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 using static UserInterface.UIUtils;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
@@ -222,7 +222,7 @@ namespace Game.Components.UI
 			mPopupView.Stats.Stat4.StatNameTF.Text = GameApplication.Instance.World.GetLocalization().FormatString(Localization.ENTRY.STAT_POWER);
 			mPopupView.GearContainer.TF.SetText(GameApplication.Instance.World.GetLocalization().FormatString(Localization.ENTRY.STAT_GEAR).ToUpper());
 
-			mPopupView.Stats.GreyBack.Inner.SwapImage("Menus/images/common/ui_backer_semitrans_rounded.png", MovieClipScaleMode.ScaleAndPosition);
+			mPopupView.Stats.GreyBack.Inner.SwapImage("Menus/images/common/ui_backer_semitrans_rounded.png", MovieClipScaleMode.ConstrainAll);
 
 			mPopupView.Pop += OnViewPopped;
 		}
@@ -337,7 +337,7 @@ namespace Game.Components.UI
 
 		private void SetNextAbility()
 		{
-			mPopupView.Ability.Icon.SwapImage("Menus/images/abilities/" + mAbilities[mAbilityIndex].StoreImage + "_ready.png", MovieClipScaleMode.ScaleAndPosition);
+			mPopupView.Ability.Icon.SwapImage("Menus/images/abilities/" + mAbilities[mAbilityIndex].StoreImage + "_ready.png", MovieClipScaleMode.ConstrainAll);
 			mPopupView.Ability.AbilityTF.Text = mAbilities[mAbilityIndex].NameLoc;
 		}
 

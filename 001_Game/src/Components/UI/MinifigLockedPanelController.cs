@@ -37,7 +37,7 @@ namespace Game.Components.UI
         public override void Init()
         {
             // The view goes on the tutorial layer, and OnDestroy removes it from the same layer.
-            UIRootNode.Instance.AddToLayer(UILayer.TutorialLayer, View);
+            UIRootNode.Instance.AddToLayer(UILayer.Tutorial, View);
 
             SetupLayout();
             // Starts hidden so the panel only appears through Show.
@@ -70,7 +70,7 @@ namespace Game.Components.UI
         {
             base.OnDestroy();
 
-            UIRootNode.Instance.RemoveFromLayer(UILayer.TutorialLayer, View);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Tutorial, View);
         }
 
         public override void Hide(bool animate, Action callback = null)

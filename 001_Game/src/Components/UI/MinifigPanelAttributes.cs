@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using Common;
-using Game.Gui;
 using Ixtarex.Util;
 
 namespace Game.Components.UI

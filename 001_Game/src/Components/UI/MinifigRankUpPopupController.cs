@@ -30,11 +30,11 @@ public event Action OnRankUpComplete;
     FreemiumBarController.Instance.Hide();
     m_PopupView=view as SwfMinifigRankUpPopupView;
               m_PopupView.AnchorBounds=new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0,0,m_PopupView.YellowBG.Width,m_PopupView.YellowBG.Height);
-              m_PopupView.HAnchor=Ixtarex.Engine.UI.Layout.HorizontalAnchor.AnchorInPixels;
-              m_PopupView.VAnchor=Ixtarex.Engine.UI.Layout.VerticalAnchor.AnchorInPixels;
+              m_PopupView.HAnchor=Ixtarex.Engine.UI.Layout.HorizontalAnchor.NONE;
+              m_PopupView.VAnchor=Ixtarex.Engine.UI.Layout.VerticalAnchor.NONE;
               m_PopupView.UpdateLayout();
     m_PopupView.Stats.Stat4.StatNameTF.Text=World.GetLocalization().FormatString(Localization.ENTRY.STAT_POWER);
-    m_PopupView.Stats.GreyBack.Inner.SwapImage("Menus/images/common/ui_backer_semitrans_rounded.png",UIUtils.MovieClipScaleMode.ScaleToFit);
+    m_PopupView.Stats.GreyBack.Inner.SwapImage("Menus/images/common/ui_backer_semitrans_rounded.png",UIUtils.MovieClipScaleMode.ConstrainAll);
               m_PopupView.Pop+=OnViewDestroyed;
     LogUtils.Assert(m_DetailsRoomContents!=null,"Please call SetRoom first.");
     if(m_DetailsRoomContents!=null){
@@ -47,7 +47,7 @@ public event Action OnRankUpComplete;
     m_TouchLayer.Graphics.EndFill();
     m_TouchLayer.Alpha=0.0001f;
     m_TouchLayer.TouchBegin+=OnTouchBegin;
-    UIRootNode.Instance.AddToLayer(UILayer.Interface,m_TouchLayer);
+    UIRootNode.Instance.AddToLayer(UILayer.Popup,m_TouchLayer);
     SetData();
               }
     GameSoundManager.Instance.PlaySound("play_menu_minifigs_rank_up");
@@ -59,7 +59,7 @@ public event Action OnRankUpComplete;
     // Kills every running tween, not only this popup's, before closing, so no tween callback
     // starts further animation on a closing view.
     TweenMax.KillAll();
-    UIRootNode.Instance.RemoveFromLayer(UILayer.Interface,m_TouchLayer);
+    UIRootNode.Instance.RemoveFromLayer(UILayer.Popup,m_TouchLayer);
     OnContinuePress();
   }
   void SetData() {
@@ -511,7 +511,7 @@ public event Action OnRankUpComplete;
     m_animTimer.Start();
   }
   void SetNextAbility() {
-    m_PopupView.Ability.Icon.SwapImage("Menus/images/abilities/"+m_Abilities[m_AbilityIndex].StoreImage+"_ready.png",UIUtils.MovieClipScaleMode.ScaleToFit);
+    m_PopupView.Ability.Icon.SwapImage("Menus/images/abilities/"+m_Abilities[m_AbilityIndex].StoreImage+"_ready.png",UIUtils.MovieClipScaleMode.ConstrainAll);
     m_PopupView.Ability.AbilityTF.Text=m_Abilities[m_AbilityIndex].NameLoc;
   }
   //---------- Animation Interruptions ---------------
@@ -608,7 +608,7 @@ public event Action OnRankUpComplete;
   /// </summary>
   void OnComplete() {
     m_Vfx?.Destroy();
-    UIRootNode.Instance.RemoveFromLayer(UILayer.Interface,m_TouchLayer);
+    UIRootNode.Instance.RemoveFromLayer(UILayer.Popup,m_TouchLayer);
     InputManagerComponent.Instance.TouchEventCallback-=OnContinuePress;
         MultiPurposeRoomController.Instance.Unlock(m_DetailsRoomTemplate);
         MultiPurposeRoomController.Instance.DestroyRoom(m_DetailsRoomTemplate);
@@ -620,7 +620,7 @@ public event Action OnRankUpComplete;
     OnComplete();
   }
   void OnViewDestroyed(object sender,EventArgs args) {
-    UIRootNode.Instance.RemoveFromLayer(UILayer.Interface,m_TouchLayer);
+    UIRootNode.Instance.RemoveFromLayer(UILayer.Popup,m_TouchLayer);
     m_PopupView.Pop-=OnViewDestroyed;
   }
   enum AnimationPhase {Minifig,StarDrop,StatsUp,Abilities,Complete}

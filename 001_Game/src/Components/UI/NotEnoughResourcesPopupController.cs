@@ -155,7 +155,7 @@ namespace Game.Components.UI
             bool featureUnlocked = gatedFeatureType == TownSquareObjectType.None || PlayerProfile.Instance.HasUnlockedTownSquareFeature(gatedFeatureType);
             GoBtn.Disabled = !featureUnlocked;
 
-            Title.AntiSpillType = AntiSpillType.FONT_SHRINK;
+            Title.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             Title?.SetText(Game.Localization.ENTRY.NEC_TITLE, itemName);
             Description?.SetText(description, itemName, amountRequired);
 
@@ -185,7 +185,7 @@ namespace Game.Components.UI
                 LockedTF.Visible = (!featureUnlocked || !featureBuilt);
             }
             // Icon is swapped last; a null item image comes from a missing database instance.
-            mView.Icon.SwapImage(itemImage, UserInterface.UIUtils.MovieClipScaleMode.MaintainUseScale);
+            mView.Icon.SwapImage(itemImage, UserInterface.UIUtils.MovieClipScaleMode.None);
         }
 
         protected override void OnSetupView(UserInterface.IUIView view)
@@ -268,7 +268,7 @@ namespace Game.Components.UI
 
                         // Only hard currency opens its own tab; paid hard and soft currency open
                         // the bases tab.
-                        StoreType category = (mStoreId == "HardCurrency") ? StoreType.TAB_HardCurrency : StoreType.Bases;
+                        StoreType category = (mStoreId == "HardCurrency") ? StoreType.Gems : StoreType.Resources;
                         storeGameState?.GotoCategory(category);
                     };
                     case RedirectType.Guild:

@@ -83,7 +83,7 @@ namespace Game.Components.UI
             }
         }
 
-        public NotificationPopupController(UILayer layer = UILayer.MODAL)
+        public NotificationPopupController(UILayer layer = UILayer.Popup)
         {
             Layer = layer;
         }

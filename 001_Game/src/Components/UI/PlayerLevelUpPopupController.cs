@@ -200,7 +200,7 @@ namespace Game.Components.UI
 
         private List<ContentItemController> mItemControllers = new List<ContentItemController>();
         private List<ItemModuleHelper> mRewardControllers = new List<ItemModuleHelper>();
-        private UserInterface.Controls.CS.CSBdaeDisplay mPlayerBdae = new UserInterface.Controls.CS.CSBdaeDisplay(bdaePath: "Templates/VFX/ui/vfx_icon_lvl_up.tx");
+        private UserInterface.Controls.CS.CSBdaeDisplay mPlayerBdae = new UserInterface.Controls.CS.CSBdaeDisplay(path: "Templates/VFX/ui/vfx_icon_lvl_up.tx");
 
         /// <summary>
         /// Each entry adds one reward to the view and plays it; rewards come out one at a time in
@@ -219,7 +219,7 @@ namespace Game.Components.UI
             // can fill: one unlocked feature, minifig, energy and next unlock.
             for(var i = 0; i < 4; i++)
             {
-                mItemControllers.Add(new ContentItemController(mView.GetChildByName<SwfInterface.PlayerLevelUp.ContentItem>($"Item{i}")));
+                mItemControllers.Add(new ContentItemController(UserInterface.MovieClipExtensions.GetChildByName<SwfInterface.PlayerLevelUp.ContentItem>(mView, $"Item{i}")));
             }
 
             mView.LevelUp.TF.SetText(Game.Localization.ENTRY.LEVEL_UP);
@@ -327,7 +327,7 @@ namespace Game.Components.UI
 
         private void SetContentItems()
         {
-            var localization = Ixtarex.Engine.GameApplication.Instance.World.GetLocalization();
+            var localization = Ixtarex.Engine.LocalizationExtensions.GetLocalization(Ixtarex.Engine.GameApplication.Instance.World);
 
             var contentPair = GetUnlockedContent();
             var nextPair = GetNextUnlockableContent();
@@ -402,7 +402,7 @@ namespace Game.Components.UI
                 // exactly 1 uses the singular text.
                 var levelDifference = nextPair.Value - PlayerProfile.Instance.PlayerLevel;
                 var locValueToUse = levelDifference == 1 ? Game.Localization.ENTRY.GATED_CONTENT_UNLOCKED_IN_SINGULAR : Game.Localization.ENTRY.GATED_CONTENT_UNLOCKED_IN;
-                var text = Ixtarex.Engine.GameApplication.Instance.World.GetLocalization().FormatString(locValueToUse, localization.FormatString(contentLocValue), levelDifference);
+                var text = Ixtarex.Engine.LocalizationExtensions.GetLocalization(Ixtarex.Engine.GameApplication.Instance.World).FormatString(locValueToUse, localization.FormatString(contentLocValue), levelDifference);
 
                 mItemControllers[itemIndex].SetData(ContentItemController.ItemState.Locked, text);
             }

@@ -5,12 +5,10 @@ using System.Threading.Tasks;
 using System.Threading;
 using Common;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Net;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using static Ixtarex.Engine.GameMath;
-using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using UserInterface;
@@ -74,7 +72,7 @@ namespace Game.Components.UI
 			mView.Anchor(HorizontalAnchor.Center, 0);
 
 			var centre = new Vector2(mView.X + (mView.Width / 2), mView.Y + (mView.Height / 2));
-			mSpinner = new Spinner("Menus/images/loadscreens/rocket_spinner.png", centre, 0.5f, UILayer.TorNetSpinner);
+			mSpinner = new Spinner("Menus/images/loadscreens/rocket_spinner.png", centre, 0.5f, UILayer.Load);
 			mSpinner.Start();
 
 			InitList();
@@ -232,13 +230,13 @@ namespace Game.Components.UI
 			var setItem = GameDatabase.Instance.TryGetSetItem(pvpData.SelectedSet);
 
 			listItem.SetItem.GotoAndStop("set");
-			listItem.SetItem.SetPlaceholder.SwapImage(setItem?.GetSmallCardImagePath(), MovieClipScaleMode.FIT_INSIDE);
-			listItem.SetItem.TalismanPlaceholder.SwapImage(setItem?.GetFullTalismanFlatPath(), MovieClipScaleMode.FIT_INSIDE);
+			listItem.SetItem.SetPlaceholder.SwapImage(setItem?.GetSmallCardImagePath(), MovieClipScaleMode.ConstrainAll);
+			listItem.SetItem.TalismanPlaceholder.SwapImage(setItem?.GetFullTalismanFlatPath(), MovieClipScaleMode.ConstrainAll);
 			// Frame indices are one below the rank, so a rank of 1 shows frame 0.
 			listItem.SetItem.StarStrip.GotoAndStop(pvpData.SetRank - 1);
 			listItem.SetItem.StarStrip.Visible = setItem != null;
 
-			listItem.BadgeIcon.SwapImage(PvpTierUtils.GetTierImagePath(tier, true), MovieClipScaleMode.FIT_INSIDE);
+			listItem.BadgeIcon.SwapImage(PvpTierUtils.GetTierImagePath(tier, true), MovieClipScaleMode.ConstrainAll);
 			listItem.RankBacker.GotoAndStop(tier - 1);
 
 			bool haveGuild = !string.IsNullOrEmpty(pvpData?.GuildName);
@@ -247,7 +245,7 @@ namespace Game.Components.UI
 			if (haveGuild)
 			{
 				listItem.GuildNameTF.SetText(pvpData.GuildName);
-				listItem.GuildIcon.Icon.SwapImage(pvpData.FullGuildIconPath, MovieClipScaleMode.FIT_INSIDE);
+				listItem.GuildIcon.Icon.SwapImage(pvpData.FullGuildIconPath, MovieClipScaleMode.ConstrainAll);
 
 				Color32 newColor = ColorUtils.Color32FromRGB(pvpData.GuildIconBackerColour, 255);
 				Tint(listItem.GuildIcon.DecalBacker, newColor, 100);
@@ -273,7 +271,7 @@ namespace Game.Components.UI
 				MinifigData minifigData = pvpData.PvpBattleTeam[i];
 
 				MinifigItem unitItem = GameDatabase.Instance?.TryGetMinifigItem(minifigData.StoreId);
-				minifigItem.Avatar.SwapImage(unitItem.GetFullBustImagePath(), MovieClipScaleMode.FIT_INSIDE);
+				minifigItem.Avatar.SwapImage(unitItem.GetFullBustImagePath(), MovieClipScaleMode.ConstrainAll);
 
 				minifigItem.Level.MinifigLevelTF.SetText(minifigData.Growth.Level);
 

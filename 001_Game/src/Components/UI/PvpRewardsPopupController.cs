@@ -2,21 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.DataLayer;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.CompositeControls;
-using Ixtarex.Engine.UI.Control.Utils;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Externals;
 using Manhattan;
-using Manhattan.TorNet;
 using SwfInterface.PvpRewardsPopup;
 using SwfInterface;
 using UserInterface;
-using UserInterface.ButtonControls;
-using UserInterface.QuestRunner.Actions;
 
 namespace Game.Components.UI
 {
@@ -190,7 +182,7 @@ namespace Game.Components.UI
             {
                 // Time left until the next start of day, taken from server time and not the device
                 // clock. This is refreshed only when UpdateTimer is called.
-                TimeSpan nextPayout = TimeUtils.GetStartOfTomorrow() - ServerTimeManager.GetInstance().GetCurrentTime();
+                TimeSpan nextPayout = TimeUtils.GetStartOfTomorrow(DateTimeKind.Utc) - ServerTimeManager.GetInstance().GetCurrentTime();
                 mView.PayoutTimer.TimerTF.SetText(nextPayout.ToHumanReadableString());
             }
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Common;
 using Game.Components.UI;
-using Game.Matchmaking;
 using Game.Utils;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
@@ -14,12 +13,11 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Util;
 using SwfInterface;
-using SwfInterface.Menus;
 using SwfInterface.PvpSelectionMenu;
 using UserInterface;
-using TRACKING_CURRENCY = Common.TRACKING_CURRENCY;
-using TRACKING_SCREEN = Common.TRACKING_SCREEN;
-using TRACKING_SPEND_ACTION = Common.TRACKING_SPEND_ACTION;
+using TRACKING_CURRENCY = Game.TRACKING_CURRENCY;
+using TRACKING_SCREEN = Game.TRACKING_SCREEN;
+using TRACKING_SPEND_ACTION = Game.TRACKING_SPEND_ACTION;
 
 namespace Game.Components.UI
 {
@@ -116,9 +114,9 @@ namespace Game.Components.UI
         public void Cleanup()
         {
             var uiRootNode = UIRootNode.Instance;
-            uiRootNode?.RemoveFromLayer(UILayer.GAMEUI, mOpponentsModule);
-            uiRootNode?.RemoveFromLayer(UILayer.GAMEUI, mBannerModule);
-            uiRootNode?.RemoveFromLayer(UILayer.GAMEUI, mBottomLeftModule);
+            uiRootNode?.RemoveFromLayer(UILayer.Menu, mOpponentsModule);
+            uiRootNode?.RemoveFromLayer(UILayer.Menu, mBannerModule);
+            uiRootNode?.RemoveFromLayer(UILayer.Menu, mBottomLeftModule);
         }
         
         private async Task GetOpponentsAsync()
@@ -167,7 +165,7 @@ namespace Game.Components.UI
         
         private void InitTitles()
         {
-            mOpponentsModule.DailyBattles.AttemptsRemainingTF.AntiSpillType = AntiSpillType.RECURSIVE;
+            mOpponentsModule.DailyBattles.AttemptsRemainingTF.AntiSpillType = AntiSpillType.BOTHPASSES;
             
             mBannerModule.PayoutTitleTF.SetText(Localization.ENTRY.PAYOUT_TITLE);
             mBannerModule.PowerTitleTF.SetText(Localization.ENTRY.TEAM_POWER);
@@ -227,7 +225,7 @@ namespace Game.Components.UI
 
             var tierValue = PvpTierUtils.GetTierFromRank(PlayerRank);
             mBannerModule.BadgeIcon.SwapImage(PvpTierUtils.GetTierImagePath(tierValue, true), 
-                                                UIUtils.MovieClipScaleMode.FIT_IN);
+                                                UIUtils.MovieClipScaleMode.ConstrainAll);
             // Tier values start at 1, but the backer frames start at 0.
             mBannerModule.RankBacker.GotoAndStop(tierValue - 1);
             mBannerModule.RankTF.TextColor = PvpTierUtils.GetTierFontColor(tierValue);
@@ -340,9 +338,9 @@ namespace Game.Components.UI
             
             // Add to UIRootNode
             var uiRootNode = UIRootNode.Instance;
-            uiRootNode.AddToLayer(UILayer.GAMEUI, mOpponentsModule);
-            uiRootNode.AddToLayer(UILayer.GAMEUI, mBannerModule);
-            uiRootNode.AddToLayer(UILayer.GAMEUI, mBottomLeftModule);
+            uiRootNode.AddToLayer(UILayer.Menu, mOpponentsModule);
+            uiRootNode.AddToLayer(UILayer.Menu, mBannerModule);
+            uiRootNode.AddToLayer(UILayer.Menu, mBottomLeftModule);
         }
 
         private void SetupLayout()
@@ -457,8 +455,8 @@ namespace Game.Components.UI
 
             var setItem = GameDatabase.Instance.TryGetSetItem(opponentData.SelectedSet);
             card.SetItem.GotoAndStop("set");
-            card.SetItem.SetPlaceholder.SwapImage(setItem?.GetSmallCardImagePath(), UIUtils.MovieClipScaleMode.FIT_IN);
-            card.SetItem.TalismanPlaceholder.SwapImage(setItem?.GetFullTalismanFlatPath(), UIUtils.MovieClipScaleMode.FIT_IN);
+            card.SetItem.SetPlaceholder.SwapImage(setItem?.GetSmallCardImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
+            card.SetItem.TalismanPlaceholder.SwapImage(setItem?.GetFullTalismanFlatPath(), UIUtils.MovieClipScaleMode.ConstrainAll);
             // Ranks start at 1, but frames start at 0.
             card.SetItem.StarStrip.GotoAndStop(opponentData.SetRank - 1);     
             // The star strip is hidden when the set is unknown, because the placeholders then get
@@ -467,7 +465,7 @@ namespace Game.Components.UI
             
             var tierValue = PvpTierUtils.GetTierFromRank(opponentData.LeaderboardRank);
             card.BadgeIcon.SwapImage(PvpTierUtils.GetTierImagePath(tierValue, false),  
-                                        UIUtils.MovieClipScaleMode.FIT_IN);
+                                        UIUtils.MovieClipScaleMode.ConstrainAll);
             
             card.RankBacker.GotoAndStop(tierValue - 1);
             card.RankTF.TextColor = PvpTierUtils.GetTierFontColor(tierValue);
@@ -497,7 +495,7 @@ namespace Game.Components.UI
 
                     var minifigData = opponentData.PvpBattleTeam[i];
                     var minifigItem = GameDatabase.Instance?.TryGetMinifigItem(minifigData.StoreId);
-                    minifig.Avatar.SwapImage(minifigItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.FIT_IN);
+                    minifig.Avatar.SwapImage(minifigItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
                     minifig.Level.MinifigLevelTF.SetText(minifigData.Growth.Level);
                     // Growth rank and gear level start at 1, but frames start at 0.
                     minifig.StarStrip.GotoAndStop(minifigData.Growth.Rank - 1);
@@ -541,7 +539,7 @@ namespace Game.Components.UI
             }
             else
             {
-                var selectionErrorPopup = new NotificationPopupController(UILayer.GAMEUI_ERROR_POPUP);
+                var selectionErrorPopup = new NotificationPopupController(UILayer.Popup);
                 selectionErrorPopup.PushQueued();
                 selectionErrorPopup.SetTitle(Localization.PVP.SELECT_OPPONENT_FAILURE_TITLE);
                 selectionErrorPopup.SetButtonText(Localization.ENTRY.BUTTON_OK);

@@ -9,7 +9,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using Game.Utils;
-using Game.SwfInterface.RankUpPanel;
+using SwfInterface.RankUpPanel;
 
 namespace Game.Components.UI
 {
@@ -89,7 +89,7 @@ namespace Game.Components.UI
             mAnimationTween?.Kill();
             mTaskBatch.CancelAll();
             mView.Stage.StageResized -= ResizePanelToScreen;
-            UIRootNode.Instance.RemoveFromLayer(UILayer.Sidepanel, mView);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mView);
         }
 
         private void OnListItemSet(MovieClip sender, int index)
@@ -105,7 +105,7 @@ namespace Game.Components.UI
 
         public override void Init()
         {
-            UIRootNode.Instance.AddToLayer(UILayer.Sidepanel, mView);
+            UIRootNode.Instance.AddToLayer(UILayer.Menu, mView);
             SetupLayout();
             Hide(false);
         }
@@ -366,7 +366,7 @@ namespace Game.Components.UI
             MinifigUIUtils.SetShardProgress(currentAmount, requiredAmount, shardData.ShardProgress,
                     shardData.ShardsTF, shardData.ShardProgress.Complete, shardData.ShardProgress.fillbar);
 
-            shardData.ShardPlaceholder.SwapImage(gameDB.GetItemImage(storeId), UIUtils.MovieClipScaleMode.PROPORTIONAL_OUT);
+            shardData.ShardPlaceholder.SwapImage(gameDB.GetItemImage(storeId), UIUtils.MovieClipScaleMode.ConstrainAll);
         }
 
         private void OnFindShardPressed(object sender, EventArgs e)

@@ -10,8 +10,7 @@ using Ixtarex.Engine.UI.Layout;
 using SwfInterface;
 using SwfInterface.ResourceFinder;
 using UserInterface;
-using UserInterface.UIUtils;
-using UserInterface.UIUtils.EventTutorial;
+using static UserInterface.UIUtils;
 using Common;
 using Game.Utils;
 using Game.Localization;
@@ -105,7 +104,7 @@ namespace Game.Components.UI
                 GoToCardFrame(clip);
                 SetCardData(clip);
 
-                clip.CategoryIcon.SwapImage(GetTitleCategoryIcon(Location), UIUtils.MovieClipScaleMode.ShowAll);
+                clip.CategoryIcon.SwapImage(GetTitleCategoryIcon(Location), UIUtils.MovieClipScaleMode.ConstrainAll);
             }
 
             public virtual void OnUpdate(MovieClip flashItem)
@@ -279,8 +278,8 @@ namespace Game.Components.UI
                         }
                     }
                     string currencyImage = GameDatabase.Instance.TryGetCurrencyItem(energyId).GetFullImagePathWithStroke();
-                    clip.CampaignBattleButton.EnergyType.Placeholder.SwapImage(currencyImage, UIUtils.MovieClipScaleMode.ShowAll);
-                    clip.CampaignSimButton.EnergyType.Placeholder.SwapImage(currencyImage, UIUtils.MovieClipScaleMode.ShowAll);
+                    clip.CampaignBattleButton.EnergyType.Placeholder.SwapImage(currencyImage, UIUtils.MovieClipScaleMode.ConstrainAll);
+                    clip.CampaignSimButton.EnergyType.Placeholder.SwapImage(currencyImage, UIUtils.MovieClipScaleMode.ConstrainAll);
 
 
                     if (!bIsBattleAvailable)
@@ -331,7 +330,7 @@ namespace Game.Components.UI
                 remainingClip.TF.SetText(CAMPAIGNS.PLAYS_REMAINING, "#" + battleColor.ToString("x"), remaining);
                 // A negative remaining count hides the counter entirely. This is how battles
                 // without an attempt limit show no counter while still allowing play.
-                remainingClip.IsVisible = remaining >= 0;
+                remainingClip.Visible = remaining >= 0;
 
                 if (battleBtn != null)
                 {
@@ -354,7 +353,7 @@ namespace Game.Components.UI
             {
                 GridLayout layout = new GridLayout
                 {
-                    Orientation = GridLayout.GridLayoutOrientation.Row,
+                    Orientation = GridLayout.GridLayoutOrientation.horizontal,
                     CellWidth = 0.25f,
                     HSpacing = -48f,
                     VSpacing = -32f
@@ -388,7 +387,7 @@ namespace Game.Components.UI
                     // While the card sits on its timer frame, every update marks the battle
                     // available and rebuilds it. The card leaves the timer frame on the first
                     // update after unlocking.
-                    if (clip.CurrentFrameLabel == "campaign_timer")
+                    if (clip.CurrentLabel == "campaign_timer")
                     {
                         // This branch runs only when the battle is unlocked, so the battle always
                         // becomes available here.
@@ -520,7 +519,7 @@ namespace Game.Components.UI
                 {
                     var insufficientEnergy = new InsufficientEnergyPopupController(SourceCampaign.EnergyUsed);
                     insufficientEnergy.OnBuy += () => EnergyUtils.TryPurchaseCampaignEnergy(SourceCampaign, TRACKING_SCREEN.TRACKING_SCREEN_NOT_ENOUGH_RESOURCES);
-                    insufficientEnergy.OnCancel += () => TrackingEventHelper.CreateEnergyRefreshedEvent(TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, SourceCampaign.EnergyUsed);
+                    insufficientEnergy.OnCancel += () => TrackingEventHelper.CreateEnergyRefreshedEvent(TRACKING_REFRESH_LOCATION.TRACKING_REFRESH_LOCATION_OUT_OF_ENERGY, SourceCampaign.EnergyUsed, false);
                     insufficientEnergy.PushQueued();
                 }
                 else
@@ -582,7 +581,7 @@ namespace Game.Components.UI
                     if (SourceCampaign.EventType == ActionPhaseModeComponent.CampaignEventType.None)
                     {
                         AchievementManager.Instance.UpdateAchievements(ActivitySubType.CompleteQuest, 1, new List<string>() { SourceCampaign.CampaignId }, true);
-                        if (mBattleDefinition.NodeType == CampaignCapKeys.NodeCapType.HardNode)
+                        if (mBattleDefinition.NodeType == CampaignCapKeys.NodeCapType.Hard)
                         {
                             AchievementManager.Instance.UpdateAchievements(ActivitySubType.CompleteHardNode, 1, new List<string>() { SourceCampaign.CampaignId }, true);
                         }
@@ -642,7 +641,7 @@ namespace Game.Components.UI
                         break;
                 }
                 typePath += ".png";
-                clip.ToDoCardModule.TypeIcon.SwapImage(typePath, UIUtils.MovieClipScaleMode.ShowAll);
+                clip.ToDoCardModule.TypeIcon.SwapImage(typePath, UIUtils.MovieClipScaleMode.ConstrainAll);
                 clip.ToDoCardModule.InfoTF.SetText(ENTRY.FINISH_TO_EARN_REWARD, goBtnType);
 
                 clip.AchievementButton.Data = info.Category;
@@ -705,8 +704,8 @@ namespace Game.Components.UI
 
                 if (bIsBundle)
                 {
-                    clip.ShopGoButton.IsVisible = true;
-                    clip.BundleCardModule.SetIcon.SwapImage(db.GetItemImage(info.Item.StoreId), UIUtils.MovieClipScaleMode.ShowAll);
+                    clip.ShopGoButton.Visible = true;
+                    clip.BundleCardModule.SetIcon.SwapImage(db.GetItemImage(info.Item.StoreId), UIUtils.MovieClipScaleMode.ConstrainAll);
 
                     // A zero-cost bundle shows the free label instead of buy.
                     if (info.Cost == 0)
@@ -751,7 +750,7 @@ namespace Game.Components.UI
                     CollectibleClipUtils.SwapCollectibleClipWithAmount(clip.StoreCardModule.SetIcon, ItemId, $"{info.Amount}x");
                     clip.StoreCardModule.SetIcon.X = clip.StoreCardModule.Backer.X + (clip.StoreCardModule.Backer.Width / 2) - (clip.StoreCardModule.SetIcon.Width / 2); // Center
                     clip.RefreshTF.VAlign = TextFormatVAlign.Bottom;
-                    clip.Cost.TF.AntiSpillType = AntiSpillType.HTML;
+                    clip.Cost.TF.AntiSpillType = AntiSpillType.Normal;
                     clip.Cost.TF.Text = $"<img style=\"vertical-align:top;\" src=\"{image_tag}\" width=\"25\", height=\"29\"> {info.Cost}";
                     // The cost backer is sized to the measured text plus 4 and aligned to the
                     // text's right edge, 2 beyond it.
@@ -777,7 +776,7 @@ namespace Game.Components.UI
                         clip.StoreCardModule.CostTF.Text = string.Empty;
                         clip.StoreCardModule.AvailabilityTF.Visible = true;
                         clip.StoreCardModule.AvailabilityTF.MouseEnabled = clip.StoreCardModule.AvailabilityTF.MouseChildren = false;
-                        clip.StoreCardModule.AvailabilityTF.AntiSpillType = AntiSpillType.HTML;
+                        clip.StoreCardModule.AvailabilityTF.AntiSpillType = AntiSpillType.Normal;
                         clip.StoreCardModule.AvailabilityTF.SetText(info.IsAvailable ? string.Empty : "<font color='#ffffff'>Not available right now.</font> Check back after shop refreshes.");
                         // The store backer grows with the availability text but is never less than
                         // 95 tall. Text 120 high gives 140.
@@ -942,7 +941,7 @@ namespace Game.Components.UI
 
                 List<string> toTag = new List<string>() { tagType };
 
-                TagUtils.TagData ourNewTag = TagUtils.GetTagWithType(toTag).FirstOrDefault();
+                TagUtils.TagData ourNewTag = TagUtils.TryGetTagDataById(tagType);
 
                 TagClip tagClip = TagUtils.CreateTag(ourNewTag);
                 tagClip.Name = "Tag";
@@ -1032,7 +1031,7 @@ namespace Game.Components.UI
 
                 if (bIsSetUnlocked)
                 {
-                    clip.SetCardModule.SetIcon.SwapImage(set.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ShowAll);
+                    clip.SetCardModule.SetIcon.SwapImage(set.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
                     var image_tag = GameDatabase.Instance.TryGetCurrencyItem("BrickSeparator")?.GetFullImagePathWithStroke();
 
                     int fee = 1;
@@ -1046,7 +1045,7 @@ namespace Game.Components.UI
                 }
                 else
                 {
-                    clip.SetCardLockedModule.SetIcon.SwapImage(set.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ShowAll);
+                    clip.SetCardLockedModule.SetIcon.SwapImage(set.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
                     clip.SetCardLockedModule.BuildInfoTF.SetText(ENTRY.BUILD_SETS_TO_UNLOCK_EXPLORATION);
                     SetShardProgress(SetId, 0, clip.SetCardLockedModule.ShardBar);
                 }
@@ -1105,7 +1104,7 @@ namespace Game.Components.UI
                 var infoTF = clip.Subtitle.InfoTF;
                 titleTF.TextColor = 0xc8c8e1;
                 titleTF.SetText(BattleName);
-                infoTF.AntiSpillType = AntiSpillType.HTML;
+                infoTF.AntiSpillType = AntiSpillType.Normal;
 
                 if (bIsBattleUnlocked)
                 {
@@ -1127,7 +1126,7 @@ namespace Game.Components.UI
                 }
                 else
                 {
-                    clip.ChallengeCardModule.CampaignImage.SwapImage(SourceCampaign.MenuImage, UIUtils.MovieClipScaleMode.ShowAll);
+                    clip.ChallengeCardModule.CampaignImage.SwapImage(SourceCampaign.MenuImage, UIUtils.MovieClipScaleMode.ConstrainAll);
                     clip.ChallengeGoButton.LabelTF.SetText(ENTRY.BUTTON_PREVIEW);
                     clip.ChallengeGoButton.ButtonTap += OnChallengeButtonTapped;
                     CollectibleClipUtils.SwapCollectibleClip(clip.RewardInfo.ItemImage, ItemId);
@@ -1192,7 +1191,7 @@ namespace Game.Components.UI
                     // Unlocked challenges rewrite their close countdown on every timer update.
                     clip.Subtitle.InfoTF.SetText(ENTRY.TIMER_CLOSES_IN, "<font color=\"#FFCD03\">" + GetTimeRemainingInChallenge() + "</font>");
 
-                    if (clip.CurrentFrameLabel == "challenge_timer")
+                    if (clip.CurrentLabel == "challenge_timer")
                     {
                         bIsBattleAvailable = bIsBattleUnlocked;
                         GoToCardFrame(clip);
@@ -1250,8 +1249,8 @@ namespace Game.Components.UI
                 // Event-type campaigns use a dark title colour; other event types use white.
                 titleTF.TextColor = SourceCampaign.EventType == ActionPhaseModeComponent.CampaignEventType.Event ? (uint)0x14002D : 0xffffff;
                 titleTF.SetText((SourceCampaign as Event)?.EventTypeLoc ?? string.Empty);
-                infoTF.AntiSpillType = AntiSpillType.HTML;
-                clip.ChallengeCardModule.CampaignImage.SwapImage(SourceCampaign.MenuImage, UIUtils.MovieClipScaleMode.ShowAll);
+                infoTF.AntiSpillType = AntiSpillType.Normal;
+                clip.ChallengeCardModule.CampaignImage.SwapImage(SourceCampaign.MenuImage, UIUtils.MovieClipScaleMode.ConstrainAll);
                 CollectibleClipUtils.SwapCollectibleClip(clip.RewardInfo.ItemImage, ItemId);
 
                 var collectibleClip = clip.RewardInfo.ItemImage.GetChildByName<CollectibleClip>("Collectible");
@@ -1297,7 +1296,7 @@ namespace Game.Components.UI
                 clip.RewardInfo.InfoTF.VAlign = TextFormatVAlign.Bottom;
                 clip.RewardInfo.ItemImage.Y = (clip.RewardInfo.InfoTF.Y + clip.RewardInfo.InfoTF.Height) - clip.RewardInfo.InfoTF.RawTextField.TextHeight - collectibleClip.Backer.Height + 10;
 
-                ResizeSubtitleBacker(clip, SourceCampaign.EventType.Name());
+                ResizeSubtitleBacker(clip, SourceCampaign.EventType.ToString());
             }
 
             protected override void GoToCardFrame(SwfResourceSourceCard clip)
@@ -1426,7 +1425,7 @@ namespace Game.Components.UI
                 // Unknown locations log an error and return an empty id, which still yields a path
                 // such as "title_icon_.png".
                 default:
-                    LogUtils.Error("Error: Can't find icon for ResourceLocationType " + location.Name());
+                    LogUtils.Error("Error: Can't find icon for ResourceLocationType " + location.ToString());
                     return string.Empty;
             }
         }
@@ -1701,8 +1700,8 @@ namespace Game.Components.UI
             var filterEntry = clip as SwfFilterListCheckBox;
 
             filterEntry.SetCheckState(data.Checked, false);
-            filterEntry.On.Icon.SwapImage(GetFilterCategoryIcon(data.Location, true), UIUtils.MovieClipScaleMode.ShowAll);
-            filterEntry.Off.Icon.SwapImage(GetFilterCategoryIcon(data.Location), UIUtils.MovieClipScaleMode.ShowAll);
+            filterEntry.On.Icon.SwapImage(GetFilterCategoryIcon(data.Location, true), UIUtils.MovieClipScaleMode.ConstrainAll);
+            filterEntry.Off.Icon.SwapImage(GetFilterCategoryIcon(data.Location), UIUtils.MovieClipScaleMode.ConstrainAll);
             filterEntry.OnStateChanged += OnFilterStatusChanged;
         }
 
@@ -1824,7 +1823,7 @@ namespace Game.Components.UI
         /// </summary>
         private void OnBattleResultsComplete()
         {
-            mRewardsPop.PopIfTopmost(instantPop: true);
+            mRewardsPop.PopIfTopmost();
 
             PlayerProfile.Instance.ProfileFieldsData.GivePendingRewards();
 

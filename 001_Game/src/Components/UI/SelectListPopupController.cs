@@ -1,9 +1,8 @@
 using System;
 using Game.Components.UI.Data;
 using Ixtarex.Engine;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using SwfInterface.SelectListPopup;
-using UME;
 using UserInterface;
 
 namespace Game.Components.UI
@@ -78,7 +77,7 @@ namespace Game.Components.UI
             // Assumes the index is within Countries, since DataLength was set from the same count.
             cell.TF.SetText(countries[index].Country);
 
-            cell.Icon.SwapImage("Menus/images/countryflags/" + countries[index].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.StretchAlign);
+            cell.Icon.SwapImage("Menus/images/countryflags/" + countries[index].FlagPath, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Game.Components.UI
         /// </summary>
         public UILayer Layer { get; private set; }
 
-        public ServerWaitPopupController(UILayer layer = UILayer.MODAL)
+        public ServerWaitPopupController(UILayer layer = UILayer.Popup)
         {
             Layer = layer;
         }

@@ -34,7 +34,7 @@ namespace Game.Components.UI
 
         public override void Init()
         {
-            UIRootNode.Instance.AddToLayer(UserInterface.UILayer.Overlay, mView);
+            UIRootNode.Instance.AddToLayer(UserInterface.UILayer.OverHud, mView);
             // The panel is display-only, so it takes no mouse input.
             mView.MouseEnabled = mView.MouseChildren = false;
 
@@ -69,7 +69,7 @@ namespace Game.Components.UI
         {
             base.OnDestroy();
 
-            UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Overlay, mView);
+            UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.OverHud, mView);
         }
 
         public override void Hide(bool animate, Action callback = null)

@@ -6,18 +6,17 @@ using Game;
 using Game.Utils;
 using Game.Components.UI;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Debug;
 using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Text;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using SwfInterface;
 using SwfInterface.SetDetailsMenu;
+using SwfInterface.MinifigDetailsMenu;
 using UserInterface;
 
 namespace Game.Components.UI
@@ -230,7 +229,7 @@ namespace Game.Components.UI
 			InputManager.TouchEventCallback += OnTouchEvent;
 
 			SetupButtons();
-            Show(show: true);
+            Show(animate: true);
 
             TutorialManager.Instance.CheckAndStartTutorials(RequiredScreen.SetDetails);
         }
@@ -400,7 +399,7 @@ namespace Game.Components.UI
 
 		private void OnBuildRequested(string storeId)
 		{
-			global::LegoSetManagerComponent.Instance.StartBuildSequence(storeId);
+			global::Game.LegoSetManagerComponent.Instance.StartBuildSequence(storeId);
 		}
 
 		void ShowTrivia(object sender, EventArgs e)
@@ -516,8 +515,8 @@ namespace Game.Components.UI
 			Shards.ShardProgress.Visible = rankUpEnabled;
 			Shards.ShardsText.Visible = rankUpEnabled;
 
-			AbilityLockedBtn.Placeholder.SwapImage(setItem.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.Fit);
-			AbilityUnlockedBtn.Placeholder.SwapImage(setItem.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.Fit);
+			AbilityLockedBtn.Placeholder.SwapImage(setItem.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
+			AbilityUnlockedBtn.Placeholder.SwapImage(setItem.GetFullIconImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
 			AbilityLockedBtn.Visible = isLocked;
 			AbilityUnlockedBtn.Visible = !isLocked;
 
@@ -650,7 +649,7 @@ namespace Game.Components.UI
             Vector3 spinnerOffset = Vector3.Up * 1f;//go up 1 unit
             Vector2 screenPosition = CameraDirectorComponent.Instance.ActiveCamera.WorldToScreen(parent.WorldPosition + spinnerOffset, GameApplication.Instance.World.GetUIScreenSize());
 			// The spinner sits one unit above the room contents, projected to screen space.
-			var spinner = new Spinner("Menus/images/loadscreens/rocket_spinner.png", screenPosition, 0.5f, UILayer.HUD);
+			var spinner = new Spinner("Menus/images/loadscreens/rocket_spinner.png", screenPosition, 0.5f, UILayer.Hud);
 			return spinner;
         }
 
@@ -821,7 +820,7 @@ namespace Game.Components.UI
 			{
 				return;
 			}
-			if(obj.Type == TouchEventArgs.TouchType.Begin)
+			if(obj.Type == TouchEventArgs.TouchType.BEGIN)
 			{
                 mLastTouchPos = obj.StagePos;
 
@@ -831,7 +830,7 @@ namespace Game.Components.UI
                     mIsSetTapped = true;
                 }
             }
-			else if(obj.Type == TouchEventArgs.TouchType.Move)
+			else if(obj.Type == TouchEventArgs.TouchType.MOVE)
 			{
 				if( mIsSetTapped && !mLastTouchPos.IsNaN)
 				{
@@ -868,12 +867,12 @@ namespace Game.Components.UI
                         deltaRotation = 0;
 
                     Vector3 rotation = Vector3.Up * deltaRotation;
-                    mCurrentSet.Rotate(Quaternion.FromEulerDeg(rotation), GameObject.Space.Local);
+                    mCurrentSet.Rotate(Quaternion.FromEulerDeg(rotation), GameObject.Space.Object);
 					mCurrentSet.LocalPosition = currentLocalPos;
 					mLastTouchPos = currentPos;
 				}
 			}
-			else if(obj.Type == TouchEventArgs.TouchType.End)
+			else if(obj.Type == TouchEventArgs.TouchType.END)
 			{
 				// Every touch end makes a new timer that snaps the set back to its starting
 				// rotation. The previous timer keeps running until it reaches its own stop check.

@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util;
-using Game.Gameplay;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
 using Game.Components.Notifications;
-using Game.UI.Components;
-using Game.Metrics;
-using Game.UI.Screens;
 using SwfInterface;
 using SwfInterface.SetDiorama;
 using UserInterface;
@@ -491,7 +487,7 @@ namespace Game.Components.UI
 				view.TouchTap += Container_TouchTap;
 			}
 			view.BuildBtn.Visible = showBuildButton;
-			UIRootNode.Instance.AddToLayer(UILayer.HUDTop, view);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, view);
 
 			// Update the notification to have the count of the notifications for this set
 			bool hasNotifications = mSetNotifications.Exists(data => data.StoreId == storeId);
@@ -529,7 +525,7 @@ namespace Game.Components.UI
 			view.MouseEnabled = view.MouseChildren = false;
 
 			view.LoopTimeline = false;
-			UIRootNode.Instance.AddToLayer(UILayer.HUDTop, view);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, view);
 			mRewardCards.Add(storeId, cardData);
 		}
 
@@ -538,7 +534,7 @@ namespace Game.Components.UI
 			var cardCollection = type == CardType.Progress ? mProgressCards : mRewardCards;
 			if (cardCollection.ContainsKey(storeId))
 			{
-				UIRootNode.Instance.RemoveFromLayer(UILayer.HUDTop, cardCollection[storeId].CardMC);
+				UIRootNode.Instance.RemoveFromLayer(UILayer.OverHud, cardCollection[storeId].CardMC);
 				cardCollection.Remove(storeId);
 			}
 		}
@@ -551,7 +547,7 @@ namespace Game.Components.UI
 			{
 				foreach (var card in cards.Values)
 				{
-					UIRootNode.Instance.RemoveFromLayer(UILayer.HUDTop, card.CardMC);
+					UIRootNode.Instance.RemoveFromLayer(UILayer.OverHud, card.CardMC);
 				}
 				cards = new Dictionary<string, SetCardData>();
 			};
@@ -567,14 +563,14 @@ namespace Game.Components.UI
 			{
 				foreach (var card in mProgressCards.Values)
 				{
-					UIRootNode.Instance.RemoveFromLayer(UILayer.HUDTop, card.CardMC);
+					UIRootNode.Instance.RemoveFromLayer(UILayer.OverHud, card.CardMC);
 				}
 				mProgressCards.Clear();
 			}
 			else if (mRewardCards != null && !removeProgress)
 			{
 				foreach (var card in mRewardCards.Values)
-					UIRootNode.Instance.RemoveFromLayer(UILayer.HUDTop, card.CardMC);
+					UIRootNode.Instance.RemoveFromLayer(UILayer.OverHud, card.CardMC);
 				mRewardCards.Clear();
 			}
 		}

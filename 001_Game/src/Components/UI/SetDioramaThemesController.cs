@@ -151,8 +151,8 @@ namespace Game.Components.UI
                 if (id < mThemes.Count)
                 {
                     var loadedThemeId = mThemes[id];
-                    rb.On.Placeholder.SwapImage(loadedThemeId.GetImage(), UIUtils.MovieClipScaleMode.ScaleNone);
-                    rb.Off.Placeholder.SwapImage(loadedThemeId.GetImage(), UIUtils.MovieClipScaleMode.ScaleNone);
+                    rb.On.Placeholder.SwapImage(loadedThemeId.GetImage(), UIUtils.MovieClipScaleMode.None);
+                    rb.Off.Placeholder.SwapImage(loadedThemeId.GetImage(), UIUtils.MovieClipScaleMode.None);
                     SetNotificationState(rb, loadedThemeId);
                 }
             }

@@ -1,4 +1,5 @@
 using Game.Components.UI.Data;
+using Ixtarex.Engine.UI.Layout;
 using SwfInterface.SetInfoPopup;
 using System;
 using UserInterface;
@@ -92,7 +93,7 @@ namespace Game.Components.UI
             mView.Pop += OnViewPopped;
 
             mView.OverlayCloseable = mOverlayClosable;
-            mView.Layer = UILayer.Toplayer_PausePopup;
+            mView.Layer = UILayer.Popup;
 
             Button.ButtonTap += OnButtonTap;
             Button.Visible = mButtonVisible;
@@ -115,7 +116,7 @@ namespace Game.Components.UI
             {
                 SetTitle(data.AbilityName);
                 SetDescription(data.AbilityDesc);
-                mView.Icon.SwapImage(data.TalismanImageId, UserInterface.UIUtils.MovieClipScaleMode.StretchAlign);
+                mView.Icon.SwapImage(data.TalismanImageId, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
                 MinifigUIUtils.SetRankOnStarStrip(mView.Stars, data.Rank);
             }
         }

@@ -101,7 +101,7 @@ namespace Game.Components.UI
 
             // setItem is dereferenced here without a null check, unlike the title above, so
             // storeId has to name a known set.
-            if (View.SetInfo.Icon.SwapImage(setItem.GetBoxImagePath(), UIUtils.MovieClipScaleMode.Contain))
+            if (View.SetInfo.Icon.SwapImage(setItem.GetBoxImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll))
             {
                 var txt_obj = View.SetInfo.Icon.GetChildByName("LoadImageFromURI.Name");
                 if (txt_obj != null)
@@ -125,7 +125,7 @@ namespace Game.Components.UI
 
         private void SetTrivia(InfoListItem target, SetTriviaItem data, int index)
         {
-            target.DescTF.AntiSpillType = AntiSpillType.ANTISPILL_SPACE_OR_WIDTH;
+            target.DescTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_RESIZE;
             target.IndexTF.SetText($"{index+1}");
 
             if (IsTriviaUnlocked(mStoreId, data))

@@ -6,10 +6,9 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Layout;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.ExternalInterface;
 
 using lannelia;
-using oizys.SocialSystem;
+using static lannelia.SocialSystem;
 
 using Common;
 using UserInterface;
@@ -22,7 +21,6 @@ using System.Collections.Generic;
 using Game.Components.UI.Popups;
 using Ixtarex.Engine.Math;
 
-using Oizys;
 
 namespace Game.Components.UI
 {
@@ -179,7 +177,7 @@ namespace Game.Components.UI
             // Game Center is queried only on iOS and Google Play only on Android. On every other
             // platform the login is treated as not logged in.
             bool lGameCenterLogin	= lPlatformType == PlatformInfo.PlatformType.iOS		? SNSManager.GetInstance().IsLoggedIn (SNS.GameCenter)	: false;
-            bool lGooglePlayLogin	= lPlatformType == PlatformInfo.PlatformType.Android	? SNSManager.GetInstance().IsLoggedIn (SNS.GooglePlay)	: false;
+            bool lGooglePlayLogin	= lPlatformType == PlatformInfo.PlatformType.Android	? SNSManager.GetInstance().IsLoggedIn (SNS.GameAPI)	: false;
 
             SetFacebookLogin     (lFacebookLogin);
             SetGameCenterLogin   (lGameCenterLogin);
@@ -428,7 +426,7 @@ namespace Game.Components.UI
             // Same flow as the Facebook handler. A failed logout or login keeps the previous
             // label.
             if (bGooglePlayLogin) {
-                SocialLibResponse lResponse = await SNSManager.GetInstance().LogoutOfSNS (SNS.GooglePlay);
+                SocialLibResponse lResponse = await SNSManager.GetInstance().LogoutOfSNS (SNS.GameAPI);
 
                 mView.GLConnect.GooglePlay.LogInBtn.Disabled = false;
                 lSpinner.Stop ();
@@ -438,7 +436,7 @@ namespace Game.Components.UI
                 }
             } else {
 
-                SNSManager.GetInstance().StartLoginToSNSFlow(SNS.GooglePlay, lSpinner).RunAsyncWithCallback(res => {
+                SNSManager.GetInstance().StartLoginToSNSFlow(SNS.GameAPI, lSpinner).RunAsyncWithCallback(res => {
                     mView.GLConnect.GooglePlay.LogInBtn.Disabled = false;
                     if(res.LogInSuccessful) {
                         SetGooglePlayLogin (true);

@@ -93,7 +93,7 @@ namespace Game.Components.UI
 			mSidePanel.LegoAnchor(HorizontalAnchor.Right);
 			mSidePanel.Anchor(VerticalAnchor.Top, 100);
 
-			UIRootNode.Instance.AddToLayer(UILayer.Foreground, mSidePanel);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, mSidePanel);
 
 			// Set text fields.
 			mSidePanel.Lock.TF.VAlign = TextFormatVAlign.Center;
@@ -250,7 +250,7 @@ namespace Game.Components.UI
 		{
 			PlayerProfile.Instance.InventoryValueChangedEvent -= OnInventoryChanged;
 			PlayerProfile.Instance.CampaignProfileData.OnDailyCompletionsModified -= UpdateDailyCompletions;
-			UIRootNode.Instance?.RemoveFromLayer(UILayer.Foreground, mSidePanel);
+			UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, mSidePanel);
 			mCurrentCampaign = null;
 			mCurrentBattleData = null;
 			mChapterData = null;
@@ -330,8 +330,8 @@ namespace Game.Components.UI
 
 			GameDatabase gameDB = GameDatabase.Instance;
 			string currencyType = mCurrentCampaign.EnergyUsed;
-			mSidePanel.Auto.AutoBtn.Placeholder.SwapImage(gameDB.TryGetCurrencyItem(currencyType)?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.PreserveAspectFit);
-			mSidePanel.BattleBtn.Placeholder.SwapImage(gameDB.TryGetCurrencyItem(currencyType)?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.PreserveAspectFit);
+			mSidePanel.Auto.AutoBtn.Placeholder.SwapImage(gameDB.TryGetCurrencyItem(currencyType)?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.ConstrainAll);
+			mSidePanel.BattleBtn.Placeholder.SwapImage(gameDB.TryGetCurrencyItem(currencyType)?.GetFullImagePathWithStroke(), UIUtils.MovieClipScaleMode.ConstrainAll);
 
 			// A zero cost hides the currency icon and moves the label to the centered text field.
 			// The battle button below follows the same rule.
@@ -571,7 +571,7 @@ namespace Game.Components.UI
 				// ineligible.
 				state = !bUnlocked ? state + "_locked" : (!eligData.AreAllRequirementsMet ? state + "_ineligible" : state);
 				clip.GotoAndStop(state);
-				clip.TalismanPlaceholder?.SwapImage(eligData.TalismanImageId, UIUtils.MovieClipScaleMode.PreserveAspectFit);
+				clip.TalismanPlaceholder?.SwapImage(eligData.TalismanImageId, UIUtils.MovieClipScaleMode.ConstrainAll);
 
 				if (!bUnlocked)
 				{
@@ -594,11 +594,11 @@ namespace Game.Components.UI
 
 			if (bIsMinifigItem)
 			{
-				clip.Placeholder.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.PreserveAspectFit);
+				clip.Placeholder.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.ConstrainAll);
 			}
 			else
 			{
-				clip.SetPlaceholder.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.PreserveAspectFit);
+				clip.SetPlaceholder.SwapImage(data.ImageId, UIUtils.MovieClipScaleMode.ConstrainAll);
 			}
 		}
 
@@ -722,7 +722,7 @@ namespace Game.Components.UI
 
 			clip.Lock.Visible = !EventEligibilityUtils.GetIsRestrictionMetEnoughTimes(mEligibleTeam, data, mCurrentBattleData?.Restrictions);
 			clip.Icon?.GotoAndStop(data.ItemType.ToString());
-			clip.Swappable?.SwapImage(data.ImagePath, UIUtils.MovieClipScaleMode.PreserveAspectFit);
+			clip.Swappable?.SwapImage(data.ImagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
 		}
 
 		#endregion

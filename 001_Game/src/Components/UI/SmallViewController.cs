@@ -2,18 +2,17 @@ using System;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation.Tween;
-using Ixtarex.Engine.UI.Collections;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Utils;
 using Game.Utils;
 using SwfInterface;
+using GearPanel = SwfInterface.GearPanel;
 using UserInterface;
-using UserInterface.TagUtils;
+using static UserInterface.TagUtils;
 using Common;
-using UserInterface.Easing;
+using static UserInterface.Easing;
 
 namespace Game.Components.UI
 {

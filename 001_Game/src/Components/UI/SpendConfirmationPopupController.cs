@@ -1,9 +1,8 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Localization;
+using Ixtarex.Engine.UI.Layout;
 using SwfInterface.SpendConfirmation;
 using System;
 using System.Text;
-using UME;
 using UserInterface;
 
 namespace Game.Components.UI

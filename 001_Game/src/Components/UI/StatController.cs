@@ -1,5 +1,5 @@
 using UserInterface;
-using Game.SwfInterface.GearPanel;
+using SwfInterface.GearPanel;
 using Ixtarex.Engine;
 
 namespace Game.Components.UI

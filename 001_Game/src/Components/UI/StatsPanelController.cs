@@ -10,6 +10,7 @@ using Game.Utils;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
+using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Animation.Tween;
 
 namespace Game.Components.UI
@@ -295,7 +296,7 @@ namespace Game.Components.UI
                 current.AmountTF.SetText(data.Amount.ToString());
                 current.AmountTF.TextColor32 = data.TitleColor;
 
-                current.SubTitleTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTISPILL_SPACE_OR_WIDTH;
+                current.SubTitleTF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTISPILL_TYPE_RESIZE;
                 current.SubTitleTF.SetText(data.Description);
             }
 

@@ -6,10 +6,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface;
 using SwfInterface.Shop;
-using Ixtarex.Localization.Key;
 using Common;
 using Game.Components.UI.Menus.Shop;
-using UILayout;
 
 namespace Game.Components.UI
 {

@@ -4,10 +4,10 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Templates;
 using SwfInterface;
+using TeamSelection = SwfInterface.TeamSelection;
 using Ixtarex.Engine.UI.Flash.Events;
 using Game.Components.UI.Data;
 using UserInterface;
-using Game.Data;
 
 namespace Game.Components.UI
 {
@@ -258,7 +258,7 @@ namespace Game.Components.UI
       mActiveVFX = SpawnEmptyVFX(Target, ActiveGlowTemplate);
       mDisabledVFX = SpawnEmptyVFX(Target, DisabledGlowTemplate);
 
-      UIRootNode.Instance.AddToLayer(UILayer.ONSCREEN, mMinifigPanel);
+      UIRootNode.Instance.AddToLayer(UILayer.Hud, mMinifigPanel);
 
       // Runs after the panel is added to the layer so the first state update can position and show
       // it.
@@ -319,7 +319,7 @@ namespace Game.Components.UI
       // Clearing runs while Target is still set, since the refresh paths read it.
       Clear();
       Target = null;
-      UIRootNode.Instance?.RemoveFromLayer(UILayer.ONSCREEN, mMinifigPanel);
+      UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, mMinifigPanel);
     }
 
     /// <summary>
@@ -642,7 +642,7 @@ namespace Game.Components.UI
       else
       {
         // The locked guest panel appears only in campaign maps and never in PvP team selection.
-        mMinifigPanel.Visible = ActionPhaseDataManager.Instance.CurrentType == MapType.CAMPAIGN && !(GameStateManager.Instance.CurrentGameState is GSPvpTeamSelection);
+        mMinifigPanel.Visible = ActionPhaseDataManager.Instance.CurrentType == ActionPhaseModeComponent.CampaignEventType.None && !(GameStateManager.Instance.CurrentGameState is GSPvpTeamSelection);
         mMinifigPanel.GotoAndStop(kMFPanelAllyLocked);
 
         mMinifigPanel.MouseEnabled = mMinifigPanel.MouseChildren = false;

@@ -103,7 +103,7 @@ namespace Game.Components.UI
 
             // Move Clip
             View = new SetSelectionBar();
-            UIRootNode.Instance.AddToLayer(UILayer.HUD_INNER, View);
+            UIRootNode.Instance.AddToLayer(UILayer.Hud, View);
 
             // Events
             View.TouchTap += OnTouch;
@@ -115,7 +115,7 @@ namespace Game.Components.UI
         public override void Destroy()
         {
             Target = null;
-            UIRootNode.Instance?.RemoveFromLayer(UILayer.HUD_INNER, View);
+            UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, View);
         }
 
         public override void SetData(CollectionUIData item, bool isFromSaved)
@@ -157,13 +157,13 @@ namespace Game.Components.UI
             mCollapsed = collapsed;
 
             // Tween description
-            if (View.CurrentFrameLabel == kFrameUnlocked)
+            if (View.CurrentLabel == kFrameUnlocked)
             {
                 AnimateDescriptionState(mCollapsed, durationMS);
             }
 
             // Weird bind for the caller
-            return View.CurrentFrameLabel == kFrameUnlocked;
+            return View.CurrentLabel == kFrameUnlocked;
         }
 
         // ------------------------------------------------------------

@@ -6,7 +6,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Net;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
@@ -54,7 +53,7 @@ namespace Game.Components.UI
             // Generate and position UI
             View = new ItemSelector();
             Game.Utils.LayoutUtils.LegoAnchor(View, HorizontalAnchor.LEFT, kHPadding, true);
-            UIRootNode.Instance.AddToLayer(UILayer.HUD_INNER, View, 0);
+            UIRootNode.Instance.AddToLayer(UILayer.Hud, View, 0);
 
             // Setup scroll list
             View.List.Init(typeof(ListItem), new HorizontalLayout() { HSpacing = -10 }, true);
@@ -187,7 +186,7 @@ namespace Game.Components.UI
             if (View != null)
             {
                 // Remove from layer
-                UIRootNode.Instance?.RemoveFromLayer(UILayer.HUD_INNER, View);
+                UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, View);
 
                 // Release
                 View = null;

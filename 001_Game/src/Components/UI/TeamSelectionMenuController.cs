@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Game.Components.UI.Data;
 using Game.Utils;
-using Ixtarex.Engine.Extensions.QuickMatch;
 using SwfInterface;
 
 using System;
@@ -16,7 +15,6 @@ using UserInterface;
 using System.Collections;
 using Ixtarex.Engine.UI.Controls;
 using Common;
-using Ixtarex.Engine.Common;
 
 namespace Game.Components.UI
 {
@@ -205,8 +203,8 @@ namespace Game.Components.UI
         protected override void OnSetupView(UserInterface.IUIView view)
         {
             mBottomRightBar = view as SwfInterface.TeamSelection.SwfTeamSelectionMenuView;
-            mBottomRightBar.LegoAnchor(HorizontalAnchor.RIGHT_OUTSIDE, 0, true);
-            mBottomRightBar.LegoAnchor(VerticalAnchor.BOTTOM_INSIDE, 0, true);
+            mBottomRightBar.LegoAnchor(HorizontalAnchor.RIGHT, 0, true);
+            mBottomRightBar.LegoAnchor(VerticalAnchor.BOTTOM, 0, true);
 
             mBottomRightBar.Btn.TF.SetText(Localization.CAMPAIGNS.BUTTON_BATTLE);
             mBottomRightBar.Btn.Disabled = true;
@@ -514,7 +512,7 @@ namespace Game.Components.UI
                 // ignores the guild usage cap.
                 if (ActionPhaseDataManager.Instance.CurrentBattle?.GetAllies() != null && IsEligibleForGuest())
                 {
-                    mGuestMinifigController.SetData(new AllyMinifigUIData(ActionPhaseDataManager.Instance.CurrentBattle.GetAllies().AllyMinifigInfo.First().StoreId));
+                    mGuestMinifigController.SetData(new AllyMinifigUIData(ActionPhaseDataManager.Instance.CurrentBattle.GetAllies().AllyMinifigInfo.First().StoreId), false);
                 }
 
                 // The lock state is set again here, overriding the unlock above that was applied
@@ -534,7 +532,7 @@ namespace Game.Components.UI
                     else if (string.IsNullOrEmpty(mSetController.SelectedSetId) && availableSets.Count > 0)
                     {
                         mSetController.Enabled = true;
-                        mSetController.SetData(availableSets.First());
+                        mSetController.SetData(availableSets.First(), false);
                     }
                 }
 
@@ -878,7 +876,7 @@ namespace Game.Components.UI
 
         private bool DoesBattleAllowGuest()
         {
-            return ActionPhaseDataManager.Instance.CurrentType == ActionPhaseType.StoryMode && !(GameStateManager.Instance.CurrentGameState is GSPvpTeamSelection);
+            return ActionPhaseDataManager.Instance.CurrentType == ActionPhaseModeComponent.CampaignEventType.None && !(GameStateManager.Instance.CurrentGameState is GSPvpTeamSelection);
         }
 
         private bool IsEligibleForGuest()
@@ -908,7 +906,7 @@ namespace Game.Components.UI
         private void OnItemTapped(TeamSelection3dControllerBase target, CollectionUIData data)
         {
             GameSoundManager.Instance.PlaySound("play_menu_add_minifig");
-            target.SetData(data);
+            target.SetData(data, false);
             UpdateUIElements();
 
             // Once the team is both valid and complete, the list closes and the team is saved

@@ -7,6 +7,7 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Common;
 using Game.Utils;
 using SwfInterface;
+using MinifigCollectionMenuView = SwfInterface.MinifigCollectionMenuView;
 
 namespace Game.Components.UI
 {
@@ -30,13 +31,13 @@ namespace Game.Components.UI
 		public void Setup()
 		{
 			View = new MinifigCollectionMenuView.InfoPanelView();
-			UIRootNode.Instance.AddToLayer(UILayer.TopPinned, View);
+			UIRootNode.Instance.AddToLayer(UILayer.OverHud, View);
 			LayoutUtils.LegoAnchor(View, HorizontalAnchor.Right, 0.0f);
 			LayoutUtils.LegoAnchor(View, VerticalAnchor.Top, 18f);
 			View.AmountTF.Multiline = false;
-			View.AmountTF.AntiSpillType = AntiSpillType.EMBOLDEN_FONT;
+			View.AmountTF.AntiSpillType = AntiSpillType.Normal;
 			View.TF.Multiline = false;
-			View.TF.AntiSpillType = AntiSpillType.EMBOLDEN_FONT;
+			View.TF.AntiSpillType = AntiSpillType.Normal;
 
 			// Reset before summing so a repeated Setup does not add onto the previous total.
 			mTotalPower = 0;
@@ -108,7 +109,7 @@ namespace Game.Components.UI
 			TweenMax.KillAllByTag(kAnimationTag);
 			if(View != null)
 			{
-				UIRootNode.Instance?.RemoveFromLayer(UILayer.TopPinned, View);
+				UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, View);
 				View = null;
 			}
 		}

@@ -13,6 +13,7 @@ using Ixtarex.Engine.UI.Layout;
 using Game.Utils;
 
 using SwfInterface.TriviaPanel;
+using TriviaPanel = SwfInterface.TriviaPanel;
 
 using UserInterface;
 
@@ -45,7 +46,7 @@ namespace Game.Components.UI
         #region Public Methods
         override public void Init()
         {
-            UIRootNode.Instance.AddToLayer(UILayer.FullscreenPopup, View);
+            UIRootNode.Instance.AddToLayer(UILayer.Popup, View);
             View.CloseBtn.ButtonTap += (x, y) => RaiseCloseEvent();
 
             SetupList();
@@ -296,7 +297,7 @@ namespace Game.Components.UI
         }
         private void SetBio(string text)
         {
-            View.BioTF.AntiSpillType = AntiSpillType.Smaller;
+            View.BioTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             View.BioTF.SetText(text);
 
             const float kBioHeightMin = 100;
@@ -310,7 +311,7 @@ namespace Game.Components.UI
         }
         private void SetTrivia(InfoListItem target, MinifigTriviaItem data, int index)
         {
-            target.DescTF.AntiSpillType = AntiSpillType.Smaller;
+            target.DescTF.AntiSpillType = AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
             // Shown numbering is one-based.
             target.IndexTF.SetText(index + 1);
 
@@ -354,7 +355,7 @@ namespace Game.Components.UI
 
             mAnimationTween?.Kill();
             View.Stage.StageResized -= ResizePanelToScreen;
-            UIRootNode.Instance.RemoveFromLayer(UILayer.FullscreenPopup, View);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.Popup, View);
         }
         #endregion
     }

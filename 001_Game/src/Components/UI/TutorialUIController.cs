@@ -9,7 +9,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using HybridWaypointSystem;
 using Newtonsoft.Json;
 using SwfInterface;
 using SwfInterface.TutorialDialogue;
@@ -160,7 +159,7 @@ namespace Game.Components.UI
 			DialogueBubble.MouseEnabled = false;
 			DialogueBubble.MouseChildren = false;
 
-			UIRootNode.Instance.AddToLayer( UILayer.HUD, DialogueBubble );
+			UIRootNode.Instance.AddToLayer( UILayer.Hud, DialogueBubble );
 
 			// set scale
 			DialogueBubble.Bounds.Size = DialogueBubble.Container.Size * mBigScale;
@@ -226,19 +225,19 @@ namespace Game.Components.UI
 				{
 					TweenLite.To(DialogueBubble.Container, kPopupScaleDownDuration, new TweenLiteArgs()
 						{
-							scaleX = 1.0f,
-							scaleY = 1.0f,
-							onComplete = OnPopupAnimComplete
+							ScaleX = 1.0f,
+							ScaleY = 1.0f,
+							OnComplete = OnPopupAnimComplete
 						}, kPopupScaleTweenTag);
 				}
 			};
 
 			TweenLite.To(DialogueBubble.Container, kPopupScaleUpDuration, new TweenLiteArgs()
 			{
-				scaleX = mBigScale.X,
-				scaleY = mBigScale.Y,
-				alpha = 1.0f,
-				onComplete = scaleToNormalSizeDelegate
+				ScaleX = mBigScale.X,
+				ScaleY = mBigScale.Y,
+				Alpha = 1.0f,
+				OnComplete = scaleToNormalSizeDelegate
 			}, kPopupScaleTweenTag);
 
 			GameSoundManager.Instance.PlaySound("play_menu_tutorial_popup");
@@ -267,7 +266,7 @@ namespace Game.Components.UI
 
 			spinnerPosition += minifigScreenPosition;
 
-			return new Spinner("Menus/images/loadscreens/rocket_spinner.png", spinnerPosition, 1f, UILayer.PopUp);
+			return new Spinner("Menus/images/loadscreens/rocket_spinner.png", spinnerPosition, 1f, UILayer.Popup);
 		}
 
 		void OnRightMinifigLoaded(GameObject obj)
@@ -293,11 +292,11 @@ namespace Game.Components.UI
 				// The right figure stays untinted only while it is the one talking.
 				if (mIsRightMinifigTalking)
 				{
-					o.Tint(bgColor, 0);
+					UIUtils.Tint(o, bgColor, 0);
 				}
 				else
 				{
-					o.Tint(bgColor, 50);
+					UIUtils.Tint(o, bgColor, 50);
 
 				}
 			}
@@ -326,11 +325,11 @@ namespace Game.Components.UI
 				// right one.
 				if (mIsRightMinifigTalking)
 				{
-					o.Tint(bgColor, 50);
+					UIUtils.Tint(o, bgColor, 50);
 				}
 				else
 				{
-					o.Tint(bgColor, 0);
+					UIUtils.Tint(o, bgColor, 0);
 				}
 			}
 		}
@@ -517,7 +516,7 @@ namespace Game.Components.UI
 
 			}
 			DialogueBubble.Container.MessageTF.VAlign = TextFormatVAlign.Middle;
-			DialogueBubble.Container.MessageTF.AntiSpillType = AntiSpillType.NORMAL;
+			DialogueBubble.Container.MessageTF.AntiSpillType = AntiSpillType.Normal;
 			DialogueBubble.Container.MessageTF.SetText( message );
 			DialogueBubble.Container.Name.TF.SetText( minifigItem?.MinifigNameShortLoc );
 		}
@@ -529,7 +528,7 @@ namespace Game.Components.UI
 			ret.X = uiPos.X;
 			ret.Y = uiPos.Y - yOffset;
 			ret.UniformScale *= scaleMultiplyer;
-			UIRootNode.Instance.AddToLayer(UILayer.HUD, ret);
+			UIRootNode.Instance.AddToLayer(UILayer.Hud, ret);
 
 			return ret;
 		}
@@ -545,7 +544,7 @@ namespace Game.Components.UI
 
 			if (DialogueBubble != null)
 			{
-				UIRootNode.Instance?.RemoveFromLayer(UILayer.HUD, DialogueBubble);
+				UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, DialogueBubble);
 				DialogueBubble = null;
 			}
 
@@ -666,14 +665,14 @@ namespace Game.Components.UI
 
 			// Index 0 puts the overlay beneath the HUD items added later, such as the dialogue
 			// bubble and the CTA prompts. This way it dims the scene without covering them.
-			UIRootNode.Instance.AddToLayer( UILayer.HUD, mTutorialOverlay, 0 );
+			UIRootNode.Instance.AddToLayer( UILayer.Hud, mTutorialOverlay, 0 );
 		}
 
 		public void DestroyOverlay()
 		{
 			if ( mTutorialOverlay != null )
 			{
-				UIRootNode.Instance?.RemoveFromLayer( UILayer.HUD, mTutorialOverlay );
+				UIRootNode.Instance?.RemoveFromLayer( UILayer.Hud, mTutorialOverlay );
 				mTutorialOverlay = null;
 			}
 		}
@@ -696,7 +695,7 @@ namespace Game.Components.UI
 			{
 				case CTATextType.Tap:
 					AbilityTapCTA a = UIRootNode.Instance.GameSwfManager.CreateManagedSwfObject<AbilityTapCTA>();
-					UIRootNode.Instance.AddToLayer(UILayer.HUD, a);
+					UIRootNode.Instance.AddToLayer(UILayer.Hud, a);
 
 					a.X = x;
 					a.Y = y;
@@ -713,7 +712,7 @@ namespace Game.Components.UI
 					break;
 				case CTATextType.Hold:
 					AbilityHoldCTA f = UIRootNode.Instance.GameSwfManager.CreateManagedSwfObject<AbilityHoldCTA>();
-					UIRootNode.Instance.AddToLayer(UILayer.HUD, f);
+					UIRootNode.Instance.AddToLayer(UILayer.Hud, f);
 
 					f.X = x;
 					f.Y = y;
@@ -736,7 +735,7 @@ namespace Game.Components.UI
 		{
 			if (cta != null)
 			{
-				UIRootNode.Instance.RemoveFromLayer(UILayer.HUD, cta);
+				UIRootNode.Instance.RemoveFromLayer(UILayer.Hud, cta);
 				cta = null;
 			}
 		}

@@ -1,5 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.World;
+using static Ixtarex.Engine.World;
 using System;
 using UserInterface;
 
@@ -72,7 +72,7 @@ namespace Game.Components.UI
             {
                 // While a scene is loading off the main thread, init is deferred to the end of
                 // that load.
-                if (World.PlayMode == PlayMode.Scene)
+                if (World.PlayMode == PlayMode.Loading)
                 {
                     World.LoadedScene += OnSceneLoaded;
                 }

@@ -186,10 +186,10 @@ namespace Game.Components.UI
 
             TweenDelegate scaleUpComplete = delegate (ITween tween, object param)
             {
-                TweenLite.To(mCurrentMenu, kPopupScaleDownDuration, new TweenLiteArgs(initX, initY, 1, 1 , OnComplete: OnPopupAnimComplete), kPopupScaleTweenTag);
+                TweenLite.To(mCurrentMenu, kPopupScaleDownDuration, new TweenLiteArgs(initX, initY, 1, 1 , onComplete: OnPopupAnimComplete), kPopupScaleTweenTag);
             };
 
-            TweenLite.To(mCurrentMenu, kPopupScaleUpDuration, new TweenLiteArgs(bounceOutX, bounceOutY, 1.1f, 1.1f, null, null, null, null, null, 1, OnComplete: scaleUpComplete), kPopupScaleTweenTag);
+            TweenLite.To(mCurrentMenu, kPopupScaleUpDuration, new TweenLiteArgs(bounceOutX, bounceOutY, 1.1f, 1.1f, null, null, null, null, null, 1, onComplete: scaleUpComplete), kPopupScaleTweenTag);
         }
 
         private void InternalPushOnTop(IUIController controller)

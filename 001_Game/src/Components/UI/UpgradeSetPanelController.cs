@@ -1,6 +1,7 @@
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.VSSFramework;
 using SwfInterface.UpgradeSetPanel;
+using SwfInterface;
+using Common;
 using System;
 using System.Linq;
 using Ixtarex.Collections;
@@ -88,7 +89,7 @@ namespace Game.Components.UI
 
 		public override void Init()
 		{
-			UIRootNode.Instance.AddToLayer(UILayer.InfoNode, (DisplayObject)(object)mView);
+			UIRootNode.Instance.AddToLayer(UILayer.Menu, (DisplayObject)(object)mView);
 			SetupLayout();
 			// Starts off-screen, faded out and non-interactive until Show is called.
 			Hide(false);
@@ -671,7 +672,7 @@ namespace Game.Components.UI
 			base.OnDestroy();
 			mAnimationTween?.Kill();
 			((DisplayObject)mView).Stage.StageResized -= ResizePanelToScreen;
-			UIRootNode.Instance.RemoveFromLayer(UILayer.InfoNode, (DisplayObject)(object)mView);
+			UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, (DisplayObject)(object)mView);
 		}
 	}
 }

@@ -1,11 +1,7 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.DataLayer;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Control.Utils;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Externals;
 using SwfInterface;
 using UserInterface;
 

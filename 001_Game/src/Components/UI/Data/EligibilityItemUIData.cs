@@ -1,5 +1,4 @@
 using Common;
-using Game.Components.UI.Store.Blindbag.StateInfo;
 using Ixtarex.Engine;
 
 namespace Game.Components.UI.Data

@@ -123,7 +123,7 @@ namespace Game.Components.UI.Data
                     unlockedMfs.AddRange(mfManager.GetAllUnlockedMinifigs()
                         .Where(mfData => !unlockedMfs.Exists(mf =>
                             mf.StoreId == mfData.Value.StoreId)
-                                && mfFilterType.GetIsMatch(mfTagID, mfData.Value.GetTheme(), mfData.Value.GetTags())
+                                && mfFilterType.GetIsMatch(mfTagID, mfData.Value.GetTheme(), mfData.Value.GetTags(), false)
                                     && !mfData.Value.GetTags().Contains(MinifigTags.kNonPlayableTag))
                         .Select(mf => mf.Value).ToList());
 
@@ -132,7 +132,7 @@ namespace Game.Components.UI.Data
                     lockedMfs.AddRange(mfManager.GetAllLockedMinifigs()
                         .Where(mfData => !lockedMfs.Exists(mf =>
                             mf.StoreId == mfData.Value.StoreId)
-                                && mfFilterType.GetIsMatch(mfTagID, mfData.Value.Theme, mfData.Value.Tags?.ToList())
+                                && mfFilterType.GetIsMatch(mfTagID, mfData.Value.Theme, mfData.Value.Tags?.ToList(), true)
                                     && !(mfData.Value.HiddenTags?.Contains(MinifigTags.kNonPlayableTag) ?? false))
                         .Select(mf => mf.Value).ToList());
                 }
@@ -173,12 +173,12 @@ namespace Game.Components.UI.Data
                     unlockedSets.AddRange(profile.LegoSetsProfileData.UnlockedSets
                         .Where(setData => !unlockedSets.Exists(set =>
                             set.StoreID == setData.StoreID)
-                                && setFilterType.GetIsMatch(setTagID, setData.GetTheme(), setData.GetTags())
+                                && setFilterType.GetIsMatch(setTagID, setData.GetTheme(), setData.GetTags(), false)
                                     && !setData.GetTags().Contains(MinifigTags.kNonPlayableTag)).ToList());
                     lockedSets.AddRange(gameDatabase.TryGetAllLockedSetItems()
                         .Where(setData => !lockedSets.Exists(set =>
                             set.StoreId == setData.StoreId)
-                                && setFilterType.GetIsMatch(setTagID, setData.Theme, setData.GetTagsList())
+                                && setFilterType.GetIsMatch(setTagID, setData.Theme, setData.GetTagsList(), true)
                                     && !setData.Tags.Contains(MinifigTags.kNonPlayableTag)).ToList());
                 }
             }

@@ -43,11 +43,11 @@ namespace Game.Components.UI.Data
 		{
 			if(Restriction == RestrictionType.Theme)
 			{
-				themeMC.SwapImage(ImagePath, UIUtils.MovieClipScaleMode.FitExpand);
+				themeMC.SwapImage(ImagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
 			}
 			else if(Restriction == RestrictionType.Item)
 			{
-				itemMC.SwapImage(ImagePath, UIUtils.MovieClipScaleMode.FitExpand);
+				itemMC.SwapImage(ImagePath, UIUtils.MovieClipScaleMode.ConstrainAll);
 			}
 		}
 

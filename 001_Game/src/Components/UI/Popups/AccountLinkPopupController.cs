@@ -1,7 +1,6 @@
 using Common;
-using Game.Common;
 using lannelia;
-using oizys.SocialSystem;
+using static lannelia.SocialSystem;
 using SwfInterface;
 using SwfInterface.AccountLink;
 using System;

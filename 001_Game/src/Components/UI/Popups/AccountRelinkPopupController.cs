@@ -15,6 +15,11 @@ namespace Game.Components.UI.Popups
 
         private SwfAccountRelinkPopupView mView = null;
 
+        public AccountRelinkPopupController(SNSConflictResolutionGameTask.AccountLinkPopupData popupData, SNSConflictProfileData profileAData, SNSConflictProfileData profileBData)
+            : base(popupData, profileAData, profileBData)
+        {
+        }
+
         protected override void OnSetupView(IUIView view)
         {
             // Must be a SwfAccountRelinkPopupView, or the following lines throw on null.

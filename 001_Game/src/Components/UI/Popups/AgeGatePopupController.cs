@@ -1,4 +1,4 @@
-using Ixtarex.Engine.NativeTextfield;
+using static Ixtarex.Engine.UI.Flash.Text.NativeTextfield;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
@@ -57,7 +57,7 @@ namespace Game.Components.UI.Popups
             // Gender is never asked for here; it is always reported as Other.
             Gender = Genders.Other.ToString();
 
-            mView.AgeTF.TextfieldType = TextfieldType.INPUT;
+            mView.AgeTF.TextfieldType = TextfieldType.InputText;
             mView.AgeTF.MaxChars = 2;
             mView.AgeTF.KeyboardType = SoftKeyboardType.NUMBERS_PUNCTUATION;
             RestrictCharacterSet(mView.AgeTF, "0-9");

@@ -94,11 +94,11 @@ namespace Game.Components.UI.Popups
             mTitleText = Game.Localization.Coppa.Parental_Info_Title;
             switch (platformType)
             {
-                case Ixtarex.Engine.PlatformInfo.PlatformType.ANDROID:
+                case Ixtarex.Engine.PlatformInfo.PlatformType.Android:
                     mInfoText = mustBeItalian ? Game.Localization.Coppa.Parental_Info_Android_Italy : Game.Localization.Coppa.Parental_Info_Android;
                     break;
 
-                case Ixtarex.Engine.PlatformInfo.PlatformType.IOS:
+                case Ixtarex.Engine.PlatformInfo.PlatformType.iOS:
                     mInfoText = mustBeItalian ? Game.Localization.Coppa.Parental_Info_iOS_Italy : Game.Localization.Coppa.Parental_Info_iOS;
                     break;
 
@@ -161,7 +161,7 @@ namespace Game.Components.UI.Popups
         {
             InfoItemTextField item = sender as InfoItemTextField;
 
-            item.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.PARAGRAPH;
+            item.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.WordWrap;
             item.SetText(mInfoText);
         }
 
@@ -224,7 +224,7 @@ namespace Game.Components.UI.Popups
             mView.InfoList.DataLength = 1;
 
             mView.OverlayCloseable = false;
-            mView.Layer = UILayer.DIALOG_HIGH_PRIORITY;
+            mView.Layer = UILayer.Popup;
 
             mView.InfoList.DataLength = 1;
             mView.Btn.TF.SetText(Game.Localization.ENTRY.BUTTON_CUSTOMER_CARE);

@@ -304,7 +304,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 
 			get
-			{ return LocalBounds.Width * Math.Abs(ScaleX); }
+			{ return LocalBounds.Width * System.Math.Abs(ScaleX); }
 
 			set
 			{
@@ -324,7 +324,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 		{
 
 			get
-			{ return LocalBounds.Height * Math.Abs(ScaleY); }
+			{ return LocalBounds.Height * System.Math.Abs(ScaleY); }
 
 			set
 			{

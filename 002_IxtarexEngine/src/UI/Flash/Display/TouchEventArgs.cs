@@ -1,12 +1,9 @@
 using System;
-using Ixtarex.Engine.UI.Flash.Accessibility;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.GUtils;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Printing;
 
 namespace Ixtarex.Engine.UI.Flash.Display
 {

@@ -2,9 +2,6 @@ using Common;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface;
-using UserInterface.Layers;
-using UserInterface.MovieClips;
-using UserInterface.MovieClips.SP_0050;
 using UserInterface.Views;
 
 namespace UserInterface.Views.Huds

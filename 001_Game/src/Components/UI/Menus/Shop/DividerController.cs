@@ -29,7 +29,7 @@ namespace Game.Components.UI.Menus.Shop
 
             if (Data.Category == StoreType.Bundles || Data.Category == StoreType.Gems)
             {
-                Target.Disclaimer.TF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.AntiSpillShowEllipsisOptimized;
+                Target.Disclaimer.TF.AntiSpillType = Ixtarex.Engine.UI.Flash.Text.AntiSpillType.ANTISPILL_TYPE_AUTOFIT;
                 Target.Disclaimer.TF.Multiline = false;
                 Target.Disclaimer.TF.SetText(Localization.STORE.STORE_COSTS_REAL_MONEY);
                 // The backer is sized to the text plus equal padding on both sides, taken from the

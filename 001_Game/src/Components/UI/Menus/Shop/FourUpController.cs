@@ -7,7 +7,6 @@ using Common;
 
 using System.Linq;
 
-using UnityEngine;
 using SwfInterface;
 
 namespace Game.Components.UI.Menus.Shop

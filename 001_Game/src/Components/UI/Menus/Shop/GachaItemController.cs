@@ -1,15 +1,10 @@
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
 using Common;
-using Common.Network;
 using SwfInterface;
-using UnityEngine;
 using System;
 using System.Linq;
 
-using Constants = Game.StoreManagerComponent.Constants;
-using Log = Ixtarex.Util.Log;
-using SwfManager = UserInterface.SwfManager;
 
 namespace Game.Components.UI.Menus.Shop
 {

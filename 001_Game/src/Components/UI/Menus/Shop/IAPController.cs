@@ -5,7 +5,6 @@ using SwfInterface;
 using lannelia;
 
 using System.Linq;
-using UnityEngine;
 
 namespace Game.Components.UI.Menus.Shop
 {

@@ -5,7 +5,6 @@ using SwfInterface;
 
 using System.Linq;
 
-using UnityEngine;
 using UserInterface;
 
 namespace Game.Components.UI.Menus.Shop

@@ -1,10 +1,6 @@
 using System.Linq;
-using Game.Components.UI.Buttons;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Tweens;
-using Game.Util;
-using PlayerProfileFields;
 
 namespace Game.Components.UI.Menus.Shop
 {

@@ -1,13 +1,10 @@
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
 using Common;
-using Common.Network;
 using SwfInterface;
 using SwfInterface.Shop;
-using UnityEngine;
 using UserInterface;
 
-using Button = Ixtarex.Engine.UI.Flash.Controls.Button;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;
 
 namespace Game.Components.UI.Menus.Shop
@@ -22,7 +19,7 @@ namespace Game.Components.UI.Menus.Shop
 
         public ShopBackgroundController()
         {
-            Layer = UILayer.Back;
+            Layer = UILayer.Background;
 
             View = new FullBackerNineSlice();
             UIRootNode.Instance.AddToLayer(Layer, View);
@@ -36,12 +33,12 @@ namespace Game.Components.UI.Menus.Shop
 
             // The old awning is removed before a new one is built at the new width, so resizes
             // never stack awnings.
-            UIRootNode.Instance.RemoveFromLayer(UILayer.Widget, Awning);
+            UIRootNode.Instance.RemoveFromLayer(UILayer.OverHud, Awning);
             // The awning tiles across the full scaled width at a fixed height of 100.
             Awning = new TileClip(typeof(AwningTile), new Rectangle(0f, 0f, rect.Width, 100f));
             Awning.Anchor(HorizontalAnchor.Left, 0f);
             Awning.Anchor(VerticalAnchor.Top, 0f);
-            UIRootNode.Instance.AddToLayer(UILayer.Widget, Awning);
+            UIRootNode.Instance.AddToLayer(UILayer.OverHud, Awning);
 
             Target.Resize(rect.Width, rect.Height);
             Target.Anchor(HorizontalAnchor.Left, 0f);
@@ -59,7 +56,7 @@ namespace Game.Components.UI.Menus.Shop
         public override void CleanUp()
         {
             // The root node may already be gone during teardown, hence the null-conditional.
-            UIRootNode.Instance?.RemoveFromLayer(UILayer.Widget, Awning);
+            UIRootNode.Instance?.RemoveFromLayer(UILayer.OverHud, Awning);
             base.CleanUp();
         }
     }

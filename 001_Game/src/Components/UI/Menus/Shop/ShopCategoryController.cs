@@ -64,7 +64,7 @@ namespace Game.Components.UI.Menus.Shop
             SetNotificationsForCategory(mActiveCategoryButton, mSelectedStoreType);
 
             mSelectedStoreType = type;
-            mActiveCategoryButton?.CheckBox?.SetCheckState(false);
+            mActiveCategoryButton?.CheckBox?.SetCheckState(false, false);
 
             // If the store is absent, FirstOrDefault yields a default pair, which is not in the
             // list, so the index becomes -1.
@@ -79,7 +79,7 @@ namespace Game.Components.UI.Menus.Shop
             }
             if (newBtn != null)
             {
-                newBtn.CheckBox.SetCheckState(true);
+                newBtn.CheckBox.SetCheckState(true, false);
                 mActiveCategoryButton = newBtn;
                 // The active tab never shows badges.
                 mActiveCategoryButton.Notification.Visible = false;

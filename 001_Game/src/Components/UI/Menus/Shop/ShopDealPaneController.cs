@@ -1,4 +1,5 @@
 using Common;
+using Ixtarex.Engine.UI.Layout;
 
 using SwfInterface;
 using SwfInterface.Shop;

@@ -1,14 +1,9 @@
 using Common;
-using Game.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Export.OnlineLibsManager;
-using Ixtarex.Engine.LibManager;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Tweens;
 using lannelia;
-using PlayerProfileFields;
 using SwfInterface;
 using SwfInterface.Shop;
 using static Common.LogUtils;

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.Util;
-using Ixtarex.Engine.LibManager;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Tweens;
 using SwfInterface;
 using SwfInterface.Shop;
 
@@ -159,8 +156,6 @@ namespace Game.Components.UI.Menus.Shop
             {
                 case StoreType.Bundles:
                     return DeriveBundleController(data);
-                case StoreType.Potions:
-                    break;
                 case StoreType.Gacha:
                 case StoreType.Tutorial:
                     return new GachaItemController(data);
@@ -171,8 +166,6 @@ namespace Game.Components.UI.Menus.Shop
                 case StoreType.Arena:
                 case StoreType.Mashup:
                     return new FourUpController(data);
-                case StoreType.Costumes:
-                    break;
                 case StoreType.Gems:
                     return new IAPController(data);
                 default:

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Game.Util;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Tweens;
 
 namespace Game.Components.UI.Menus.Shop
 {

@@ -1,6 +1,4 @@
 using System;
-using Game.Components.UI.Buttons;
-using Ixtarex.Engine.LibManager;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;

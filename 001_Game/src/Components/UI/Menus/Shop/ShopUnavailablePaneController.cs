@@ -34,7 +34,7 @@ namespace Game.Components.UI.Menus.Shop
             StoreData data = StoreManagerComponent.Instance.GetStoreDataByType(type);
             if (data != null)
             {
-                Target.Placeholder.SwapImage(data.StoreImage, UserInterface.UIUtils.MovieClipScaleMode.CONTAIN_BEST_FIT);
+                Target.Placeholder.SwapImage(data.StoreImage, UserInterface.UIUtils.MovieClipScaleMode.ConstrainAll);
                 Target.TF.SetText(data.UnavailableLoc);
             }
 

@@ -11,7 +11,7 @@ namespace Game.Components.UI.Menus.Shop
     {
         public Control View { get; protected set; }
 
-        public UILayer Layer { get; protected set; } = UILayer.MAIN;
+        public UILayer Layer { get; protected set; } = UILayer.Menu;
 
         public virtual void Resize() { }
 

@@ -18,7 +18,7 @@ namespace Game.Components.UI.Menus.Shop
             SetupButton(Target.ThreeUpBtn);
 
             // Scales the image to fit inside the placeholder without cropping.
-            Target.ThreeUpPlaceholder.SwapImage(Data.ImageURI, UIUtils.MovieClipScaleMode.CONTAIN_BEST_FIT);
+            Target.ThreeUpPlaceholder.SwapImage(Data.ImageURI, UIUtils.MovieClipScaleMode.ConstrainAll);
         }
     }
 }

@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Common;
+using Game;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Tests
+{
+	public enum CommonTestElement { Fire, Water, Earth }
+
+	public class CommonTestItem
+	{
+		public string Name { get; set; }
+		public int Damage { get; set; }
+	}
+
+	public class CommonTestHero
+	{
+		public string Name { get; set; }
+		public CommonTestElement Element { get; set; }
+		public CommonTestItem Weapon { get; set; }
+	}
+
+	public class CommonTests
+	{
+		[Fact]
+		public void SmartTableLoaderLoadsRowsResolvingReferencesAndEnums()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "common-tests-" + Guid.NewGuid().ToString("N") + ".xlsx");
+			File.WriteAllText(file, "[Items]\n__id__\tName\tDamage\ni1\tSword\t5\ni2\tAxe\t9\n"
+				+ "[Heroes]\n__id__\tName\tElement\tWeapon\nh1\tAda\tWater\t#Items&Name=Axe\nh2\tBo\tEarth\t#Items&i1\n");
+
+			Database db = Database.GetDatabase(file);
+			File.Delete(file);
+			List<CommonTestHero> heroes = SmartTableLoader.LoadTableAsList<CommonTestHero>(db.Tables["Heroes"]);
+
+			Assert.Equal(2, heroes.Count);
+			Assert.Equal("Ada", heroes[0].Name);
+			Assert.Equal(CommonTestElement.Water, heroes[0].Element);
+			Assert.Equal("Axe", heroes[0].Weapon.Name);
+			Assert.Equal(9, heroes[0].Weapon.Damage);
+			Assert.Equal("Sword", heroes[1].Weapon.Name);
+		}
+
+		[Fact]
+		public void BitMaskSetsClearsAndTestsBits()
+		{
+			var mask = new BitMask<CommonTestElement>();
+			mask.Set(CommonTestElement.Water);
+			mask.Set(CommonTestElement.Earth, true);
+
+			Assert.True(mask.IsSet(CommonTestElement.Water));
+			Assert.False(mask.IsSet(CommonTestElement.Fire));
+			Assert.Equal(2, mask.Count());
+
+			mask.Set(CommonTestElement.Water, false);
+			Assert.False(mask.IsSet(CommonTestElement.Water));
+			Assert.True(mask.IsSet(CommonTestElement.Earth));
+		}
+
+		[Fact]
+		public void LogUtilsAssertReportsOnlyAFailure()
+		{
+			var output = new StringWriter();
+			TextWriter saved = Console.Error;
+			Console.SetError(output);
+			try
+			{
+				LogUtils.Assert(1 + 1 == 2, "holds");
+				LogUtils.Assert(1 + 1 == 3, "arithmetic broke");
+			}
+			finally
+			{
+				Console.SetError(saved);
+			}
+
+			Assert.Contains("arithmetic broke", output.ToString());
+			Assert.DoesNotContain("holds", output.ToString());
+		}
+	}
+}
