@@ -15,6 +15,12 @@ namespace Tests
 	[CollectionDefinition("SwfInterface", DisableParallelization = true)]
 	public class SwfInterfaceCollection { }
 
+	/// <summary>Names its root class as the game's SWF component does.</summary>
+	public class LayeredSWFComponent : Common.LegoSWFComponentBase
+	{
+		public LayeredSWFComponent() { RootClassName = "UserInterface.LayerManager"; }
+	}
+
 	[Collection("SwfInterface")]
 	public class SwfInterfaceTests
 	{
@@ -159,6 +165,48 @@ namespace Tests
 				layers.GameSwfManager.CleanUp();
 				Assert.True(popup.IsDisposed);
 				Assert.True(menu.IsDisposed);
+			}
+		}
+
+		[Fact]
+		public void SWFComponent_PutsItsLayerManagerRootOnTheStageForViewsAndDropsIt()
+		{
+			using (var app = new GameApplication(TempFolder()))
+			{
+				var swf = app.World.AddGlobalComponent<LayeredSWFComponent>();
+				var layers = Assert.IsType<LayerManager>(swf.Root);
+				Assert.Same(swf.Stage, layers.Parent);
+
+				var view = new SwfCreditsMenuView();
+				Assert.Same(layers, view.LayerMgr);
+				view.Layer = UILayer.Popup;
+				Assert.Same(layers.GetLayer(UILayer.Popup), view.Parent);
+				Assert.Same(swf.Stage, view.Stage);
+
+				bool destroyed = false;
+				swf.RootDestroyed += (sender, e) => destroyed = swf.Root == null;
+				app.World.WorldComponents.RemoveComponent(swf);
+				Assert.True(destroyed);
+				Assert.True(layers.IsDisposed);
+			}
+		}
+
+		[Fact]
+		public void SwfTextfield_OfAViewWrapsTheTextfieldOfItsArtAndShowsText()
+		{
+			using (new GameApplication(TempFolder()))
+			{
+				var item = new CreditsListItem();
+				string changed = null;
+				item.TitleTF.TextChanged += (sender, e) => changed = ((CSTextfield)sender).Text;
+
+				item.TitleTF.SetText("Producer");
+				Assert.Equal("Producer", item.TitleTF.Text);
+				Assert.Equal("Producer", changed);
+				// The art's blank field is swapped for the wrapper, the clip's only child.
+				Assert.Same(item.TitleTF.RawTextField, Assert.Single(item.TitleTF.Children));
+				item.SubTitles.SubTitleTF.SetText("Art");
+				Assert.Equal("Art", item.SubTitles.SubTitleTF.Text);
 			}
 		}
 

@@ -126,9 +126,9 @@ namespace Game
                 TouchPadEvent tpe = (e as TouchPadEvent);
                
                 // A tap must begin and end here; a release without a prior press does nothing.
-                if (tpe.type == InputEvent.EventType.TOUCH_BEGAN)
+                if (tpe.type == InputManager.InputEventType.Touchpad_Began)
                     touchBegan = true;
-                else if (tpe.type == InputEvent.EventType.TOUCH_ENDED && touchBegan)
+                else if (tpe.type == InputManager.InputEventType.Touchpad_Ended && touchBegan)
                 {
                     if (mCurrentDialogue != null)
                     {

@@ -34,6 +34,9 @@ namespace Ixtarex.Engine
 			animator?.EventHandlers?.Invoke(animator.GameObject, new AnimatorEventArgs(name, value));
 		}
 
+		/// <summary>Binds the animators under the object to the model nodes loaded under it (no model nodes are loaded here).</summary>
+		public static void UpdateAnimatorBindings(GameObject gameObject) { }
+
 		protected static int GetFastAccessToken(Ixtarex.Aspects.FastTokenKey fastTokenKey, int level) => aca(fastTokenKey, level + 1);
 	}
 }

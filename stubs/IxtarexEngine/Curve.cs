@@ -29,6 +29,7 @@ namespace Ixtarex.Engine
 
 		public CurveWrapMode AfterWrapMode { get; set; }
 		public int KeyCount => keys.Count;
+		public IReadOnlyList<Key> Keys => keys;
 		public Key GetKey(int index) => keys[index];
 
 		/// <summary>Adds a key, kept in order of x.</summary>

@@ -9,5 +9,7 @@ namespace Ixtarex.Engine
 		public string GameProfileSelector { get; set; }
 		/// <summary>The UI library's start settings (JSON text).</summary>
 		public string GlueConfig { get; set; }
+		/// <summary>Frames a second at most (no limit below 0).</summary>
+		public float FramerateLimit { get; set; } = -1f;
 	}
 }

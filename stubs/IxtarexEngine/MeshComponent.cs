@@ -36,6 +36,8 @@ namespace Ixtarex.Engine
 		public bool GetTransformSceneNodeDirty() => transformSceneNodeDirty;
 
 		public bool CastShadow { get; set; }
+		/// <summary>Whether skinned meshes are skinned by the GPU.</summary>
+		public static bool EnableHardwareSkinning { get; set; }
 		public MeshUserData UserData { get; } = new MeshUserData();
 
 		/// <summary>The local box of the vertices' positions (the first Vector3 field of each vertex).</summary>

@@ -16,6 +16,19 @@ namespace Ixtarex.Engine
 	public class ColladaFactory : INativeReference
 	{
 		public IntPtr Self { get; protected set; }
+
+		static readonly System.Collections.Generic.HashSet<string> sShaderDefines = new System.Collections.Generic.HashSet<string>();
+
+		/// <summary>A define the shaders of materials made from now on are compiled with.</summary>
+		public static void AddShaderDefine(string define) { lock (sShaderDefines) sShaderDefines.Add(define); }
+
+		/// <summary>Whether meshes made from now on get a second vertex colour stream.</summary>
+		public static bool NeedVertexColor1Stream { get; private set; }
+		public static void SetNeedVertexColor1Stream(bool need) => NeedVertexColor1Stream = need;
+
+		/// <summary>The effect that meshes' transform feedback is drawn with (none when null).</summary>
+		public static string CustomHardwareTransformFeedbackEffect { get; private set; }
+		public static void SetCustomHardwareTransformFeedbackeffect(string effectFile) => CustomHardwareTransformFeedbackEffect = effectFile;
 	}
 }
 

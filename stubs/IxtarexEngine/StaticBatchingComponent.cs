@@ -23,6 +23,9 @@ namespace Ixtarex.Engine
 		public event Action OnPreReloadBatch;
 		public event Action OnPostReloadBatch;
 
+		/// <summary>The file the static geometry of the batches is read from.</summary>
+		public string StaticGeoFilePath { get; set; } = "";
+
 		public SegmentInfos GetSegmentInfos(MeshComponent mesh) => null;
 
 		/// <summary>How many batch scene nodes there are (none: no mesh is batched).</summary>

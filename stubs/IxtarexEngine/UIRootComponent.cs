@@ -11,10 +11,30 @@ namespace Ixtarex.Engine
 		/// <summary>The root of the display list, once made.</summary>
 		protected Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer root;
 
-		/// <summary>The root is made when the component is created and dropped when it is destroyed; it advances each update.</summary>
-		protected internal virtual void CreateRoot() { }
+		/// <summary>
+		/// The root is made when the component is created and dropped when it is destroyed; it advances each update.
+		/// It is an instance of RootClassName (a class of the game's assemblies), named "root_" + the game object's
+		/// name, and is put on the stage of the SWF component.
+		/// </summary>
+		protected internal virtual void CreateRoot()
+		{
+			if (string.IsNullOrEmpty(RootClassName))
+				return;
+			Type type = ComponentAssemblies.FindType(RootClassName) ?? throw new TypeLoadException("No root class " + RootClassName);
+			root = (Ixtarex.Engine.UI.Flash.Display.DisplayObjectContainer)Activator.CreateInstance(type, true);
+			root.Name = "root_" + GameObject.Name;
+			FindSWFComponent()?.Stage?.AddChild(root);
+		}
 
-		internal virtual void DestroyRoot() { }
+		/// <summary>The root leaves the stage and is disposed.</summary>
+		internal virtual void DestroyRoot()
+		{
+			if (root == null)
+				return;
+			root.Parent?.RemoveChild(root);
+			root.Dispose();
+			root = null;
+		}
 
 		protected virtual void Advance() { }
 

@@ -30,6 +30,7 @@ namespace Ixtarex.Engine
 		}
 
 		public bool IsNaN => float.IsNaN(X) || float.IsNaN(Y) || float.IsNaN(Z);
+		public bool IsZero => X == 0 && Y == 0 && Z == 0;
 		public bool IsValid => float.IsFinite(X) && float.IsFinite(Y) && float.IsFinite(Z);
 		public float LengthSquared => X * X + Y * Y + Z * Z;
 		public float LengthSq => LengthSquared;

@@ -12,7 +12,7 @@ static const char *gc_keys[GC_STRS] = { "GGI", "PID", "ClientID", "BundleID", "D
 	"FedAPIVersion", "EveLink", "JanusScopes", "DLCProfile", "Platform", "UnityAppID", "VungleAppID", "MobAppID", "IronSourceAppID", "IAPSignature1" };
 typedef struct { char *s[GC_STRS]; uint8_t auto_dc, fed; int32_t crm_period; int64_t sig2, sig3; } on_config;
 typedef struct { char *name; } on_system;
-typedef struct { char *json; on_config cfg; on_system **sys; int nsys; char *app_path; } on_manager;
+typedef struct { char *json; on_config cfg; on_system **sys; int nsys; char *app_path, *cache_path; } on_manager;
 typedef struct { on_manager *m; } on_ref;   /* what a wrapper holds; destroying it leaves the manager's data */
 typedef struct { on_system *s; } on_sysref;
 
@@ -63,7 +63,7 @@ NE_EXPORT void SystemManager_Destruct(on_manager *m)
 {
 	for (int i = 0; i < GC_STRS; i++) free(m->cfg.s[i]);
 	for (int i = 0; i < m->nsys; i++) { free(m->sys[i]->name); free(m->sys[i]); }
-	free(m->sys); free(m->json); free(m->app_path); free(m);
+	free(m->sys); free(m->json); free(m->app_path); free(m->cache_path); free(m);
 }
 NE_EXPORT on_sysref *SystemManager__Internal_GetSystemOfType(on_manager *m, const char *class_name)
 {
@@ -82,6 +82,7 @@ NE_EXPORT void OnlineSystem_Destruct(on_sysref *r) { free(r); }
 NE_EXPORT const char *OnlineSystem_GetName(on_sysref *r) { return r->s->name; }
 NE_EXPORT void OnlineSystemManager_SetApplicationDataPath(on_manager *m, const char *p) { free(m->app_path); m->app_path = ne_strdup(p); }
 NE_EXPORT const char *OnlineSystemManager_GetApplicationDataPath(on_manager *m) { return m->app_path; }
+NE_EXPORT void OnlineSystemManager_SetApplicationCachePath(on_manager *m, const char *p) { free(m->cache_path); m->cache_path = ne_strdup(p); }
 
 NE_EXPORT on_ref *OnlineSystemManager_GetCreationSettings(on_manager *m) { on_ref *r; if (!m->json) return NULL; r = malloc(sizeof *r); r->m = m; return r; }
 NE_EXPORT void CreationSettings_Destruct(on_ref *r) { free(r); }
@@ -98,3 +99,19 @@ GSTR(UnityAppID, 13) GSTR(VungleAppID, 14) GSTR(MobAppID, 15) GSTR(IronSourceApp
 	NE_EXPORT void GameConfig_Set##Name(on_ref *r, T v) { r->m->cfg.F = v; }
 GVAL(AutoSelectDatacenter, auto_dc, uint8_t) GVAL(UseFedOnCloud, fed, uint8_t) GVAL(CrmRefreshPeriod, crm_period, int32_t)
 GVAL(IAPSignature2, sig2, int64_t) GVAL(IAPSignature3, sig3, int64_t)
+
+/* OnlineLibsUtilsSystem: no network service here (no connectivity); the country is the one of the
+   machine's locale (LC_ALL, LC_MESSAGES or LANG, e.g. "en_US.UTF-8" gives "US"), for every source. */
+static char ou_country[4];
+NE_EXPORT int32_t OnlineLibsUtilsSystem_GetConnectivityType(on_sysref *r) { return 1; /* NO_CONNECTIVITY */ }
+NE_EXPORT uint8_t OnlineLibsUtilsSystem_EnableLogging(on_sysref *r) { return 1; }
+NE_EXPORT const char *OnlineLibsUtilsSystem_GetCountryCode(on_sysref *r)
+{
+	const char *names[] = { "LC_ALL", "LC_MESSAGES", "LANG" }, *v = NULL, *u;
+	for (int i = 0; i < 3 && !(v && *v); i++) v = getenv(names[i]);
+	ou_country[0] = 0;
+	if (v && (u = strchr(v, '_')) && isalpha((unsigned char)u[1]) && isalpha((unsigned char)u[2]))
+		{ ou_country[0] = (char)toupper((unsigned char)u[1]); ou_country[1] = (char)toupper((unsigned char)u[2]); ou_country[2] = 0; }
+	return ou_country;
+}
+NE_EXPORT const char *OnlineLibsUtilsSystem_GetCountryCodeBySource(on_sysref *r, int32_t source) { return OnlineLibsUtilsSystem_GetCountryCode(r); }

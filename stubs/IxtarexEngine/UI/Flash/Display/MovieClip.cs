@@ -1,7 +1,9 @@
 // Stand-in for the engine's Ixtarex.Engine.UI.Flash.Display.MovieClip: a Sprite with a timeline.
 // No art is loaded (SWF files are blank placeholders): the timeline has the frames and labels that
 // code gives it, and a clip's children are created from the public DisplayObject fields that its
-// class declares, each named after its field.
+// class declares, each named after its field. A clip whose class declares no such field but keeps a
+// text field in a property that it sets (a text clip, which takes the field from its art) holds the
+// one blank Textfield of its art, named "tf".
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -123,9 +125,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				return;
 			try
 			{
+				bool childFields = false;
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
 				{
 					Type fieldType = field.FieldType;
+					childFields |= typeof(DisplayObject).IsAssignableFrom(fieldType);
 					if (!typeof(DisplayObject).IsAssignableFrom(fieldType) || fieldType.IsAbstract || typesBeingBuilt.Contains(fieldType)
 						|| field.IsInitOnly || field.GetValue(this) != null || fieldType.GetConstructor(Type.EmptyTypes) == null)
 						continue;
@@ -133,6 +137,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
 					child.Name = field.Name;
 					field.SetValue(this, child);
 					AddChild(child);
+				}
+				// A base class's private setter shows only on the class that declares it.
+				for (Type t = type; !childFields && t != typeof(MovieClip); t = t.BaseType)
+				{
+					if (Array.Exists(t.GetProperties(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly),
+						p => typeof(Text.Textfield).IsAssignableFrom(p.PropertyType) && p.SetMethod != null))
+					{
+						AddChild(new Text.Textfield { Name = "tf" });
+						break;
+					}
 				}
 			}
 			finally
