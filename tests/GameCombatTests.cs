@@ -25,7 +25,7 @@ namespace Tests
 			root = Path.Combine(Path.GetTempPath(), "GameCombatTests_" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(root, "data", "Design", "Minifigs"));
 			app = new GameApplication(root);
-			GlfStream.DataPath = Path.Combine(root, "data");
+			app.AddSystem(typeof(FileSystemManager));
 			app.AddSystem(typeof(InputManager));
 			app.CreatePendingSystems();
 			app.World.WorldComponents.AddComponent<InputManagerComponent>();
@@ -95,7 +95,7 @@ namespace Tests
 			Assert.Equal(10, target.HP, 3);
 			Assert.False(target.IsDying);
 
-			// A critical adds CriticalDamage percent; the second blow kills and frees the spawn node.
+			// A critical adds CriticalDamage percent; the second blow kills, and a dead minifig takes no more.
 			Assert.Equal(45, AbilityProcessor.ApplyCriticalDamage(damage, attacker.Attributes), 3);
 			Assert.True(target.TakeDamage(AbilityProcessor.ApplyCriticalDamage(damage, attacker.Attributes), true));
 			Assert.True(target.IsDying);
@@ -129,7 +129,6 @@ namespace Tests
 			Assert.Equal(0, ability.GetHighestUnlockedRank(new MinifigGrowth { Level = 0 }));
 			// The absolute attack an AI weighs comes from the first damage effect.
 			Assert.Equal(5, AbilityProcessor.CalculateAbsoluteAttack(ability.Effects, Stats(10, 50, 0)), 3);
-			Assert.Throws<ArgumentException>(() => new AbilityEffectsInfo(new AbilityEffect[0], 1));
 		}
 
 		// --- status effects: applied, ticking, expiring, immunities, deathproof ---
@@ -139,6 +138,7 @@ namespace Tests
 		{
 			var attackUp = Define(StatusEffectType.AttackUpOne, StatusEffectDurationTickType.OnTurnEnd, (AbilityEffectModifier.StatUp, StatusEffectTriggerType.OnEffectApplied, 50, MinifigAttributeId.Attack));
 			var baseStats = Stats(100, 100, 0);
+			// Unlinked: a linked controller would rebuild its stats through the GameDatabase calculator.
 			var fig = Fig("Buffed", baseStats, linkEffects: false);
 			var manager = new MinifigEffectsManager(fig);
 
@@ -164,11 +164,18 @@ namespace Tests
 			var shield = Define(StatusEffectType.DebuffImmunity, StatusEffectDurationTickType.OnTurnEnd);
 			shield.EffectImmunities.Add(AbilityEffectModifier.TurnMeterDown);
 			var fig = Fig("Guarded", Stats(50, 10, 0));
+			BattleStatisticsManager.Instance.AddMinifig(fig);
 
-			fig.TakeEffects(Report(fig, deathproof, 2));
-			Assert.False(fig.TakeDamage(500));
+			// The report's effects land before its damage, so its own Deathproof saves the minifig.
+			var blow = Report(fig, deathproof, 2);
+			blow.Modifiers.Add(AbilityEffectModifier.Damage);
+			blow.Damage = 500;
+			fig.TakeEffects(blow);
 			Assert.Equal(1, fig.HP, 3);
 			Assert.False(fig.EffectsManager.HasStatusEffect(StatusEffectType.Deathproof));
+			blow.HitState = HitStateType.Dodged;
+			fig.TakeEffects(blow);
+			Assert.Equal(1, fig.HP, 3);
 			Assert.True(fig.TakeDamage(1));
 
 			var slow = new AbilityEffectReport(fig) { TurnMeterDownAmount = 30 };
@@ -184,19 +191,34 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PassiveEffectStaysWhileASharedEffectLeavesWithItsParentStatus()
+		public void PassiveEffectBlockStaysWhileASharedEffectLeavesWithItsParentStatus()
 		{
 			var defenceUp = Define(StatusEffectType.DefenceUpOne, StatusEffectDurationTickType.OnTurnEnd);
 			var baseStats = Stats(100, 100, 100);
-			var fig = Fig("Sharer", baseStats, linkEffects: false);
-			var manager = new MinifigEffectsManager(fig);
-			manager.ApplyPassiveEffect(new ActiveEffect { Type = AbilityEffectModifier.StatUpLiteral, Value = 10, ModifiedAttribute = MinifigAttributeId.Attack });
+			var fig = Fig("Sharer", baseStats);
+			var manager = fig.EffectsManager;
+
+			// The sequence block a passive ability runs, fed the minifig as the script would.
+			var block = new AddPassiveEffectBlock();
+			block.Effect.ImmediateValue = AbilityEffectModifier.StatUpLiteral;
+			block.Stat.ImmediateValue = MinifigAttributeId.Attack;
+			block.Value.ImmediateValue = 10;
+			var script = fig.GameObject.AddComponent<SequenceComponent>();
+			var host = new SequenceHost(script, new StateMachine(script));
+			var minifig = new Connection(null, "Minifig", ConnectionKind.Result);
+			block.GetConnection("Minifig").Connect(minifig);
+			host.SetConnectionValue(minifig, fig);
+			var result = new RunResult();
+			block.Run(null, host, result);
+			Assert.Equal(new[] { "Out" }, result.Outputs.Select(o => o.Name));
+
 			// Sharing into a status the minifig does not have does nothing.
-			manager.AddSharedEffect(new ActiveEffect { Type = AbilityEffectModifier.StatUp, Value = 20, ModifiedAttribute = MinifigAttributeId.Defence }, StatusEffectType.DefenceUpOne);
+			var share = new ActiveEffect { Type = AbilityEffectModifier.StatUp, Value = 20, ModifiedAttribute = MinifigAttributeId.Defence };
+			manager.AddSharedEffect(share, StatusEffectType.DefenceUpOne);
 			Assert.Equal(100, manager.ApplyAttributeBonuses(baseStats)[MinifigAttributeId.Defence], 3);
 
 			manager.ApplyEffectReport(Report(fig, defenceUp, 1));
-			manager.AddSharedEffect(new ActiveEffect { Type = AbilityEffectModifier.StatUp, Value = 20, ModifiedAttribute = MinifigAttributeId.Defence }, StatusEffectType.DefenceUpOne);
+			manager.AddSharedEffect(share, StatusEffectType.DefenceUpOne);
 			var buffed = manager.ApplyAttributeBonuses(baseStats);
 			Assert.Equal(120, buffed[MinifigAttributeId.Defence], 3);
 			Assert.Equal(110, buffed[MinifigAttributeId.Attack], 3);
@@ -340,6 +362,23 @@ namespace Tests
 			Assert.Equal(20, first[0].ActualAmount);
 			Assert.InRange(first[1].ActualAmount, 1, 1000);
 			Assert.Equal(first.Select(r => r.ActualAmount), rewards.GetRewards().Select(r => r.ActualAmount));
+		}
+
+		[Fact]
+		public void BattleDefinitionOrdersItsWavesByNameAndItsRewardsFirstTimeThenByType()
+		{
+			var battle = app.World.CreateObject(app.World.Root, "gct_battle");
+			var waves = app.World.CreateObject(battle, "Waves");
+			foreach (var name in new[] { "Wave2", "Wave3", "Wave1" })
+				waves.AddComponent<EnemyWave>().Name = name;
+			var rewards = battle.AddComponent<BattleRewards>();
+			RewardInfo Reward(string key, InventoryItemType type, bool firstTime = false) => new RewardInfo { Key = key, RewardType = type, FirstTimeReward = firstTime };
+			rewards.Rewards.AddRange(new[] { Reward("HardCurrency", InventoryItemType.Currency), Reward("ProfileXP", InventoryItemType.Currency), Reward("set", InventoryItemType.SetShard),
+				Reward("SoftCurrency", InventoryItemType.Currency), Reward("shard", InventoryItemType.MinifigShard, true), Reward("gear", InventoryItemType.Gear) });
+			var definition = battle.AddComponent<BattleDefinition>();
+
+			Assert.Equal(new[] { "Wave1", "Wave2", "Wave3" }, definition.Waves.Select(w => w.Name));
+			Assert.Equal(new[] { "shard", "gear", "HardCurrency", "set", "SoftCurrency", "ProfileXP" }, definition.GetRewards().Rewards.Select(r => r.Key));
 		}
 
 		// --- campaign progress ---

@@ -1,5 +1,8 @@
-// Stand-in for the phone's OS: starts the launcher activity as Android would.
-using System;
+// Stand-in for the phone's OS: starts the launcher activity as Android would. The command line, if
+// any, joined with ':', becomes the start intent's "phantomArgs" extra; then the activity is created and
+// its OnCreate called (which runs the engine until the game quits or the process is stopped).
+using Android.Content;
+using XaLaunchGARRONIA;
 
 namespace AndroidHost
 {
@@ -7,7 +10,11 @@ namespace AndroidHost
 	{
 		public static int Main(string[] args)
 		{
-			Console.WriteLine("AndroidHost: the launcher is not in the build yet");
+			XamarinMainActivity activity = new XamarinMainActivity();
+			activity.Intent = new Intent();
+			if (args.Length > 0)
+				activity.Intent.PutExtra("phantomArgs", string.Join(":", args));
+			activity.OnCreate(null);
 			return 0;
 		}
 	}
