@@ -132,6 +132,7 @@ namespace Ixtarex.Engine
 					var system = (ISystem)Activator.CreateInstance(t, true);
 					systems.Add(system);
 					system.OnCreate();
+					Console.WriteLine("[engine] system created: " + t.FullName);
 				}
 			}
 		}

@@ -60,10 +60,13 @@ namespace Ixtarex.Engine
 			{
 				application.Start();
 				Stopwatch frame = Stopwatch.StartNew();
+				long frames = 0;
 				while (!application.IsQuitting)
 				{
 					frame.Restart();
 					application.Update();
+					if (++frames % 60 == 0)
+						Console.WriteLine("[engine] frame " + frames);
 					double rest = kFrameSeconds - frame.Elapsed.TotalSeconds;
 					if (rest > 0)
 						Thread.Sleep(TimeSpan.FromSeconds(rest));
