@@ -332,9 +332,7 @@ namespace Game
                 {
                     continue;
                 }
-                // Compares the player level against maxLevel rather than against the threshold, so
-                // when several thresholds are met, the one kept depends on dictionary order.
-                if ((playerLevel >= townProfile.RequiredPlayerLevel) && (playerLevel > maxLevel))
+                if ((playerLevel >= townProfile.RequiredPlayerLevel) && (townProfile.RequiredPlayerLevel > maxLevel))
                 {
                     retId = townProfile.ProfileId;
                     maxLevel = townProfile.RequiredPlayerLevel;
