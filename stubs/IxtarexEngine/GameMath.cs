@@ -1,28 +1,29 @@
-// Stand-in for the engine's Ixtarex.Engine.GameMath and GeometryFactory: float helpers, and wire shapes made into a mesh's parts.
+// Stand-in for the engine's Ixtarex.Engine.GameMath and GeometryFactory: float helpers (those it
+// shares with Ixtarex.Engine.Math.Math call that class), and wire shapes made into a mesh's parts.
 using System;
 
 namespace Ixtarex.Engine
 {
 	public static class GameMath
 	{
-		public static float Lerp(float a, float b, float t) => a + (b - a) * t;
+		public static float Lerp(float a, float b, float t) => Math.Math.Lerp(a, b, t);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => Vector3.Lerp(a, b, t);
 		public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
-		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
+		public static float Clamp(float v, float min, float max) => Math.Math.Clamp(v, min, max);
+		public static int Clamp(int v, int min, int max) => Math.Math.Clamp(v, min, max);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static int Min(int a, int b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
 		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Round(float v) => (float)System.Math.Round(v);
-		public static int FloorInt(float v) => (int)System.Math.Floor(v);
+		public static float Round(float v) => Math.Math.Round(v);
+		public static int FloorInt(float v) => Math.Math.FloorInt(v);
 		public static Angle Atan2(float y, float x) => Angle.FromRadians((float)System.Math.Atan2(y, x));
 		public static float Abs(float v) => v < 0 ? -v : v;
-		public static float Floor(float v) => (float)System.Math.Floor(v);
-		public static float Ceil(float v) => (float)System.Math.Ceiling(v);
+		public static float Floor(float v) => Math.Math.Floor(v);
+		public static float Ceil(float v) => Math.Math.Ceil(v);
 		public static int CeilInt(float v) => (int)System.Math.Ceiling(v);
-		public static float Sqrt(float v) => (float)System.Math.Sqrt(v);
-		public static float Pow(float x, float y) => (float)System.Math.Pow(x, y);
+		public static float Sqrt(float v) => Math.Math.Sqrt(v);
+		public static float Pow(float x, float y) => Math.Math.Pow(x, y);
 		public static float Cos(Angle a) => (float)System.Math.Cos(a.Radians);
 		public static float Sin(Angle a) => (float)System.Math.Sin(a.Radians);
 		public static float LerpClamped(float a, float b, float t) => Lerp(a, b, Clamp01(t));
