@@ -4,8 +4,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Game;
+using Game.Components;
+using Game.Components.Notifications;
+using Game.Components.UI;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -15,40 +17,232 @@ namespace Tests
 	[Collection("GameApplication")]
 	public class GameMetaTests : IDisposable
 	{
-		readonly string root;
+		readonly GameWorld game = new GameWorld();
 		readonly GameApplication app;
 
-		public GameMetaTests()
+		public GameMetaTests() { app = game.App; }
+
+		public void Dispose() => game.Dispose();
+
+		// --- the meta database ---
+
+		[Fact]
+		public void MetaDatabaseLoadsItsTablesAndThePerFigureAndPerSetDatabases()
 		{
-			root = Path.Combine(Path.GetTempPath(), "GameMetaTests_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(root, "data", "Design"));
-			Directory.CreateDirectory(Path.Combine(root, "data", "Json"));
-			app = new GameApplication(root);
-			GlfStream.DataPath = Path.Combine(root, "data");
-			app.AddSystem(typeof(GameDefinitionSystem));
-			app.CreatePendingSystems();
+			game.Meta();
+			var db = GameDatabase.Instance;
+			Assert.Equal(new[] { GameWorld.Knight, GameWorld.Wizard }, db.TryGetAllMinifigItems().Select(m => m.StoreId));
+			Assert.Equal(new[] { "hero" }, db.TryGetMinifigItem(GameWorld.Knight).Tags);
+			Assert.Equal(new[] { "medieval" }, db.TryGetSetItem(GameWorld.Castle).Tags);
+			Assert.Equal(50u, db.TryGetRewardsForSet(GameWorld.Castle).Single().Amount);
+			Assert.Equal(120, db.LevelUpCostTable[3]);
+			Assert.Equal(30, db.GetMinifigStartingShards(GameWorld.Wizard));
+			Assert.Equal(500, db.DefaultInventory["SoftCurrency"]);
+			Assert.Equal(InventoryItemType.Currency, db.TryGetCategoryType("Energy"));
 		}
 
-		public void Dispose()
+		// --- the profile ---
+
+		[Fact]
+		public void ProfileSpendsPaidGemsBeforeFreeOnesAndRefusesEnergyWhenShort()
 		{
-			app.Dispose();
-			Directory.Delete(root, true);
+			var profile = game.Profile("{SoftCurrency:500,HardCurrency:30,PaidHardCurrency:20,Energy:4}");
+			var inventory = profile.InventoryData;
+			Assert.Equal(50, inventory.ItemCount("HardCurrency"));
+
+			Assert.Equal(20, inventory.SpendHardCurrency(25));
+			Assert.Equal(0, inventory.ItemCount("PaidHardCurrency"));
+			Assert.Equal(25, inventory.ItemCount("HardCurrency"));
+			Assert.False(profile.SpendEnergy("Energy", 5));
+			Assert.True(profile.SpendEnergy(null, 4));
+			Assert.Equal(0, inventory.ItemCount("Energy"));
 		}
 
-		/// <summary>The profile and its database, as the game's globals hold them (meta sheet in the engine's table-file form).</summary>
-		PlayerProfile Profile(string meta = "[ItemCategories]\nStoreId\tCategory\n")
+		// --- figures and sets ---
+
+		[Fact]
+		public void FigureLevelsUpAndRanksUpAndIsRefusedWithAPopupWhenCoinsAreShort()
 		{
-			File.WriteAllText(Path.Combine(root, "data", "Design", "Meta.xlsx"), meta);
-			var db = app.World.WorldComponents.AddComponent<GameDatabase>();
-			db.MetaDatabasePath = "Design/Meta.xlsx";
-			app.World.WorldComponents.AddComponent<TorNetServerManager>();
-			return app.World.WorldComponents.AddComponent<PlayerProfile>();
+			game.Global<LegoSWFComponent>();
+			var profile = game.Profile("{SoftCurrency:200,MinifigXP:150,fig_knight:20}");
+			var figs = MinifigManagerComponent.Instance;
+			figs.UnlockMinifig(GameWorld.Knight);
+			Assert.True(figs.CanMinifigLevelUp(GameWorld.Knight, 100, 50));
+			figs.SetMinifigLevel(GameWorld.Knight, 2, 0);
+			Assert.Equal(2, figs.GetUnlockedMinifigByStoreId(GameWorld.Knight).Growth.Level);
+
+			// Rank 2 costs 300 coins and 20 shards: 200 coins are refused, with the not-enough popup.
+			Assert.False(figs.TryRankUpMinifig(GameWorld.Knight));
+			Assert.IsType<NotEnoughResourcesPopupController>(UIPopupManager.Instance.TopPopup);
+			profile.InventoryData.AddItem("SoftCurrency", 100);
+			Assert.True(figs.TryRankUpMinifig(GameWorld.Knight));
+			Assert.Equal(2, figs.GetUnlockedMinifigByStoreId(GameWorld.Knight).Growth.Rank);
+			Assert.Equal(0, profile.InventoryData.ItemCount("SoftCurrency") + profile.InventoryData.ItemCount(GameWorld.Knight));
 		}
 
-		void Frames(int n = 3)
+		[Fact]
+		public void SetRanksUpAndItsNextShardCostFollowsTheTable()
 		{
-			for (int i = 0; i < n; i++)
-				app.Update(Time.FromSeconds(1 / 60f));
+			var profile = game.Profile("{set_castle:10}");
+			profile.LegoSetsProfileData.UnlockSet(GameWorld.Castle);
+			var sets = game.Global<LegoSetManagerComponent>();
+			Assert.False(sets.IsLegoSetLocked(GameWorld.Castle));
+			Assert.Equal(10, sets.GetShardRequirement(GameWorld.Castle));
+
+			Assert.True(profile.RankUpSet(GameWorld.Castle));
+			Assert.Equal(2, profile.LegoSetsProfileData.GetLegoSetData(GameWorld.Castle).Rank);
+			Assert.Equal(0, sets.GetShardRequirement(GameWorld.Castle));
+		}
+
+		[Fact]
+		public void SetBuildIsRefusedWithAPopupWhenShardsAreShort()
+		{
+			// The build state itself needs the build room of the town scene (GSSetBuildMode.cs:45, SetBuildModeController):
+			// not written, so the build goes as far as its shard check.
+			game.Global<LegoSWFComponent>();
+			var profile = game.Profile("{set_castle:4}");
+			game.Global<LegoSetManagerComponent>().StartBuildSequence(GameWorld.Castle);
+			Assert.IsType<LockedPopupController>(UIPopupManager.Instance.TopPopup);
+			Assert.Equal(4, profile.InventoryData.ItemCount(GameWorld.Castle));
+			Assert.True(game.Global<LegoSetManagerComponent>().IsLegoSetLocked(GameWorld.Castle));
+		}
+
+		// --- achievements ---
+
+		[Fact]
+		public void AchievementIsProgressedByAGameEventAndClaimed()
+		{
+			game.Write("Json/TutorialAchievements.json", "{achievements:[{id:7,type:'Achievement',subtype:'CollectMF',targetValue:2,title:'',description:'',rewards:{HardCurrency:5}}]}");
+			game.Global<LegoSWFComponent>();
+			var profile = game.Profile("{fig_wizard:30}");
+			var achievements = AchievementManager.Instance;
+			Assert.Equal(7, achievements.AllVisibleAchievements.Single().Id);
+			MinifigManagerComponent.Instance.UnlockMinifig(GameWorld.Knight);
+
+			Assert.True(MinifigManagerComponent.Instance.TryActivateMinifig(GameWorld.Wizard));
+			Assert.True(achievements.TryClaimAchievement(7));
+			Assert.Equal(5, profile.InventoryData.ItemCount("HardCurrency"));
+			Assert.True(profile.IsAchievementClaimed(7));
+		}
+
+		// --- a tutorial ---
+
+		[Fact]
+		public void TutorialRunsToItsEndAndIsSavedAsComplete()
+		{
+			game.Global<LegoSWFComponent>();
+			game.World.CreateObject(game.World.Root, "TutorialUI").AddComponent<TutorialUIController>();
+			// Built out of the scene, then joined to it, as a scene's object comes with its values set.
+			var tutorialObject = game.World.CreateObject(null, "StoreTutorial");
+			var step = game.World.CreateObject(game.World.CreateObject(tutorialObject, "Steps"), "Step1").AddComponent<Tutorial.Step>();
+			game.World.CreateObject(step.GameObject, "Actions").AddComponent<SaveAllCompletedTutorialsAction>();
+			var tutorial = tutorialObject.AddComponent<Tutorial>();
+			tutorial.TutorialType = TutorialType.Store;
+			tutorial.HardCompleteOnFinish = true;
+			tutorial.Steps.Add(step);
+			tutorialObject.Parent = game.World.Root;
+			var profile = game.Profile();
+
+			TutorialManager.Instance.StartTutorial(TutorialType.Store);
+			game.Frames(3);
+			Assert.False(TutorialManager.Instance.IsTutorialActive);
+			Assert.True(profile.FlaggedEventsData.IsTutorialComplete(TutorialType.Store));
+		}
+
+		// --- daily login ---
+
+		[Fact]
+		public void DailyStreakFallsBackToTheDefaultStreak()
+		{
+			var profile = game.Meta();
+			GameDatabase.Instance.SetDailyStreak();
+			game.Frames(5);
+			Assert.Equal(new[] { 1, 2 }, profile.DailyStreakData.StreakWeek.Keys.OrderBy(d => d));
+			Assert.Equal(10000, profile.DailyStreakData.MaxLevel);
+		}
+
+		// --- tracking ---
+
+		[Fact]
+		public void TrackingQueuesAnInterruptibleTutorialEventAndTheNativeSystemRecordsItWhenTheStepCompletes()
+		{
+			game.Profile();
+			var logged = new List<string>();
+			OizysManager.Instance.OnlineSystemManager.EnableCustomLogger(logged.Add);
+			var progress = TRACKING_TUTORIAL_PROGRESS.TRACKING_TUTORIAL_PROGRESS_01_INTRODUCTION;
+			TrackingEventHelper.CreateTutorialInteractionEvent(TRACKING_TUTORIAL_ACTION.TRACKING_TUTORIAL_ACTION_TUTORIAL_STARTED, progress);
+			game.Frames(2);
+			Assert.True(LegoTrackingManager.Instance.IsEventQueued((int)progress));
+
+			TrackingEventHelper.CreateTutorialInteractionEvent(TRACKING_TUTORIAL_ACTION.TRACKING_TUTORIAL_ACTION_TUTORIAL_COMPLETED, progress);
+			game.Frames(2);
+			Assert.False(LegoTrackingManager.Instance.IsEventQueued((int)progress));
+			Assert.Contains(logged, m => m.StartsWith("[Tracking]") && m.Contains("\"tutorial_action\": " + (int)TRACKING_TUTORIAL_ACTION.TRACKING_TUTORIAL_ACTION_TUTORIAL_COMPLETED));
+		}
+
+		// --- push notifications ---
+
+		[Fact]
+		public void PushRegistrationHappensAtAnAgeThatAllowsItAndNotForAnAgeRestrictedPlayer()
+		{
+			var profile = game.Profile();
+			var logged = new List<string>();
+			OizysManager.Instance.OnlineSystemManager.EnableCustomLogger(logged.Add);
+			profile.ProfileFieldsData.SetPlayerAge(12);
+			PNController.GetInstance().RegisterForPushNotifications();
+			Assert.DoesNotContain("[Push] registered", logged);
+
+			profile.ProfileFieldsData.SetPlayerAge(20);
+			PNController.GetInstance().RegisterForPushNotifications();
+			PNController.GetInstance().RegisterForPushNotifications();
+			Assert.Single(logged, "[Push] registered");
+		}
+
+		// --- local notifications ---
+
+		[Fact]
+		public void LocalNotificationIsKeptAndSavedForTheNextManager()
+		{
+			game.Profile();
+			var news = new CloneableList<ItemIdNotificationData> { new ItemIdNotificationData { ID = "welcome", State = NotificationState.New } };
+			NotificationManager.Instance.Set(NotificationType.NewsUpdated, news);
+			Assert.Equal("welcome", NotificationManager.Instance.GetListByType(NotificationType.NewsUpdated).Single().ID);
+
+			// A scene made anew makes its manager anew; it reads the saved notifications back.
+			game.World.WorldComponents.RemoveComponent<NotificationManagerComponent>();
+			game.Global<NotificationManagerComponent>();
+			Assert.Equal("welcome", NotificationManager.Instance.GetListByType(NotificationType.NewsUpdated).Single().ID);
+		}
+
+		// --- a gacha box ---
+
+		[Fact]
+		public void GachaBoxDrawsItsRewardsFromItsLootTables()
+		{
+			game.Meta();
+			var box = GameDatabase.Instance.GachaBoxes["BlindBagRewards_Common"];
+			Assert.Equal(new[] { "CommonLoot", "RareLoot" }, GameDatabase.Instance.LootTables.Keys.OrderBy(k => k));
+			Assert.Equal(new[] { ("SoftCurrency", 10), (GameWorld.Wizard, 5) }, box.GetAllPossibleGachaBoxRewards().Select(r => (r.Id, r.Quantity)));
+			for (int i = 0; i < 20; i++)
+			{
+				var reward = box.GetGachaBoxRewards().Single();
+				Assert.True(reward.Id == GameWorld.Wizard ? reward.Quantity == 5 : reward.Id == "SoftCurrency" && (reward.Quantity == 10 || reward.Quantity == 20));
+			}
+		}
+
+		// --- events ---
+
+		[Fact]
+		public void EventManagerTriggersListenersAndNothingOnceTheLastIsRemoved()
+		{
+			game.Global<EventManager>();
+			int heard = 0;
+			Action listener = () => heard++;
+			EventManager.StartListening("set_built", listener);
+			EventManager.TriggerEvent("set_built");
+			EventManager.StopListening("set_built", listener);
+			EventManager.TriggerEvent("set_built");
+			Assert.Equal(1, heard);
 		}
 
 		class ProbeState : GameState
@@ -66,7 +260,7 @@ namespace Tests
 		[Fact]
 		public void GameStateManagerSuspendsTheTopStateAndResumesItWhenTheNextPops()
 		{
-			app.World.WorldComponents.AddComponent<TorNetServerManager>();
+			game.Global<TorNetServerManager>();
 			app.World.CreateObject(app.World.Root, "States").AddComponent<GameStateManagerComponent>();
 			var states = GameStateManager.Instance;
 			var log = new List<string>();
@@ -86,9 +280,99 @@ namespace Tests
 			Assert.Null(states.GoToState(town) == town ? null : town);
 		}
 
+		// --- the store ---
+
 		[Fact]
-		public void PvpRankFallsIntoItsTierAndTitle()
+		public void StoreLoadsNoOfflineItemsBuysWithCoinsThroughTheServerAndARealMoneyPurchaseIsUnpaid()
 		{
+			var profile = game.Profile("{SoftCurrency:100}");
+			var server = game.Online();
+			var store = StoreManagerComponent.Instance;
+			Assert.True(game.Until(() => server.SendGetStoreConfig(StoreType.General)).IsSuccess);
+			Assert.False(store.HaveStoreConfig(StoreType.General));
+
+			var item = JObject.Parse("{item:'MinifigXP',_id:'xp_pack',quantity:50,billing_methods:[{type:'soft',price:[{currency:'SoftCurrency',price:40}]}]}").ToObject<StoreOfflineItem>();
+			Assert.True(game.Until(() => store.TryPurchaseOfflineItem(StoreType.General, "slot1", item)).IsSuccess);
+			Assert.Equal(60, profile.InventoryData.ItemCount("SoftCurrency"));
+
+			lannelia.IAPSystem.TransactionCompletedArgs answer = null;
+			OizysManager.Instance.OnlineSystemManager.TransactionCompletedObservers += (s, a) => answer = a;
+			OizysManager.GetSystem<lannelia.IAPSystem>().IAPBuy("gems_100", "{}");
+			game.Frames(2);
+			Assert.NotEqual(lannelia.IAPError.Success, answer.Result);
+		}
+
+		// --- the inbox ---
+
+		[Fact]
+		public void InboxIsRefreshedEmptyAndItsScreenIsLeft()
+		{
+			game.Profile();
+			var server = game.Online();
+			Assert.Empty(game.Until(() => server.RefreshInboxMessages()).messages);
+			var states = GameStateManager.Instance;
+			var town = new ProbeState("town", new List<string>());
+			states.SetCurrentState(town);
+			using (app.Context.Scope())
+				states.GoToState(new GSInbox());
+			game.Frames(10);
+
+			states.PopState();
+			Assert.Same(town, states.CurrentGameState);
+			Assert.Empty(NotificationManager.Instance.GetListByType(NotificationType.NewsUpdated));
+		}
+
+		// --- DLC ---
+
+		[Fact]
+		public void DlcManagerInitializesOnALocalCatalogAndInstallsAPackThatTheEngineReads()
+		{
+			string catalog = Path.Combine(game.Root, "catalog");
+			Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleLore.txt']}}");
+			Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleLore.txt", "walls");
+			game.Profile();
+			game.Online();
+			var dlc = DLCManager.Instance;
+			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+
+			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleLore.txt")));
+			Assert.True(dlc.IsFileInstalled("Design/CastleLore.txt"));
+			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleLore.txt")))
+				Assert.Equal("walls", reader.ReadToEnd());
+		}
+
+		static void Pack(string path, string entry, string text)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Create))
+			using (var writer = new StreamWriter(zip.CreateEntry(entry).Open()))
+				writer.Write(text);
+		}
+
+		// --- guilds and PvP, through the server stand-in ---
+
+		[Fact]
+		public void GuildSearchFindsNoneAndCreateGoesThroughTheServer()
+		{
+			game.Profile();
+			var server = game.Online();
+			var search = game.Until(() => server.SearchGuilds());
+			Assert.True(search.IsSuccess);
+			Assert.Empty(search.Guilds);
+
+			var created = game.Until(() => server.CreateGuild(GuildServerData.CreateFromGuildData(new GuildData { GuildName = "Knights", CountryCode = "ca" })));
+			Assert.True(created.IsSuccess);
+			Assert.NotNull(created.GuildData);
+		}
+
+		[Fact]
+		public void PvpOpponentsAreAskedForAndARankFallsIntoItsTierAndTitle()
+		{
+			game.Profile();
+			var server = game.Online();
+			Assert.Empty(game.Until(() => server.GetOpponentsFromLeaderboard()));
+			Assert.Equal(0, server.MyRankForPVPFight);
+
 			Assert.Equal(1, PvpTierUtils.GetTierFromRank(1));
 			Assert.Equal(4, PvpTierUtils.GetTierFromRank(4));
 			Assert.Equal(6, PvpTierUtils.GetTierFromRank(75));

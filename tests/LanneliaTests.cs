@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using lannelia;
 using Xunit;
@@ -50,6 +51,85 @@ namespace Tests
 
 			Assert.Equal(IntPtr.Zero, tracking.GetCPlusPlusInstance());
 			Assert.Equal("lannelia.TrackingSystem", manager.GetSystem<TrackingSystem>().GetName());
+		}
+
+		[Fact]
+		public void BridgeInitializesOnTheFirstUpdateOutOfPause()
+		{
+			OnlineSystemManager manager = new OnlineSystemManager(Encoding.UTF8.GetBytes(kCreationSettings));
+			Assert.Equal((int)OnlineSystemManager.BridgeStatus.NOT_CREATED, manager.GetStatus());
+
+			manager.InitializeBridge();
+			manager.Pause();
+			manager.Update(16);
+			Assert.NotEqual((int)OnlineSystemManager.BridgeStatus.INITIALIZED, manager.GetStatus());
+
+			manager.Resume();
+			manager.Update(16);
+			Assert.Equal((int)OnlineSystemManager.BridgeStatus.INITIALIZED, manager.GetStatus());
+		}
+
+		[Fact]
+		public void GaiaSignsInAnonymouslyThroughItsCallbacksAndKeepsTheAlias()
+		{
+			OnlineSystemManager manager = new OnlineSystemManager(Encoding.UTF8.GetBytes(kCreationSettings));
+			manager.RegisterCallbacks();
+			var codes = new List<GaiaSystem.ResponseCode>();
+			manager.GaiaInitObservers += (s, a) => codes.Add(a.Response.ResponseCode);
+			manager.AuthObservers += (s, a) => codes.Add(a.Response.ResponseCode);
+			GaiaSystem gaia = manager.GetSystem<GaiaSystem>();
+
+			manager.InitializeBridge();
+			manager.Update(16);
+
+			Assert.Equal(new[] { GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL, GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL }, codes);
+			Assert.StartsWith("anonymous:", gaia.GetCredential());
+			Assert.Equal("", gaia.GetCredentialDetail(GaiaSystem.Credentials.FACEBOOK, GaiaSystem.CredentialDetail.USERNAME));
+			string alias = gaia.AddAliasAsync().Result.GetResponseStr();
+			Assert.Equal(alias, gaia.AddAliasAsync().Result.GetResponseStr());
+			string services = Environment.GetEnvironmentVariable("GAME_SERVICES_URL") ?? "http://localhost:7780";
+			Assert.Equal((GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL, services + "/pandora"), gaia.GetPandoraServiceURL("pandora"));
+		}
+
+		[Fact]
+		public void PurchaseIsAnsweredUnpaidOnTheNextUpdate()
+		{
+			OnlineSystemManager manager = new OnlineSystemManager(Encoding.UTF8.GetBytes(kCreationSettings));
+			manager.RegisterCallbacks();
+			manager.InitializeBridge();
+			var results = new List<IAPError>();
+			manager.TransactionCompletedObservers += (s, a) => results.Add(a.Result);
+
+			manager.GetSystem<IAPSystem>().IAPBuy("gems_pack", "{}");
+			Assert.Empty(results);
+			manager.Update(16);
+
+			Assert.NotEqual(IAPError.Success, Assert.Single(results));
+		}
+
+		[Fact]
+		public void TrackingRecordsTheEventThroughTheCustomLogger()
+		{
+			OnlineSystemManager manager = new OnlineSystemManager(Encoding.UTF8.GetBytes(kCreationSettings));
+			var logged = new List<string>();
+			manager.EnableCustomLogger(logged.Add);
+
+			manager.GetSystem<TrackingSystem>().AddGLOTEvent("{\"event_type\":51000,\"data\":{}}");
+			manager.DisableCustomLogger();
+
+			Assert.Contains(logged, m => m.Contains("{\"event_type\":51000,\"data\":{}}"));
+		}
+
+		[Fact]
+		public void GameOptionsReadTheProfileValuesOfTheSettings()
+		{
+			string settings = "{ \"GameOptions\": { \"Profiles\": { \"GPU\": \"GPU_Medium\" }, \"Values\": { \"TargetPPI\": 320, \"EnableDOF\": false } } }";
+			GameOptionsSystem options = new OnlineSystemManager(Encoding.UTF8.GetBytes(settings)).GetSystem<GameOptionsSystem>();
+
+			Assert.Equal("GPU_Medium", options.GetLoadedProfileName("GPU"));
+			Assert.Equal(320, options.GetProfileValueInt("TargetPPI", 0));
+			Assert.False(options.GetProfileValueBool("EnableDOF", true));
+			Assert.Equal(10f, options.GetProfileValueFloat("SetsLOD0MaxDistance", 10f));
 		}
 	}
 }

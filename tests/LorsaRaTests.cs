@@ -29,33 +29,52 @@ namespace Tests
 			return config;
 		}
 
-		// The stand-in link has no server: once it has the service URL, it has nothing to connect to.
+		// The stand-in link serves the game server for a URL on this machine: the login brings it to
+		// Running, and each request is answered on the next update with a Response of the same ID.
 		[Fact]
-		public void StartedLinkReportsItsStateChangesAndRefusesTransmissionsWithoutAServer()
+		public void StartedLinkLogsInAndEachRequestIsAnsweredWithItsID()
 		{
-			ClientServerInterface link = Link("https://game.localhost", HttpStatusCode.OK);
+			ClientServerInterface link = Link("http://localhost:7780/game", HttpStatusCode.OK);
+			var received = new List<Transmission>();
+			link.ReceivedTransmissionsEvent += (s, e) => received.AddRange(e.Transmissions);
 			link.StartUp(Config());
 			link.Update(TimeSpan.FromMilliseconds(16));
-			DataTransmission transmission = new DataTransmission(true);
-			transmission.WriteString("hello");
+			DataTransmission request = new DataTransmission(true);
+			request.WriteString("{\"action\":\"get_time\"}");
 
-			Assert.Equal(new[] { (State.Initial, State.StartingUp), (State.StartingUp, State.Disconnected) }, mStates);
+			Assert.Equal(new[] { (State.Initial, State.StartingUp), (State.StartingUp, State.Running) }, mStates);
 			Assert.Equal(new[] { "game" }, mAsked);
-			Assert.False(link.PostTransmission(transmission));
+			Assert.True(link.PostTransmission(request));
+			Assert.Empty(received);
 
 			link.Update(TimeSpan.FromMilliseconds(16));
-			Assert.Equal(2, mStates.Count);
+			DataTransmission response = Assert.IsType<DataTransmission>(Assert.Single(received));
+			Assert.Equal(request.ID, response.ID);
+			Assert.True(response.IsFlagSet(Transmission.TransmissionFlags.Response));
+			Assert.True(response.ReadString(out string body));
+			Assert.Equal("{\"result\":0,\"data\":{}}", body);
 		}
 
 		[Fact]
 		public void AServiceUrlLongerThanTheNativeBufferIsHandedOverOnTheSecondCall()
 		{
-			ClientServerInterface link = Link("https://game.localhost/" + new string('p', 100), HttpStatusCode.OK);
+			ClientServerInterface link = Link("http://127.0.0.1:7780/" + new string('p', 100), HttpStatusCode.OK);
 			link.StartUp(Config());
 			link.Update(TimeSpan.Zero);
 
 			Assert.Single(mAsked);
+			Assert.Equal(State.Running, link.GetState());
+		}
+
+		[Fact]
+		public void AServiceUrlOnAnotherMachineHasNoServer()
+		{
+			ClientServerInterface link = Link("https://game.example.com", HttpStatusCode.OK);
+			link.StartUp(Config());
+			link.Update(TimeSpan.Zero);
+
 			Assert.Equal(State.Disconnected, link.GetState());
+			Assert.False(link.PostTransmission(new DataTransmission(true)));
 		}
 
 		[Fact]
@@ -71,7 +90,7 @@ namespace Tests
 		[Fact]
 		public void DisposedLinkRefusesCalls()
 		{
-			ClientServerInterface link = Link("https://game.localhost", HttpStatusCode.OK);
+			ClientServerInterface link = Link("http://localhost", HttpStatusCode.OK);
 			link.Dispose();
 
 			Assert.Throws<NullReferenceException>(() => link.StartUp(Config()));

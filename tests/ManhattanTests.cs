@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using Manhattan;
 using Xunit;
@@ -21,6 +22,16 @@ namespace Tests
 			public override void OnSwitchedToUpdateError(SwitchedToUpdateErrorContext i_context) { }
 		}
 
+		class RecordingObserver : Game.IAssetManagerObserver
+		{
+			public readonly List<uint> Versions = new List<uint>();
+			public void OnManhattanInitializationOk(uint version) { Versions.Add(version); }
+			public void OnSwitchedToUpdateOk(uint version) { Versions.Add(version); }
+			public void OnTocUnavailable(Result result) { }
+			public void OnInitializationError(Result result) { }
+			public void OnSwitchToUpdateError(Result result) { }
+		}
+
 		readonly string mRoot = Path.Combine(Path.GetTempPath(), "manhattan-" + Guid.NewGuid().ToString("N"));
 		readonly RecordingStrategy mStrategy = new RecordingStrategy();
 
@@ -32,19 +43,23 @@ namespace Tests
 		// The catalog is a local folder standing in for the download server; Settings.PandoraUrl names it.
 		AssetManager Initialized(string installationFolder = null, params string[] files)
 		{
+			AssetManager manager = new AssetManager(mStrategy);
+			Assert.True(manager.Initialize(CatalogSettings(installationFolder, files)).IsSucceeded);
+			manager.Update();
+			return manager;
+		}
+
+		Settings CatalogSettings(string installationFolder, params string[] files)
+		{
 			string catalog = Directory.CreateDirectory(Path.Combine(mRoot, "catalog")).FullName;
 			foreach (string file in files)
 				File.WriteAllText(Path.Combine(catalog, file), file + new string('x', 10));
-			AssetManager manager = new AssetManager(mStrategy);
-			Settings settings = new Settings
+			return new Settings
 			{
 				PandoraUrl = "file://" + catalog,
 				TempFolder = Path.Combine(mRoot, "temp"),
 				InstallationFolder = installationFolder ?? Path.Combine(mRoot, "installed"),
 			};
-			Assert.True(manager.Initialize(settings).IsSucceeded);
-			manager.Update();
-			return manager;
 		}
 
 		static Installation Run(AssetManager manager, Installation installation)
@@ -145,6 +160,53 @@ namespace Tests
 
 			Assert.Equal(ResultCode.ErrorAssetNotFoundOnServer, code);
 			Assert.False(manager.GetAssets(CommonAssetSelector.All).Single().IsInstalled);
+		}
+
+		// The game's strategy asks for an update check once initialized and switches to a newer catalog;
+		// the catalog's version is its folder's modification time.
+		[Fact]
+		public void TheGameStrategySwitchesToANewerCatalogFoundByTheUpdateCheck()
+		{
+			RecordingObserver observer = new RecordingObserver();
+			string catalog = Path.Combine(mRoot, "catalog");
+			DateTime first = new DateTime(2024, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			AssetManager manager = new AssetManager(new Game.DLCAssetManagerStrategy(observer));
+			Settings settings = CatalogSettings(null, "maps.pak");
+			Directory.SetLastWriteTimeUtc(catalog, first);
+			manager.Initialize(settings);
+			manager.Update();
+			File.WriteAllText(Path.Combine(catalog, "music.pak"), "music");
+			Directory.SetLastWriteTimeUtc(catalog, first.AddHours(1));
+			manager.Update();
+			manager.Update();
+
+			uint version = (uint)new DateTimeOffset(first).ToUnixTimeSeconds();
+			Assert.Equal(new[] { version, version + 3600 }, observer.Versions);
+			Assert.Equal(new[] { "maps", "music" }, manager.GetAssets(CommonAssetSelector.All).Select(a => a.Name));
+		}
+
+		// An installed pack is a zip that the engine mounts as DLCManager does, then reads files from.
+		[Fact]
+		public void AnInstalledPackIsMountedAndReadThroughGlfStream()
+		{
+			Settings settings = CatalogSettings(null);
+			using (ZipArchive zip = ZipFile.Open(Path.Combine(mRoot, "catalog", "maps.pak"), ZipArchiveMode.Create))
+			using (StreamWriter entry = new StreamWriter(zip.CreateEntry("maps/castle.txt").Open()))
+				entry.Write("castle");
+			AssetManager manager = new AssetManager(mStrategy);
+			manager.Initialize(settings);
+			manager.Update();
+			Run(manager, manager.CreateInstallation(SchedulingPolicy.PushBack, CommonAssetSelector.All, new DefaultInstallationStrategy()));
+
+			Ixtarex.Engine.GlfStream.AddZipPath(Game.AssetManagerExt.GetAssetByName(manager, "maps").InstalledFilePath);
+			try
+			{
+				Assert.Equal("castle", Ixtarex.Engine.GlfStream.ReadAllText("maps/castle.txt"));
+			}
+			finally
+			{
+				Ixtarex.Engine.GlfStream.PopZip();
+			}
 		}
 	}
 }

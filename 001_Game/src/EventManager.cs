@@ -74,8 +74,8 @@ public class EventManager : Component
 		Action action = null;
 		if (instance.eventDictionary.TryGetValue(eventName, out action))
 		{
-			// Throws if every listener has been removed, because the stored delegate is then null.
-			action();
+			// Nothing runs once every listener has been removed, because the stored delegate is then null.
+			action?.Invoke();
 		}
 	}
 }

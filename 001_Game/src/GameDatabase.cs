@@ -355,7 +355,7 @@ namespace Game
 		public async void SetDailyStreak()
 		{
 			var req = OizysManager.GetSystem<lannelia.CRMSystem>();
-			var resp = await req.GetCrmConfigAsync("game");
+			var resp = req != null ? await req.GetCrmConfigAsync("game") : new lannelia.CRMSystem.CrmConfigResponse();
 
 			if (resp.success)
 			{

@@ -371,7 +371,7 @@ namespace Game
 
 		protected override void ParseImpl(JToken jsonData)
 		{
-			if (jsonData != null)
+			if (jsonData is JArray)
 			{
 				// Expects the payload to be the array itself, not an object that wraps it.
 				LeaderboardEntries = jsonData.ToObject<List<PvpOpponentData>>();
@@ -618,9 +618,9 @@ namespace Game
 			var rootObject = jsonData as JObject;
 			if (rootObject != null)
 			{
-				// If "itemsPurchased" is missing, rawResultItems is null and ToObject throws.
+				// A missing "itemsPurchased" awards no items.
 				var rawResultItems = rootObject["itemsPurchased"] as JObject;
-				ItemsAwarded = rawResultItems.ToObject<Dictionary<string, int>>();
+				ItemsAwarded = rawResultItems?.ToObject<Dictionary<string, int>>() ?? new Dictionary<string, int>();
 				// Defaults to false when the server omits the flag.
 				ConsumeSlot = rootObject.SafeGetBool("consumeSlot", false);
 			}

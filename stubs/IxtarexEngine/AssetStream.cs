@@ -1,5 +1,5 @@
 // Stand-in for the engine's Ixtarex.Engine.AssetStream and TalrolinStream: read streams of the game's files (see GlfStream),
-// and mounting a folder of them.
+// and mounting a folder of them, or a zip pack (an installed asset), whose files are read from the folder it is extracted to.
 using System.IO;
 
 namespace Ixtarex.Engine
@@ -32,6 +32,15 @@ namespace Ixtarex.Engine
 			if (!Directory.Exists(dir)) return false;
 			GlfStream.AddZipPath(dir);
 			return true;
+		}
+
+		/// <summary>The folder that mounting the path reads: the folder itself, or a new folder holding the files of a zip pack.</summary>
+		internal static string MountedFolder(string path)
+		{
+			if (!File.Exists(path)) return path;
+			var dir = Directory.CreateTempSubdirectory("glf-zip-").FullName;
+			System.IO.Compression.ZipFile.ExtractToDirectory(path, dir);
+			return dir;
 		}
 	}
 

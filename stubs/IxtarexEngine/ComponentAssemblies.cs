@@ -84,18 +84,25 @@ namespace Ixtarex.Engine
 			return type == null ? null : Activator.CreateInstance(type, true);
 		}
 
+		/// <summary>Told of the next component made, once, before it is added to its object (a template sets its values).</summary>
+		[ThreadStatic] internal static Action<Component> Made;
+
 		/// <summary>
 		/// Makes a component owned by the game object (its constructor reads the owner). Headless, a type marked
 		/// KeepInHeadlessMode(false) is not made: null.
 		/// </summary>
 		internal static Component CreateInstance(GameObject owner, Type type, bool headless, object[] args)
 		{
+			var made = Made;
+			Made = null;
 			if (headless && (type.GetCustomAttributes(typeof(KeepInHeadlessModeAttribute), true).FirstOrDefault() as KeepInHeadlessModeAttribute)?.Keep == false)
 				return null;
 			Component.ConstructorOwnerStack.Value.Push(owner);
 			try
 			{
-				return (Component)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+				var component = (Component)Activator.CreateInstance(type, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
+				made?.Invoke(component);
+				return component;
 			}
 			catch (TargetInvocationException e) when (e.InnerException != null)
 			{

@@ -159,7 +159,7 @@ namespace Ixtarex.Engine
 			CreatePendingSystems();
 		}
 
-		/// <summary>One frame: queued callbacks, systems, then the world's update and render.</summary>
+		/// <summary>One frame, with the application's context current: queued callbacks, systems, the game definition's world, then the world's update and render.</summary>
 		public void Update()
 		{
 			var now = new Time((float)clock.Elapsed.TotalSeconds);
@@ -170,10 +170,12 @@ namespace Ixtarex.Engine
 		{
 			ApplicationDeltaTime = dt;
 			ApplicationTime += dt;
+			using var scope = Context.Scope();
 			Context.ExecuteItems();
 			RenderContext.ExecuteItems();
 			foreach (var s in systems.ToArray())
 				s.OnUpdate(dt.Seconds);
+			GetSystem<GameDefinitionSystem>()?.GameDefinitionWorld?.Update(dt);
 			world?.Update(dt);
 			world?.Render();
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the engine's Ixtarex.Engine.GlfStream: reads the game's files, named relative to the data path
-// (or to a mounted folder pushed with AddZipPath), and the save and cache folders.
+// (or to a mounted folder or zip pack pushed with AddZipPath), and the save and cache folders.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,7 @@ namespace Ixtarex.Engine
 
 		public static void InvalidateExistsCache(string path) { }
 
-		public static void AddZipPath(string path) => mounted.Add(path);
+		public static void AddZipPath(string path) => mounted.Add(AssetStream.MountedFolder(path));
 
 		public static void PopZip()
 		{

@@ -50,13 +50,15 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// args[0] is the game's root folder, the rest its launch arguments. Creates the application and
-		/// its systems, then runs update frames (at most 60 a second) until the game quits.
+		/// its systems, then runs update frames (at most 60 a second) until the game quits, with the
+		/// application's context current on this thread throughout.
 		/// </summary>
 		public static void Start(ModeType mode, string[] args, bool isEditor)
 		{
 			Mode = mode;
 			IsEditor = isEditor;
 			using (GameApplication application = new GameApplication(args[0], args.Skip(1).ToArray()))
+			using (application.Context.Scope())
 			{
 				application.Start();
 				Stopwatch frame = Stopwatch.StartNew();

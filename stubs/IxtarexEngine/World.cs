@@ -226,7 +226,7 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// One frame: this world's queued callbacks, then Update and PostUpdate of each active component
+		/// One frame, with this world's context current: its queued callbacks, then Update and PostUpdate of each active component
 		/// (while paused, only of those flagged UpdateOnPause).
 		/// </summary>
 		public void Update(float seconds) => Update(Time.FromSeconds(seconds));
@@ -236,6 +236,7 @@ namespace Ixtarex.Engine
 
 		public void Update(Time dt)
 		{
+			using var scope = Context.Scope();
 			DeltaTime = dt;
 			if (!IsPaused)
 				TotalTime += dt;

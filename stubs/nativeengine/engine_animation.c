@@ -35,6 +35,7 @@ NE_EXPORT void RunTimeBatcherComponent_ResetBindings_private(ne_batcher *b, int 
 }
 
 typedef struct {
+	void (*destroy)(void *self); /* NULL: SceneNodeComponent_Destruct frees the record plainly */
 	void *node;
 	int current_clip, interpolation, loop, bind_to_children, active;
 	float time, time_ms, time_scale, transition_length;

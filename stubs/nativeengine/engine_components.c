@@ -5,11 +5,19 @@
 
 NE_EXPORT void ne_free(void *p) { free(p); }
 
-/* A scene node component's node. */
-typedef struct { int kind; } ne_scene_node_component;
+/* A scene node component's node. Every record made for a SceneNodeComponent (its own or a subclass's Construct) starts
+   with its destroy function, or NULL when a plain free does; Destruct calls it. */
+typedef void (*ne_destroy_fn)(void *self);
+typedef struct { ne_destroy_fn destroy; } ne_scene_node_component;
 
 NE_EXPORT void *SceneNodeComponent_Construct(void) { return calloc(1, sizeof(ne_scene_node_component)); }
-NE_EXPORT void SceneNodeComponent_Destruct(void *self) { free(self); }
+
+NE_EXPORT void SceneNodeComponent_Destruct(void *self)
+{
+	ne_scene_node_component *c = self;
+	if (c && c->destroy) c->destroy(self);
+	else free(self);
+}
 
 /* The menu manager (the UI library's host). */
 typedef struct {
@@ -98,3 +106,92 @@ NE_EXPORT void DeviceEventDispatcherComponent_ShowEmailAlert_private(ne_device_e
 {
 	if (d->show_text_alert) d->show_text_alert("");
 }
+
+/* A planar shadow: the light direction, shadow colour, plane and flags are stored; the occluders (mesh records) are
+   kept in order. Nothing is drawn, so an update has nothing to project. */
+typedef struct { float x, y, z; } ne_shadow_vec3;
+typedef struct { float r, g, b, a; } ne_shadow_color;
+
+typedef struct {
+	ne_destroy_fn destroy;
+	ne_shadow_vec3 light_direction, plane_normal, plane_offset;
+	ne_shadow_color color;
+	int snap_to_game_object, use_spritifier;
+	void **occluders;
+	int occluder_count;
+} ne_planar_shadow;
+
+static void planar_shadow_destroy(void *self)
+{
+	ne_planar_shadow *p = self;
+	free(p->occluders);
+	free(p);
+}
+
+NE_EXPORT void *PlanarShadowComponent_Construct(void)
+{
+	ne_planar_shadow *p = calloc(1, sizeof(ne_planar_shadow));
+	p->destroy = planar_shadow_destroy;
+	p->plane_normal.y = 1;
+	return p;
+}
+
+NE_EXPORT void PlanarShadowComponent_SetLightDirection_private(ne_planar_shadow *p, const ne_shadow_vec3 *v) { p->light_direction = *v; }
+
+NE_EXPORT void PlanarShadowComponent_AddOccluder_private(ne_planar_shadow *p, void *mesh)
+{
+	p->occluders = realloc(p->occluders, (p->occluder_count + 1) * sizeof(void *));
+	p->occluders[p->occluder_count++] = mesh;
+}
+
+NE_EXPORT void PlanarShadowComponent_ClearOccluders_private(ne_planar_shadow *p) { p->occluder_count = 0; }
+NE_EXPORT void PlanarShadowComponent_Update_private(ne_planar_shadow *p) { }
+NE_EXPORT void PlanarShadowComponent_GetShadowColor(ne_planar_shadow *p, ne_shadow_color *r) { *r = p->color; }
+NE_EXPORT void PlanarShadowComponent_SetShadowColor(ne_planar_shadow *p, const ne_shadow_color *v) { p->color = *v; }
+NE_EXPORT void PlanarShadowComponent_GetPlaneNormal(ne_planar_shadow *p, ne_shadow_vec3 *r) { *r = p->plane_normal; }
+NE_EXPORT void PlanarShadowComponent_SetPlaneNormal(ne_planar_shadow *p, const ne_shadow_vec3 *v) { p->plane_normal = *v; }
+NE_EXPORT void PlanarShadowComponent_GetPlaneOffset(ne_planar_shadow *p, ne_shadow_vec3 *r) { *r = p->plane_offset; }
+NE_EXPORT void PlanarShadowComponent_SetPlaneOffset(ne_planar_shadow *p, const ne_shadow_vec3 *v) { p->plane_offset = *v; }
+NE_EXPORT char PlanarShadowComponent_GetSnapToGameObject(ne_planar_shadow *p) { return (char)p->snap_to_game_object; }
+NE_EXPORT void PlanarShadowComponent_SetSnapToGameObject(ne_planar_shadow *p, char v) { p->snap_to_game_object = v != 0; }
+NE_EXPORT char PlanarShadowComponent_GetUseSpritifier(ne_planar_shadow *p) { return (char)p->use_spritifier; }
+NE_EXPORT void PlanarShadowComponent_SetUseSpritifier(ne_planar_shadow *p, char v) { p->use_spritifier = v != 0; }
+
+/* A node binder: its node bindings are read from the model bound to the object's node; no model file is read here,
+   so it has none. */
+typedef struct { void *game_object; } ne_node_binder;
+
+NE_EXPORT void *NodeBinderComponent_Construct(void *game_object)
+{
+	ne_node_binder *b = calloc(1, sizeof(ne_node_binder));
+	b->game_object = game_object;
+	return b;
+}
+
+NE_EXPORT void NodeBinderComponent_Destruct(ne_node_binder *b) { free(b); }
+NE_EXPORT int NodeBinderComponent_GetNumberOfNodeBindings_private(ne_node_binder *b) { return 0; }
+NE_EXPORT const char *NodeBinderComponent_GetNodeBindingName_private(ne_node_binder *b, int i) { return NULL; }
+NE_EXPORT int NodeBinderComponent_GetNumberOfBindingData_private(ne_node_binder *b, int i) { return 0; }
+NE_EXPORT const char *NodeBinderComponent_GetBindingDataURL_private(ne_node_binder *b, int i, int j) { return NULL; }
+NE_EXPORT const char *NodeBinderComponent_GetBindingDataTag_private(ne_node_binder *b, int i, int j) { return NULL; }
+NE_EXPORT float NodeBinderComponent_GetBindingDataWeight_private(ne_node_binder *b, int i, int j) { return 0; }
+NE_EXPORT char NodeBinderComponent_GetBindingDataActive_private(ne_node_binder *b, int i, int j) { return 0; }
+
+/* The paths settings: where the engine keeps the settings files it exports (relative to the project's folder). */
+NE_EXPORT void PathsSettingsComponent_Destruct(void *self) { free(self); }
+NE_EXPORT const char *PathsSettingsComponent_GetGlueFilePath_private(void) { return "settings/glue.json"; }
+NE_EXPORT const char *PathsSettingsComponent_GetGlfMakeConfigFilePath_private(void) { return "settings/glf_make.json"; }
+NE_EXPORT const char *PathsSettingsComponent_GetGlitchConfigFilePath_private(void) { return "settings/glitch.json"; }
+NE_EXPORT const char *PathsSettingsComponent_GetEngineConfigFilePath_private(void) { return "engine.config"; }
+NE_EXPORT const char *PathsSettingsComponent_GetiOSAssetCatalogFilePath_private(void) { return "settings/AssetCatalogs.path"; }
+
+/* The texture policy: the process-wide count of mip levels skipped, and the custom selector kept for the texture
+   loader (no texture is loaded here, so it is not called). */
+typedef int (*ne_mipmap_selector)(const char *texture_name);
+static int skip_mipmap_levels;
+static ne_mipmap_selector custom_mipmap_selector;
+
+NE_EXPORT void TexturePolicySelector_Destruct(void *self) { free(self); }
+NE_EXPORT int TexturePolicySelector_GetSkipMipmapLevelCount(void) { return skip_mipmap_levels; }
+NE_EXPORT void TexturePolicySelector_SetSkipMipmapLevelCount(int count) { skip_mipmap_levels = count; }
+NE_EXPORT void TexturePolicySelector_SetCustomMipmapSelector(ne_mipmap_selector fn) { custom_mipmap_selector = fn; }

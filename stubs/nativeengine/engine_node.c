@@ -295,3 +295,53 @@ NE_EXPORT void GameObject_GetRelativeTransformation_private(ne_node *n, float *o
 /* No Collada materials are bound to stand-in nodes. */
 NE_EXPORT void *GameObject_GetColladaMaterial_private(ne_node *n, const char *name) { return NULL; }
 NE_EXPORT char GameObject_SetColladaMaterial_private(ne_node *n, const char *name, void *material) { return 0; }
+
+/* Sets each node's world transform from its matrix (laid out as GetRelativeTransformation gives it): the translation
+   is the last row, the scale the lengths of the axis rows, the rotation those rows made unit. */
+/* The square root by Newton's steps, falling from above (the library is not linked with the maths library). */
+static float root(float v)
+{
+	double x = v > 1 ? v : 1, y;
+	if (v <= 0) return 0;
+	for (int i = 0; i < 200; i++) {
+		y = 0.5 * (x + v / x);
+		if (y >= x) break;
+		x = y;
+	}
+	return (float)x;
+}
+
+static void set_world_matrix(ne_node *n, const float *m)
+{
+	ne_vec3 pos = { m[12], m[13], m[14] }, scale;
+	float r[3][3], *s = &scale.x;
+	for (int i = 0; i < 3; i++) {
+		s[i] = root(m[i * 4] * m[i * 4] + m[i * 4 + 1] * m[i * 4 + 1] + m[i * 4 + 2] * m[i * 4 + 2]);
+		for (int j = 0; j < 3; j++) r[i][j] = s[i] != 0 ? m[i * 4 + j] / s[i] : 0;
+	}
+	/* r's rows are the images of the axes: r[i][j] is the column-vector rotation's element (j, i). */
+	ne_quat q;
+	float t = r[0][0] + r[1][1] + r[2][2];
+	if (t > 0) {
+		float k = root(t + 1) * 2;
+		q.w = k / 4; q.x = (r[1][2] - r[2][1]) / k; q.y = (r[2][0] - r[0][2]) / k; q.z = (r[0][1] - r[1][0]) / k;
+	} else if (r[0][0] > r[1][1] && r[0][0] > r[2][2]) {
+		float k = root(1 + r[0][0] - r[1][1] - r[2][2]) * 2;
+		q.w = (r[1][2] - r[2][1]) / k; q.x = k / 4; q.y = (r[1][0] + r[0][1]) / k; q.z = (r[2][0] + r[0][2]) / k;
+	} else if (r[1][1] > r[2][2]) {
+		float k = root(1 + r[1][1] - r[0][0] - r[2][2]) * 2;
+		q.w = (r[2][0] - r[0][2]) / k; q.x = (r[1][0] + r[0][1]) / k; q.y = k / 4; q.z = (r[2][1] + r[1][2]) / k;
+	} else {
+		float k = root(1 + r[2][2] - r[0][0] - r[1][1]) * 2;
+		q.w = (r[0][1] - r[1][0]) / k; q.x = (r[2][0] + r[0][2]) / k; q.y = (r[2][1] + r[1][2]) / k; q.z = k / 4;
+	}
+	GameObject_SetWorldScale_private(n, &scale);
+	GameObject_SetWorldRotation_private(n, &q);
+	GameObject_SetWorldPosition_private(n, &pos);
+}
+
+NE_EXPORT void GameObject_SetTransforms(ne_node **nodes, const float *world_transforms, int count)
+{
+	for (int i = 0; i < count; i++)
+		if (nodes[i]) set_world_matrix(nodes[i], world_transforms + i * 16);
+}

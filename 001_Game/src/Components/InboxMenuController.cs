@@ -145,7 +145,7 @@ namespace Game.Components
                     data.Add(itemData);
                 }
             }
-            NotificationManager.Instance.Set(NotificationType.NewsUpdated, data);
+            NotificationManager.Instance?.Set(NotificationType.NewsUpdated, data);
         }
 
         void SetupMessageBubble()

@@ -93,6 +93,8 @@ namespace SwfInterface.MinifigCollectionMenuView
         {
             public global::SwfInterface.MinifigCollectionMenuView.CardClip Ready;
             public global::SwfInterface.MinifigCollectionMenuView.CardClip fillbar;
+            public global::SwfInterface.MinifigCollectionMenuView.CardClip fill;
+            public global::SwfInterface.MinifigCollectionMenuView.CardClip bg;
         }
 
         public class CardClip : SwfMovieClip

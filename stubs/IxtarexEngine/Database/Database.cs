@@ -2,7 +2,7 @@
 // A database is one text file, found as the game's other files are (GlfStream, under the data
 // path) at the name the callers give it (e.g. "Design/Meta.xlsx"). It holds its tables one after
 // another: a line "[TableName]", then a line of tab-separated field names, then one row a line
-// (blank lines are skipped). Cells: empty -> null, integer -> long, other number -> double,
+// (blank lines are skipped). Cells: empty (or missing at a row's end) -> "", integer -> long, other number -> double,
 // true/false -> bool, anything else -> string.
 using System;
 using System.Collections.Generic;
@@ -29,21 +29,21 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The database of that path, loaded once; a bare name also finds a loaded database by
+		/// The database of that path, loaded once for each file it resolves to; a bare name also finds a loaded database by
 		/// its file name without extension. Null when there is no such database.
 		/// </summary>
 		public static Database GetDatabase(string name)
 		{
 			lock (sDatabases)
 			{
-				if (sDatabases.TryGetValue(name, out Database db))
-					return db;
 				string path = GlfStream.Resolve(name);
 				if (path == null)
 					return sDatabases.Values.FirstOrDefault(d => Path.GetFileNameWithoutExtension(d.File) == name);
+				if (sDatabases.TryGetValue(path, out Database db))
+					return db;
 				db = new Database(name);
 				db.Load(path);
-				sDatabases[name] = db;
+				sDatabases[path] = db;
 				return db;
 			}
 		}
@@ -71,7 +71,7 @@ namespace Ixtarex.Engine
 				else
 				{
 					string[] cells = line.Split('\t');
-					rows.Add(fields.Select((f, i) => i < cells.Length ? ParseCell(cells[i]) : null).ToArray());
+					rows.Add(fields.Select((f, i) => ParseCell(i < cells.Length ? cells[i] : "")).ToArray());
 				}
 			}
 			Tables = tables;
@@ -80,8 +80,6 @@ namespace Ixtarex.Engine
 
 		private static object ParseCell(string text)
 		{
-			if (text.Length == 0)
-				return null;
 			if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l))
 				return l;
 			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))

@@ -1,7 +1,14 @@
 // Stand-in for the engine's Ixtarex.Templates.TObject: the template of an object (a game object or a component): its
 // declared type, its values and child objects. Reads and writes a plain JSON form:
 // {"Type": "GameObject", "Name": "...", "Base": "other.tx", "Values": {"Property": value}, "Children": [ ... ]}.
-// Building an object from it (ToObject, ApplyTo) sets its properties by reflection and makes its children.
+// Building an object from it (ToObject, ApplyTo) sets its properties by reflection and makes its children; a component's
+// values are set before it is added to its object, so before its OnCreate (the adding then enables it).
+// A value {"$ref": "path"} (or a list of them, for a List<> property) refers to another object of the tree, set once the
+// whole tree is made: the path is PathQuery's, read from the object that holds the value (the component's object):
+// "A/B" children by name, ".." the parent, "." itself, a leading "/" from the top of the tree. For a property of a
+// component type it gives that object's first component of the property's type; "path:Name" names the component
+// (its type name without "Component"). E.g. on a BattleArenaComponent: "BattleZones": [{"$ref": "Zone1"}], and on a
+// BattleZoneComponent: "PlayerContainer": {"$ref": "Players"}, "Camera": {"$ref": "../Cameras/Main:Camera"}.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -127,7 +134,7 @@ namespace Ixtarex.Templates
 
 		/// <summary>
 		/// Makes the object: a game object (under the context's current instance, if any) with its components
-		/// and children, or a component added to the context's current game object.
+		/// and children, or a component added to the context's current game object, its values set before its OnCreate.
 		/// </summary>
 		public object ToObject(Type type, TemplateContext context)
 		{
@@ -148,13 +155,9 @@ namespace Ixtarex.Templates
 				return ToPlainObject(componentType, context);
 			if (componentType == null || parent == null)
 				return null;
-			var component = parent.AddComponent(componentType);
-			if (component != null)
-			{
-				((ITemplatable)component).Template = this;
-				ApplyTo(component, context);
-			}
-			return component;
+			// Its values are set as soon as it is made, before the object adds and creates it.
+			ComponentAssemblies.Made = made => { ((ITemplatable)made).Template = this; ApplyTo(made, context); };
+			return parent.AddComponent(componentType);
 		}
 
 		/// <summary>An object of another kind: made with its type's constructor, its values set, its child templates made and handed to it.</summary>
@@ -177,16 +180,29 @@ namespace Ixtarex.Templates
 			return obj;
 		}
 
-		/// <summary>Sets the object's properties from the values, then makes the child objects of a game object.</summary>
+		/// <summary>
+		/// Sets the object's properties from the values, then makes the child objects of a game object.
+		/// References are set last, by the outermost call, once the whole tree is made.
+		/// </summary>
 		public void ApplyTo(object target, TemplateContext templateContext = null)
 		{
 			var converter = (target as ITemplatable)?.TemplateConverter ?? (templateContext?.Converters.Count > 0 ? templateContext.Converters[0] : null);
+			var references = templateContext?["References"] as List<Action>;
+			var outermost = references == null;
+			if (outermost)
+				references = new List<Action>();
+			var holder = target as GameObject ?? (target as Ixtarex.Engine.Component)?.GameObject;
 			foreach (var v in Values())
 			{
 				var p = target.GetType().GetProperty(v.Name.Name, BindingFlags.Instance | BindingFlags.Public);
 				if (p == null || !p.CanWrite || p.GetSetMethod() == null)
 					continue;
 				object value = v.Value;
+				if (holder != null && value is JToken reference && IsReference(reference))
+				{
+					references.Add(() => p.SetValue(target, Resolve(holder, reference, p.PropertyType)));
+					continue;
+				}
 				if (converter != null)
 					value = converter.Convert(value, p.PropertyType);
 				else if (value is JToken token)
@@ -198,6 +214,7 @@ namespace Ixtarex.Templates
 			if (target is GameObject go)
 			{
 				var context = templateContext ?? go.World.CreateTemplateContext();
+				context["References"] = references;
 				context.PushInstance(go);
 				try
 				{
@@ -211,6 +228,33 @@ namespace Ixtarex.Templates
 					context.PopInstance();
 				}
 			}
+			if (outermost)
+			{
+				if (templateContext != null)
+					templateContext["References"] = null;
+				references.ForEach(resolve => resolve());
+			}
+		}
+
+		/// <summary>A {"$ref": path} value, or a list of them.</summary>
+		static bool IsReference(JToken value)
+			=> value is JObject o ? o["$ref"] != null : value is JArray a && a.Count > 0 && a.All(IsReference);
+
+		/// <summary>The object at the path from the holder (PathQuery's form), or the component of that type on it, or the named one after ':'.</summary>
+		static object Resolve(GameObject holder, JToken value, Type type)
+		{
+			if (value is JArray items)
+			{
+				var list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (var item in items)
+					list.Add(Resolve(holder, item, type.GetGenericArguments()[0]));
+				return list;
+			}
+			var path = (string)value["$ref"];
+			if (path.Contains(':'))
+				return holder.FindComponent(path);
+			var found = holder.FindObject(path);
+			return type.IsInstanceOfType(found) ? found : found?.Components.FirstOrDefault(type.IsInstanceOfType);
 		}
 		#endregion
 	}
