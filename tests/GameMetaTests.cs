@@ -328,8 +328,8 @@ namespace Tests
 		public void DlcManagerInitializesOnALocalCatalogAndInstallsAPackThatTheEngineReads()
 		{
 			string catalog = Path.Combine(game.Root, "catalog");
-			Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleLore.txt']}}");
-			Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleLore.txt", "walls");
+			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleLore.txt']}}");
+			GameWorld.Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleLore.txt", "walls");
 			game.Profile();
 			game.Online();
 			var dlc = DLCManager.Instance;
@@ -339,14 +339,6 @@ namespace Tests
 			Assert.True(dlc.IsFileInstalled("Design/CastleLore.txt"));
 			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleLore.txt")))
 				Assert.Equal("walls", reader.ReadToEnd());
-		}
-
-		static void Pack(string path, string entry, string text)
-		{
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Create))
-			using (var writer = new StreamWriter(zip.CreateEntry(entry).Open()))
-				writer.Write(text);
 		}
 
 		// --- guilds and PvP, through the server stand-in ---

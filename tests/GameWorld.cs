@@ -49,8 +49,23 @@ namespace Tests
 			Write("Design/Minifigs/" + Knight + ".xlsx", "[Tags]\nTag\nhero\n");
 			Write("Design/Minifigs/" + Wizard + ".xlsx", "[Tags]\nTag\nmage\n");
 			Write("Design/Sets/" + Castle + ".xlsx", "[Tags]\nTag\nmedieval\n[Rewards]\nItem\tAmount\tWeight\tIsKeyItem\tPointsOfInterest\nSoftCurrency\t50\t1\tfalse\t0\n");
+			// The machine's DLC catalogue (README: GAME_ASSETS_DIR), where the pandora URL of this machine is read: the file map alone.
+			Pack(Path.Combine(Root, "dlc", "dlcfilemap"), "dlcFileMap.json", "{contents:{}}");
+			setenv("GAME_ASSETS_DIR", Path.Combine(Root, "dlc"), 1);
 			App = new GameApplication(Root);
 			App.Start();
+		}
+
+		[System.Runtime.InteropServices.DllImport("libc")]
+		static extern int setenv(string name, string value, int overwrite);
+
+		/// <summary>A zip pack holding one text file, as the DLC catalogue holds its packs.</summary>
+		public static void Pack(string path, string entry, string text)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			using (var zip = System.IO.Compression.ZipFile.Open(path, System.IO.Compression.ZipArchiveMode.Create))
+			using (var writer = new StreamWriter(zip.CreateEntry(entry).Open()))
+				writer.Write(text);
 		}
 
 		public void Dispose()

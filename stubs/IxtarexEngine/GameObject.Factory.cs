@@ -1,5 +1,6 @@
 // Stand-in for the engine's object factory of Ixtarex.Engine.GameObject (a part of the partial class that the engine holds):
-// objects made from template files or streams, read as in Ixtarex.Templates.TObject; and the object's transform relative
+// objects made from template files or streams, read as in Ixtarex.Templates.TObject (a top object made from a file logs its
+// components, as the game definition's are seen in a run of the start); and the object's transform relative
 // to an ancestor, as a matrix.
 using System.IO;
 using System.Threading;
@@ -18,8 +19,14 @@ namespace Ixtarex.Engine
 			return m;
 		}
 
+		/// <summary>An object made from a template file; a top object (no parent, such as the game definition) logs its components.</summary>
 		public static GameObject CreateFromFile(World world, string path, GameObject parent = null, string name = null, Vector3? position = null, Quaternion? rotation = null, CreateOptions options = CreateOptions.None)
-			=> Create(world, TObject.Load(path), parent: parent, name: name, position: position, rotation: rotation, options: options);
+		{
+			var created = Create(world, TObject.Load(path), parent: parent, name: name, position: position, rotation: rotation, options: options);
+			if (parent == null && created != null)
+				System.Console.WriteLine("[engine] " + path + " created: " + string.Join(", ", System.Linq.Enumerable.Select(created.Components, c => c.GetType().Name)));
+			return created;
+		}
 
 		public static GameObject CreateFromStream(World world, Stream stream, string sourceName, GameObject parent = null, string name = null, Vector3? position = null, Quaternion? rotation = null, CreateOptions options = CreateOptions.None)
 			=> Create(world, TObject.Read(new StreamReader(stream).ReadToEnd(), sourceName), parent: parent, name: name, position: position, rotation: rotation, options: options);
