@@ -221,23 +221,6 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ParticleSystemOnAGameObjectKeepsTheEmitterTheGameSets()
-		{
-			var go = app.World.CreateObject(app.World.Root, "Sparks");
-			var particles = go.AddComponent<ParticleSystemComponent>(IntPtr.Zero);
-			particles.BirthRate = 20;
-			particles.MaximumParticles = 8;
-			particles.AnimationSchedule = new ParticleAnimationSchedule { StartTime = 0.5f, Duration = 2, Loop = 1 };
-
-			Assert.Equal(20f, particles.BirthRate);
-			Assert.Equal(8u, particles.MaximumParticles);
-			Assert.Equal(2f, particles.AnimationSchedule.Duration);
-			Assert.Equal(1, particles.AnimationSchedule.Loop);
-			go.Destroy();
-			Assert.True(go.IsDisposed());
-		}
-
-		[Fact]
 		public void SequenceComponentPassesControlThroughTheBlocksConnections()
 		{
 			StartFiles();

@@ -188,8 +188,9 @@ namespace Ixtarex.Engine
 			return m;
 		}
 
+		/// <summary>The material of a file; the engine's own (Shaders/Engine/), which ship with the engine, not the game's data, come back blank.</summary>
 		public static Material FromFile(string fileName, string technique)
-			=> GlfStream.Exists(fileName) ? new Material(System.IO.Path.GetFileNameWithoutExtension(fileName)) { CurrentTechnique = technique ?? "", FileName = fileName } : null;
+			=> GlfStream.Exists(fileName) || (fileName ?? "").StartsWith("Shaders/Engine/") ? new Material(System.IO.Path.GetFileNameWithoutExtension(fileName)) { CurrentTechnique = technique ?? "", FileName = fileName } : null;
 
 		Dictionary<string, IMaterialParameter> Current
 		{
