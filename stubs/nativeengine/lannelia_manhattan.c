@@ -269,24 +269,6 @@ NE_EXPORT lm_installer *ManhattanSystem_GetPackageInstaller(lm_ref *r, void *del
 }
 
 /* package installer */
-static int copy_file(const char *from, const char *to)
-{
-	char buf[65536];
-	size_t n;
-	FILE *in = fopen(from, "rb"), *out = in ? fopen(to, "wb") : NULL;
-	if (out)
-		while ((n = fread(buf, 1, sizeof buf, in)) > 0) fwrite(buf, 1, n, out);
-	if (in) fclose(in);
-	return out ? fclose(out) : -1;
-}
-static void make_dirs(const char *dir)
-{
-	char *p = ne_strdup(dir);
-	for (char *c = p + 1; *c; c++)
-		if (*c == '/') { *c = 0; mkdir(p, 0755); *c = '/'; }
-	mkdir(p, 0755);
-	free(p);
-}
 NE_EXPORT void ManhattanPackageInstallerAdapter_Destruct(lm_installer *i) { release_all(i->v, i->n); free(i); }
 NE_EXPORT void ManhattanPackageInstallerAdapter_Cancel(lm_installer *i) { i->cancelled = 1; }
 NE_EXPORT uint8_t ManhattanPackageInstallerAdapter_GetIsComplete(lm_installer *i) { return i->complete; }
@@ -297,8 +279,8 @@ NE_EXPORT void ManhattanPackageInstallerAdapter_Install(lm_installer *i)
 	lm_sys *s = i->s;
 	if (i->complete || i->cancelled || i->cancels != s->cancels || s->paused || !s->initialized || !*s->inst_dir || !*s->temp_dir)
 		return;
-	make_dirs(s->temp_dir);
-	make_dirs(s->inst_dir);
+	ne_make_dirs(s->temp_dir);
+	ne_make_dirs(s->inst_dir);
 	for (int k = 0; k < i->n; k++) {
 		lm_entry *e = i->v[k];
 		char *tmp, *dst;
@@ -307,7 +289,7 @@ NE_EXPORT void ManhattanPackageInstallerAdapter_Install(lm_installer *i)
 			continue;
 		tmp = join(s->temp_dir, e->file); dst = join(s->inst_dir, e->file);
 		e->active = 1;
-		failed = copy_file(e->path, tmp) || rename(tmp, dst);
+		failed = ne_copy_file(e->path, tmp) || rename(tmp, dst);
 		e->active = 0;
 		if (!failed) { e->installed = 1; set_str(&e->ipath, dst); }
 		free(tmp); free(dst);

@@ -628,24 +628,6 @@ NE_EXPORT int InstallationFinishedEventData_private_GetCancellationReason(mh_eve
 
 static mh_event *event(mh_inst *i, int state) { mh_event *e = malloc(sizeof *e); e->i = i; e->state = state; return e; }
 static mh_ctx *ctx(mh_inst *i, int code, uint64_t dl, uint64_t pp) { mh_ctx *c = malloc(sizeof *c); c->i = i; c->e = i->v[i->pos]; c->code = code; c->dl = dl; c->pp = pp; return c; }
-static int copy_file(const char *from, const char *to)
-{
-	char buf[65536];
-	size_t n;
-	FILE *in = fopen(from, "rb"), *out = in ? fopen(to, "wb") : NULL;
-	if (out)
-		while ((n = fread(buf, 1, sizeof buf, in)) > 0) fwrite(buf, 1, n, out);
-	if (in) fclose(in);
-	return out ? fclose(out) : -1;
-}
-static void make_dirs(const char *dir)
-{
-	char *p = ne_strdup(dir);
-	for (char *s = p + 1; *s; s++)
-		if (*s == '/') { *s = 0; mkdir(p, 0755); *s = '/'; }
-	mkdir(p, 0755);
-	free(p);
-}
 /* the strategy's answer to an error: fail, cancel, or (retry, or no answer) ask again on a later Update */
 static void on_error(mh_inst *i, int code)
 {
@@ -664,9 +646,9 @@ static void download(mh_inst *i)
 		cancel(i, 1);
 	if (i->decision == D_GO) {
 		s->dstart(s->weak, ctx(i, 0, 0, 0));
-		make_dirs(i->m->temp_dir);
+		ne_make_dirs(i->m->temp_dir);
 		i->decision = D_NONE;
-		if (copy_file(e->path, tmp)) {
+		if (ne_copy_file(e->path, tmp)) {
 			s->derr(s->weak, ctx(i, 23, 0, 0));   /* ErrorAssetNotFoundOnServer */
 			on_error(i, 23);
 		} else {
@@ -674,7 +656,7 @@ static void download(mh_inst *i)
 			if (i->decision == D_CANCEL)
 				cancel(i, 1);
 			else if (i->decision == D_GO) {
-				make_dirs(i->m->inst_dir);
+				ne_make_dirs(i->m->inst_dir);
 				i->decision = D_NONE;
 				if (rename(tmp, dst)) {
 					s->pperr(s->weak, ctx(i, 25, e->size, 0));   /* ErrorInstallingAsset */

@@ -7,4 +7,6 @@
 #include <stdint.h>
 #define NE_EXPORT __attribute__((visibility("default")))
 char *ne_strdup(const char *s);
+int ne_copy_file(const char *from, const char *to);
+void ne_make_dirs(const char *dir);
 #endif

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Game;
+using Game.Components.UI;
+using Game.Components.UI.Data;
+using Game.Components.Profile;
+using Ixtarex.Engine;
+using Xunit;
+using Ixtarex.Engine.UI.Flash.Display;
+using SwfInterface.Settings;
+using SwfInterface.AgeGatePopup;
+
+namespace Tests
+{
+	/// <summary>The menu states, entered as the game enters them, on the UI globals and the menu scene's objects.</summary>
+	[Collection("GameApplication")]
+	public class GameMenuTests : IDisposable
+	{
+		readonly GameWorld game = new GameWorld();
+		public void Dispose() => game.Dispose();
+
+		const string Room = "Templates/Rooms/Room.tx", SetRoom = "Templates/Rooms/SetRoom.tx", ProfileRoom = "Templates/Rooms/ProfileRoom.tx", Battle = "Battles/b1.tx", SelectionRoom = "Templates/Rooms/SelectionRoom.tx";
+
+		/// <summary>The meta world, then the UI globals and the menu scene's objects as the scene holds them, with small room templates.</summary>
+		void UI()
+		{
+			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet + "[LevelGatedContent]\nContentId\tLevelReq\nInbox\t1\nBrick Finder\t1\n");
+			game.Write(Room, "{\"Type\":\"GameObject\"}");
+			game.Write("Templates/Rooms/MinifigDetailsRoomContents.tx", "{\"Type\":\"GameObject\",\"Children\":[{\"Type\":\"GameObject\",\"Name\":\"MinifigNode\"}]}");
+			game.Write(SetRoom, "{\"Type\":\"GameObject\",\"Children\":[{\"Type\":\"GameObject\",\"Name\":\"Camera\",\"Children\":[{\"Type\":\"CameraComponent\"}]}]}");
+			game.Write(ProfileRoom, "{\"Type\":\"GameObject\",\"Children\":[{\"Type\":\"GameObject\",\"Name\":\"PlayerProfileCamera\",\"Children\":[{\"Type\":\"CameraComponent\"}]}]}");
+			// The scene's audio object, there before the sound manager starts and looks it up.
+			game.World.CreateObject(game.World.WorldComponents, "Audio").AddComponent<Ixtarex.VSS.AudioGlobalActorComponent>();
+			game.Profile().PlayerProfileRoomTemplate = ProfileRoom;
+			game.Global<LegoSetManagerComponent>().SetDetailsRoomTemplate = SetRoom;
+			game.Global<LegoSWFComponent>();
+			game.Global<GameSoundManager>();
+			game.Global<DLCManager>();
+			game.Global<GameTasksUpdater>();
+			game.Global<InputManagerComponent>();
+			game.Global<Game.Components.StoreManagerComponent>();
+			var scene = game.World.CreateObject(game.World.Root, "Menus");
+			scene.AddComponent<CampaignManagerComponent>();
+			scene.AddComponent<ResourceDatabase>();
+			var rooms = scene.AddComponent<MultiPurposeRoomController>();
+			rooms.GenericRoomTemplate = rooms.MinifigRoomTemplate = Room;
+			game.World.CreateObject(game.World.CreateObject(game.World.Root, "Cameras"), "MinifigDetailsCamera").AddComponent<CameraComponent>();
+			var ui = game.World.CreateObject(game.World.Root, "UI Controllers");
+			ui.AddComponent<FreemiumBarControllerComponent>();
+			ui.AddComponent<BottomBarControllerComponent>();
+			game.Frames(2);
+		}
+
+		/// <summary>The team selection as the campaign map's battle confirm builds it, on a campaign of one battle.</summary>
+		GSTeamSelection TeamSelection()
+		{
+			game.Write(Battle, "{Type:'GameObject',Name:'b1',Children:[{Type:'BattleDefinition',Values:{BattleName:'b1',EnergyCost:1}},{Type:'BattleRestrictions'}]}");
+			game.Write("Campaigns/Test.tx", "{Type:'GameObject',Name:'CAMPAIGNS.TEST',Children:[{Type:'Campaign',Values:{Chapters:[{BattleDefTemplates:['" + Battle + "']}]}}]}");
+			game.Write(SelectionRoom, "{Type:'GameObject',Children:[{Type:'GameObject',Name:'SelectionScreenBackground',Children:[{Type:'GameObject',Name:'MinifigPositions',Children:[" +
+				"{Type:'GameObject',Name:'Minifig1'},{Type:'GameObject',Name:'Guest'}]},{Type:'GameObject',Name:'SetPosition'}]},{Type:'GameObject',Name:'Minifig Selection Camera',Children:[{Type:'CameraComponent'}]}]}");
+			foreach (var vfx in new[] { "mf_aura_inactive", "mf_aura_active", "mf_aura_locked", "ally_mf_aura_inactive", "ally_mf_aura_active", "ally_mf_aura_locked", "set_aura_locked" })
+				game.Write("Templates/VFX/ui/vfx_loadout_" + vfx + ".tx", "{Type:'GameObject'}");
+			var campaigns = CampaignManagerComponent.Instance;
+			campaigns.SelectionRoomTemplate = SelectionRoom;
+			MultiPurposeRoomController.Instance.TeamSelectionRoomTemplate = Room;
+			var campaign = Common.TemplateUtils.CreateObject(campaigns.GameObject, "Campaigns/Test.tx").GetComponent<Campaign>();
+			campaigns.Campaigns.Add(campaign);
+			ActionPhaseDataManager.Instance.SetCurrentCampaignBattle(Battle, 0, campaign);
+			var battle = new BattleData(campaigns.GameObject, Battle, campaign.Chapters[0], 0, true);
+			return new GSTeamSelection(campaigns.GetMinifigSelectionData(battle), battle);
+		}
+
+		/// <summary>The view of the top menu, on the layer it names.</summary>
+		static UserInterface.MenuView TopView()
+		{
+			var view = (UserInterface.MenuView)UIMenuManager.Instance.TopMenu.View;
+			Assert.Same(UIRootNode.Instance.GetLayer(view.Layer), view.Parent);
+			return view;
+		}
+
+		/// <summary>A tap as the touch manager makes it: a touch begun and ended on the button's hit zone.</summary>
+		static void Tap(DisplayObjectContainer button)
+		{
+			var hit = (InteractiveObject)button.GetChildByName("mc_hitzone");
+			hit.DispatchBeginTouch(new TouchEventArgs(TouchEventArgs.TouchType.BEGIN));
+			hit.DispatchTouchEnd(new TouchEventArgs(TouchEventArgs.TouchType.END));
+		}
+
+		/// <summary>A frame that runs the presses' cancel a state change posts, then frames past the buttons' spam interval (real time).</summary>
+		void Settle()
+		{
+			game.Frames(1);
+			System.Threading.Thread.Sleep(SwfInterface.SwfButtonSimple.kSpamIntervalMS + 50);
+			game.Frames(2);
+		}
+
+		[Fact]
+		public void EachMenuStateReachesItsScreenWithItsViewOnItsLayer()
+		{
+			UI();
+			var log = new StringWriter();
+			var stderr = Console.Error;
+			Console.SetError(log);
+			try
+			{
+				// The first scene's loading tasks (as the intro controller starts them, on the states object's transition holder, the
+				// loading screen and the screen blur) push the age gate for a profile with no age; an age typed and accepted closes it.
+				GameStateManager.Component.GameObject.AddComponent<GSTransitionComponent>();
+				game.Global<LoadingScreenControllerComponent>();
+				game.Write("PostProcess/ScreenBlur.bdae", "");
+				game.Write("PostProcess/PassThrough.bdae", "");
+				game.Global<ScreenBlurPostProcessComponent>();
+				using (game.App.Context.Scope())
+					GameStateManager.Instance.SetCurrentState(GSTransition.Create(GameStateManager.Component.GameObject, new GSIntroScene()));
+				// The main menu level's main camera: the default camera, whose ease-in the town square starts (it reads the current state's camera director).
+				game.Write("Templates/Main Camera.tx", "{Type:'GameObject',Name:'Main Camera',Children:[{Type:'GameObject',Name:'Camera Holder',Children:[{Type:'CameraComponent'},{Type:'CameraEaseInComponent'}]}]}");
+				Common.TemplateUtils.CreateObject(game.World.Root.GetChildByName("Cameras"), "Templates/Main Camera.tx");
+				for (int i = 0; i < 200 && !(UIPopupManager.Instance.TopPopup?.View is SwfAgeGatePopupView); i++)
+					game.Frames(1);
+				var gate = (SwfAgeGatePopupView)UIPopupManager.Instance.TopPopup.View;
+				Assert.Same(UIRootNode.Instance.GetLayer(gate.Layer), gate.Parent);
+				gate.AgeTF.SetText("30");
+				Settle();
+				Tap(gate.Btn);
+				Assert.Equal(30, PlayerProfile.Instance.ProfileFieldsData.GetPlayerAge());
+				// The popup is closed and the loading goes on (the DLC catalogue, the town square's pack and level) to the town square's screen.
+				Assert.Equal(0, UIPopupManager.Instance.ActivePopupCount);
+				for (int i = 0; i < 200 && GameStateManager.Instance.CurrentGameState is GSTransition; i++)
+					game.Frames(1);
+				Assert.Equal(TRACKING_SCREEN.TRACKING_SCREEN_PIPTOWN, GameStateManager.Instance.CurrentGameState.GetTrackingScreen());
+				Assert.True(BottomBarController.Instance.Visible);
+
+				var states = new GameState[] {
+					new GSSettings(), new GSCredits(), new GSCampaignSelection(), new GSMinifigCollection(), new GSStore(), new GSInbox(),
+					new GSActivities(), new GSResourceFinder(GameWorld.Knight), new GSSetDetailsMode(GameWorld.Castle, false),
+					new GSPlayerProfile(PlayerProfileController.ProfileVisibility.Personal),
+					new GSMinifigDetails(GameWorld.Knight, new List<CollectionMinifigUIData> { new CollectionMinifigUIData(GameWorld.Knight) }),
+					TeamSelection() };
+				foreach (var state in states)
+				{
+					Assert.Same(state, GameStateManager.Instance.SetCurrentState(state));
+					game.Frames(1);
+					Assert.Equal(UserInterface.UILayer.Menu, TopView().Layer);
+				}
+				GameStateManager.Instance.ClearStates();
+			}
+			finally { Console.SetError(stderr); }
+			// The blank art logs missing clips and images; no exception is logged.
+			Assert.DoesNotContain("Exception:", log.ToString());
+		}
+
+		[Fact]
+		public void SettingsCreditsButtonGoesToCreditsAndTheBackModuleReturns()
+		{
+			UI();
+			var settings = GameStateManager.Instance.SetCurrentState(new GSSettings());
+			Settle();
+
+			Tap(((SwfSettingsMenuView)settings.SettingsMenu.View).GLConnect.CreditsBtn);
+			Assert.IsType<GSCredits>(GameStateManager.Instance.CurrentGameState);
+			Assert.IsType<SwfInterface.Credits.SwfCreditsMenuView>(TopView());
+			Settle();
+
+			Tap(FreemiumBarController.Instance.BackBtn);
+			Assert.Same(settings, GameStateManager.Instance.CurrentGameState);
+			Assert.Same(settings.SettingsMenu.View, TopView());
+			GameStateManager.Instance.ClearStates();
+		}
+	}
+}
