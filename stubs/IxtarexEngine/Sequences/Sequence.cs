@@ -2,6 +2,7 @@
 // and the loader reading a sequence file. File form (XML):
 //   <Sequence>
 //     <Block id="1" type="Full.Type.Name"> <Property name="Path" value=":Light"/> </Block> ...
+//     (a property names a property of the block, or a SequenceProperty field, whose immediate value it sets)
 //     <Link from="1.out" to="2.in"/> ...
 //   </Sequence>
 using System;
@@ -208,9 +209,14 @@ namespace Ixtarex.Sequences
 				block.Id = (string)e.Attribute("id");
 				foreach (var p in e.Elements("Property"))
 				{
-					var prop = type.GetProperty((string)p.Attribute("name"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-						?? throw new SequenceException(block, "Unknown property " + (string)p.Attribute("name"));
-					prop.SetValue(block, ConvertValue((string)p.Attribute("value"), prop.PropertyType));
+					var prop = type.GetProperty((string)p.Attribute("name"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					// A block's SequenceProperty (a field of its name) takes the value as its immediate value.
+					var held = prop == null ? type.GetField((string)p.Attribute("name"))?.GetValue(block) as SequenceProperty : null;
+					if (held != null)
+						prop = held.GetType().GetProperty("ImmediateValue", BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly);
+					if (prop == null)
+						throw new SequenceException(block, "Unknown property " + (string)p.Attribute("name"));
+					prop.SetValue(held ?? (object)block, ConvertValue((string)p.Attribute("value"), prop.PropertyType));
 				}
 				block.Init();
 				blocks.Add(block.Id, block);

@@ -3,7 +3,8 @@
 // code gives it, and a clip's children are created from the public DisplayObject fields that its
 // class declares, each named after its field. A clip whose class declares no such field but keeps a
 // text field in a property that it sets (a text clip, which takes the field from its art) holds the
-// one blank Textfield of its art, named "tf".
+// one blank Textfield of its art, named "tf"; a generated view clip (007's SwfInterface namespaces)
+// that declares neither holds its art as one blank Shape.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -145,9 +146,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 						p => typeof(Text.Textfield).IsAssignableFrom(p.PropertyType) && p.SetMethod != null))
 					{
 						AddChild(new Text.Textfield { Name = "tf" });
-						break;
+						childFields = true;
 					}
 				}
+				if (!childFields && (type.Namespace ?? "").StartsWith("SwfInterface"))
+					AddChild(new Shape());
 			}
 			finally
 			{

@@ -1,0 +1,137 @@
+// A whole battle of 001_Game as the game runs it: a tutorial step's StartTutorialBattleAction launches it, the
+// GSTransition runs GSActionPhase's load tasks over frames, ActionPhaseManager.Init spawns both teams on the arena,
+// the first turn begins and the player's pick is worked out by the ability's sequence. No scene is written: the
+// battle, its arena, the figures and the ability come from templates, tables and a sequence that the test writes; the
+// world globals a scene holds are added as the scene adds them.
+using System;
+using System.IO;
+using System.Linq;
+using Game;
+using Common;
+using Game.Components.UI;
+using Ixtarex.Engine;
+using Xunit;
+
+namespace Tests
+{
+	[Collection("GameApplication")]
+	public class GameBattleTests : IDisposable
+	{
+		readonly GameWorld game = new GameWorld();
+
+		public void Dispose() => game.Dispose();
+
+		const string Battle = "Battles/gbt_battle.tx";
+
+		// Two teams of one figure: the knight for the player, with one ability (a strike whose sequence deals damage when
+		// the ability is used), and the wizard for the enemy, too weak to survive it.
+		void WriteBattle()
+		{
+			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet.Replace("StartingRank\n" + GameWorld.Knight + "\tKnight\t1\n" + GameWorld.Wizard + "\tWizard\t2\n",
+				"StartingRank\tTemplate\n" + GameWorld.Knight + "\tKnight\t1\tFigs/knight.tx\n" + GameWorld.Wizard + "\tWizard\t2\tFigs/wizard.tx\n")
+				+ "[AbilityCostTiers]\nTable\nStrikeCost\n[StrikeCost]\nRank\tItem\tAmount\n1\tSoftCurrency\t0\n");
+			string Stats(int hp, int attack, int speed) => "[Attributes]\nAttributeId\tInitialValue\tLevelDeltaRank1\tLevelDeltaRank2\n" + string.Concat(
+				Enum.GetNames(typeof(MinifigAttributeId)).Skip(1).Select(id => id + "\t" + (id == "MaxHP" ? hp : id == "Attack" ? attack : id == "Speed" ? speed : id == "Accuracy" ? 100 : 0) + "\t0\t0\n"));
+			game.Write("Design/Minifigs/" + GameWorld.Knight + ".xlsx", "[Tags]\nTag\nhero\n" + Stats(100, 100, 200)
+				+ "[Abilities]\nAbility\tType\tCostTable\nStrike\tBasic\tStrikeCost\n[Strike]\nUnlockLevel\tCooldown\tInitialCooldown\n1\t0\t0\n");
+			game.Write("Design/Minifigs/" + GameWorld.Wizard + ".xlsx", "[Tags]\nTag\nmage\n" + Stats(10, 1, 100));
+			foreach (var (fig, abilities) in new[] { ("knight", "'Abilities/strike.tx'"), ("wizard", "") })
+				game.Write("Figs/" + fig + ".tx", "{Type:'GameObject',Name:'" + fig + "',Children:[{Type:'RuntimeAnimationBinderComponent'},{Type:'MinifigAbilitiesComponent',Values:{AbilityTemplates:[" + abilities + "]}},{Type:'GameObject',Name:'root',Children:[{Type:'GameObject',Name:'cog'}]}]}");
+			game.Write("Abilities/strike.tx", @"{Type:'GameObject',Name:'Strike',Children:[
+				{Type:'AbilityScriptComponent'},
+				{Type:'AbilityComponent',Values:{AbilityId:'Strike',AbilityScript:{'$ref':'.'}}},
+				{Type:'SequenceComponent',Values:{SequencePath:'Abilities/strike.seq'}}]}");
+			game.Write("Abilities/strike.seq", @"<Sequence>
+				<Block id='1' type='Ixtarex.Sequences.ComponentBlock'><Property name='ComponentType' value='Game.AbilityScriptComponent'/></Block>
+				<Block id='2' type='Game.ApplyEffectBlock'><Property name='Effect' value='Damage'/><Property name='Value' value='100'/></Block>
+				<Link from='1.OnAbilityUsed' to='2.In'/><Link from='1.Target' to='2.Minifig'/></Sequence>");
+			game.Write("Arena/gbt_arena.tx", @"{Type:'GameObject',Name:'Arena',Children:[
+				{Type:'BattleArenaComponent',Values:{Ambiance:{StateLabel:'state_environments',StateValue:'forest'},BattleZones:[{'$ref':'Zone'}]}},
+				{Type:'GameObject',Name:'Zone',Children:[
+					{Type:'BattleZoneComponent',Values:{PlayerContainer:{'$ref':'Players'},EnemyContainer:{'$ref':'Enemies'},DefaultPosition:{'$ref':'Camera'}}},
+					{Type:'GameObject',Name:'Players',Children:[{Type:'GameObject',Name:'Leader'},{Type:'GameObject',Name:'Node1'}]},
+					{Type:'GameObject',Name:'Enemies',Children:[{Type:'GameObject',Name:'Leader'},{Type:'GameObject',Name:'Node1'}]},
+					{Type:'GameObject',Name:'Camera'}]}]}");
+			game.Write(Battle, @"{Type:'GameObject',Name:'Battle',Children:[
+				{Type:'BattleDefinition',Values:{BattleName:'gbt',BattleFieldTemplatePath:'Arena/gbt_arena.tx'}},
+				{Type:'BattleRewards',Values:{Rewards:[{Key:'SoftCurrency',MinimumAmount:40,MaximumAmount:40,DropChance:100}]}},
+				{Type:'GameObject',Name:'Waves',Children:[{Type:'EnemyWave',Values:{Name:'Wave1',EnemyMinifiginfos:[{StoreId:'" + GameWorld.Wizard + @"'}]}}]}]}");
+			game.Write("Tutorials/gbt_start.tx", @"{Type:'GameObject',Name:'Start',Children:[
+				{Type:'StartTutorialBattleAction',Values:{battleType:'Campaign',BattleTemplate:'" + Battle + @"',EnergyCost:1,MinifigInformation:[{StoreId:'" + GameWorld.Knight + @"'}]}}]}");
+		}
+
+		// The globals and the action phase's scene objects, then the tutorial step's action that launches the battle.
+		ActionPhaseManager Launch()
+		{
+			WriteBattle();
+			game.Global<LegoSWFComponent>();
+			// The scene's audio: the global actor, the ambiance, the battle's music.
+			game.World.CreateObject(game.World.WorldComponents, "Audio").AddComponent<Ixtarex.VSS.AudioGlobalActorComponent>();
+			game.Global<Game.Components.Audio.GameAmbianceControllerComponent>();
+			var music = game.World.CreateObject(game.World.Root, "BackgroundMusic");
+			music.AddComponent<Ixtarex.VSS.AudioActorComponent>();
+			music.AddComponent<ActionPhaseAudioController>();
+			// A player past the age gate who has seen the intro video.
+			var profile = game.Profile("{Energy:10}");
+			profile.ProfileFieldsData.SetPlayerAge(30);
+			profile.FlaggedEventsData.CompleteEvent(FlaggedEventsType.IntroVideo);
+			game.World.CreateObject(game.World.CreateObject(game.World.CreateObject(game.World.Root, "Cameras"), "Main Camera"), "Camera Holder").AddComponent<CameraComponent>();
+			game.Global<LoadingScreenControllerComponent>();
+			game.Global<GameSoundManager>();
+			game.Global<DLCManager>();
+			game.Global<InputManagerComponent>();
+			GameStateManager.Component.GameObject.AddComponent<GSTransitionComponent>();
+			var phase = game.World.CreateObject(game.World.Root, "ActionPhase");
+			phase.AddComponent<ActionPhaseDataManager>();
+			phase.AddComponent<DodgeSettingsComponent>();
+			phase.AddComponent<CriticalHitSettingsComponent>();
+			var manager = phase.AddComponent<ActionPhaseManager>();
+			manager.BattleContainer = phase;
+			phase.AddComponent<APCombatHudControllerComponent>();
+			var action = TemplateUtils.CreateObject(game.World.Root, "Tutorials/gbt_start.tx").GetComponent<StartTutorialBattleAction>();
+			action.StartAction();
+			return manager;
+		}
+
+		// Frames until the condition holds; the loading screen stays up at least 2.5 s of real time.
+		void FramesUntil(Func<bool> done)
+		{
+			for (var clock = System.Diagnostics.Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < 10 && !done(); System.Threading.Thread.Sleep(1))
+				game.Frames(1);
+		}
+
+		// The furthest the battle reaches: the player's strike is worked out (its sequence's damage on the wizard), then its
+		// animation waits for the knight's entrance clip to end, which the animator stand-in (no clips) never ends.
+		[Fact]
+		public void BattleRunsFromTheTutorialActionToThePlayersFirstStrike()
+		{
+			var manager = Launch();
+			FramesUntil(() => manager.CurrentTurn != null);
+			Assert.Equal("GSActionPhase", GameStateManager.Instance.CurrentGameState.GetType().Name);
+			Assert.Equal(ActionPhaseManager.ActionPhaseState.Ticking, manager.State);
+			var knight = manager.Attacker;
+			var wizard = manager.EnemyControllers.Single();
+			Assert.Equal(GameWorld.Knight, knight.StoreId);
+			Assert.Equal(GameWorld.Wizard, wizard.StoreId);
+			// The player's pick, as the ability button's tap makes it.
+			manager.UseAbility(knight, knight.AbilitiesComponent.Abilities.Single());
+			Assert.Equal(ActionPhaseManager.ActionPhaseState.AnimatingAbility, manager.State);
+			Assert.True(manager.Context.LastTurnReport.Effects[wizard].Damage >= wizard.HP);
+		}
+
+		[Fact]
+		public void BattleWithAnEmptyTeamIsRefusedByInit()
+		{
+			var manager = Launch();
+			game.Frames(1);
+			ActionPhaseDataManager.Instance.SetCurrentTutorialBattle(new System.Collections.Generic.List<MinifigData>(), Battle);
+			var log = new StringWriter();
+			var stderr = Console.Error;
+			Console.SetError(log);
+			try { manager.Init(); }
+			finally { Console.SetError(stderr); }
+			Assert.Contains("Cannot start the action phase with no Minifigs assigned", log.ToString());
+			Assert.Empty(manager.PlayerControllers);
+		}
+	}
+}
