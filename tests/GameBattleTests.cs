@@ -101,7 +101,8 @@ namespace Tests
 		}
 
 		// The furthest the battle reaches: the player's strike is worked out (its sequence's damage on the wizard), then its
-		// animation waits for the knight's entrance clip to end, which the animator stand-in (no clips) never ends.
+		// animation waits for the knight's entrance clip to end: the figures bind no clips (a bound clip's end is not yet
+		// told to the managed animator), and an unknown clip's at-once end comes before the figure's controller listens.
 		[Fact]
 		public void BattleRunsFromTheTutorialActionToThePlayersFirstStrike()
 		{
