@@ -1,6 +1,7 @@
 // A whole battle of 001_Game as the game runs it: a tutorial step's StartTutorialBattleAction launches it, the
 // GSTransition runs GSActionPhase's load tasks over frames, ActionPhaseManager.Init spawns both teams on the arena,
-// the first turn begins and the player's pick is worked out by the ability's sequence. No scene is written: the
+// the player's pick is worked out by the ability's sequence and animated by the clips the animator stand-in plays, the
+// enemy dies, the end of the player's next turn declares the victory, and the victory cutscene gives the battle's reward. No scene is written: the
 // battle, its arena, the figures and the ability come from templates, tables and a sequence that the test writes; the
 // world globals a scene holds are added as the scene adds them.
 using System;
@@ -35,11 +36,17 @@ namespace Tests
 			game.Write("Design/Minifigs/" + GameWorld.Knight + ".xlsx", "[Tags]\nTag\nhero\n" + Stats(100, 100, 200)
 				+ "[Abilities]\nAbility\tType\tCostTable\nStrike\tBasic\tStrikeCost\n[Strike]\nUnlockLevel\tCooldown\tInitialCooldown\n1\t0\t0\n");
 			game.Write("Design/Minifigs/" + GameWorld.Wizard + ".xlsx", "[Tags]\nTag\nmage\n" + Stats(10, 1, 100));
+			// The clips the battle plays (blank animation files: the animator stand-in gives each a plain length).
+			var clips = new[] { "battle_enter", "battle_idle_player", "battle_idle_enemy", "battle_attack", "battle_hit", "battle_die", "battle_victory" };
+			foreach (var clip in clips)
+				game.Write("Anims/" + clip + ".bdae", "");
+			var files = string.Join(",", clips.Select(c => "'Anims/" + c + ".bdae'"));
 			foreach (var (fig, abilities) in new[] { ("knight", "'Abilities/strike.tx'"), ("wizard", "") })
-				game.Write("Figs/" + fig + ".tx", "{Type:'GameObject',Name:'" + fig + "',Children:[{Type:'RuntimeAnimationBinderComponent'},{Type:'MinifigAbilitiesComponent',Values:{AbilityTemplates:[" + abilities + "]}},{Type:'GameObject',Name:'root',Children:[{Type:'GameObject',Name:'cog'}]}]}");
+				game.Write("Figs/" + fig + ".tx", "{Type:'GameObject',Name:'" + fig + "',Children:[{Type:'RuntimeAnimationBinderComponent',Values:{Filenames:[" + files + "]}},{Type:'MinifigAbilitiesComponent',Values:{AbilityTemplates:[" + abilities + "]}},{Type:'GameObject',Name:'root',Children:[{Type:'GameObject',Name:'cog'}]}]}");
 			game.Write("Abilities/strike.tx", @"{Type:'GameObject',Name:'Strike',Children:[
 				{Type:'AbilityScriptComponent'},
-				{Type:'AbilityComponent',Values:{AbilityId:'Strike',AbilityScript:{'$ref':'.'}}},
+				{Type:'StationaryAbilityController',Values:{MainAnimationName:'battle_attack'}},
+				{Type:'AbilityComponent',Values:{AbilityId:'Strike',AbilityScript:{'$ref':'.'},Controller:{'$ref':'.'}}},
 				{Type:'SequenceComponent',Values:{SequencePath:'Abilities/strike.seq'}}]}");
 			game.Write("Abilities/strike.seq", @"<Sequence>
 				<Block id='1' type='Ixtarex.Sequences.ComponentBlock'><Property name='ComponentType' value='Game.AbilityScriptComponent'/></Block>
@@ -48,7 +55,7 @@ namespace Tests
 			game.Write("Arena/gbt_arena.tx", @"{Type:'GameObject',Name:'Arena',Children:[
 				{Type:'BattleArenaComponent',Values:{Ambiance:{StateLabel:'state_environments',StateValue:'forest'},BattleZones:[{'$ref':'Zone'}]}},
 				{Type:'GameObject',Name:'Zone',Children:[
-					{Type:'BattleZoneComponent',Values:{PlayerContainer:{'$ref':'Players'},EnemyContainer:{'$ref':'Enemies'},DefaultPosition:{'$ref':'Camera'}}},
+					{Type:'BattleZoneComponent',Values:{PlayerContainer:{'$ref':'Players'},EnemyContainer:{'$ref':'Enemies'},DefaultPosition:{'$ref':'Camera'},TeamUpShot:{'$ref':'Camera'}}},
 					{Type:'GameObject',Name:'Players',Children:[{Type:'GameObject',Name:'Leader'},{Type:'GameObject',Name:'Node1'}]},
 					{Type:'GameObject',Name:'Enemies',Children:[{Type:'GameObject',Name:'Leader'},{Type:'GameObject',Name:'Node1'}]},
 					{Type:'GameObject',Name:'Camera'}]}]}");
@@ -56,6 +63,7 @@ namespace Tests
 				{Type:'BattleDefinition',Values:{BattleName:'gbt',BattleFieldTemplatePath:'Arena/gbt_arena.tx'}},
 				{Type:'BattleRewards',Values:{Rewards:[{Key:'SoftCurrency',MinimumAmount:40,MaximumAmount:40,DropChance:100}]}},
 				{Type:'GameObject',Name:'Waves',Children:[{Type:'EnemyWave',Values:{Name:'Wave1',EnemyMinifiginfos:[{StoreId:'" + GameWorld.Wizard + @"'}]}}]}]}");
+			game.Write("Cutscenes/gbt_cutscene.tx", "{Type:'GameObject',Name:'Cutscene',Children:[{Type:'ActionPhaseCutsceneAnimator'}]}");
 			game.Write("Tutorials/gbt_start.tx", @"{Type:'GameObject',Name:'Start',Children:[
 				{Type:'StartTutorialBattleAction',Values:{battleType:'Campaign',BattleTemplate:'" + Battle + @"',EnergyCost:1,MinifigInformation:[{StoreId:'" + GameWorld.Knight + @"'}]}}]}");
 		}
@@ -80,6 +88,7 @@ namespace Tests
 			game.Global<GameSoundManager>();
 			game.Global<DLCManager>();
 			game.Global<InputManagerComponent>();
+			game.Global<GameTasksUpdater>();
 			GameStateManager.Component.GameObject.AddComponent<GSTransitionComponent>();
 			var phase = game.World.CreateObject(game.World.Root, "ActionPhase");
 			phase.AddComponent<ActionPhaseDataManager>();
@@ -87,6 +96,7 @@ namespace Tests
 			phase.AddComponent<CriticalHitSettingsComponent>();
 			var manager = phase.AddComponent<ActionPhaseManager>();
 			manager.BattleContainer = phase;
+			manager.CutSceneSequencerTemplate = "Cutscenes/gbt_cutscene.tx";
 			phase.AddComponent<APCombatHudControllerComponent>();
 			var action = TemplateUtils.CreateObject(game.World.Root, "Tutorials/gbt_start.tx").GetComponent<StartTutorialBattleAction>();
 			action.StartAction();
@@ -100,11 +110,11 @@ namespace Tests
 				game.Frames(1);
 		}
 
-		// The furthest the battle reaches: the player's strike is worked out (its sequence's damage on the wizard), then its
-		// animation waits for the knight's entrance clip to end: the figures bind no clips (a bound clip's end is not yet
-		// told to the managed animator), and an unknown clip's at-once end comes before the figure's controller listens.
+		// The furthest the battle reaches: the player's strike is worked out and animated, the wizard dies, the knight's next
+		// turn ends in victory; the victory cutscene's end shot then stops (ActionPhaseCutsceneAnimator.cs:311 removes
+		// components while enumerating the world's live list of active components), before the rewards.
 		[Fact]
-		public void BattleRunsFromTheTutorialActionToThePlayersFirstStrike()
+		public void BattleRunsFromTheTutorialActionToVictory()
 		{
 			var manager = Launch();
 			FramesUntil(() => manager.CurrentTurn != null);
@@ -118,6 +128,17 @@ namespace Tests
 			manager.UseAbility(knight, knight.AbilitiesComponent.Abilities.Single());
 			Assert.Equal(ActionPhaseManager.ActionPhaseState.AnimatingAbility, manager.State);
 			Assert.True(manager.Context.LastTurnReport.Effects[wizard].Damage >= wizard.HP);
+			// Its clips play out: the wizard's death ends, and the knight's next turn begins.
+			FramesUntil(() => manager.State == ActionPhaseManager.ActionPhaseState.Ticking && manager.CurrentTurn != null);
+			Assert.True(wizard.HP <= 0);
+			Assert.Same(knight, manager.Attacker);
+			// The knight strikes again: that turn's end finds no enemy left and declares the victory.
+			manager.UseAbility(knight, knight.AbilitiesComponent.Abilities.Single());
+			FramesUntil(() => manager.State == ActionPhaseManager.ActionPhaseState.Ending);
+			Assert.Equal(ActionPhaseManager.ActionPhaseState.Ending, manager.State);
+			// The victory cutscene's clip ends: the battle's reward is given to the profile (and the complete-tutorial-battle request sent).
+			FramesUntil(() => PlayerProfile.Instance.InventoryData.ItemCount("SoftCurrency") > 0);
+			Assert.Equal(40, PlayerProfile.Instance.InventoryData.ItemCount("SoftCurrency"));
 		}
 
 		[Fact]

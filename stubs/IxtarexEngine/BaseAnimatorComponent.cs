@@ -15,7 +15,30 @@ namespace Ixtarex.Engine
 		static readonly System.Collections.Generic.Dictionary<int, System.WeakReference<BaseAnimatorComponent>> animators =
 			new System.Collections.Generic.Dictionary<int, System.WeakReference<BaseAnimatorComponent>>();
 
-		static BaseAnimatorComponent() { DispatchEventCallbackDelegate = DispatchEvent; }
+		delegate void NativeEventCallback(System.IntPtr self, string name, int value);
+		[System.Runtime.InteropServices.DllImport("nativeengine", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		static extern void BaseAnimatorComponent_SetDispatchEventCallback(NativeEventCallback callback);
+
+		// Kept alive for the native side, which calls it with the native record of the animator whose event fired; an
+		// exception of a handler is logged, as it can't go back through the native frame.
+		static readonly NativeEventCallback nativeEvent = (self, name, value) =>
+		{
+			try
+			{
+				BaseAnimatorComponent animator = null;
+				lock (animators)
+					foreach (var reference in animators.Values)
+						if (reference.TryGetTarget(out var a) && !a.Destroyed && ((INativeReference)a).Self == self) { animator = a; break; }
+				if (animator != null) DispatchEventCallbackDelegate?.Invoke(animator.uid, name, value);
+			}
+			catch (System.Exception e) { Ixtarex.Log.Error(e.ToString()); }
+		};
+
+		static BaseAnimatorComponent()
+		{
+			DispatchEventCallbackDelegate = DispatchEvent;
+			BaseAnimatorComponent_SetDispatchEventCallback(nativeEvent);
+		}
 
 		protected BaseAnimatorComponent()
 		{

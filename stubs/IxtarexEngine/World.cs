@@ -182,7 +182,7 @@ namespace Ixtarex.Engine
 				activeComponents.Remove(component);
 		}
 
-		public IEnumerable<T> EnumerateActiveComponents<T>() => activeComponents.OfType<T>();
+		public IEnumerable<T> EnumerateActiveComponents<T>() => activeComponents.OfType<T>().ToArray();
 
 		public IEnumerable<T> EnumerateActiveComponents<T>(ComponentGroupOptions options) => EnumerateActiveComponents<T>();
 

@@ -3,8 +3,9 @@
    vertex buffers; resetting bindings drops the batches (they are baked again).
    Binder: animation files (.bdae) are not read here: each bound file is one clip named by the file's name (no folder,
    no extension), 1 s long; setting a clip plays it from 0; time, speed, loop, blending settings are stored and read
-   back; while active, time advances by the scaled delta, and past the clip's end a looping clip wraps and another
-   stops at its end and fires "clipEnd" once through the animation event callback the managed layer registers. */
+   back; while active, time advances by the scaled delta; past the clip's end a looping clip wraps and fires "clipEnd"
+   (each time round), another stops at its end and fires "clipEnd" once, through the animation event callback the
+   managed layer registers. */
 #include "nativeengine.h"
 
 typedef struct {
@@ -138,14 +139,19 @@ NE_EXPORT void RuntimeAnimationBinderComponent_Deactivate_private(ne_binder *b) 
 NE_EXPORT void RuntimeAnimationBinderComponent_SetTransitionLength(ne_binder *b, float v) { b->transition_length = v; }
 NE_EXPORT float RuntimeAnimationBinderComponent_GetTransitionLength(ne_binder *b) { return b->transition_length; }
 
-/* Moves the current clip on by the scaled delta; past its end a looping clip wraps, another stops at its end and
-   fires "clipEnd" once through the managed layer's callback. */
+/* Moves the current clip on by the scaled delta; past its end a looping clip wraps and fires "clipEnd", another stops
+   at its end and fires "clipEnd" once, through the managed layer's callback. */
 NE_EXPORT void RuntimeAnimationBinderComponent_UpdateBlending(ne_binder *b, float delta_ms)
 {
 	if (!b->active || b->ended || !binder_valid(b, b->current_clip)) return;
 	float t = b->time_ms + delta_ms * b->time_scale;
 	if (t < NE_CLIP_LENGTH_MS) { b->time_ms = t; b->time = t / 1000.0f; return; }
-	if (b->loop) { binder_set_time_ms(b, t - NE_CLIP_LENGTH_MS * (int)(t / NE_CLIP_LENGTH_MS)); return; }
+	if (b->loop)
+	{
+		binder_set_time_ms(b, t - NE_CLIP_LENGTH_MS * (int)(t / NE_CLIP_LENGTH_MS));
+		if (anim_event) anim_event(b, "clipEnd", 0);
+		return;
+	}
 	b->time_ms = NE_CLIP_LENGTH_MS;
 	b->time = NE_CLIP_LENGTH_MS / 1000.0f;
 	b->ended = 1;
