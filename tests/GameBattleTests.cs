@@ -1,8 +1,8 @@
 // A whole battle of 001_Game as the game runs it: a tutorial step's StartTutorialBattleAction launches it, the
 // GSTransition runs GSActionPhase's load tasks over frames, ActionPhaseManager.Init spawns both teams on the arena,
-// the player's pick is worked out by the ability's sequence and animated by the clips the animator stand-in plays, the
+// the enemy's AI sequence picks its strike on the player's figure, the player's pick is worked out by the ability's sequence and animated by the clips the animator stand-in plays, the
 // enemy dies, the end of the player's next turn declares the victory, and the victory cutscene gives the battle's reward. No scene is written: the
-// battle, its arena, the figures and the ability come from templates, tables and a sequence that the test writes; the
+// battle, its arena, the figures and the ability come from templates, tables and sequences that the test writes; the
 // world globals a scene holds are added as the scene adds them.
 using System;
 using System.IO;
@@ -25,7 +25,8 @@ namespace Tests
 		const string Battle = "Battles/gbt_battle.tx";
 
 		// Two teams of one figure: the knight for the player, with one ability (a strike whose sequence deals damage when
-		// the ability is used), and the wizard for the enemy, too weak to survive it.
+		// the ability is used), and the wizard for the enemy, faster but too weak to survive it, with the same strike and
+		// an AI whose sequence picks the ability and the target as the game's AI blocks do.
 		void WriteBattle()
 		{
 			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet.Replace("StartingRank\n" + GameWorld.Knight + "\tKnight\t1\n" + GameWorld.Wizard + "\tWizard\t2\n",
@@ -33,16 +34,21 @@ namespace Tests
 				+ "[AbilityCostTiers]\nTable\nStrikeCost\n[StrikeCost]\nRank\tItem\tAmount\n1\tSoftCurrency\t0\n");
 			string Stats(int hp, int attack, int speed) => "[Attributes]\nAttributeId\tInitialValue\tLevelDeltaRank1\tLevelDeltaRank2\n" + string.Concat(
 				Enum.GetNames(typeof(MinifigAttributeId)).Skip(1).Select(id => id + "\t" + (id == "MaxHP" ? hp : id == "Attack" ? attack : id == "Speed" ? speed : id == "Accuracy" ? 100 : 0) + "\t0\t0\n"));
-			game.Write("Design/Minifigs/" + GameWorld.Knight + ".xlsx", "[Tags]\nTag\nhero\n" + Stats(100, 100, 200)
-				+ "[Abilities]\nAbility\tType\tCostTable\nStrike\tBasic\tStrikeCost\n[Strike]\nUnlockLevel\tCooldown\tInitialCooldown\n1\t0\t0\n");
-			game.Write("Design/Minifigs/" + GameWorld.Wizard + ".xlsx", "[Tags]\nTag\nmage\n" + Stats(10, 1, 100));
+			const string strike = "[Abilities]\nAbility\tType\tCostTable\nStrike\tBasic\tStrikeCost\n[Strike]\nUnlockLevel\tCooldown\tInitialCooldown\n1\t0\t0\n";
+			game.Write("Design/Minifigs/" + GameWorld.Knight + ".xlsx", "[Tags]\nTag\nhero\n" + Stats(100, 100, 200) + strike);
+			game.Write("Design/Minifigs/" + GameWorld.Wizard + ".xlsx", "[Tags]\nTag\nmage\n" + Stats(10, 1, 300) + strike);
 			// The clips the battle plays (blank animation files: the animator stand-in gives each a plain length).
 			var clips = new[] { "battle_enter", "battle_idle_player", "battle_idle_enemy", "battle_attack", "battle_hit", "battle_die", "battle_victory" };
 			foreach (var clip in clips)
 				game.Write("Anims/" + clip + ".bdae", "");
 			var files = string.Join(",", clips.Select(c => "'Anims/" + c + ".bdae'"));
-			foreach (var (fig, abilities) in new[] { ("knight", "'Abilities/strike.tx'"), ("wizard", "") })
-				game.Write("Figs/" + fig + ".tx", "{Type:'GameObject',Name:'" + fig + "',Children:[{Type:'RuntimeAnimationBinderComponent',Values:{Filenames:[" + files + "]}},{Type:'MinifigAbilitiesComponent',Values:{AbilityTemplates:[" + abilities + "]}},{Type:'GameObject',Name:'root',Children:[{Type:'GameObject',Name:'cog'}]}]}");
+			foreach (var (fig, ai) in new[] { ("knight", ""), ("wizard", "{Type:'MinifigAIComponent'},{Type:'SequenceComponent',Values:{SequencePath:'AI/random.seq'}},") })
+				game.Write("Figs/" + fig + ".tx", "{Type:'GameObject',Name:'" + fig + "',Children:[" + ai + "{Type:'RuntimeAnimationBinderComponent',Values:{Filenames:[" + files + "]}},{Type:'MinifigAbilitiesComponent',Values:{AbilityTemplates:['Abilities/strike.tx']}},{Type:'GameObject',Name:'root',Children:[{Type:'GameObject',Name:'cog'}]}]}");
+			game.Write("AI/random.seq", @"<Sequence>
+				<Block id='1' type='Ixtarex.Sequences.ComponentBlock'><Property name='ComponentType' value='Game.MinifigAIComponent'/></Block>
+				<Block id='2' type='Game.RandomAbilitySelectorActionBlock'/><Block id='3' type='Game.RandomTargetSelectorActionBlock'/><Block id='4' type='Game.CompleteAttackDecisionActionBlock'/>
+				<Link from='1.OnMakingAttackDecision' to='2.In'/><Link from='2.Out' to='3.In'/><Link from='3.Out' to='4.In'/>
+				<Link from='2.Ability' to='4.Ability'/><Link from='3.Target' to='4.Target'/></Sequence>");
 			game.Write("Abilities/strike.tx", @"{Type:'GameObject',Name:'Strike',Children:[
 				{Type:'AbilityScriptComponent'},
 				{Type:'StationaryAbilityController',Values:{MainAnimationName:'battle_attack'}},
@@ -110,20 +116,22 @@ namespace Tests
 				game.Frames(1);
 		}
 
-		// The furthest the battle reaches: the player's strike is worked out and animated, the wizard dies, the knight's next
-		// turn ends in victory; the victory cutscene's end shot then stops (ActionPhaseCutsceneAnimator.cs:311 removes
-		// components while enumerating the world's live list of active components), before the rewards.
+		// Both sides' turns: the wizard, faster, opens and its AI sequence picks the strike and the knight, who survives
+		// it; the knight's strike kills the wizard, its next turn's end declares the victory, whose cutscene gives the reward.
 		[Fact]
 		public void BattleRunsFromTheTutorialActionToVictory()
 		{
 			var manager = Launch();
 			FramesUntil(() => manager.CurrentTurn != null);
 			Assert.Equal("GSActionPhase", GameStateManager.Instance.CurrentGameState.GetType().Name);
-			Assert.Equal(ActionPhaseManager.ActionPhaseState.Ticking, manager.State);
-			var knight = manager.Attacker;
+			var knight = manager.PlayerControllers.OfType<MinifigAPControllerFrontEnd>().Single();
 			var wizard = manager.EnemyControllers.Single();
 			Assert.Equal(GameWorld.Knight, knight.StoreId);
 			Assert.Equal(GameWorld.Wizard, wizard.StoreId);
+			// The enemy's turn, taken by its AI: the knight is hit, and his own turn follows once the clips play out.
+			Assert.Same(wizard, manager.Attacker);
+			FramesUntil(() => manager.State == ActionPhaseManager.ActionPhaseState.Ticking && manager.Attacker == knight);
+			Assert.InRange(knight.HealthPercentage, 0.01f, 0.99f);
 			// The player's pick, as the ability button's tap makes it.
 			manager.UseAbility(knight, knight.AbilitiesComponent.Abilities.Single());
 			Assert.Equal(ActionPhaseManager.ActionPhaseState.AnimatingAbility, manager.State);
