@@ -1,6 +1,7 @@
 /* Stand-in for the native engine library: shared helpers. */
 #include "nativeengine.h"
 #include <stdio.h>
+#include <ctype.h>
 #include <sys/stat.h>
 
 char *ne_strdup(const char *s)
@@ -35,4 +36,59 @@ void ne_make_dirs(const char *dir)
 		if (*s == '/') { *s = 0; mkdir(p, 0755); *s = '/'; }
 	mkdir(p, 0755);
 	free(p);
+}
+
+/* the raw text of a JSON value after "key": (a string unquoted, an object or array whole; NULL when absent) */
+char *ne_json_value(const char *json, const char *key)
+{
+	size_t k = strlen(key);
+	for (const char *p = json; p && (p = strchr(p, '"')); p++) {
+		const char *v;
+		if (strncmp(p + 1, key, k) || p[k + 1] != '"')
+			continue;
+		for (v = p + k + 2; isspace((unsigned char)*v); v++) ;
+		if (*v != ':')
+			continue;
+		for (v++; isspace((unsigned char)*v); v++) ;
+		if (*v == '"') {
+			char *r = malloc(strlen(v)), *o = r;
+			for (v++; *v && *v != '"'; v++) *o++ = (*v == '\\' && v[1]) ? *++v : *v;
+			*o = 0;
+			return r;
+		} else if (*v == '{' || *v == '[') {
+			const char *e = v;
+			int depth = 0, str = 0;
+			for (; *e; e++) {
+				if (str) { if (*e == '\\' && e[1]) e++; else if (*e == '"') str = 0; continue; }
+				if (*e == '"') str = 1;
+				else if (*e == '{' || *e == '[') depth++;
+				else if ((*e == '}' || *e == ']') && --depth == 0) { e++; break; }
+			}
+			char *r = malloc(e - v + 1);
+			memcpy(r, v, e - v); r[e - v] = 0;
+			return r;
+		} else {
+			size_t n = strcspn(v, ",}] \t\r\n");
+			char *r = malloc(n + 1);
+			memcpy(r, v, n); r[n] = 0;
+			return r;
+		}
+	}
+	return NULL;
+}
+
+/* replaces a stored string with a copy of another */
+void ne_set_str(char **p, const char *v) { free(*p); *p = ne_strdup(v); }
+
+/* is the URL's host this machine (localhost, *.localhost, 127.x, [::1])? */
+int ne_local_url(const char *url)
+{
+	const char *h = strstr(url, "://"), *e;
+	size_t n;
+	h = h ? h + 3 : url;
+	if (!strncmp(h, "[::1]", 5)) return 1;
+	for (e = h; *e && *e != ':' && *e != '/' && *e != '?'; e++) ;
+	n = e - h;
+	return (n == 9 && !strncmp(h, "localhost", 9)) || (n > 10 && !strncmp(e - 10, ".localhost", 10))
+		|| (n > 4 && !strncmp(h, "127.", 4));
 }

@@ -56,7 +56,6 @@ static lm_sys *sys_of(lm_ref *r)
 	systems[nsystems]->key = r->s;
 	return systems[nsystems++];
 }
-static void set_str(char **p, const char *v) { free(*p); *p = ne_strdup(v); }
 static char *join(const char *dir, const char *file) { char *r = malloc(strlen(dir) + strlen(file) + 2); sprintf(r, "%s%s%s", dir, dir[0] && dir[strlen(dir) - 1] == '/' ? "" : "/", file); return r; }
 static lm_entry *hold(lm_entry *e) { __atomic_add_fetch(&e->refs, 1, __ATOMIC_SEQ_CST); return e; }
 static void release(lm_entry *e)
@@ -158,7 +157,7 @@ NE_EXPORT int32_t ManhattanSystem_UpdatePandoraURL(lm_ref *r, const char *url)
 {
 	if (!url || !*url)
 		return RC_INVALID_PANDORA_URL;
-	set_str(&sys_of(r)->pandora, url);
+	ne_set_str(&sys_of(r)->pandora, url);
 	return RC_OK;
 }
 NE_EXPORT int32_t ManhattanSystem_CheckUpdate(lm_ref *r)
@@ -199,7 +198,7 @@ static const char *device_folder(char **p, const char *env, const char *fallback
 NE_EXPORT const char *ManhattanSystem_GetDocumentsFolder(lm_ref *r) { return device_folder(&sys_of(r)->docs, "HOME", "."); }
 NE_EXPORT const char *ManhattanSystem_GetCacheFolder(lm_ref *r) { return device_folder(&sys_of(r)->cache, "TMPDIR", "/tmp"); }
 NE_EXPORT const char *ManhattanSystem_GetFileTypeExtension(lm_ref *r, int32_t type) { return type >= 0 && type < 5 ? sys_of(r)->ext[type] : NULL; }
-NE_EXPORT void ManhattanSystem_SetFileTypeExtension(lm_ref *r, int32_t type, const char *v) { if (type >= 0 && type < 5) set_str(&sys_of(r)->ext[type], v); }
+NE_EXPORT void ManhattanSystem_SetFileTypeExtension(lm_ref *r, int32_t type, const char *v) { if (type >= 0 && type < 5) ne_set_str(&sys_of(r)->ext[type], v); }
 NE_EXPORT void ManhattanSystem_Terminate(lm_ref *r)
 {
 	lm_sys *s = sys_of(r);
@@ -291,7 +290,7 @@ NE_EXPORT void ManhattanPackageInstallerAdapter_Install(lm_installer *i)
 		e->active = 1;
 		failed = ne_copy_file(e->path, tmp) || rename(tmp, dst);
 		e->active = 0;
-		if (!failed) { e->installed = 1; set_str(&e->ipath, dst); }
+		if (!failed) { e->installed = 1; ne_set_str(&e->ipath, dst); }
 		free(tmp); free(dst);
 		if (failed)
 			return;

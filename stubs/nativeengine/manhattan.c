@@ -1,6 +1,6 @@
 /* Stand-in for the native asset downloader that 003_Manhattan binds (AssetManagerAdapter_*, ...).
    There is no download server: the catalog is the local folder that Settings.PandoraUrl names
-   (a path, or file:// URL); a URL to this machine (http(s)://localhost, 127.*, [::1]) is served
+   (a path, or file:// URL); a URL to this machine (http(s):// to localhost, *.localhost, 127.*, [::1]) is served
    from the folder that $GAME_ASSETS_DIR names, and with no such setting its catalog is empty
    (version 0, no asset). Each regular file in it is one asset (a pack, kept as it is: a zip pack
    is installed as that zip), and the folder's modification time (seconds) is the catalog version.
@@ -63,7 +63,6 @@ static const char *ext_of(int t) { return ext[t] ? ext[t] : ext_default[t]; }
 static mh_entry none = { NULL, NULL, NULL, NULL, 0, -1 };
 
 static uint64_t now_ms(void) { struct timeval t; gettimeofday(&t, NULL); return (uint64_t)t.tv_sec * 1000 + t.tv_usec / 1000; }
-static void set_str(char **p, const char *v) { free(*p); *p = ne_strdup(v); }
 static mh_result *result(int code, const char *desc) { mh_result *r = calloc(1, sizeof *r); r->code = code; r->desc = ne_strdup(desc); return r; }
 static mh_asset *asset_of(mh_entry *e) { mh_asset *a = malloc(sizeof *a); a->e = e ? e : &none; return a; }
 static mh_set *set_of(mh_entry **v, int n) { mh_set *s = calloc(1, sizeof *s); s->v = malloc(sizeof(mh_entry *) * (n ? n : 1)); memcpy(s->v, v, sizeof(mh_entry *) * n); s->n = n; return s; }
@@ -93,7 +92,7 @@ NE_EXPORT const char *AssetManagerAdapter_GetDLCRootFolder(void)
 }
 NE_EXPORT uint32_t AssetManagerAdapter_GetProtocolVersion(void) { return 1; }
 NE_EXPORT int AssetManagerAdapter_GetFileTypeExtension(int t, char *o, uint64_t cap) { return t < 0 || t > 4 ? -1 : snprintf(o, cap, "%s", ext_of(t)); }
-NE_EXPORT void AssetManagerAdapter_SetFileTypeExtension(int t, const char *v) { if (t >= 0 && t <= 4) set_str(&ext[t], v ? v : ""); }
+NE_EXPORT void AssetManagerAdapter_SetFileTypeExtension(int t, const char *v) { if (t >= 0 && t <= 4) ne_set_str(&ext[t], v ? v : ""); }
 /* the stand-in has no scheduler of its own: its work and events run in AssetManager.Update */
 NE_EXPORT void AssetManagerAdapter_jasync_FlushEvents(void) { }
 NE_EXPORT void AssetManagerAdapter_jasync_Scheduler_UpdateAllSchedulers(void) { }
@@ -158,18 +157,13 @@ static int by_file(const void *a, const void *b) { return strcmp((*(mh_entry **)
 /* the catalog folder of a Pandora URL: NULL for this machine with no folder set (an empty catalog) */
 static char *source_of(const char *url)
 {
-	const char *hosts[] = { "localhost", "127.", "[::1]" }, *h = NULL, *d;
+	const char *d;
 	if (!url) return ne_strdup("");
 	if (!strncmp(url, "file://", 7)) return ne_strdup(url + 7);
-	if (!strncmp(url, "http://", 7)) h = url + 7;
-	else if (!strncmp(url, "https://", 8)) h = url + 8;
-	for (int i = 0; h && i < 3; i++) {
-		size_t k = strlen(hosts[i]);
-		if (strncmp(h, hosts[i], k) || (i == 0 && h[k] && !strchr(":/", h[k]))) continue;
-		d = getenv("GAME_ASSETS_DIR");
-		return d && *d ? ne_strdup(d) : NULL;
-	}
-	return ne_strdup(url);
+	if ((strncmp(url, "http://", 7) && strncmp(url, "https://", 8)) || !ne_local_url(url))
+		return ne_strdup(url);
+	d = getenv("GAME_ASSETS_DIR");
+	return d && *d ? ne_strdup(d) : NULL;
 }
 /* reads the catalog folder: a new entry for each of its files */
 static int scan(mh_mgr *m, mh_entry ***out, int *n, uint32_t *version)
@@ -207,8 +201,8 @@ NE_EXPORT mh_result *AssetManagerAdapter_Initialize(mh_mgr *m, mh_settings *s)
 	if (m->state)
 		return result(10, "already initialized");
 	free(m->src); m->src = source_of(s->s[S_PANDORA]);
-	set_str(&m->inst_dir, s->s[S_INST] ? s->s[S_INST] : "");
-	set_str(&m->temp_dir, s->s[S_TEMP] ? s->s[S_TEMP] : "");
+	ne_set_str(&m->inst_dir, s->s[S_INST] ? s->s[S_INST] : "");
+	ne_set_str(&m->temp_dir, s->s[S_TEMP] ? s->s[S_TEMP] : "");
 	if (scan(m, &m->e, &m->n, &m->version)) {
 		m->state = M_INIT_ERR; m->code = 6;   /* ErrorInvalidPandoraURL, reported to the strategy on Update */
 		return result(0, "");
@@ -663,7 +657,7 @@ static void download(mh_inst *i)
 					on_error(i, 25);
 				} else {
 					e->installed = 1;
-					set_str(&e->ipath, dst);
+					ne_set_str(&e->ipath, dst);
 					s->installed(s->weak, ctx(i, 0, e->size, e->size));
 					i->done += e->size; i->pos++; i->retries = 0;
 				}

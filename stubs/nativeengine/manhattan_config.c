@@ -8,7 +8,6 @@
 #include <stdio.h>
 
 static void *dup(const void *p, size_t n) { void *r = malloc(n); memcpy(r, p, n); return r; }
-static void set_str(char **p, const char *v) { free(*p); *p = ne_strdup(v); }
 
 /* thread pools */
 static const mh_pools pools_low = { { 1, 2 }, { 1, 3 } }, pools_medium = { { 2, 2 }, { 1, 3 } }, pools_high = { { 4, 2 }, { 2, 2 } };
@@ -91,7 +90,7 @@ NE_EXPORT mh_settings *SettingsAdapter_Construct_(void)
 }
 NE_EXPORT void SettingsAdapter_Destruct(mh_settings *s) { for (int i = 0; i < S_COUNT; i++) free(s->s[i]); free_strings(s->ids, s->nids); free(s); }
 #define SSTR(Name, I) \
-	NE_EXPORT void SettingsAdapter_Set##Name(mh_settings *s, const char *v) { set_str(&s->s[I], v); } \
+	NE_EXPORT void SettingsAdapter_Set##Name(mh_settings *s, const char *v) { ne_set_str(&s->s[I], v); } \
 	NE_EXPORT const char *SettingsAdapter_Get##Name(mh_settings *s) { return s->s[I]; }
 SSTR(InstallationFolder, S_INST) SSTR(TempFolder, S_TEMP) SSTR(Platform, S_PLATFORM) SSTR(GameVersion, S_GAMEVERSION)
 SSTR(Profile, S_PROFILE) SSTR(QAUsersEnableFile, S_QA) SSTR(ClientId, S_CLIENT) SSTR(PandoraUrl, S_PANDORA)
@@ -148,23 +147,6 @@ NE_EXPORT mh_meta *MetaDataAdapter_FromSettings(mh_settings *s)
 	m->valid = 1; m->game = ne_strdup(s->s[S_GAMEVERSION]); m->profile = ne_strdup(s->s[S_PROFILE]);
 	return m;
 }
-/* the text after "key": of the object, a quoted string's contents or a bare value */
-static char *value_of(const char *json, const char *key)
-{
-	char pat[64];
-	const char *p, *e;
-	snprintf(pat, sizeof pat, "\"%s\"", key);
-	if (!(p = strstr(json, pat)))
-		return NULL;
-	for (p += strlen(pat); *p == ' ' || *p == '\t' || *p == '\n' || *p == '\r' || *p == ':'; p++) ;
-	if (*p == '"')
-		for (e = ++p; *e && *e != '"'; e++) ;
-	else
-		for (e = p; *e && *e != ',' && *e != '}' && *e != ' ' && *e != '\n'; e++) ;
-	char *r = malloc(e - p + 1);
-	memcpy(r, p, e - p); r[e - p] = 0;
-	return r;
-}
 NE_EXPORT mh_meta *MetaDataAdapter_FromJsonString(const char *json)
 {
 	mh_meta *m = MetaDataAdapter_Invalid();
@@ -173,8 +155,8 @@ NE_EXPORT mh_meta *MetaDataAdapter_FromJsonString(const char *json)
 	if (!json || *json != '{')
 		return m;
 	m->valid = 1;
-	m->game = value_of(json, "gameVersion"); m->profile = value_of(json, "profileName"); m->revision = value_of(json, "bundleVersionRevision");
-	if ((bundle = value_of(json, "bundleVersion"))) { m->bundle = (uint32_t)strtoul(bundle, NULL, 10); free(bundle); }
+	m->game = ne_json_value(json, "gameVersion"); m->profile = ne_json_value(json, "profileName"); m->revision = ne_json_value(json, "bundleVersionRevision");
+	if ((bundle = ne_json_value(json, "bundleVersion"))) { m->bundle = (uint32_t)strtoul(bundle, NULL, 10); free(bundle); }
 	return m;
 }
 NE_EXPORT mh_meta *MetaDataAdapter_FromFile(const char *path)

@@ -9,4 +9,7 @@
 char *ne_strdup(const char *s);
 int ne_copy_file(const char *from, const char *to);
 void ne_make_dirs(const char *dir);
+void ne_set_str(char **p, const char *v);
+char *ne_json_value(const char *json, const char *key);
+int ne_local_url(const char *url);
 #endif

@@ -47,7 +47,7 @@ NE_EXPORT on_manager *OnlineSystemManager_Construct_std_vector_uint8_t_(const ui
 	on_manager *m = SystemManager_Construct_();
 	m->json = malloc(size + 1);
 	memcpy(m->json, items, size); m->json[size] = 0;
-	for (int i = 0; i < GC_STRS; i++) m->cfg.s[i] = json_value(m->json, gc_keys[i]);
+	for (int i = 0; i < GC_STRS; i++) m->cfg.s[i] = ne_json_value(m->json, gc_keys[i]);
 	m->cfg.auto_dc = json_bool(m->json, "AutoSelectDatacenter");
 	m->cfg.fed = json_bool(m->json, "UseFedOnCloud");
 	m->cfg.crm_period = (int32_t)json_int(m->json, "CrmRefreshPeriod");
@@ -85,10 +85,10 @@ NE_EXPORT on_sysref *SystemManager__Internal_GetSystemOfType(on_manager *m, cons
 }
 NE_EXPORT void OnlineSystem_Destruct(on_sysref *r) { free(r); }
 NE_EXPORT const char *OnlineSystem_GetName(on_sysref *r) { return r->s->name; }
-NE_EXPORT void OnlineSystemManager_SetApplicationDataPath(on_manager *m, const char *p) { on_set(&m->app_path, p); }
+NE_EXPORT void OnlineSystemManager_SetApplicationDataPath(on_manager *m, const char *p) { ne_set_str(&m->app_path, p); }
 NE_EXPORT const char *OnlineSystemManager_GetApplicationDataPath(on_manager *m) { return m->app_path; }
 NE_EXPORT const char *OnlineSystemManager_GetStandardPathForDataAssets(on_manager *m) { return m->app_path; }
-NE_EXPORT void OnlineSystemManager_SetApplicationCachePath(on_manager *m, const char *p) { on_set(&m->cache_path, p); }
+NE_EXPORT void OnlineSystemManager_SetApplicationCachePath(on_manager *m, const char *p) { ne_set_str(&m->cache_path, p); }
 
 NE_EXPORT on_ref *OnlineSystemManager_GetCreationSettings(on_manager *m) { on_ref *r; if (!m->json) return NULL; r = malloc(sizeof *r); r->m = m; return r; }
 NE_EXPORT void CreationSettings_Destruct(on_ref *r) { free(r); }
@@ -165,9 +165,9 @@ typedef void (*auth_cb_t)(gaia_request *resp, const char *msg, void *del);
 static void gaia_sign_in(on_manager *m)
 {
 	if (m->signed_in) return;
-	on_set(&m->user, NULL); m->user = on_random_hex(8);
-	on_set(&m->password, NULL); m->password = on_random_hex(8);
-	on_set(&m->token, NULL); m->token = on_random_hex(16);
+	ne_set_str(&m->user, NULL); m->user = on_random_hex(8);
+	ne_set_str(&m->password, NULL); m->password = on_random_hex(8);
+	ne_set_str(&m->token, NULL); m->token = on_random_hex(16);
 	m->signed_in = 1;
 }
 /* the systems are ready once the manager is built; the bridge starts with InitializeBridge */
@@ -258,12 +258,12 @@ NE_EXPORT void GaiaSystem_RegisterGaiaInitCallback(on_sysref *r, void *cb, void 
 NE_EXPORT void GaiaSystem_RegisterAuthCallback(on_sysref *r, void *cb, void *del) { GM(r)->gaia_auth = (on_cb){ cb, del }; }
 NE_EXPORT void GaiaSystem_RegisterGaiaListDatacentersCallback(on_sysref *r, void *cb, void *del) { GM(r)->gaia_dcs = (on_cb){ cb, del }; }
 NE_EXPORT void GaiaSystem_RegisterOsirisImportFriendsResultCallback(on_sysref *r, void *cb, void *del) { GM(r)->gaia_osiris = (on_cb){ cb, del }; }
-NE_EXPORT void GaiaSystem_SetGameLanguage(on_sysref *r, const char *iso) { on_set(&GM(r)->lang, iso); }
+NE_EXPORT void GaiaSystem_SetGameLanguage(on_sysref *r, const char *iso) { ne_set_str(&GM(r)->lang, iso); }
 NE_EXPORT const char *GaiaSystem_GetGameLanguage(on_sysref *r) { return GM(r)->lang; }
 NE_EXPORT const char *GaiaSystem_GetGDID(on_sysref *r) { return GM(r)->gdid; }
 NE_EXPORT const char *GaiaSystem_GetDataCenter(on_sysref *r) { return GM(r)->dc; }
-NE_EXPORT int32_t GaiaSystem_SetDataCenter(on_sysref *r, const char *dc) { on_set(&GM(r)->dc, dc); return GAIA_OK; }
-NE_EXPORT int32_t GaiaSystem_ResetDataCenter(on_sysref *r) { on_set(&GM(r)->dc, ""); return GAIA_OK; }
+NE_EXPORT int32_t GaiaSystem_SetDataCenter(on_sysref *r, const char *dc) { ne_set_str(&GM(r)->dc, dc); return GAIA_OK; }
+NE_EXPORT int32_t GaiaSystem_ResetDataCenter(on_sysref *r) { ne_set_str(&GM(r)->dc, ""); return GAIA_OK; }
 NE_EXPORT uint8_t GaiaSystem_GetIsFedOnCloud(on_sysref *r) { return GM(r)->cfg.fed; }
 /* a local notification is kept, and logged as "[LocalNotification] <type> <delay>" */
 NE_EXPORT void GaiaSystem_SendLocalNotification(on_sysref *r, const char *subject, const char *body, const char *type, uint64_t delay)
@@ -281,7 +281,7 @@ NE_EXPORT void GaiaSystem_RegisterForPushNotifications(on_sysref *r)
 	GM(r)->push_registered = 1;
 	if (on_logger) on_logger("[Push] registered");
 }
-NE_EXPORT void GaiaSystem_RegisterEndpointToHermes(on_sysref *r, const char *endpoint) { on_set(&GM(r)->hermes_endpoint, endpoint); }
+NE_EXPORT void GaiaSystem_RegisterEndpointToHermes(on_sysref *r, const char *endpoint) { ne_set_str(&GM(r)->hermes_endpoint, endpoint); }
 NE_EXPORT int32_t GaiaSystem_GetVersionUpdateStatus(on_sysref *r) { return 0; /* NONE */ }
 NE_EXPORT uint8_t GaiaSystem_RequestLocationPermission(on_sysref *r) { return 0; }
 NE_EXPORT const char *GaiaSystem_GetAccessToken(on_sysref *r) { return GM(r)->signed_in ? GM(r)->token : NULL; }
@@ -300,7 +300,7 @@ NE_EXPORT int32_t GaiaSystem_GetServerTimestamp(on_sysref *r, void *del)
 	char s[24];
 	gaia_request *q = gaia_request_new(GAIA_OK, E_LONG, NULL, 0, 1);
 	snprintf(s, sizeof s, "%lld", (long long)q->ts);
-	on_set(&q->resp, s);
+	ne_set_str(&q->resp, s);
 	q->value = q->ts;
 	return gaia_answer(GM(r), del, q);
 }
@@ -352,7 +352,7 @@ NE_EXPORT void TrackingSystem_AddGLOTEvent(on_sysref *r, const char *eventJson)
 {
 	on_manager *m = GM(r);
 	m->tracked++;
-	on_set(&m->last_event, eventJson);
+	ne_set_str(&m->last_event, eventJson);
 	if (on_logger) {
 		char *msg = malloc(strlen(eventJson ? eventJson : "") + 16);
 		sprintf(msg, "[Tracking] %s", eventJson ? eventJson : "");

@@ -50,7 +50,6 @@ struct on_manager {
 	uint8_t push_registered; on_notification *notes; int nnotes;
 };
 
-static inline void on_set(char **field, const char *v) { free(*field); *field = v ? ne_strdup(v) : NULL; }
 /* copies s (or "") into a caller's buffer of size bytes */
 static inline void on_fill(char *buf, uint32_t size, const char *s)
 {
@@ -60,44 +59,6 @@ static inline void on_fill(char *buf, uint32_t size, const char *s)
 	buf[size - 1] = 0;
 }
 
-/* the raw text of a JSON value after "key": (a string unquoted, an object or array whole; NULL when absent) */
-static inline char *json_value(const char *json, const char *key)
-{
-	size_t k = strlen(key);
-	for (const char *p = json; p && (p = strchr(p, '"')); p++) {
-		const char *v;
-		if (strncmp(p + 1, key, k) || p[k + 1] != '"')
-			continue;
-		for (v = p + k + 2; isspace((unsigned char)*v); v++) ;
-		if (*v != ':')
-			continue;
-		for (v++; isspace((unsigned char)*v); v++) ;
-		if (*v == '"') {
-			char *r = malloc(strlen(v)), *o = r;
-			for (v++; *v && *v != '"'; v++) *o++ = (*v == '\\' && v[1]) ? *++v : *v;
-			*o = 0;
-			return r;
-		} else if (*v == '{' || *v == '[') {
-			const char *e = v;
-			int depth = 0, str = 0;
-			for (; *e; e++) {
-				if (str) { if (*e == '\\' && e[1]) e++; else if (*e == '"') str = 0; continue; }
-				if (*e == '"') str = 1;
-				else if (*e == '{' || *e == '[') depth++;
-				else if ((*e == '}' || *e == ']') && --depth == 0) { e++; break; }
-			}
-			char *r = malloc(e - v + 1);
-			memcpy(r, v, e - v); r[e - v] = 0;
-			return r;
-		} else {
-			size_t n = strcspn(v, ",}] \t\r\n");
-			char *r = malloc(n + 1);
-			memcpy(r, v, n); r[n] = 0;
-			return r;
-		}
-	}
-	return NULL;
-}
-static inline int64_t json_int(const char *json, const char *key) { char *v = json ? json_value(json, key) : NULL; int64_t r = v ? strtoll(v, NULL, 10) : 0; free(v); return r; }
-static inline uint8_t json_bool(const char *json, const char *key) { char *v = json ? json_value(json, key) : NULL; uint8_t r = v && !strcmp(v, "true"); free(v); return r; }
+static inline int64_t json_int(const char *json, const char *key) { char *v = json ? ne_json_value(json, key) : NULL; int64_t r = v ? strtoll(v, NULL, 10) : 0; free(v); return r; }
+static inline uint8_t json_bool(const char *json, const char *key) { char *v = json ? ne_json_value(json, key) : NULL; uint8_t r = v && !strcmp(v, "true"); free(v); return r; }
 #endif

@@ -29,7 +29,7 @@ static char *iap_data(on_manager *m)
 }
 NE_EXPORT int32_t IAPSystem_ComputeAndGetIAPDataSize(on_sysref *r) { char *d = iap_data(SM(r)); int32_t n = (int32_t)strlen(d) + 1; free(d); return n; }
 NE_EXPORT int32_t IAPSystem_GetIAPData(on_sysref *r, char *buf, uint32_t size) { char *d = iap_data(SM(r)); on_fill(buf, size, d); free(d); return 0; }
-NE_EXPORT void IAPSystem_SetIAPFakeDataPath(on_sysref *r, const char *p) { on_set(&SM(r)->iap_fake_path, p); }
+NE_EXPORT void IAPSystem_SetIAPFakeDataPath(on_sysref *r, const char *p) { ne_set_str(&SM(r)->iap_fake_path, p); }
 NE_EXPORT void IAPSystem_RegisterTransactionCompletedCallback(on_sysref *r, void *cb, void *del) { SM(r)->iap_done = (on_cb){ cb, del }; }
 NE_EXPORT int32_t IAPSystem_IAPBuyWithPayload(on_sysref *r, const char *id, const char *payload)
 {
@@ -143,7 +143,7 @@ NE_EXPORT void CELibSystem_UnregisterEventsObserver(on_sysref *r, void *o)
 NE_EXPORT void CELibSystem_ConsumeParticipatingEvent(on_sysref *r, const char *id) { }
 NE_EXPORT void CELibSystem_SetActiveCredentialsType(on_sysref *r, int32_t cred) { SM(r)->active_cred = cred; }
 NE_EXPORT int32_t CELibSystem_GetActiveCredentialsType(on_sysref *r) { return SM(r)->active_cred; }
-NE_EXPORT void CELibSystem_SetSeshatKey(on_sysref *r, const char *key) { on_set(&SM(r)->seshat_key, key); }
+NE_EXPORT void CELibSystem_SetSeshatKey(on_sysref *r, const char *key) { ne_set_str(&SM(r)->seshat_key, key); }
 NE_EXPORT const char *CELibSystem_GetSeshatKey(on_sysref *r) { return SM(r)->seshat_key; }
 
 /* ---- OnlineFrameworkSystem ---- */
@@ -152,7 +152,7 @@ typedef void (*coppa_cb_t)(int32_t code, const char *resp, void *del);
 /* no customer-care service here: the link is empty */
 NE_EXPORT int32_t OnlineFrameworkSystem_ComputeAndGetCustomerLinkSize(on_sysref *r) { return 1; }
 NE_EXPORT void OnlineFrameworkSystem_GetCustomerCareLink(on_sysref *r, uint8_t banned, char *buf, uint32_t size) { on_fill(buf, size, ""); }
-NE_EXPORT void OnlineFrameworkSystem_SetHestiaConfig(on_sysref *r, const char *config) { on_set(&SM(r)->hestia, config); }
+NE_EXPORT void OnlineFrameworkSystem_SetHestiaConfig(on_sysref *r, const char *config) { ne_set_str(&SM(r)->hestia, config); }
 NE_EXPORT void OnlineFrameworkSystem_RegisterGetConfigFromServerFunc(on_sysref *r, void *func, void *del) { SM(r)->config_func = (on_cb){ func, del }; }
 NE_EXPORT void OnlineFrameworkSystem_RegisterSetCoppaInfoCB(on_sysref *r, void *cb) { SM(r)->coppa_cb = cb; }
 /* kept; a country must be a two-letter code */
@@ -160,26 +160,26 @@ NE_EXPORT void OnlineFrameworkSystem_SetCoppaInfo(on_sysref *r, uint32_t age, in
 {
 	on_manager *m = SM(r);
 	int valid = country && strlen(country) == 2 && isalpha((unsigned char)country[0]) && isalpha((unsigned char)country[1]);
-	if (valid) { m->coppa_age = age; m->coppa_gender = gender; on_set(&m->coppa_country, country); }
+	if (valid) { m->coppa_age = age; m->coppa_gender = gender; ne_set_str(&m->coppa_country, country); }
 	if (m->coppa_cb && del) ((coppa_cb_t)m->coppa_cb)(valid ? OF_OPERATION_SUCCESS : OF_INVALID_COUNTRY_CODE, "", del);
 }
 
 /* ---- GameOptionsSystem: the creation settings' "GameOptions" ---- */
 static char *go_section(on_manager *m, const char *name)
 {
-	char *go = m->json ? json_value(m->json, "GameOptions") : NULL, *r = go ? json_value(go, name) : NULL;
+	char *go = m->json ? ne_json_value(m->json, "GameOptions") : NULL, *r = go ? ne_json_value(go, name) : NULL;
 	free(go);
 	return r;
 }
 static char *go_value(on_manager *m, const char *option)
 {
-	char *vals = go_section(m, "Values"), *r = vals && option ? json_value(vals, option) : NULL;
+	char *vals = go_section(m, "Values"), *r = vals && option ? ne_json_value(vals, option) : NULL;
 	free(vals);
 	return r;
 }
 static char *go_profile(on_manager *m, const char *type)
 {
-	char *p = go_section(m, "Profiles"), *r = p && type ? json_value(p, type) : NULL;
+	char *p = go_section(m, "Profiles"), *r = p && type ? ne_json_value(p, type) : NULL;
 	free(p);
 	return r ? r : ne_strdup("");
 }
@@ -207,8 +207,8 @@ NE_EXPORT void GameOptionsSystem_GetProfileValueStringInner(on_sysref *r, const 
 }
 NE_EXPORT uint32_t GameOptionsSystem_GetLoadedProfileNameSize(on_sysref *r, const char *type) { char *p = go_profile(SM(r), type); uint32_t n = (uint32_t)strlen(p) + 1; free(p); return n; }
 NE_EXPORT void GameOptionsSystem_GetLoadedProfileNameInner(on_sysref *r, const char *type, char *buf) { char *p = go_profile(SM(r), type); if (buf) strcpy(buf, p); free(p); }
-NE_EXPORT uint32_t GameOptionsSystem_GetDebugInfoSize(on_sysref *r) { char *g = SM(r)->json ? json_value(SM(r)->json, "GameOptions") : NULL; uint32_t n = (uint32_t)strlen(g ? g : "") + 1; free(g); return n; }
-NE_EXPORT void GameOptionsSystem_GetDebugInfo(on_sysref *r, char *buf) { char *g = SM(r)->json ? json_value(SM(r)->json, "GameOptions") : NULL; if (buf) strcpy(buf, g ? g : ""); free(g); }
+NE_EXPORT uint32_t GameOptionsSystem_GetDebugInfoSize(on_sysref *r) { char *g = SM(r)->json ? ne_json_value(SM(r)->json, "GameOptions") : NULL; uint32_t n = (uint32_t)strlen(g ? g : "") + 1; free(g); return n; }
+NE_EXPORT void GameOptionsSystem_GetDebugInfo(on_sysref *r, char *buf) { char *g = SM(r)->json ? ne_json_value(SM(r)->json, "GameOptions") : NULL; if (buf) strcpy(buf, g ? g : ""); free(g); }
 NE_EXPORT void GameOptionsSystem_SetGPUOverriddenProfile(on_sysref *r, int32_t profile) { SM(r)->gpu_override = profile; }
 NE_EXPORT int32_t GameOptionsSystem_GetGPUOverriddenProfile(on_sysref *r) { return SM(r)->gpu_override; }
 NE_EXPORT void GameOptionsSystem_RemoveGPUOverriddenProfile(on_sysref *r) { SM(r)->gpu_override = -1; }
@@ -234,7 +234,7 @@ NE_EXPORT int32_t GLADsSystem_GLAdsIsBannerMRAIDExpanded(on_sysref *r) { return 
 NE_EXPORT void GLADsSystem_GLAdsOnControllerEvent(on_sysref *r, uint32_t ev, double value) { }
 NE_EXPORT void GLADsSystem_GLAdsGetBannerSize(on_sysref *r, int32_t *w, int32_t *h, int32_t rw, int32_t rh) { if (w) *w = 0; if (h) *h = 0; }
 NE_EXPORT int32_t GLADsSystem_GLAdsGetQueryTimeout(on_sysref *r, uint32_t type) { return 0; }
-NE_EXPORT void GLADsSystem_GLAdsSetGameLanguage(on_sysref *r, const char *lang) { on_set(&SM(r)->ads_language, lang); }
+NE_EXPORT void GLADsSystem_GLAdsSetGameLanguage(on_sysref *r, const char *lang) { ne_set_str(&SM(r)->ads_language, lang); }
 
 /* ---- IGBSystem, IGPSystem, PopupsSystem: no browser, promotions or popups to show ---- */
 NE_EXPORT void IGBSystem_ShowGameUpdateVersion(on_sysref *r, uint8_t external) { }
@@ -248,8 +248,8 @@ NE_EXPORT void IGBSystem_QuitIGB(on_sysref *r) { }
 NE_EXPORT void IGPSystem_LaunchIGP(on_sysref *r) { }
 NE_EXPORT void IGPSystem_RegisterIGPFreeGamesStatusChanged(on_sysref *r, void *cb) { SM(r)->igp_cb = cb; }
 NE_EXPORT void PopupsSystem_RegisterCallback(on_sysref *r, void *cb, void *del) { SM(r)->popups = (on_cb){ cb, del }; }
-NE_EXPORT void PopupsSystem_SetDefaultLayout(on_sysref *r, const char *json) { on_set(&SM(r)->popup_layout, json); }
-NE_EXPORT void PopupsSystem_SetDefaultAnimatedLayout(on_sysref *r, const char *json) { on_set(&SM(r)->popup_anim_layout, json); }
+NE_EXPORT void PopupsSystem_SetDefaultLayout(on_sysref *r, const char *json) { ne_set_str(&SM(r)->popup_layout, json); }
+NE_EXPORT void PopupsSystem_SetDefaultAnimatedLayout(on_sysref *r, const char *json) { ne_set_str(&SM(r)->popup_anim_layout, json); }
 NE_EXPORT int32_t PopupsSystem_ShowPopUpsView(on_sysref *r, const char *url, const char *crm) { return CRM_POPUP_NOT_AVAILABLE; }
 
 /* ---- OfflineItemsSystem: the offline store is empty ---- */

@@ -34,19 +34,6 @@ static void change(ts_csi *c, int to)
 	c->state = to;
 }
 
-/* the stand-in server lives on this machine: is the URL's host this machine? */
-static int local_url(const char *url)
-{
-	const char *h = strstr(url, "://"), *e;
-	size_t n;
-	h = h ? h + 3 : url;
-	if (!strncmp(h, "[::1]", 5)) return 1;
-	for (e = h; *e && *e != ':' && *e != '/' && *e != '?'; e++) ;
-	n = e - h;
-	return (n == 9 && !strncmp(h, "localhost", 9)) || (n > 10 && !strncmp(e - 10, ".localhost", 10))
-		|| (n > 4 && !strncmp(h, "127.", 4));
-}
-
 NE_EXPORT ts_csi *ClientServerInterfaceAdapter_Construct_GetServiceURLFunction_EncryptTokenFunction_ReceivedTransmissionsFunction_StateChangedFunction_OperationMode(
 	void *url, void *enc, void *rec, void *changed, int mode)
 {
@@ -95,7 +82,7 @@ NE_EXPORT void ClientServerInterfaceAdapter_Update_Internal(ts_csi *c, int64_t d
 		free(c->url);
 		c->url = buf;
 		/* the login: the stand-in server takes the config's login and holds no accounts */
-		change(c, rc != 200 ? ST_ERROR : local_url(buf) ? ST_RUNNING : ST_DISCONNECTED);
+		change(c, rc != 200 ? ST_ERROR : ne_local_url(buf) ? ST_RUNNING : ST_DISCONNECTED);
 	}
 	if (c->state == ST_RUNNING && c->nanswers > 0)
 		answer(c);
