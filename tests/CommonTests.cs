@@ -29,19 +29,24 @@ namespace Tests
 		public void SmartTableLoaderLoadsRowsResolvingReferencesAndEnums()
 		{
 			string file = Path.Combine(Path.GetTempPath(), "common-tests-" + Guid.NewGuid().ToString("N") + ".xlsx");
-			File.WriteAllText(file, "[Items]\n__id__\tName\tDamage\ni1\tSword\t5\ni2\tAxe\t9\n"
-				+ "[Heroes]\n__id__\tName\tElement\tWeapon\nh1\tAda\tWater\t#Items&Name=Axe\nh2\tBo\tEarth\t#Items&i1\n");
+			File.WriteAllText(file, "[Items]\n__id__\tName\tDamage\ni1\tSword\t5\ni2\tAxe\t9\ni3\tRaft\t\n"
+				+ "[Heroes]\n__id__\tName\tElement\tWeapon\nh1\tAda\tWater\t#Items&Name=Axe\nh2\tBo\tEarth\t#Items&i1\nh3\tCy\tFire\t\n");
 
 			Database db = Database.GetDatabase(file);
 			File.Delete(file);
 			List<CommonTestHero> heroes = SmartTableLoader.LoadTableAsList<CommonTestHero>(db.Tables["Heroes"]);
+			List<CommonTestItem> items = SmartTableLoader.LoadTableAsList<CommonTestItem>(db.Tables["Items"]);
 
-			Assert.Equal(2, heroes.Count);
+			Assert.Equal(3, heroes.Count);
 			Assert.Equal("Ada", heroes[0].Name);
 			Assert.Equal(CommonTestElement.Water, heroes[0].Element);
 			Assert.Equal("Axe", heroes[0].Weapon.Name);
 			Assert.Equal(9, heroes[0].Weapon.Damage);
 			Assert.Equal("Sword", heroes[1].Weapon.Name);
+			// Empty cells keep the property's default.
+			Assert.Null(heroes[2].Weapon);
+			Assert.Equal("Raft", items[2].Name);
+			Assert.Equal(0, items[2].Damage);
 		}
 
 		[Fact]

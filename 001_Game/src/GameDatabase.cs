@@ -2152,7 +2152,7 @@ namespace Game
                     foreach (object[] row in levelConfigTable.Rows)
                     {
                         int level = Convert.ToInt32(row[levelConfigTable.GetFieldIndex("Level")]);
-                        string item = row[levelConfigTable.GetFieldIndex("Item")].ToString();
+                        string item = Convert.ToString(row[levelConfigTable.GetFieldIndex("Item")]);
                         uint amount = Convert.ToUInt32(row[levelConfigTable.GetFieldIndex("Amount")]);
 
                         // Rows with an empty item add no reward, which allows levels with no

@@ -2,7 +2,7 @@
 // A database is one text file, found as the game's other files are (GlfStream, under the data
 // path) at the name the callers give it (e.g. "Design/Meta.xlsx"). It holds its tables one after
 // another: a line "[TableName]", then a line of tab-separated field names, then one row a line
-// (blank lines are skipped). Cells: empty (or missing at a row's end) -> "", integer -> long, other number -> double,
+// (blank lines are skipped). Cells: empty (or missing at a row's end) -> null, integer -> long, other number -> double,
 // true/false -> bool, anything else -> string.
 using System;
 using System.Collections.Generic;
@@ -80,6 +80,8 @@ namespace Ixtarex.Engine
 
 		private static object ParseCell(string text)
 		{
+			if (text.Length == 0)
+				return null;
 			if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l))
 				return l;
 			if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out double d))
