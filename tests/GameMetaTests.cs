@@ -223,11 +223,11 @@ namespace Tests
 			var box = GameDatabase.Instance.GachaBoxes["BlindBagRewards_Common"];
 			Assert.Equal(new[] { "CommonLoot", "RareLoot" }, GameDatabase.Instance.LootTables.Keys.OrderBy(k => k));
 			Assert.Equal(new[] { ("SoftCurrency", 10), (GameWorld.Wizard, 5) }, box.GetAllPossibleGachaBoxRewards().Select(r => (r.Id, r.Quantity)));
-			for (int i = 0; i < 20; i++)
-			{
-				var reward = box.GetGachaBoxRewards().Single();
-				Assert.True(reward.Id == GameWorld.Wizard ? reward.Quantity == 5 : reward.Id == "SoftCurrency" && (reward.Quantity == 10 || reward.Quantity == 20));
-			}
+			// The box's table is 3:1, coins to the nested rare table: forty draws bring both.
+			var draws = Enumerable.Range(0, 40).Select(_ => box.GetGachaBoxRewards().Single()).ToList();
+			Assert.All(draws, reward => Assert.True(reward.Id == GameWorld.Wizard ? reward.Quantity == 5 : reward.Id == "SoftCurrency" && (reward.Quantity == 10 || reward.Quantity == 20)));
+			Assert.Contains(draws, reward => reward.Id == "SoftCurrency");
+			Assert.Contains(draws, reward => reward.Id == GameWorld.Wizard);
 		}
 
 		// --- events ---

@@ -7,7 +7,7 @@ namespace Ixtarex.Engine
 	{
 		private uint mX, mY, mZ, mW;
 
-		public FastRandom() : this(Environment.TickCount) { }
+		public FastRandom() : this(Random.Shared.Next()) { }
 
 		public FastRandom(int seed) { Reinitialise(seed); }
 
