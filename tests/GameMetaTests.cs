@@ -339,6 +339,21 @@ namespace Tests
 			Assert.True(dlc.IsFileInstalled("Design/CastleLore.txt"));
 			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleLore.txt")))
 				Assert.Equal("walls", reader.ReadToEnd());
+
+			// The catalogue's file map and pack change; the game started again installs them anew and reads the new pack.
+			File.Delete(Path.Combine(catalog, "dlcfilemap"));
+			File.Delete(Path.Combine(catalog, "castle_pack"));
+			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleKeep.txt']}}");
+			GameWorld.Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleKeep.txt", "towers");
+			game.Restart();
+			game.Profile();
+			game.Online();
+			dlc = DLCManager.Instance;
+			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+
+			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleKeep.txt")));
+			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleKeep.txt")))
+				Assert.Equal("towers", reader.ReadToEnd());
 		}
 
 		// --- guilds and PvP, through the server stand-in ---

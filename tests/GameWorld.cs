@@ -15,7 +15,7 @@ namespace Tests
 		public const string Knight = "fig_knight", Wizard = "fig_wizard", Castle = "set_castle";
 
 		public readonly string Root;
-		public readonly GameApplication App;
+		public GameApplication App { get; private set; }
 		public World World => App.World;
 		public string Data => Path.Combine(Root, "data");
 
@@ -52,6 +52,8 @@ namespace Tests
 			// The machine's DLC catalogue (README: GAME_ASSETS_DIR), where the pandora URL of this machine is read: the file map alone.
 			Pack(Path.Combine(Root, "dlc", "dlcfilemap"), "dlcFileMap.json", "{contents:{}}");
 			setenv("GAME_ASSETS_DIR", Path.Combine(Root, "dlc"), 1);
+			// The native cache folder (README: $TMPDIR), where the game installs its DLC: this world's own, so no test reads another's install.
+			setenv("TMPDIR", Path.Combine(Root, "cache"), 1);
 			App = new GameApplication(Root);
 			App.Start();
 		}
@@ -72,6 +74,14 @@ namespace Tests
 		{
 			App.Dispose();
 			Directory.Delete(Root, true);
+		}
+
+		/// <summary>The game started again on this machine: a new application on the same root, whose cache folder keeps its installs.</summary>
+		public void Restart()
+		{
+			App.Dispose();
+			App = new GameApplication(Root);
+			App.Start();
 		}
 
 		/// <summary>A file under the data folder.</summary>

@@ -7,7 +7,9 @@
    An installation copies the selected files into the temp folder, then moves them into the
    installation folder. An update check reads the folder again; switching to it makes the new listing
    the catalog. Events (initialization, update check, switch, installation and uninstallation) fire
-   from AssetManager.Update, each one on the Update after the call that asked for it. */
+   from AssetManager.Update, each one on the Update after the call that asked for it. An asset counts
+   as installed only while the installation folder holds its catalog file's bytes: a changed asset is
+   installed anew. */
 #include "manhattan.h"
 #include <stdio.h>
 #include <dirent.h>
@@ -165,7 +167,23 @@ static char *source_of(const char *url)
 	d = getenv("GAME_ASSETS_DIR");
 	return d && *d ? ne_strdup(d) : NULL;
 }
-/* reads the catalog folder: a new entry for each of its files */
+/* 1 when two files hold the same bytes: an installed file is the catalog's only while it does */
+static int same_bytes(const char *a, const char *b)
+{
+	char x[16384], y[16384];
+	size_t n, k;
+	FILE *f = fopen(a, "rb"), *g = f ? fopen(b, "rb") : NULL;
+	int same = g != NULL;
+	while (same) {
+		n = fread(x, 1, sizeof x, f); k = fread(y, 1, sizeof y, g);
+		same = n == k && !memcmp(x, y, n);
+		if (!n) break;
+	}
+	if (f) fclose(f);
+	if (g) fclose(g);
+	return same;
+}
+/* reads the catalog folder: a new entry for each of its files, installed when the installation folder holds its bytes */
 static int scan(mh_mgr *m, mh_entry ***out, int *n, uint32_t *version)
 {
 	DIR *d;
@@ -192,7 +210,7 @@ static int scan(mh_mgr *m, mh_entry ***out, int *n, uint32_t *version)
 		mh_entry *e = (*out)[i];
 		char *ip = join(m->inst_dir, e->file, ext_of(3));
 		e->index = i;
-		if ((e->installed = access(ip, F_OK) == 0)) e->ipath = ip; else free(ip);
+		if ((e->installed = same_bytes(e->path, ip))) e->ipath = ip; else free(ip);
 	}
 	return 0;
 }
