@@ -80,12 +80,14 @@ namespace Tests
 			return view;
 		}
 
-		/// <summary>A tap as the touch manager makes it: a touch begun and ended on the button's hit zone.</summary>
+		/// <summary>A tap as the touch manager makes it: a touch begun and ended, then its tap while still on the stage, on the button's hit zone (a clip without one, on itself).</summary>
 		static void Tap(DisplayObjectContainer button)
 		{
-			var hit = (InteractiveObject)button.GetChildByName("mc_hitzone");
+			var hit = (InteractiveObject)button.GetChildByName("mc_hitzone") ?? button;
 			hit.DispatchBeginTouch(new TouchEventArgs(TouchEventArgs.TouchType.BEGIN));
 			hit.DispatchTouchEnd(new TouchEventArgs(TouchEventArgs.TouchType.END));
+			if (hit.Stage != null)
+				hit.DispatchTouchTap(new TouchEventArgs(TouchEventArgs.TouchType.TAP));
 		}
 
 		/// <summary>A frame that runs the presses' cancel a state change posts, then frames past the buttons' spam interval (real time).</summary>
@@ -132,10 +134,24 @@ namespace Tests
 				Assert.Equal(TRACKING_SCREEN.TRACKING_SCREEN_PIPTOWN, GameStateManager.Instance.CurrentGameState.GetTrackingScreen());
 				Assert.True(BottomBarController.Instance.Visible);
 
+				// On the town square, a tap on the news button inside the top bar's player panel opens the inbox, not the profile;
+				// back on the town square, a tap on the panel (its background) opens the profile.
+				var panel = FreemiumBarController.Instance.PlayerModule;
+				Settle();
+				Tap(panel.NewsBtn);
+				Assert.IsType<GSInbox>(GameStateManager.Instance.CurrentGameState);
+				Settle();
+				Tap(FreemiumBarController.Instance.BackBtn);
+				Assert.Equal(TRACKING_SCREEN.TRACKING_SCREEN_PIPTOWN, GameStateManager.Instance.CurrentGameState.GetTrackingScreen());
+				Settle();
+				Tap(panel.BG);
+				Assert.IsType<GSPlayerProfile>(GameStateManager.Instance.CurrentGameState);
+				game.Frames(1);
+				Assert.Equal(UserInterface.UILayer.Menu, Assert.IsType<SwfInterface.PlayerProfile.SwfPlayerProfileMenuView>(TopView()).Layer);
+
 				var states = new GameState[] {
 					new GSSettings(), new GSCredits(), new GSCampaignSelection(), new GSMinifigCollection(), new GSStore(), new GSInbox(),
 					new GSActivities(), new GSResourceFinder(GameWorld.Knight), new GSSetDetailsMode(GameWorld.Castle, false),
-					new GSPlayerProfile(PlayerProfileController.ProfileVisibility.Personal),
 					new GSMinifigDetails(GameWorld.Knight, new List<CollectionMinifigUIData> { new CollectionMinifigUIData(GameWorld.Knight) }),
 					TeamSelection() };
 				foreach (var state in states)

@@ -892,6 +892,7 @@ namespace Game.Components.UI
 			PlayerModule.NameTF.IsLocalized = false;
 			PlayerModule.NameTF.TextChanged += OnNameChanged;
 			PlayerModule.NameTF.SetText(profile.PlayerName);
+			PlayerModule.TouchTap += OnPlayerProfileTapped;
 
 			profile.ProfileFieldChangedEvent += OnProfileDataChanged;
 			SetPlayerLevel();
