@@ -57,7 +57,7 @@ namespace Tests
 		GSTeamSelection TeamSelection()
 		{
 			game.Write(Battle, "{Type:'GameObject',Name:'b1',Children:[{Type:'BattleDefinition',Values:{BattleName:'b1',EnergyCost:1}},{Type:'BattleRestrictions'}]}");
-			game.Write("Campaigns/Test.tx", "{Type:'GameObject',Name:'CAMPAIGNS.TEST',Children:[{Type:'Campaign',Values:{Chapters:[{BattleDefTemplates:['" + Battle + "']}]}}]}");
+			game.Write("Campaigns/Test.tx", "{Type:'GameObject',Name:'CAMPAIGNS.TEST',Children:[{Type:'Campaign',Values:{Chapters:[{BattleDefTemplates:['" + Battle + "'],CampaignMapTemplate:'Maps/test_map.tx'}]}}]}");
 			game.Write(SelectionRoom, "{Type:'GameObject',Children:[{Type:'GameObject',Name:'SelectionScreenBackground',Children:[{Type:'GameObject',Name:'MinifigPositions',Children:[" +
 				"{Type:'GameObject',Name:'Minifig1'},{Type:'GameObject',Name:'Guest'}]},{Type:'GameObject',Name:'SetPosition'}]},{Type:'GameObject',Name:'Minifig Selection Camera',Children:[{Type:'CameraComponent'}]}]}");
 			foreach (var vfx in new[] { "mf_aura_inactive", "mf_aura_active", "mf_aura_locked", "ally_mf_aura_inactive", "ally_mf_aura_active", "ally_mf_aura_locked", "set_aura_locked" })
@@ -66,6 +66,9 @@ namespace Tests
 			campaigns.SelectionRoomTemplate = SelectionRoom;
 			MultiPurposeRoomController.Instance.TeamSelectionRoomTemplate = Room;
 			var campaign = Common.TemplateUtils.CreateObject(campaigns.GameObject, "Campaigns/Test.tx").GetComponent<Campaign>();
+			// The chapter keeps its template's values, as the engine sets them, though its class opts in to JSON members.
+			Assert.Equal(new[] { Battle }, campaign.Chapters[0].BattleDefTemplates);
+			Assert.Equal("Maps/test_map.tx", campaign.Chapters[0].CampaignMapTemplate);
 			campaigns.Campaigns.Add(campaign);
 			ActionPhaseDataManager.Instance.SetCurrentCampaignBattle(Battle, 0, campaign);
 			var battle = new BattleData(campaigns.GameObject, Battle, campaign.Chapters[0], 0, true);

@@ -1,7 +1,8 @@
 // Stand-in for the engine's Ixtarex.Templates.TObject: the template of an object (a game object or a component): its
 // declared type, its values and child objects. Reads and writes a plain JSON form:
 // {"Type": "GameObject", "Name": "...", "Base": "other.tx", "Values": {"Property": value}, "Children": [ ... ]}.
-// Building an object from it (ToObject, ApplyTo) sets its properties by reflection and makes its children; a component's
+// Building an object from it (ToObject, ApplyTo) sets its properties by reflection (a nested object's or list item's too: its
+// public writable members by name, whatever JSON attributes its class carries) and makes its children; a component's
 // values are set before it is added to its object, so before its OnCreate (the adding then enables it).
 // A value {"$ref": "path"} (or a list of them, for a List<> property) refers to another object of the tree, set once the
 // whole tree is made: the path is PathQuery's, read from the object that holds the value (the component's object):
@@ -206,7 +207,7 @@ namespace Ixtarex.Templates
 				if (converter != null)
 					value = converter.Convert(value, p.PropertyType);
 				else if (value is JToken token)
-					value = token.ToObject(p.PropertyType);
+					value = token.ToObject(p.PropertyType, ValueSerializer);
 				else if (value != null && !p.PropertyType.IsInstanceOfType(value))
 					value = Convert.ChangeType(value, p.PropertyType);
 				p.SetValue(target, value);
@@ -233,6 +234,24 @@ namespace Ixtarex.Templates
 				if (templateContext != null)
 					templateContext["References"] = null;
 				references.ForEach(resolve => resolve());
+			}
+		}
+
+		/// <summary>Reads a nested value as the top level is set: each public writable member by its name, whatever JSON attributes its class carries.</summary>
+		static readonly JsonSerializer ValueSerializer = JsonSerializer.Create(new JsonSerializerSettings { ContractResolver = new ValueContractResolver() });
+
+		class ValueContractResolver : Newtonsoft.Json.Serialization.DefaultContractResolver
+		{
+			protected override List<MemberInfo> GetSerializableMembers(Type objectType)
+				=> objectType.GetMembers(BindingFlags.Instance | BindingFlags.Public)
+					.Where(m => m is PropertyInfo p ? p.GetSetMethod() != null && p.GetIndexParameters().Length == 0 : m is FieldInfo f && !f.IsInitOnly).ToList();
+
+			protected override Newtonsoft.Json.Serialization.JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
+			{
+				var property = base.CreateProperty(member, MemberSerialization.OptOut);
+				property.PropertyName = member.Name;
+				property.Ignored = false;
+				return property;
 			}
 		}
 
