@@ -1,9 +1,9 @@
 // A whole battle of 001_Game as the game runs it: a tutorial step's StartTutorialBattleAction launches it, the
 // GSTransition runs GSActionPhase's load tasks over frames, ActionPhaseManager.Init spawns both teams on the arena,
 // the enemy's AI sequence picks its strike on the player's figure, the player's pick is worked out by the ability's sequence and animated by the clips the animator stand-in plays, the
-// enemy dies, the end of the player's next turn declares the victory, and the victory cutscene gives the battle's reward. No scene is written: the
-// battle, its arena, the figures and the ability come from templates, tables and sequences that the test writes; the
-// world globals a scene holds are added as the scene adds them.
+// enemy dies, the end of the player's next turn declares the victory, and the victory cutscene gives the battle's reward. The
+// battle, its arena, the figures and the ability come from templates, tables and sequences that the test writes, the action
+// phase's managers and the battle's music from the ActionPhase level it writes; the world globals a scene holds are added as the scene adds them.
 using System;
 using System.IO;
 using System.Linq;
@@ -72,19 +72,23 @@ namespace Tests
 			game.Write("Cutscenes/gbt_cutscene.tx", "{Type:'GameObject',Name:'Cutscene',Children:[{Type:'ActionPhaseCutsceneAnimator'}]}");
 			game.Write("Tutorials/gbt_start.tx", @"{Type:'GameObject',Name:'Start',Children:[
 				{Type:'StartTutorialBattleAction',Values:{battleType:'Campaign',BattleTemplate:'" + Battle + @"',EnergyCost:1,MinifigInformation:[{StoreId:'" + GameWorld.Knight + @"'}]}}]}");
+			// The level GSActionPhase loads: its top objects, the action phase's managers and the battle's music.
+			game.Write(ScenePath.ActionPhase, @"{Type:'GameObject',Children:[
+				{Type:'GameObject',Name:'ActionPhase',Children:[
+					{Type:'ActionPhaseDataManager'},{Type:'DodgeSettingsComponent'},{Type:'CriticalHitSettingsComponent'},
+					{Type:'ActionPhaseManager',Values:{BattleContainer:{'$ref':'.'},CutSceneSequencerTemplate:'Cutscenes/gbt_cutscene.tx'}},
+					{Type:'APCombatHudControllerComponent'}]},
+				{Type:'GameObject',Name:'BackgroundMusic',Children:[{Type:'AudioActorComponent'},{Type:'ActionPhaseAudioController'}]}]}");
 		}
 
-		// The globals and the action phase's scene objects, then the tutorial step's action that launches the battle.
+		// The globals, then the tutorial step's action that launches the battle; frames until GSActionPhase has loaded the level's manager.
 		ActionPhaseManager Launch()
 		{
 			WriteBattle();
 			game.Global<LegoSWFComponent>();
-			// The scene's audio: the global actor, the ambiance, the battle's music.
+			// The scene's audio: the global actor and the ambiance (the battle's music is the level's).
 			game.World.CreateObject(game.World.WorldComponents, "Audio").AddComponent<Ixtarex.VSS.AudioGlobalActorComponent>();
 			game.Global<Game.Components.Audio.GameAmbianceControllerComponent>();
-			var music = game.World.CreateObject(game.World.Root, "BackgroundMusic");
-			music.AddComponent<Ixtarex.VSS.AudioActorComponent>();
-			music.AddComponent<ActionPhaseAudioController>();
 			// A player past the age gate who has seen the intro video.
 			var profile = game.Profile("{Energy:10}");
 			profile.ProfileFieldsData.SetPlayerAge(30);
@@ -96,17 +100,10 @@ namespace Tests
 			game.Global<InputManagerComponent>();
 			game.Global<GameTasksUpdater>();
 			GameStateManager.Component.GameObject.AddComponent<GSTransitionComponent>();
-			var phase = game.World.CreateObject(game.World.Root, "ActionPhase");
-			phase.AddComponent<ActionPhaseDataManager>();
-			phase.AddComponent<DodgeSettingsComponent>();
-			phase.AddComponent<CriticalHitSettingsComponent>();
-			var manager = phase.AddComponent<ActionPhaseManager>();
-			manager.BattleContainer = phase;
-			manager.CutSceneSequencerTemplate = "Cutscenes/gbt_cutscene.tx";
-			phase.AddComponent<APCombatHudControllerComponent>();
 			var action = TemplateUtils.CreateObject(game.World.Root, "Tutorials/gbt_start.tx").GetComponent<StartTutorialBattleAction>();
 			action.StartAction();
-			return manager;
+			FramesUntil(() => ActionPhaseManager.Instance != null);
+			return ActionPhaseManager.Instance;
 		}
 
 		// Frames until the condition holds; the loading screen stays up at least 2.5 s of real time.

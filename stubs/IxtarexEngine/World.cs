@@ -1,8 +1,8 @@
 // Stand-in for the engine's Ixtarex.Engine.World: a scene with its root object, its global components (on a hidden
 // scene root of their own), the active components it updates each frame, its levels, and its own synchronization context.
+// A level file is read in the template form; its child objects are the level's top objects, made children of the root.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -30,7 +30,7 @@ namespace Ixtarex.Engine
 		RoutedEventNodeHandlers handlers;
 		CancellationTokenSource levelCancellation = new CancellationTokenSource();
 		GameObject globals;
-		GameObject level;
+		readonly List<GameObject> level = new List<GameObject>();
 		int createDepth, startDepth, postStartDepth, destroyDepth;
 
 		public World(bool headless = false)
@@ -46,7 +46,7 @@ namespace Ixtarex.Engine
 		public World(bool headless, bool rendered, bool paused, string templateFile, bool async) : this(headless)
 		{
 			if (!string.IsNullOrEmpty(templateFile))
-				LoadLevelFromFile(templateFile);
+				level.Add(GameObject.CreateFromFile(this, templateFile, Root));
 		}
 
 		GameObject NewSceneRoot(string name)
@@ -267,14 +267,15 @@ namespace Ixtarex.Engine
 
 		#region levels
 		/// <summary>
-		/// Replaces the current level: its object under the root is destroyed (and its pending creations
-		/// cancelled), then the file's object is created in its place.
+		/// Replaces the current level: its top objects are destroyed (and its pending creations cancelled),
+		/// then each child object of the file's template is created as a child of the root.
 		/// </summary>
 		public Task LoadLevelFromFile(string path)
 		{
 			UnloadLevel();
 			CurrentLevelPath = path;
-			level = GameObject.CreateFromFile(this, path, Root, Path.GetFileNameWithoutExtension(path));
+			foreach (var t in TObject.Load(path).Objects().Where(t => (t.EffectiveType ?? "GameObject") == "GameObject"))
+				level.Add(GameObject.Create(this, t, parent: Root, name: t.Name.Name));
 			LoadedScene?.Invoke(this, new LoadingEventArgs(path));
 			return Task.CompletedTask;
 		}
@@ -283,8 +284,8 @@ namespace Ixtarex.Engine
 		{
 			levelCancellation.Cancel();
 			levelCancellation = new CancellationTokenSource();
-			level?.Destroy();
-			level = null;
+			level.ForEach(o => o.Destroy());
+			level.Clear();
 			CurrentLevelPath = null;
 		}
 		#endregion
