@@ -52,8 +52,10 @@ namespace Tests
 			// The machine's DLC catalogue (README: GAME_ASSETS_DIR), where the pandora URL of this machine is read: the file map alone.
 			Pack(Path.Combine(Root, "dlc", "dlcfilemap"), "dlcFileMap.json", "{contents:{}}");
 			setenv("GAME_ASSETS_DIR", Path.Combine(Root, "dlc"), 1);
-			// The native cache folder (README: $TMPDIR), where the game installs its DLC: this world's own, so no test reads another's install.
+			// The native cache folder (README: $TMPDIR), where the game installs its DLC, and the documents folder ($HOME), where it
+			// stages them: this world's own, so no test reads another's install.
 			setenv("TMPDIR", Path.Combine(Root, "cache"), 1);
+			setenv("HOME", Path.Combine(Root, "home"), 1);
 			App = new GameApplication(Root);
 			App.Start();
 		}
