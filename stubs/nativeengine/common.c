@@ -28,6 +28,21 @@ int ne_copy_file(const char *from, const char *to)
 	return out ? fclose(out) : -1;
 }
 
+/* a file's bytes, with a 0 after them (and their count in *size when asked); NULL when it can't be read */
+char *ne_read_file(const char *path, long *size)
+{
+	FILE *f = path ? fopen(path, "rb") : NULL;
+	char *r;
+	long n;
+	if (!f) return NULL;
+	fseek(f, 0, SEEK_END); n = ftell(f); fseek(f, 0, SEEK_SET);
+	r = malloc(n + 1);
+	n = (long)fread(r, 1, n, f); r[n] = 0;
+	fclose(f);
+	if (size) *size = n;
+	return r;
+}
+
 /* makes a folder and the folders above it */
 void ne_make_dirs(const char *dir)
 {

@@ -170,17 +170,10 @@ static char *source_of(const char *url)
 /* 1 when two files hold the same bytes: an installed file is the catalog's only while it does */
 static int same_bytes(const char *a, const char *b)
 {
-	char x[16384], y[16384];
-	size_t n, k;
-	FILE *f = fopen(a, "rb"), *g = f ? fopen(b, "rb") : NULL;
-	int same = g != NULL;
-	while (same) {
-		n = fread(x, 1, sizeof x, f); k = fread(y, 1, sizeof y, g);
-		same = n == k && !memcmp(x, y, n);
-		if (!n) break;
-	}
-	if (f) fclose(f);
-	if (g) fclose(g);
+	long n = 0, k = 0;
+	char *x = ne_read_file(a, &n), *y = x ? ne_read_file(b, &k) : NULL;
+	int same = y && n == k && !memcmp(x, y, n);
+	free(x); free(y);
 	return same;
 }
 /* reads the catalog folder: a new entry for each of its files, installed when the installation folder holds its bytes */

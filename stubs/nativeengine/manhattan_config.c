@@ -161,16 +161,10 @@ NE_EXPORT mh_meta *MetaDataAdapter_FromJsonString(const char *json)
 }
 NE_EXPORT mh_meta *MetaDataAdapter_FromFile(const char *path)
 {
-	FILE *f = path ? fopen(path, "rb") : NULL;
-	char *text;
-	long n;
+	char *text = ne_read_file(path, NULL);
 	mh_meta *m;
-	if (!f)
+	if (!text)
 		return MetaDataAdapter_Invalid();
-	fseek(f, 0, SEEK_END); n = ftell(f); fseek(f, 0, SEEK_SET);
-	text = calloc(n + 1, 1);
-	n = (long)fread(text, 1, n, f);
-	fclose(f);
 	m = MetaDataAdapter_FromJsonString(text);
 	free(text);
 	return m;

@@ -8,6 +8,7 @@
 #define NE_EXPORT __attribute__((visibility("default")))
 char *ne_strdup(const char *s);
 int ne_copy_file(const char *from, const char *to);
+char *ne_read_file(const char *path, long *size);
 void ne_make_dirs(const char *dir);
 void ne_set_str(char **p, const char *v);
 char *ne_json_value(const char *json, const char *key);

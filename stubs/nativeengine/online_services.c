@@ -17,15 +17,8 @@ static const char *on_empty_catalogue = "{\"items\":[]}";
 /* ---- IAPSystem ---- */
 static char *iap_data(on_manager *m)
 {
-	FILE *f = m->iap_fake_path ? fopen(m->iap_fake_path, "rb") : NULL;
-	char *r;
-	long n;
-	if (!f) return ne_strdup(on_empty_catalogue);
-	fseek(f, 0, SEEK_END); n = ftell(f); fseek(f, 0, SEEK_SET);
-	r = malloc(n + 1);
-	n = (long)fread(r, 1, n, f); r[n] = 0;
-	fclose(f);
-	return r;
+	char *r = ne_read_file(m->iap_fake_path, NULL);
+	return r ? r : ne_strdup(on_empty_catalogue);
 }
 NE_EXPORT int32_t IAPSystem_ComputeAndGetIAPDataSize(on_sysref *r) { char *d = iap_data(SM(r)); int32_t n = (int32_t)strlen(d) + 1; free(d); return n; }
 NE_EXPORT int32_t IAPSystem_GetIAPData(on_sysref *r, char *buf, uint32_t size) { char *d = iap_data(SM(r)); on_fill(buf, size, d); free(d); return 0; }
