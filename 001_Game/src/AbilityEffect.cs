@@ -113,7 +113,12 @@ namespace Game
         {
             // If other is not a DamageAbilityEffect, the sum becomes null and the result is 0, not
             // this.Percent. For example, 30 combined with a heal gives 0.
-            return new DamageAbilityEffect((this.Percent + (other as DamageAbilityEffect)?.Percent) ?? 0);
+            double percent = (this.Percent + (other as DamageAbilityEffect)?.Percent) ?? 0;
+            if (this is DamageSelfAbilityEffect) return new DamageSelfAbilityEffect(percent);
+            if (this is DamageLiteralAbilityEffect) return new DamageLiteralAbilityEffect(percent);
+            if (this is DamageSelfLiteralAbilityEffect) return new DamageSelfLiteralAbilityEffect(percent);
+            if (this is DamageNonLetalAbillityEffect) return new DamageNonLetalAbillityEffect(percent);
+            return new DamageAbilityEffect(percent);
         }
 
         public override void CalculateReport(MinifigAPController userController, MinifigAPController targetController, AbilityEffectReport report)
@@ -297,7 +302,9 @@ namespace Game
         public override  AbilityEffect Combine(AbilityEffect other)
         {
             // If other is not a HealAbilityEffect, the result is 0.
-            return new HealAbilityEffect((this.Percent + (other as HealAbilityEffect)?.Percent) ?? 0);
+            double percent = (this.Percent + (other as HealAbilityEffect)?.Percent) ?? 0;
+            if (this is HealPercentageAbilityEffect) return new HealPercentageAbilityEffect(percent);
+            return new HealAbilityEffect(percent);
         }
 
         public override void CalculateReport(MinifigAPController userController, MinifigAPController targetController, AbilityEffectReport report)
