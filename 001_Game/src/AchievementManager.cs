@@ -242,11 +242,9 @@ namespace Game
                 if (subType == ActivitySubType.CompleteAllDailies)
                 {
 
-                    int claimAllAvailable = IsClaimAllDailiesAvailable() ? 1 : 0;
-
                     // With updateNotifications false, each per-subtype call skips the notification
                     // rebuild, and it happens once at the end.
-                    UpdateAchievements(subType, claimAllAvailable, null, false);
+                    UpdateAchievements(subType, 0, null, false);
                 }
                 else
                 {
@@ -397,7 +395,7 @@ namespace Game
             if (relatedAch != null)
             {
                 AllInProgressAchievements.Remove(relatedAch);
-                AllVisibleAchievements.Remove(relatedAch);
+                AllVisibleAchievements.RemoveAll(ach => ach.Id == id);
 
                 // The next tier is shown once its parent is claimed, even if that tier is locked.
                 // This object is the instance parsed for the in-progress list, so progress already
@@ -574,9 +572,8 @@ namespace Game
             LogUtils.Assert(relatedAchievement != null ? relatedAchievement.activityState == ActivityState.Complete : false, $"Achievement not in completed state. Unable to claim. State -> {relatedAchievement?.activityState}");
             // Id 0 passes this check even when it is not Complete, so the complete-all-dailies
             // achievement can be claimed from TryClaimDailies without waiting for its own state to
-            // change. Callers must only pass 0 when an achievement with Id 0 is visible, because
-            // the lines below read relatedAchievement without a null check.
-            if ((relatedAchievement != null && relatedAchievement.activityState == ActivityState.Complete) || id == 0) //id == 0 is the complete all dailies achievement. Manually claimed by achievement system.
+            // change. It must still be visible and not already claimed.
+            if (relatedAchievement != null && (relatedAchievement.activityState == ActivityState.Complete || (id == 0 && relatedAchievement.activityState != ActivityState.Claimed))) //id == 0 is the complete all dailies achievement. Manually claimed by achievement system.
             {
                 relatedAchievement.activityState = ActivityState.Claimed;
 
