@@ -24,9 +24,9 @@ namespace Game
         private Queue<MinifigAPControllerFrontEnd> queuedUser = new Queue<MinifigAPControllerFrontEnd>();
 
         /// <summary>
-        /// Stops the private overload from subscribing to the same animation-end event twice.
+        /// Users subscribed to their animation-end event, so the private overload does not subscribe twice.
         /// </summary>
-        bool bWaitingOnAnimation = false;
+        private HashSet<MinifigAPControllerFrontEnd> usersWaitingOnAnimation = new HashSet<MinifigAPControllerFrontEnd>();
 
         public ActionPhaseAbilityAnimator()
         {
@@ -66,7 +66,7 @@ namespace Game
             else if (!user.AnimationController.bIsIdle)
             {
                 user.AnimationController.OnAnimationEnded += OnUserAnimationComplete;
-                bWaitingOnAnimation = true;
+                usersWaitingOnAnimation.Add(user);
                 waitingForAnimation = true;
                 State = ActionPhaseAnimatorStateTypes.WaitingForPrevAnimation;
             }
@@ -108,7 +108,7 @@ namespace Game
             {
                 // The public overload may already have subscribed. Subscribing again would fire
                 // this handler twice.
-                if (!bWaitingOnAnimation)
+                if (usersWaitingOnAnimation.Add(user))
                 {
                     user.AnimationController.OnAnimationEnded += OnUserAnimationComplete;
                 }
@@ -154,7 +154,7 @@ namespace Game
                 return;
 
             user.AnimationController.OnAnimationEnded -= OnUserAnimationComplete;
-            bWaitingOnAnimation = false;
+            usersWaitingOnAnimation.Remove(user);
             PlayAnimationSequence(user);
         }
 
