@@ -43,7 +43,7 @@ namespace Game
 
         /// <summary>
         /// Replaces the queue and the actor list on each call. For EnemyIntro the queue is left as
-        /// it was, so an enemy intro played on a fresh instance finds a null queue when the
+        /// it was, so an enemy intro played on a fresh instance has no queued step to run when the
         /// animations end.
         /// </summary>
         public void SetupSequence( CutsceneSequenceId sequenceType )
@@ -220,7 +220,7 @@ namespace Game
         /// </summary>
         private void NextSequenceInQueue()
         {
-            if( SequenceQueue.Count > 0 )
+            if( SequenceQueue?.Count > 0 )
                 SequenceQueue.Dequeue()?.Invoke();
         }
 
