@@ -1683,6 +1683,11 @@ namespace Game
             // StandardEntrance leads to Beginning. Beginning and wave spawns lead to ticking,
             // through ResumeAfterEntrance.
             var newState = State == ActionPhaseState.StandardEntrance ? ActionPhaseState.Beginning : ActionPhaseState.Ticking;
+            if (newState == ActionPhaseState.Beginning)
+            {
+                SetActionPhaseState(newState);
+                return;
+            }
             // Players are readied only at battle start. Later waves just refresh their stats.
             if (State == ActionPhaseState.StandardEntrance || State == ActionPhaseState.Beginning)
             {
