@@ -84,13 +84,14 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Counters other than TotalEnemies are left untouched.
+		/// Counters other than TotalEnemies and CurrentWave are left untouched.
 		/// </summary>
 		public void Reset()
 		{
 			SpawnNodeManager?.Reset();
 			MinifigQueue = new Queue<WaveData>();
 			TotalEnemies = 0;
+			CurrentWave = 0;
 		}
 
 		/// <summary>
