@@ -167,13 +167,23 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Keeps both indexes in step before destroying; the prop must still have a parent or the
-		/// lookup by parent name throws.
+		/// Keeps both indexes in step before destroying; a prop without a parent is removed from
+		/// every attach point list.
 		/// </summary>
 		private void RemoveProp(GameObject prop)
 		{
 			mPropsAttachedByAnimation.Remove(prop);
-			mPropsAttached[prop.Parent.Name].Remove(prop);
+			if (prop.Parent != null)
+			{
+				mPropsAttached[prop.Parent.Name].Remove(prop);
+			}
+			else
+			{
+				foreach (var list in mPropsAttached.Values)
+				{
+					list.Remove(prop);
+				}
+			}
 			prop.Destroy();
 		}
 
