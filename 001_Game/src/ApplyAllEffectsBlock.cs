@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Sequences;
 
 namespace Game
@@ -34,9 +35,9 @@ namespace Game
             if (EffectsConnection.Connected && MinifigConnection.Connected)
             {
                 var minifig = (MinifigAPController)MinifigConnection.GetValue(context);
-                // The parameter is declared as a list of ActiveEffect, but the value is cast to a
-                // list of ActiveStatusEffect.
-                var effects = (List<ActiveStatusEffect>)EffectsConnection.GetValue(context);
+                // The parameter is declared as a list of ActiveEffect, and each of its entries is
+                // cast to ActiveStatusEffect.
+                var effects = ((System.Collections.IEnumerable)EffectsConnection.GetValue(context)).Cast<ActiveStatusEffect>().ToList();
                 minifig.EffectsManager.ApplyStatusEffects(effects);
                 
                 result.Set(OutConnection, BehaviorTreeFlowResult.Success, true);
