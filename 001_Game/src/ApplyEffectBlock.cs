@@ -88,9 +88,10 @@ namespace Game
             }
 
             AbilityScriptComponent comp = (context.GetScriptOwner().GetGameObject() as Ixtarex.Engine.GameObject).GetComponent<AbilityScriptComponent>();
-            // This test reads the immediate Effect, but GetEffect may have taken the effect from a
-            // link, so a linked effect is routed by the editor setting.
-            if (StatTypes.Contains(Effect.ImmediateValue))
+            // This test reads the same modifier GetEffect resolved, whether it came from a link or
+            // from the editor setting.
+            GetValues(context, out _, out _, out _, out _, out AbilityEffectModifier modifier);
+            if (StatTypes.Contains(modifier))
             {
                 comp.AddStatEffect(ally, effect);
             }
