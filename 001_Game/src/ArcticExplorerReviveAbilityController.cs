@@ -33,7 +33,7 @@ namespace Game
 
             MoveToTargetPosition(RevivedMinifig);
 
-            if (!String.IsNullOrEmpty(HitVFX))
+            if (RevivedMinifig != null && !String.IsNullOrEmpty(HitVFX))
             {
                 // Creating the VFX is skipped when the main target is detached from the scene.
                 if (MainTarget.GameObject.Path != "unrooted") // Check is necessary because of a weird issue where you can get two characters mercilessly slaughtering each other and creating two projectiles
