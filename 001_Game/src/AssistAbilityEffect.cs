@@ -2,8 +2,8 @@
 namespace Game
 {
     /// <summary>
-    /// Combine returns the base type, so merging two RandomTargetAssistAbilityEffects yields a
-    /// plain AssistAbilityEffect.
+    /// Combine returns the base type; RandomTargetAssistAbilityEffect overrides it so merging two
+    /// of those keeps the derived type.
     /// </summary>
     public class AssistAbilityEffect : AbilityEffect
     {
@@ -41,6 +41,12 @@ namespace Game
     {
         public RandomTargetAssistAbilityEffect(double chance, double value) : base(chance, value)
         {
+        }
+
+        public override AbilityEffect Combine(AbilityEffect other)
+        {
+            var combined = (AssistAbilityEffect)base.Combine(other);
+            return new RandomTargetAssistAbilityEffect(combined.Chance, combined.Value);
         }
 
         public override void CalculateReport(MinifigAPController userController, MinifigAPController targetController, AbilityEffectReport report)
