@@ -22,7 +22,7 @@ namespace Game
         public override void OnStop()
         {
             GameApplication.Instance.World.GetInputManager().RemoveKeyReleaseListener(OnBackKeyPress, Key.Back);
-            base.OnDestroy();
+            base.OnStop();
         }
 
         public enum BackKeyType
