@@ -51,7 +51,7 @@ namespace Game
             base.OnComplete();
 
             // Undoes the subscription made in Play.
-            CurrentMinifig.GetComponent<ActionAnimationManagerComponent>().Unsubscribe(this);
+            CurrentMinifig.GetComponent<ActionAnimationManagerComponent>()?.Unsubscribe(this);
 
             OnSequenceComplete?.Invoke(Report.User);
         }
