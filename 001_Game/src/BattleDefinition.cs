@@ -133,23 +133,24 @@ namespace Game
             }
 
             // Within currency the intended order is hard currency, then SoftCurrency, then
-            // ProfileXP; unlisted keys compare as equal.
+            // ProfileXP; unlisted keys come last.
             if (a.RewardType == InventoryItemType.Currency && b.RewardType == InventoryItemType.Currency)
             {
-                // Two hard currencies return -1 both ways, so their relative order is not stable.
-                if (a.Key == "HardCurrency" || a.Key == "PaidHardCurrency")
-                    return -1;
-                if (a.Key == "ProfileXP")
-                    return 1;
-                if (a.Key == "SoftCurrency")
-                {
-                    if (b.Key == "ProfileXP")
-                        return -1;
-                    if (b.Key == "HardCurrency" || b.Key == "PaidHardCurrency")
-                        return 1;
-                }
+                // Keys of the same rank compare as equal.
+                return CurrencyRank(a.Key).CompareTo(CurrencyRank(b.Key));
             }
             return 0;
+        }
+
+        private static int CurrencyRank(string key)
+        {
+            if (key == "HardCurrency" || key == "PaidHardCurrency")
+                return 0;
+            if (key == "SoftCurrency")
+                return 1;
+            if (key == "ProfileXP")
+                return 2;
+            return 3;
         }
 
         protected override void OnCreate()
