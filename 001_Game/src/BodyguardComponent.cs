@@ -54,11 +54,12 @@ namespace Game
 
         public void AnimateBodyguard()
         {
+            tasks = new List<GameTask>();
             // Throws if bodyguardReport has no entry for mfBodyguard, so the report must hold that
             // minifig's effects first.
             if(bodyguardReport.Effects[mfBodyguard].HitState == HitStateType.Dodged)
             {
-                // The tasks list is never cleared here, so tasks from earlier calls stay in it and
+                // A fresh tasks list is started on each call, so tasks from earlier calls do not
                 // run again.
                 tasks.Add(new AnimateMinifigTask(mfBodyguard.GameObject, "battle_dodge", 1, false));
             }
