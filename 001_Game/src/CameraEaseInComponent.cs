@@ -105,11 +105,11 @@ namespace Game
                 return;
             }
 
-            // totalTime is passed to the curve as progress, so it is in the range 0 to 1 only when
-            // Duration is 1; the defaults run the curve beyond t = 1 for five seconds.
+            // totalTime is divided by Duration and passed to the curve as progress in the range
+            // 0 to 1.
             totalTime += GameApplication.Instance.ApplicationDeltaTime.Seconds;
 
-            float bezier = GetBezier(totalTime, BezierCurvePoint1, BezierCurvePoint2);
+            float bezier = GetBezier(System.Math.Min(totalTime / Duration, 1.0f), BezierCurvePoint1, BezierCurvePoint2);
             Vector3 DistanceVectorToUse = DistanceVector;
             if (UseForwardVectorPerFrame)
             {
