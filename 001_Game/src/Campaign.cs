@@ -109,11 +109,10 @@ namespace Game
 
                     var profileData = profile.CampaignProgressionData[CampaignId];
                     // If we reach this path, it means we haven't reached the last chapter. So we check locks
-                    for (int i = 0; i < profile.CampaignProgressionData[CampaignId].Count; i++)
+                    for (int i = profile.CampaignProgressionData[CampaignId].Count - 1; i >= 0; i--)
                     {
                         // Chapters whose locks are no longer met are dropped from progress;
-                        // removing inside the loop shifts later entries down, so the entry after a
-                        // removed one is not checked in that pass.
+                        // walking backwards keeps every remaining entry checked against its own chapter.
                         if (!Chapters[i].CheckRemainingLocks())
                         {
                             profileData.RemoveAt(i);
@@ -122,7 +121,7 @@ namespace Game
 
                     // Reached both when the latest chapter is unfinished and when the next chapter
                     // is still locked.
-                    return profileData.Count;
+                    return profileData.Count > 0 ? profileData.Count : 1;
                 }
 
                 return 1;
