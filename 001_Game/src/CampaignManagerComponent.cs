@@ -113,7 +113,7 @@ namespace Game
 			{
 				PlayerProfile.Instance.CampaignProgressionData.TryGetValue(campaign.CampaignId, out var chapterList);			//chapters represent if the campaign is complete
 				var prevBattlePath = string.Empty;
-				if (chapterList.Count > chapter)
+				if (chapterList != null && chapterList.Count > chapter)
 				{
 					//the battle before this one is definitely complete
 					if (battle == 0)
@@ -135,7 +135,7 @@ namespace Game
 						{
 							result = true;
 						}
-						else if (chapter - 1 < chapterList.Count)
+						else if (chapterList != null && chapter - 1 < chapterList.Count)
 						{
 							//chapter is not unlocked. the battle can be unlocked if the last battle in the previous chapter is complete, or this is the first battle.
 							var prevChapter = campaign.Chapters[chapter - 1];
