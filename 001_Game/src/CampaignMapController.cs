@@ -113,8 +113,10 @@ namespace Game
         public bool Despawn()
         {
             CampaignMapUI.OnBattleConfirmed -= OnBattleConfirmed;
+            CampaignMapUI.OnRefreshAttemptsButton -= OnRefreshAttemptsButtonClicked;
             CampaignMapUI.OnMultiSimTriggered -= OnSkipTriggered;
             CampaignMapUI.OnSelectedChapterChanged -= OnChapterChange;
+            World.GetInputManager().TouchEventCallback -= OnTouchEvent;
 
             ActiveCampaignMapUI.OnDestroy();
 
@@ -321,13 +323,13 @@ namespace Game
 
         public string GetTemplateByBattleDefinition(BattleDefinition definition)
         {
-            // If the definition is not among the current nodes, index is -1, which passes the
-            // count check and would index the list at -1.
+            // If the definition is not among the current nodes, index is -1, and no template is
+            // returned.
             int index = CampaignNodes.FindIndex(def => def == definition);
 
             CampaignChapter chapter = CurrentCampaignChapter;
             if (chapter != null && chapter.BattleDefTemplates != null &&
-                    chapter.BattleDefTemplates.Count > index)
+                    index >= 0 && chapter.BattleDefTemplates.Count > index)
             {
                 return chapter.BattleDefTemplates[index];
             }
