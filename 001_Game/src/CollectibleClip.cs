@@ -97,7 +97,7 @@ namespace Game
                 string stringTotal = GameApplication.Instance.World.GetLocalization().FormatNumber(total);
                 // Shown as "amount / total"; the amount is green once it reaches the total and
                 // orange-red below it. A total of 0 or less shows the bare amount.
-                finalTF = string.Format("<font color='{0}'>{1}</font> / {2}", amount >= total ? 0x13FF7D : 0xFF4B00, stringAmount, stringTotal);
+                finalTF = string.Format("<font color='#{0:X6}'>{1}</font> / {2}", amount >= total ? 0x13FF7D : 0xFF4B00, stringAmount, stringTotal);
             }
             AddAmount(finalTF, highlight);
         }
