@@ -166,8 +166,8 @@ namespace Game
             // 10, 20 and 25.
             if(AmountToSimulate > 0)
             {
-                // Battles that neither reach the target nor fall on an interval are not reset or
-                // followed by a new battle here.
+                // Battles that neither reach the target nor fall on an interval are reset and
+                // followed by a new battle without saving.
                 if(BattleCount >= AmountToSimulate)
                 {
                     // save to file
@@ -185,13 +185,23 @@ namespace Game
                     ResetSimulation();
                     SetupNextBattle();
                 }
+                else
+                {
+                    ResetSimulation();
+                    SetupNextBattle();
+                }
 
             }
-            else if(BattleCount > SaveInterval)
+            else
             {
-                // save to file
-                Save();
-                BattleCount = 0;
+                if(BattleCount > SaveInterval)
+                {
+                    // save to file
+                    Save();
+                    BattleCount = 0;
+                }
+                ResetSimulation();
+                SetupNextBattle();
             }
         }
 
