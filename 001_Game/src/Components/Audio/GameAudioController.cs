@@ -102,8 +102,15 @@ namespace Game.Components.Audio
 
         public void StopAudio()
         {
-            // currentAudio is not checked here, so this throws if nothing has played yet.
-            AudioActor.StartAction(currentAudio.EndLabel);
+            // Does nothing if no cue is current.
+            if (currentAudio != null)
+            {
+                if (currentAudio.EndLabel != string.Empty)
+                {
+                    AudioActor.StartAction(currentAudio.EndLabel);
+                }
+                currentAudio = null;
+            }
         }
 
         public string GetAudioStateFromMission(AmbianceAudioState state)
