@@ -117,6 +117,8 @@ namespace Game.Components
 				
 				ReplayBtn.Visible = true;
 				Arrows.Visible = true;
+				TweenLite.To(ReplayBtn, animationTimeMS, new TweenLiteArgs() { Alpha = 1f }, kEndingTag);
+				TweenLite.To(Arrows, animationTimeMS, new TweenLiteArgs() { Alpha = 1f }, kEndingTag);
 				
 				{
 					SetItem SetUnlocked = GameDatabase.Instance.TryGetSetItem(StoreId);
