@@ -211,9 +211,9 @@ namespace Game.Components.Online
                 {
                     if ((int)difference.TotalHours > 0)
                     {
-                        // The "hh" format shows the hours component only. At 1 day 2 hours it
-                        // reads "02:00", because the days are not shown.
-                        return difference.ToString("hh\\:mm");
+                        // Hours are shown as total hours, so at 1 day 2 hours it
+                        // reads "26:00".
+                        return ((int)difference.TotalHours).ToString("00") + ":" + difference.ToString("mm");
                     }
                     else if (difference.TotalSeconds > 0)
                     {
