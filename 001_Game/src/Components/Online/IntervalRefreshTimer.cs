@@ -37,7 +37,7 @@ namespace Game.Components.Online
         /// Overridden abstract method used to determine whether or not the RefreshTimer can work with its current internal data.
         /// </summary>
         /// <returns>Whether or not this is a valid timer.</returns>
-        public override bool IsValid() => GameDatabase.Instance?.IntervalRefreshTimes.ContainsKey(mId) ?? mRefreshIntervalSeconds > 0;
+        public override bool IsValid() => (GameDatabase.Instance?.IntervalRefreshTimes.ContainsKey(mId) ?? false) || mRefreshIntervalSeconds > 0;
 
         /// <summary>
         /// Abstract method; used to determine the number of times this timer should be invoked, based upon how long the total interval of time has been unloaded.
