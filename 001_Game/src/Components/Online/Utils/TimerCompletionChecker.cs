@@ -37,9 +37,9 @@ namespace Game.Components.Online.Utils
             base.OnStart();
             foreach (var timer in TimerIds)
             {
-                // Add throws on a key that already exists. AddTimerId before start fills the
-                // dictionary, so this loop throws for any id already added.
-                lastKnownTimerState.Add(timer, false);
+                // AddTimerId before start fills the dictionary, so the indexer sets each id
+                // whether or not its key already exists.
+                lastKnownTimerState[timer] = false;
             }
         }
 
