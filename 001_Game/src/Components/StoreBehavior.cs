@@ -248,7 +248,7 @@ namespace Game.Components
         /// An explicit quantity wins. Otherwise the first bundle entry's quantity is used, and 0
         /// when there is neither.
         /// </summary>
-        public int Quantity => quantity ?? BundleItems.FirstOrDefault()?.Quantity ?? 0;
+        public int Quantity => quantity ?? BundleItems?.FirstOrDefault()?.Quantity ?? 0;
         /// <summary>
         /// Without an explicit value, a bundle takes the first entry whose replaced quantity is
         /// positive. A plain item falls back to 0, which IsPromo reads as "no previous quantity".
