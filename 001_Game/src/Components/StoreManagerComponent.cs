@@ -288,9 +288,9 @@ public sealed class StoreManagerComponent : GameComponent
             // Example: slots at 6h, 12h and 18h at 14:30 give index 2, so the 12h slot is used; at
             // 3:00 the index is 0 and it wraps to 18h.
             int refreshTimeIndex = timeIndex - 1 >= 0 ? timeIndex - 1 : refreshTimes.Count - 1;
-            // Subtracts the slot's TimeSpan from the current time, not from midnight. The result
-            // is the time now less the slot's hour offset, not the slot's wall-clock time.
-            return ServerTimeManager.GetInstance().GetCurrentTime() - refreshTimes[refreshTimeIndex];
+            // Adds the slot's TimeSpan to midnight of today, or of yesterday when the first slot
+            // is still ahead, giving the slot's wall-clock time.
+            return currentTime.Date.AddDays(timeIndex == 0 ? -1 : 0) + refreshTimes[refreshTimeIndex];
         }
 
         // DateTime.MinValue means the store has no regular refresh times in the database.
