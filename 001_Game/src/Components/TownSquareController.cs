@@ -73,6 +73,8 @@ namespace Game.Components
 		public override void OnStop()
 		{
 			mSetSignsUI.OnDestroy();
+			PlayerProfile.Instance.LegoSetsProfileData.OnSetUnlocked -= SetUnlocked;
+			PlayerProfile.Instance.ProfileFieldChangedEvent -= PlayerLevelUp;
 			base.OnStop();
 		}
 
