@@ -186,6 +186,8 @@ namespace Game.Components.UI
             if(mPopup == null)
                 return;
 
+            mView.X = 0;
+            mView.Y = 0;
             Vector2 adjustedPosition = mView.GlobalToLocal(alignmentBounds);
             LegoSafeAreaInsets insets = LayoutUtils.GetInsets();
 
@@ -247,11 +249,16 @@ namespace Game.Components.UI
         }
 
         /// <summary>
-        /// A new timer is created on every touch end and the old reference is overwritten.
-        /// StartFadeOut then only unhooks and stops the latest timer.
+        /// A new timer is created on every touch end, after the previous one is unhooked and stopped.
+        /// StartFadeOut then unhooks and stops the latest timer.
         /// </summary>
         private void OnTouchEnd(object sender = null, TouchEventArgs touchEvent = null)
         {
+            if(mFadeTimer != null)
+            {
+                mFadeTimer.Tick -= StartFadeOut;
+                mFadeTimer.Stop();
+            }
             mFadeTimer = new Timer(TimeUntilFade);
             mFadeTimer.Tick += StartFadeOut;
             mFadeTimer.Start();
