@@ -476,6 +476,7 @@ namespace Game.Components.UI
         private List<StackableActiveEffect> GetBuffStacks(List<ActiveStatusEffect> buffTypes)
         {
             List<StackableActiveEffect> retList = new List<StackableActiveEffect>();
+            buffTypes = buffTypes != null ? new List<ActiveStatusEffect>(buffTypes) : null;
             while(buffTypes != null && buffTypes.Count > 0)
             {
                 var matching = buffTypes.FindAll(m => m.Data.Type == buffTypes[0].Data.Type);
