@@ -248,7 +248,7 @@ namespace Game.Components.UI
             mView.TouchLayer.TouchTap -= SkipRewardSequence;
             // A skip before ItemPopulateBegins has no clips queued yet, so they are built here and
             // all of them are added at once.
-            if (rewardFunctions.Count == 0)
+            if (rewardClips.Count == 0)
             {
                 PopulateRewardsQueue();
             }
