@@ -479,9 +479,9 @@ namespace Game.Components.UI
                     if (statusEffect != null) {
                         string iconName = statusEffect?.UISettings.IconName;
                         statusEffectItem.Icon.SwapImage(iconName, UIUtils.MovieClipScaleMode.ConstrainAll);
-                        // tier is 0-based while rank is 1-based, so at rank 1 the effects of tiers
-                        // 0 and 1 both show as unlocked.
-                        statusEffectItem.GotoAndStop(rank >= tier ? "Unlocked" : "Locked");
+                        // tier is 0-based while rank is 1-based, so at rank 1 only the effects of
+                        // tier 0 show as unlocked.
+                        statusEffectItem.GotoAndStop(rank > tier ? "Unlocked" : "Locked");
                         // Each new icon is placed to the right of the row's current width. The
                         // cooldown icon, when present, counts as the first child.
                         statusEffectItem.X = mView.Effects.NumChildren > 0 ? mView.Effects.Width : 0;
@@ -659,7 +659,7 @@ namespace Game.Components.UI
                     // LevelGatedContent, and a missing key there throws.
                     mView.FindBtn.Visible = !hasLevelReq && needsMaterials && PlayerProfile.Instance.PlayerLevel >= GameDatabase.Instance.LevelGatedContent["Brick Finder"];
                     mView.LevelUpCondition.Visible = AbilityRank > 0 && hasLevelReq; // don't show if ability tier is locked
-                    mView.CostItem.Visible = !hasLevelReq;
+                    mView.CostItem.Visible = !hasLevelReq && mNextTierCosts.Count > 0;
                     mView.LevelUpCondition.RequiresTF.Text = Localization.ENTRY.TITLE_UPGRADE_REQUIRES;
                     if (mView.UpgradeBtn.Visible && !needsSoftCurrency)
                     {
