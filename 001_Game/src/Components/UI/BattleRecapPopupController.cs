@@ -445,6 +445,7 @@ namespace Game.Components.UI
 			mView.VictoryDefeatTitle.GotoAndStop(kTitleSuccessEndFrameLabel);
 
 			// Fast forward PVP Anim to final state
+			mView.PvpAnim.RemoveFrameScript(kPvpEndFrameLabel);
 			mView.PvpAnim.GotoAndStop(kPvpEndFrameLabel);
 			mView.PvpAnim.TierIconNew.GotoAndStop(0);
 			mView.PvpAnim.RankNumNew.GotoAndStop(0);
@@ -456,6 +457,10 @@ namespace Game.Components.UI
 			mView.VictoryDefeatTitle.RemoveFrameScript(kTitleDefeatEndFrameLabel);
 			mView.VictoryDefeatTitle.GotoAndStop(kTitleDefeatEndFrameLabel);
 			mView.Completion.GotoAndStop(kTitleDefeatFrameLabel);
+			mView.FailConditionTF.Visible = true;
+			mView.MinifigPanel.RemoveFrameScript(kMfPanelShowEndFrameLabel);
+			mView.MinifigPanel.Visible = true;
+			mView.MinifigPanel.GotoAndStop(kMfPanelShowEndFrameLabel);
 		}
 
 		/// <summary>
