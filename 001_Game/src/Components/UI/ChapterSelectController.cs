@@ -188,6 +188,7 @@ namespace Game.Components.UI
 		{
 			var tile = (ChapterCheckBox)touchEvent?.CurrentTarget;
 			int.TryParse(tile?.Name, out var index);
+			index += mStartIndex;
 			// Only taps on disabled tiles open the locked popup; taps on enabled tiles are left to
 			// the radio selection.
 			if (index < 0 || index >= mChapters.Count || tile.Off.Disabled == false)
@@ -234,11 +235,13 @@ namespace Game.Components.UI
 				// slots 3 to 6 of the second page hidden.
 				checkbox.Visible = index < mTotal;
 
-				if (mChapters.Count > i && mChapters[i].HasPlayerLevelRequirement)
+				if (mChapters.Count > index && mChapters[index].HasPlayerLevelRequirement)
 				{
-					var levelLock = mChapters[i].Locks.Find(l => l is PlayerLevelRequirement) as PlayerLevelRequirement;
+					var levelLock = mChapters[index].Locks.Find(l => l is PlayerLevelRequirement) as PlayerLevelRequirement;
 					var shouldShowLock = !levelLock.CheckRequirement();
 					checkbox.LevelLock.Visible = shouldShowLock;
+					checkbox.LevelLock.TitleTF.SetText(ENTRY.LEVEL_ABBR);
+					checkbox.LevelLock.LevelTF.SetText(levelLock.RequiredPlayerLevel);
 				}
 				else
 				{
