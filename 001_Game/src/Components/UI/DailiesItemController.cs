@@ -77,8 +77,8 @@ namespace Game.Components.UI
         }
         /// <summary>
         /// Frame selection must come before any field access, because each frame label exposes its
-        /// own set of child fields. Handlers are added on every call and removed only in
-        /// OnItemDisposed, so repeated Apply calls on one item add them again.
+        /// own set of child fields. The title handler is added on every call and removed only in
+        /// OnItemDisposed, so repeated Apply calls on one item add it again.
         /// </summary>
         public void Apply( DailiesListItem item, int index )
         {
@@ -218,6 +218,8 @@ namespace Game.Components.UI
                 mItem.ClaimBtn.Visible = isComplete;
                 mItem.GoBtn.Visible = !isComplete;
 
+                mItem.ClaimBtn.ButtonTap -= OnClaimTapped;
+                mItem.GoBtn.ButtonTap -= OnGoTapped;
                 mItem.ClaimBtn.ButtonTap += OnClaimTapped;
                 mItem.GoBtn.ButtonTap += OnGoTapped;
 
