@@ -60,9 +60,9 @@ namespace Game.Components.UI.Data
                 // through to the soft-fail count check.
                 if (req.GetIsRestrictionRequired())
                 {
-                    // The result of the per-restriction check is used as is: a true return gives
-                    // HardFail and a false return moves on to the next restriction.
-                    if (GetIsRestrictionMetEnoughTimes(eligibleList, req, restrictions))
+                    // The result of the per-restriction check is negated: a false return gives
+                    // HardFail and a true return moves on to the next restriction.
+                    if (!GetIsRestrictionMetEnoughTimes(eligibleList, req, restrictions))
                     {
                         return EventEligibility.HardFail;
                     }
