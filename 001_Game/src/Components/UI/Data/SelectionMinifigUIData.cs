@@ -42,7 +42,10 @@ namespace Game.Components.UI.Data
 
             // Copies the player's growth before the base refresh, so Power is computed from the
             // player's own values.
-            Growth = new MinifigGrowth(memberData.Growth);
+            if (memberData != null)
+            {
+                Growth = new MinifigGrowth(memberData.Growth);
+            }
             base.RefreshData();
         }
 
