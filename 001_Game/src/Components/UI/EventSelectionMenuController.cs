@@ -190,6 +190,9 @@ namespace Game.Components.UI
             // Each card setup starts with the info overlay closed, matching Info.Visible = false
             // in SetCampaignData.
             card.InfoBtnOn.Visible = false;
+            card.InfoBtnOff.Visible = true;
+            card.EarnShardsTF.Visible = true;
+            card.EventBanner.Visible = true;
         }
 
         protected virtual void SetButtonText(SwfInterface.CampaignSelectionMenu.EventCardMovieClip card, bool isLocked, bool isActive)
