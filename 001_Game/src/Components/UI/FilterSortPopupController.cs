@@ -201,7 +201,7 @@ namespace Game.Components.UI
 				for (int j = 0; j < cbDataList.Count; j++)
 				{
 					GenericCheckBox cb = cbDataList[j].CheckBox;
-					if (cb.Name == mView.FilterRadio.SelectedButton)
+					if (cb != null && cb.Name == mView.FilterRadio.SelectedButton)
 					{
 						OnCheckBoxSelected?.Invoke(mFilterId, cbDataList[j].Data);
 					}
