@@ -432,6 +432,10 @@ namespace Game.Components.UI
 
             // Data comes from the sequence params; a store id missing from that list gives null
             // here.
+            if (Data == null)
+            {
+                throw new GSCharacterDialogueException("No dialogue minifig data for store id '" + state.MinifigId + "'");
+            }
             GameObject minifigObj = TemplateUtils.CreateObject(pNode, Data.MinifigTemplate);
             if (minifigObj == null)
             {
