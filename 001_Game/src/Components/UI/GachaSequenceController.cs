@@ -305,6 +305,7 @@ namespace Game.Components.UI
         {
             // cleanup the current sequence if it's still running
             CurrentItemSequence?.End( );
+            CurrentItemSequence = null;
 
             // Only currency, minifig shard, set shard and gear get a reveal sequence.
             InventoryItemType itemType = GameDatabase.Instance.TryGetCategoryType( reward.Id );
@@ -919,7 +920,14 @@ namespace Game.Components.UI
                 GameObject minifigHolder = Room.GetChildByName( "MinifigNode" );
                 try
                 {
-                    CurrentModelDetails = await TemplateUtils.CreateObjectAsync( minifigHolder, templatePath, CreateOptions.None, default( CancellationToken ) );
+                    GameObject details = await TemplateUtils.CreateObjectAsync( minifigHolder, templatePath, CreateOptions.None, default( CancellationToken ) );
+                    // The sequence may have ended while the details were loading.
+                    if( model != CurrentModel )
+                    {
+                        details?.Destroy( );
+                        return false;
+                    }
+                    CurrentModelDetails = details;
                 }
                 catch( OperationCanceledException )
                 {
@@ -940,7 +948,12 @@ namespace Game.Components.UI
 
             private async Task LoadModelDetailsAndEnableAsync( )
             {
-                bool loaded = await LoadModelDetailsAsync( CurrentModel );
+                GameObject model = CurrentModel;
+                bool loaded = await LoadModelDetailsAsync( model );
+                if( model != CurrentModel )
+                {
+                    return;
+                }
                 Common.LogUtils.Assert( loaded, "Unable to load model details." );
                 if( loaded )
                 {
