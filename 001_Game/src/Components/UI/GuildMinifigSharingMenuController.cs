@@ -362,8 +362,11 @@ namespace Game.Components.UI
                     mExplorerMf.LevelTF.SetText(data.Growth.Level);
                     mExplorerMf.MinifigNameTF.SetText(minifigItem?.MinifigNameLoc);
                     mExplorerMf.PowerTF.SetText(power);
-                    mExplorerMf.Placeholder.SwapImage(
-                        minifigItem.GetFullBustImagePath());
+                    if (minifigItem != null)
+                    {
+                        mExplorerMf.Placeholder.SwapImage(
+                            minifigItem.GetFullBustImagePath());
+                    }
                     // The strip frame is zero based while gear levels start at 1, so gear level 1
                     // shows frame 0.
                     mExplorerMf.RankStrip.GotoAndStop(data.Growth.Gear.Level - 1);
@@ -385,8 +388,11 @@ namespace Game.Components.UI
                     mBuilderMf.LevelTF.SetText(data.Growth.Level);
                     mBuilderMf.MinifigNameTF.SetText(minifigItem?.MinifigNameLoc);
                     mBuilderMf.PowerTF.SetText(power);
-                    mBuilderMf.Placeholder.SwapImage(
-                        minifigItem.GetFullBustImagePath());
+                    if (minifigItem != null)
+                    {
+                        mBuilderMf.Placeholder.SwapImage(
+                            minifigItem.GetFullBustImagePath());
+                    }
                     mBuilderMf.RankStrip.GotoAndStop(data.Growth.Gear.Level - 1);
                     MinifigUIUtils.SetRankOnStarStrip(mBuilderMf.Stars, data.Growth.Rank);
                 }
