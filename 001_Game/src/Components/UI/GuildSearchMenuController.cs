@@ -318,9 +318,9 @@ namespace Game.Components.UI
             var guilds = mCachedGuildData.Take(kNumFilteredGuildsToDisplay).ToList();
             mCachedGuildData.RemoveRange(0, guilds.Count);
 
-            // mShownGuilds is not updated here, so later join failures edit the page shown before
-            // the refresh.
-            SetData(guilds);
+            // mShownGuilds tracks the new page, so later join failures edit the page now on screen.
+            mShownGuilds = guilds;
+            SetData(mShownGuilds);
         }
 
         private void OnAdvancedSearchButtonTapped(object sender, EventArgs touchEvent)
@@ -348,7 +348,8 @@ namespace Game.Components.UI
             {
                 var guilds = mCachedGuildData.Take(kNumFilteredGuildsToDisplay).ToList();
                 mCachedGuildData.RemoveRange(0, guilds.Count);
-                SetData(guilds);
+                mShownGuilds = guilds;
+                SetData(mShownGuilds);
             }
         }
 
