@@ -33,6 +33,10 @@ namespace Game.Components.UI
             // here.
             mView.RemoveAllChildren();
             SpawnAllSigns();
+            foreach (var buttonInMap in mButtons)
+            {
+                mView.AddChild(buttonInMap.Value);
+            }
             mView.MouseEnabled = false;
 
             OnVisiblilityChanged += HomeSignHudController_OnVisiblilityChanged;
