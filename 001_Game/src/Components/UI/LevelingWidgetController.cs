@@ -334,8 +334,8 @@ namespace Game.Components.UI
             // The handle is held between the end of the current bar and the end of the potential
             // bar.
             float clampHandlePosition = GameMath.Min(GameMath.Max(handleX, mWidget.Current.X + mWidget.Current.Width), mWidget.Potential.X + mWidget.Potential.Width); ;
-            // Example: Bounds X 10, Width 210, handle at 110 gives (110-10)/(210-10) = 0.5.
-            float percentage = (clampHandlePosition - mWidget.Bounds.X) / (mWidget.Bounds.Width - mWidget.Bounds.X);
+            // Example: Bounds X 10, Width 200, handle at 110 gives (110-10)/200 = 0.5.
+            float percentage = (clampHandlePosition - mWidget.Bounds.X) / mWidget.Bounds.Width;
 
             // Only release reports a final change; moves report dragging so listeners can preview
             // without committing.
