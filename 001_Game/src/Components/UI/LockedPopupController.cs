@@ -170,6 +170,7 @@ namespace Game.Components.UI
 			// OnClose is raised from the view's Pop event, so every way of closing reaches it.
 			mView.Pop += OnViewPopped;
 			mView.OverlayCloseable = IsOverlayCloseable;
+			mView.Layer = mLayer;
 			Button.ButtonTap += OnButtonTap;
 			Button.Visible = mIsVisible;
 			CloseButton.ButtonTap += OnCloseButtonTap;
