@@ -88,7 +88,8 @@ namespace Game.Components.UI.Menus.Shop
             }
 
             // Marks the store visited so its "new" badge stays hidden later.
-            mStoreManager.SetStoreVisited(mCategories[index].Key);
+            if (index >= 0)
+                mStoreManager.SetStoreVisited(mCategories[index].Key);
         }
 
         private void OnItemTapped(MovieClip sender, int index)
