@@ -203,7 +203,16 @@ namespace Game.Components.UI.Menus.Shop
         /// Setup runs again on each re-add to the stage with the last promo flag, since list rows
         /// are reparented as they scroll.
         /// </summary>
-        private void OnAddedToStage(object sender, System.EventArgs e) => Setup(mIsCategoryPromo);
-        private void OnRemovedFromStage(object sender, System.EventArgs e) => Cleanup();
+        private void OnAddedToStage(object sender, System.EventArgs e)
+        {
+            Target.RemovedFromStage -= OnRemovedFromStage;
+            Target.RemovedFromStage += OnRemovedFromStage;
+            Setup(mIsCategoryPromo);
+        }
+        private void OnRemovedFromStage(object sender, System.EventArgs e)
+        {
+            Cleanup();
+            Target.AddedToStage += OnAddedToStage;
+        }
     }
 }
