@@ -97,6 +97,15 @@ namespace Game.Components.UI.Menus.Shop
             Target.Anchor(VerticalAnchor.TOP, -20);
         }
 
+        public override void CleanUp()
+        {
+            if (StoreManagerComponent.Instance != null)
+            {
+                StoreManagerComponent.Instance.OnStoreTimerUpdate -= OnStoreTimerUpdated;
+            }
+            base.CleanUp();
+        }
+
         private void OnStoreTimerUpdated(StoreType type, TimeSpan timeRemaining)
         {
             // The store timer event fires for every category; only the shown one updates this
