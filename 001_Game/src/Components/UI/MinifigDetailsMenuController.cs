@@ -1928,6 +1928,11 @@ namespace Game.Components.UI
                 {
                     mIsMFMoving = false;
                     // Start timer to slerp head to position
+                    if (mSlerpTimer != null)
+                    {
+                        mSlerpTimer.Tick -= OnSlerpTick;
+                        mSlerpTimer.Stop();
+                    }
                     mSlerpTimer = new Timer(10);
                     mSlerpTimer.Tick += OnSlerpTick;
                     mSlerpTimer.Start();
