@@ -485,9 +485,12 @@ namespace Game.Components.UI
 				animator.CurrentClipName = "rank_up_idle";
 				animator.Loop = true;
 
-				var binder = Minifig.GetComponent<RuntimeAnimationBinderComponent>();
-				binder.CurrentClipName = "rank_up_idle";
-				binder.Loop = true;
+				var binder = Minifig?.GetComponent<RuntimeAnimationBinderComponent>();
+				if(binder != null)
+				{
+					binder.CurrentClipName = "rank_up_idle";
+					binder.Loop = true;
+				}
 			}
 		}
 
