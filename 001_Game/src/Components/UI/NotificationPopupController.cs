@@ -77,9 +77,8 @@ namespace Game.Components.UI
             set
             {
                 mCloseButtonVisible = value;
-                // Reading CloseButton throws here while the view is null, so set this only after
-                // setup.
-                if (CloseButton != null) CloseButton.Visible = mCloseButtonVisible;
+                // Stored and applied in OnSetupView if set before the view exists.
+                if (mView != null) CloseButton.Visible = mCloseButtonVisible;
             }
         }
 
