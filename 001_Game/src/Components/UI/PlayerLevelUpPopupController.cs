@@ -137,6 +137,7 @@ namespace Game.Components.UI
                 return;
 
             mTween?.Kill();
+            Visible = true;
 
             this.mTarget.ScaleX = 1f;
             this.mTarget.ScaleY = 1f;
@@ -397,6 +398,10 @@ namespace Game.Components.UI
                 {
                     contentLocValue = Game.Localization.ENTRY.GATED_CONTENT_AUTOPLAY;
                 }
+                else if(nextPair.Key == "Brick Finder") 
+                {
+                    contentLocValue = Game.Localization.ENTRY.TITLE_BRICK_FINDER;
+                }
 
                 // With the player at level 5 and the next unlock at level 8 this gives 3; a gap of
                 // exactly 1 uses the singular text.
@@ -517,6 +522,8 @@ namespace Game.Components.UI
             mAnimationComplete = true;
 
             UserInterface.TweenMax.KillAllByTag(kTweenTag);
+            this.mView.Stage.TouchTap -= OnTouchEvent;
+            this.mView.Stage.TouchTap += OnTouchEvent;
 
             this.mView.Level.ScaleX = 1f;
             this.mView.Level.ScaleY = 1f;
@@ -532,8 +539,9 @@ namespace Game.Components.UI
 
             this.mItemControllers.ForEach(c => c.Skip());
 
-            // Every queued reward is added and played at once; the queue is not emptied here.
-            rewardFunctions.ForEach(c => c());
+            // Every queued reward is added and played at once, emptying the queue.
+            while (rewardFunctions.Count > 0)
+                rewardFunctions.Dequeue()();
         }
 
         private void CleanUp()
@@ -541,6 +549,7 @@ namespace Game.Components.UI
             this.mView.Stage.TouchTap -= OnTouchEvent;
             this.mItemControllers.ForEach(c => c.CleanUp());
             CleanUpRewards();
+            rewardFunctions.Clear();
             mPlayerBdae.Stop();
         }
 
