@@ -597,6 +597,7 @@ namespace Game.Components.UI
 				}
 
                 mCurrentSet.Destroy();
+                mCurrentSet = null;
             }
 
 			if(mCurrentUnbuiltSet!= null)
@@ -875,7 +876,12 @@ namespace Game.Components.UI
 			else if(obj.Type == TouchEventArgs.TouchType.END)
 			{
 				// Every touch end makes a new timer that snaps the set back to its starting
-				// rotation. The previous timer keeps running until it reaches its own stop check.
+				// rotation. The previous timer is stopped and unhooked first.
+				if (mSlerpTimer != null)
+				{
+					mSlerpTimer.Tick -= OnSlerpTick;
+					mSlerpTimer.Stop();
+				}
 				mSlerpTimer = new Timer(10);
 				mSlerpTimer.Tick += OnSlerpTick;
 				mSlerpTimer.Start();
