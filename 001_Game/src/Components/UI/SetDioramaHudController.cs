@@ -598,8 +598,9 @@ namespace Game.Components.UI
 
 		private void OnNotificationChangedEvent(object sender, NotificationChangedEventArgs e)
 		{
-			// Any notification change first zeroes every badge. Only a SetRankUpReady event sets
-			// them again, to 1 for sets that have a card.
+			// Only a SetRankUpReady change touches the badges. It first zeroes every badge, then
+			// sets them again, to 1 for sets that have a card.
+			if (e.Type != NotificationType.SetRankUpReady) return;
 			foreach(var card in mProgressCards)
 			{
 				card.Value.NotificationMC?.SetNotificationCount(0);
