@@ -99,7 +99,7 @@ namespace Game.Components.UI
                 UpdateButtons();
             }
 
-            View.Radio.SetSelectedButton(SelectedTab.ToString(), false);
+            View.Radio.SetSelectedButton(index >= 0 ? mThemes[index % MaxVisible].ToString() : SelectedTab.ToString(), false);
         }
 
         /// <summary>
@@ -110,8 +110,8 @@ namespace Game.Components.UI
         /// <param name="current">Current.</param>
         private void OnThemeChanged(SwfRadio sender, string previous, string current)
         {
-            ThemeID oldTheme = mStartIndex + (string.IsNullOrEmpty(previous) ? ThemeID.None : mThemes[GetIndexByThemeId((ThemeID)Enum.Parse(typeof(ThemeID), previous))]);
-            ThemeID newTheme = mStartIndex + (string.IsNullOrEmpty(current) ? ThemeID.None : mThemes[GetIndexByThemeId((ThemeID)Enum.Parse(typeof(ThemeID), current))]);
+            ThemeID oldTheme = string.IsNullOrEmpty(previous) ? ThemeID.None : mThemes[mStartIndex + GetIndexByThemeId((ThemeID)Enum.Parse(typeof(ThemeID), previous))];
+            ThemeID newTheme = string.IsNullOrEmpty(current) ? ThemeID.None : mThemes[mStartIndex + GetIndexByThemeId((ThemeID)Enum.Parse(typeof(ThemeID), current))];
 
             SelectedTab = newTheme;
             OnSelectedThemeChanged?.Invoke(oldTheme, newTheme);
