@@ -115,6 +115,7 @@ namespace Game.Components.UI
         {
             mTicker.Stop();
             mTicker.SetEventArgs(to);
+            CurrentValue = from;
             View.AmountTF.TextColor = kColorYellow;
             View.AmountTF.SetText(from);
             mTicker.Start();
@@ -131,8 +132,8 @@ namespace Game.Components.UI
             // infinite.
             float diff = GameMath.Ceil((to - Value) / (float)(CombinationTimeMS / kTick));
 
-            // CurrentValue starts at 0, not at the 'from' shown by Tick, so the first tick jumps
-            // back down; Min clamps the last step so equality ends the count.
+            // CurrentValue starts at the 'from' shown by Tick; Min clamps the last step so
+            // equality ends the count.
             CurrentValue = GameMath.Min(to, CurrentValue + diff);
             View.AmountTF.SetText(CurrentValue);
 
