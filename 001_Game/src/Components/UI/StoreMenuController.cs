@@ -200,6 +200,7 @@ namespace Game.Components.UI
 			mBackgroundController = null;
 			mUnavailableController = null;
 
+			StoreManagerComponent.Instance.OnStoreInitialized -= OnStoreInitialized;
 			StoreManagerComponent.Instance.OnOnlineStoreUpdated -= OnIAPUpdated;
 			StoreManagerComponent.Instance.OnOfflineStoreUpdated -= OnStoreUpdated;
 			if (UIRootNode.Instance != null)
@@ -554,10 +555,10 @@ namespace Game.Components.UI
 					// not ordered relative to each other from this side.
 					case "2up": return rect2 == "1up" ? 1 : 0;
 					case "2By2Up": return rect1 == rect2 ? 0 : 1;
-					case "": return 1;
+					case "": return rect1 == rect2 ? 0 : 1;
 					default:
 						LogUtils.Warning("This probably shouldn't happen. Check why this tile type isn't handled. --> " + rect1 + " / " + rect2 + ".");
-						return 1;
+						return rect1 == rect2 ? 0 : 1;
 				}
 			});
 
