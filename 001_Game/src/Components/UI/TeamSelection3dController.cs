@@ -367,7 +367,10 @@ namespace Game.Components.UI
           {
             mMinifigPanel.MouseChildren = true;
             mMinifigPanel.Alpha = 1;
-            mMinifigPanel.Synergy.Visible = ItemData.Synergy > 0;
+            if (mMinifigPanel.Synergy != null)
+            {
+              mMinifigPanel.Synergy.Visible = ItemData.Synergy > 0;
+            }
             mMinifigPanel.LevelTF.SetText(ItemData.Level);
             mMinifigPanel.PowerTF.SetText(ItemData.Power);
             // GearLevel is one-based while the frames start at zero; the Max keeps a level of 0
