@@ -83,7 +83,10 @@ namespace Game.Components.UI
 
             // If the view is not ready yet, OnSetupView applies this data once it becomes ready.
             if (mViewReady)
+            {
+                SetupList();
                 SetupPassedData(mData);
+            }
         }
 
         public void Cleanup()
@@ -626,7 +629,7 @@ namespace Game.Components.UI
                 }
             }
 
-            BattleRestrictions restrictions = mData.Restrictions;
+            BattleRestrictions restrictions = mData?.Restrictions;
             if (restrictions != null)
             {
                 var mfFilters = restrictions.MinifigFilters
@@ -643,7 +646,7 @@ namespace Game.Components.UI
 
         private List<SelectionMinifigUIData> GenerateMinifigListItems()
         {
-            BattleRestrictions restrictions = mData.Restrictions;
+            BattleRestrictions restrictions = mData?.Restrictions;
             List<CollectionMinifigUIData> mList = GetUnlockedMinifigListData();
 
                 if (restrictions != null)
@@ -687,7 +690,7 @@ namespace Game.Components.UI
 
         private List<SetUIData> GenerateSetListItems()
         {
-            BattleRestrictions restrictions = mData.Restrictions;
+            BattleRestrictions restrictions = mData?.Restrictions;
             List<LegoSetData> mList = PlayerProfile.Instance.LegoSetsProfileData.UnlockedSets.ToList();
                 if (restrictions != null)
                 {
