@@ -30,6 +30,7 @@ namespace Game.Components.UI
 
 		public void Setup()
 		{
+			Cleanup();
 			View = new MinifigCollectionMenuView.InfoPanelView();
 			UIRootNode.Instance.AddToLayer(UILayer.OverHud, View);
 			LayoutUtils.LegoAnchor(View, HorizontalAnchor.Right, 0.0f);
