@@ -129,6 +129,7 @@ namespace Game.Components.UI
 		void ShowContents(bool animate)
 		{
 			//spawn new popup
+			this.Cleanup();
 			DialogueBubble = UIRootNode.Instance.GameSwfManager.CreateManagedSwfObject<TutorialDialogueHudView>();
 			// A second figure widens the bubble from 600 to 716 units. The message field stays 20
 			// units narrower than the background, so the text keeps a 20-unit inset.
@@ -283,9 +284,8 @@ namespace Game.Components.UI
 			DialogueBubble.Container.AddChildAt(rttContainer, DialogueBubble.Container.GetChildIndex(DialogueBubble.Container.PlaceholderRight));
 			uint bgColor = 0x120b1e;
 			// The lookup is by the render target's texture name, which CreateRTT gives to the
-			// container. It searches DialogueBubble, while the container was added to
-			// DialogueBubble.Container, so it can return null.
-			DisplayObject o = DialogueBubble.GetChildByName(RightRenderComponent.OutputTextureName);
+			// container. It searches DialogueBubble.Container, where the container was added.
+			DisplayObject o = DialogueBubble.Container.GetChildByName(RightRenderComponent.OutputTextureName);
 			if (o != null)
 			{
 				o.X = DialogueBubble.Container.PlaceholderRight.X;
@@ -316,7 +316,7 @@ namespace Game.Components.UI
 			// add to hierarchy
 			DialogueBubble.Container.AddChildAt(rttContainer, DialogueBubble.Container.GetChildIndex(DialogueBubble.Container.PlaceholderLeft));
 			uint bgColor = 0x120b1e;
-			DisplayObject o = DialogueBubble.GetChildByName(LeftRenderComponent.OutputTextureName);
+			DisplayObject o = DialogueBubble.Container.GetChildByName(LeftRenderComponent.OutputTextureName);
 			if (o != null)
 			{
 				o.X = DialogueBubble.Container.PlaceholderLeft.X;
