@@ -130,6 +130,9 @@ namespace Game.Components.UI
 
         private void OnRootDestroyed(object sender, EventArgs e)
         {
+            RootComponent.RootDestroyed -= OnRootDestroyed;
+            RootComponent.OnPreUpdate -= OnPreUpdate;
+
             HudManager = null;
             MenuManager = null;
             PopupManager = null;
