@@ -54,6 +54,7 @@ namespace Game.Components.UI
         UIMenuStack<PopupView> mPopupStack;
 
         Stack<Sprite> mOverlays = new Stack<Sprite>();
+        HashSet<IUIController> mOverlayOwners = new HashSet<IUIController>();
         List<Type> mRegisteredTypes = new List<Type>();
         /// <summary>
         /// Maps a controller that could not be popped yet to the showNext flag to use once it
@@ -131,7 +132,9 @@ namespace Game.Components.UI
             if (blurScreen)
             {
                 mScreenBlur.ToggleBlur(true, staticBlur);
+                mScreenBlur.OnBlurComplete -= OnBlurComplete;
                 mScreenBlur.OnBlurComplete += OnBlurComplete;
+                mScreenBlur.OnBlurOutComplete -= OnBlurOutComplete;
                 mScreenBlur.OnBlurOutComplete += OnBlurOutComplete;
             }
             else
@@ -322,9 +325,10 @@ namespace Game.Components.UI
                 return false;
 
             bool result = mPopupStack.Pop();
-            mActiveControllers.Pop();
+            IUIController popped = mActiveControllers.Pop();
 
-            RemoveOverlay();
+            if (mOverlayOwners.Remove(popped))
+                RemoveOverlay();
 
             mScreenBlur.ToggleBlur(false, false);
             mScreenBlur.OnBlurComplete -= OnBlurComplete;
@@ -377,8 +381,7 @@ namespace Game.Components.UI
         }
 
         /// <summary>
-        /// Overlays above the controller are not removed here, so mOverlays can outnumber active
-        /// popups afterwards.
+        /// Overlays owned by the popups above the controller are removed along with them.
         /// </summary>
         public bool PopAllAbove(IUIController controller)
         {
@@ -386,7 +389,8 @@ namespace Game.Components.UI
             {
                 while (mActiveControllers.Peek() != controller)
                 {
-                    mActiveControllers.Pop();
+                    if (mOverlayOwners.Remove(mActiveControllers.Pop()))
+                        RemoveOverlay();
                 }
 
                 mPopupStack.PopAllAbove(controller.GetViewType());
@@ -405,13 +409,13 @@ namespace Game.Components.UI
         }
 
         /// <summary>
-        /// Stored state popups stay in mStoredControllers but lose their state queues, so they are
-        /// never pushed.
+        /// Stored state popups are discarded together with their state queues.
         /// </summary>
         public void PopAll()
         {
             mQueuedControllers.Clear();
             mGameStateQueues.Clear();
+            mStoredControllers.Clear();
             PopAllActive();
         }
 
@@ -514,6 +518,7 @@ namespace Game.Components.UI
             if (mOverlays.Count < mActiveControllers.Count)
             {
                 SetupOverlay(texture, animationTime);
+                mOverlayOwners.Add(mActiveControllers.Peek());
                 // Inserted just below the top item on the layer, which puts it under the popup
                 // view added just before.
                 mLayerManager.AddToLayer(layer, mOverlays.Peek(), mLayerManager.GetNumItemsOnLayer(layer) - 1);
@@ -539,7 +544,8 @@ namespace Game.Components.UI
                         (controller as AssemblePopupController).PopIfTopmost();
                     }
                     GameSoundManager.Instance.PlaySound("play_menu_close");
-                    Pop();
+                    if (!(controller is AssemblePopupController))
+                        Pop();
                 }
             }
         }
