@@ -332,7 +332,7 @@ namespace Game.Components.UI
 					{
 						string iconName = statusEffectComponent?.UISettings.IconName;
 						((SwfMovieClip)statusEffectItem.Icon).SwapImage(iconName, (MovieClipScaleMode)3);
-						((MovieClip)statusEffectItem).GotoAndStop((rank >= i) ? kFrameLabelUnlocked : kFrameLabelLocked);
+						((MovieClip)statusEffectItem).GotoAndStop((rank > i) ? kFrameLabelUnlocked : kFrameLabelLocked);
 						((DisplayObject)statusEffectItem).X = ((((DisplayObjectContainer)mView.Effects).NumChildren > 0) ? ((DisplayObject)mView.Effects).Width : 0f);
 						((DisplayObjectContainer)mView.Effects).AddChild((DisplayObject)(object)statusEffectItem);
 					}
