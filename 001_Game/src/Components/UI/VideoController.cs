@@ -119,9 +119,10 @@ namespace Game.Components.UI
         {			
 			mSkipButtonTimer.Tick -= MSkipButtonTimer_Tick;
 			InputManagerComponent.Instance.TouchEventCallback -= Instance_TouchEventCallback;
-			// mReady is set only by OnSetupView, so without a view there is nothing to destroy.
+			// mReady is set only by OnSetupView and cleared here, so without a view there is nothing to destroy.
 			if (mReady)
             {
+				mReady = false;
 				mView.Destroy();
 				mView = null;
             }
