@@ -82,10 +82,13 @@ namespace Game
                     mDownloadBarHud.OnInit();
                     mDownloadBarHud.UpdateDownload(requestedAsset.SizeInBytes);                    
                     Result result = installationInfo.Start();
-                    // A start that fails right away is dropped from the list; its task is never
-                    // completed.
+                    // A start that fails right away is dropped from the list; its task completes
+                    // with null.
                     if (!result.IsSucceeded)
+                    {
                         mDLCInstallationInfos.Remove(installationInfo);
+                        installationInfo.TaskCompletionSource.TrySetResult(null);
+                    }
                     DLCUtils.LogIfError(result);
                 }
                 
