@@ -210,7 +210,12 @@ namespace Game
                 else
                 {
                     LogUtils.Error(result.Message);
+                    mInitializedTaskCompletionSource.TrySetResult(null);
                 }
+            }
+            else
+            {
+                mInitializedTaskCompletionSource.TrySetResult(null);
             }
         }
 
@@ -266,6 +271,7 @@ namespace Game
         void IAssetManagerObserver.OnInitializationError(Manhattan.Result result)
         {
             DLCUtils.LogIfError(result);
+            mInitializedTaskCompletionSource.TrySetResult(null);
         }
 
         void IAssetManagerObserver.OnSwitchToUpdateError(Manhattan.Result result)
