@@ -64,7 +64,7 @@ namespace Game
                                 mPackNameToContents = JsonConvert.DeserializeObject<DLCFileMapContents>(json).contents
                             };
                         }
-                        catch (JsonSerializationException e)
+                        catch (JsonException e)
                         {
                             return new ReadingResult(null, ErrorCodes.CannotDeserializeFile,
                                 "Failed to deserialize packs contents file '" + filename + "': " + e.Message);
