@@ -126,7 +126,7 @@ namespace Game
 
             Databases.ForEach((Database loadedDatabase) =>
             {
-                if (loadedDatabase.Tables.TryGetValue(kDialogueTag, out var table))
+                if (loadedDatabase.Tables != null && loadedDatabase.Tables.TryGetValue(kDialogueTag, out var table))
                 {
                     var states = SmartTableLoader.LoadTableAsList<DialogueState>(table);
                     states.ForEach((DialogueState state) =>
