@@ -55,6 +55,8 @@ namespace Game
             // Guards against re-entry, for example a timer callback that triggers another Update.
             // The nested call logs an error and does nothing.
             if (SetMethodActive()) return;
+            try
+            {
             foreach(EasyTimer timer in mTimersToAdd)
             {
                 mTimers.Add(timer);
@@ -75,7 +77,11 @@ namespace Game
             {
                 mTimers.Remove(timer);
             }
-            SetMethodInactive();
+            }
+            finally
+            {
+                SetMethodInactive();
+            }
         }
 
         public void Destroy()
