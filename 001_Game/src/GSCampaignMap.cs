@@ -143,9 +143,11 @@ namespace Game
                 RecentlyCompletedBattleStars = completedStars;
                 // If more chapters are unlocked than the completed one, the map jumps to the last
                 // unlocked chapter with no target battle and returns before the remaining fields
-                // are set; mLastUnlockedChapterIndex and mPlayerLevel keep their defaults.
+                // are set; mLastUnlockedChapterIndex and mPlayerLevel are set before returning.
                 if (CurrentCampaign.UnlockedChapterCount - 1 > chapterIndex)
                 {
+                    mLastUnlockedChapterIndex = CurrentCampaign.CurrentChapterIndex;
+                    mPlayerLevel = PlayerProfile.Instance.PlayerLevel;
                     AnimateNextChapterUnlock = chapterIndex < CurrentCampaign.Chapters.Count - 1;
                     mTargetBattleTemplate = "";
                     mCurrentChapterIndex = CurrentCampaign.UnlockedChapterCount - 1;
@@ -380,6 +382,7 @@ namespace Game
             if (!(
                 progressionData != null && // If there is information about the campaign's progress
                 progressionData.Count > CurrentChapterIndex && // If we haven't progressed into the next chapter
+                progressionData.Count > mLastUnlockedChapterIndex &&
                 CurrentCampaign.Chapters.Count > CurrentChapterIndex
                 ))
             {
@@ -387,7 +390,7 @@ namespace Game
             }
 
             // progressionData is indexed by mLastUnlockedChapterIndex. That index must be below
-            // progressionData.Count, which the check above ensures only for CurrentChapterIndex.
+            // progressionData.Count, which the check above ensures.
             bool battleCompleted = progressionData[mLastUnlockedChapterIndex].IsBattleComplete(CurrentCampaign.Chapters[mLastUnlockedChapterIndex].LastNormalBattle);
             if (!battleCompleted)
             {
