@@ -268,6 +268,8 @@ namespace Game
 			void SetupMinifig3DModel()
 			{
 				MinifigItem minifigItem = GameDatabase.Instance.TryGetMinifigItem(StoreId);
+				if (minifigItem == null)
+					return;
 
 				// Any earlier load is cancelled first so only the newest request can deliver a
 				// model.
