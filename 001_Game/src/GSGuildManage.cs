@@ -44,9 +44,10 @@ namespace Game
             {
                 // A room that already exists was loaded by another state and is kept when this
                 // state stops.
-                mCurrentRoom = MultiPurposeRoomController.Instance.GetRoom("Templates/Rooms/MinifigDetailsRoomContents.tx") as GameObject;
-                if(mCurrentRoom != null)
+                GameObject existing_room = MultiPurposeRoomController.Instance.GetRoom("Templates/Rooms/MinifigDetailsRoomContents.tx") as GameObject;
+                if(existing_room != null && existing_room != mCurrentRoom)
                 {
+                    mCurrentRoom = existing_room;
                     mRoomExternallyLoaded = true;
                 }
                 else
