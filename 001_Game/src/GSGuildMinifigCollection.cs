@@ -29,9 +29,8 @@ namespace Game
             mGuildMfCollectionUI.Push(null);
             mGuildMfCollectionUI.Hide(false, null);
 
-            // Unlike the other guild states, the room and camera are set up once at start, while
-            // the suspend tears them down. A resume after a suspend therefore finds no room and no
-            // swapped camera.
+            // Unlike the other guild states, the room and camera are set up at start, while
+            // the suspend tears them down and the resume sets them up again.
             GameObject minifig_details_camera = GameApplication.Instance.World.Root.FindObject("Cameras/MinifigDetailsCamera");
             if (minifig_details_camera != null)
             {
@@ -83,6 +82,17 @@ namespace Game
         protected override void OnStateResumed()
         {
             base.OnStateResumed();
+            GameObject minifig_details_camera = GameApplication.Instance.World.Root.FindObject("Cameras/MinifigDetailsCamera");
+            if (minifig_details_camera != null)
+            {
+                if (mCurrentRoom == null)
+                {
+                    mCurrentRoom = MultiPurposeRoomController.Instance.GetOrAddRoom("Templates/Rooms/MinifigDetailsRoomContents.tx") as GameObject;
+                }
+                minifig_details_camera.WorldPosition = mCurrentRoom.WorldPosition;
+                minifig_details_camera.WorldPosition += new Vector3(0.257f, 0.316f, 1.259f);
+                CameraDirector.PushCamera(minifig_details_camera.GetComponent<CameraComponent>());
+            }
             mGuildMfCollectionUI.AnimatePush(null);
             mGuildMfCollectionUI.RefreshAllMinifigs();
         }
@@ -91,10 +101,13 @@ namespace Game
         {
             base.OnStateSuspended();
             mGuildMfCollectionUI.AnimatePop();
-            // Pops the preview camera and destroys the room by path, even when it was loaded
+            // Pops the preview camera and destroys the room, unless it was loaded
             // externally.
             CameraDirector.PopCamera();
-            MultiPurposeRoomController.Instance.DestroyRoom("Templates/Rooms/MinifigDetailsRoomContents.tx");
+            if (!mRoomExternallyLoaded)
+            {
+                DestroyCurrentRoom();
+            }
         }
     }
 }
