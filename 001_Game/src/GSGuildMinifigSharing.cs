@@ -40,8 +40,9 @@ namespace Game
             GameObject minifig_details_camera = GameApplication.Instance.World.Root.FindObject("Cameras/MinifigDetailsCamera");
             if (minifig_details_camera != null)
             {
+                GameObject ownRoom = mRoomExternallyLoaded ? null : mCurrentRoom;
                 mCurrentRoom = MultiPurposeRoomController.Instance.GetRoom("Templates/Rooms/MinifigDetailsRoomContents.tx") as GameObject;
-                if (mCurrentRoom != null)
+                if (mCurrentRoom != null && mCurrentRoom != ownRoom)
                 {
                     mRoomExternallyLoaded = true;
                 }
