@@ -76,7 +76,7 @@ namespace Game
                 // then. That is why it reads Instance with null checks.
                 FadeToBlackControllerComponent.Instance.FadeToBlack(() =>
                 {       
-                    CameraDirectorComponent.Instance.PopCamera();
+                    CameraDirectorComponent.Instance?.PopCamera();
                     CameraDirectorComponent.Instance?.ResetCameras();
                     if (SetDioramaController.Instance?.CurrentSet != null)
                     {
