@@ -176,6 +176,7 @@ namespace Game
                 if (args.Result != IAPError.Success)
                 {
                     mAltTransactionPopup?.QueuePop();
+                    GameStateManager.Instance.mShouldShowCannotGoBack = false;
                     // This range check depends on the IAPError enum order: every value from
                     // UnableToPurchaseOfferAtThisTime up to BlockedDueToPurchaseLimitExceeded is
                     // shown as a limit error with the platform message.
@@ -630,9 +631,9 @@ namespace Game
                         TrackingEventHelper.ResolveCurrencyId(currencyType.ToString()), cost, 0, 0, 1,
                         TRACKING_SCREEN.TRACKING_SCREEN_SHOP, TrackingActionForRefreshCategory, 0);
 
-                    // This runs on a thread-pool thread, so RefreshCategory is called off the
-                    // calling context.
-                    Task.Run(async () =>
+                    // This runs on the calling context, so RefreshCategory is called on the
+                    // same context as the game loop.
+                    _ = ((Func<Task>)(async () =>
                     {
                         //get the new refreshed category to update the ui.  Could do this via the OnOfflineStoreUpdated callback, but no reason making if complex if you don't have to
                         var result = await TorNetServerManager.Instance.SendGetStoreConfig(store);
@@ -640,7 +641,7 @@ namespace Game
                         {
                             mController?.RefreshCategory();
                         }
-                    });
+                    }))();
                 }
                 else
                 {
