@@ -157,7 +157,7 @@ namespace Game
             GSTransitionComponent stateCmp = GameStateManager.Component.GameObject.GetComponent<GSTransitionComponent>();
             // Tutorials and the pan start only when no popup is showing, so they never sit behind
             // a popup that was just pushed.
-            if (uiPopupMgr.ActivePopupCount == 0 && stateCmp != null && (stateCmp.StateToLoad is GSTownSquare || !stateCmp.RefObject.ExtraStatesInStack.Any()))
+            if ((uiPopupMgr?.ActivePopupCount ?? 0) == 0 && stateCmp != null && (stateCmp.StateToLoad is GSTownSquare || !stateCmp.RefObject.ExtraStatesInStack.Any()))
             {
                 if (!TutorialManager.Instance.CheckAndStartTutorials(RequiredScreen.PipTown, null))
                 {
@@ -175,6 +175,7 @@ namespace Game
                 }
                 else
                 {
+                    sFirstArrival = true;
                     TriggerPointCut("launch", true);
                     PlayerProfile.Instance.FlaggedEventsData.CompleteEvent(FlaggedEventsType.FirstLaunch);
                 }
