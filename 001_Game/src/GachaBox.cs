@@ -60,15 +60,17 @@ public class GachaBoxItem
                         float chanceOfItemInTable = (float)itemData.Weight / (float)flattenedTotalWeight;
                         float chanceOfTable = (float)entry.Weight / (float)totalWeight;
                         // The key is the quantity, so a second entry with the same item and the
-                        // same quantity makes Add throw. Different quantities of one item each get
-                        // their own odds.
-                        dropChance.Add(itemData.Quantity, chanceOfItemInTable * chanceOfTable);
+                        // same quantity adds its odds to that key. Different quantities of one item
+                        // each get their own odds.
+                        dropChance.TryGetValue(itemData.Quantity, out float existingChance);
+                        dropChance[itemData.Quantity] = existingChance + chanceOfItemInTable * chanceOfTable;
                     }
                 }
                 else if (entry.Id == storeId)
                 {
                     float chanceOfTable = (float)entry.Weight / (float)totalWeight;
-                    dropChance.Add(entry.Quantity, chanceOfTable);
+                    dropChance.TryGetValue(entry.Quantity, out float existingChance);
+                    dropChance[entry.Quantity] = existingChance + chanceOfTable;
                 }
             }
         }
