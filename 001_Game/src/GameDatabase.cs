@@ -296,6 +296,9 @@ namespace Game
                         PlayerProfile.Instance.DailyLoginData = new DailyLoginData();
                     }
                 }
+
+				EventsCampaignDataList.Remove(ev.EventID);
+				EventsDataList.Remove(ev.EventID);
 			}
 		}
 		
@@ -401,6 +404,11 @@ namespace Game
                             var orderedGroups = groupsInLevelRange.OrderBy(x => x.SafeGetInt("streakId", 0)).ToList();
 
                             var nextGroup = orderedGroups.Find(x => x.SafeGetBool("repeatable", false)); //find first streak group they can repeat
+                            if (nextGroup == null)
+                            {
+                                LoadDefaultStreak();
+                                return;
+                            }
 
                             DailyStreakData streak = DailyStreakData.ParseDailyStreak(nextGroup.ToObject<Newtonsoft.Json.Linq.JObject>());
 
@@ -418,6 +426,11 @@ namespace Game
                         var orderedGroups = groupsInLevelRange.OrderBy(x => x.SafeGetInt("streakId", 0)).ToList();
 
                         var nextGroup = orderedGroups.Find(x => x.SafeGetBool("repeatable", false)); //find first streak group they can repeat
+                        if (nextGroup == null)
+                        {
+                            LoadDefaultStreak();
+                            return;
+                        }
 
                         DailyStreakData streak = DailyStreakData.ParseDailyStreak(nextGroup.ToObject<Newtonsoft.Json.Linq.JObject>());
 
@@ -836,6 +849,7 @@ namespace Game
         {
             if (MetaDatabase.Tables.TryGetValue("AbilityCostTiers", out var table))
             {
+                AbilityCostTables.Clear();
                 foreach (var row in table.Rows)
                 {
                     var rowArray = (object[])row;
@@ -843,7 +857,7 @@ namespace Game
                     if (MetaDatabase.Tables.TryGetValue(costTable, out var itemTable))
                     {
                         var items = SmartTableLoader.LoadTableAsList<AbilityCostTable>(itemTable);
-                        if (items.Count == 0) return;
+                        if (items.Count == 0) continue;
                         var lastRank = items[0].Rank;
                         var runningRankCost = new Dictionary<string, long>();
                         var newTierRanks = new List<AbilityCostTierRank>();
@@ -970,6 +984,7 @@ namespace Game
         {
             if (MetaDatabase.Tables.TryGetValue("RegularTimerRefreshTimes", out var table))
             {
+                mRegularRefreshTimes.Clear();
                 var keysType = typeof(TimerKeys);
                 // Every public static field of TimerKeys names a column. A key with no column, or
                 // an empty column, gets no entry.
@@ -1005,6 +1020,7 @@ namespace Game
 
             if (MetaDatabase.Tables.TryGetValue("StoreTimerRefreshTimes", out table))
             {
+                mStoreTimerRefreshTimes.Clear();
                 var keysType = typeof(StoreType);
                 var fields = keysType.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
                 foreach (var field in fields)
@@ -1119,6 +1135,7 @@ namespace Game
         {
             if (MetaDatabase.Tables.TryGetValue("NodeRewardTables", out var table))
             {
+                mNodeRewardTables.Clear();
                 foreach (var row in table.Rows)
                 {
                     var rowArray = (object[])row;
@@ -1126,7 +1143,7 @@ namespace Game
                     if (MetaDatabase.Tables.TryGetValue(rewardTable, out var itemTable))
                     {
                         var items = SmartTableLoader.LoadTableAsList<NodeRewardTableItem>(itemTable);
-                        if (items.Count == 0) return;
+                        if (items.Count == 0) continue;
                         mNodeRewardTables.Add(rewardTable, items);
                     }
                 }
@@ -1157,6 +1174,7 @@ namespace Game
             if (MetaDatabase.Tables.TryGetValue("AttributePowerWeights", out var statPowerWeightTable))
             {
                 var statPowerWeights = SmartTableLoader.LoadTableAsList<AttributePowerWeight>(statPowerWeightTable);
+                mAttributePowerWeights.Clear();
                 foreach (var statPowerWeight in statPowerWeights)
                 {
                     // Add throws if a stat appears twice in AttributePowerWeights.
@@ -1169,6 +1187,7 @@ namespace Game
             {
                 mItemDefs[InventoryItemType.Minifig] = new Dictionary<string, GameItem>();
                 mItemDefs[InventoryItemType.MinifigShard] = new Dictionary<string, GameItem>();
+                mAttributeCalculators.Clear();
                 SmartTableLoader.LoadTableAsList<MinifigItem>(dbTable).ForEach(minifig =>
                 {
                     // The minifig id is categorized as MinifigShard. The same id is stored in both
@@ -1940,7 +1959,7 @@ namespace Game
                     set.CollectionRewards.Rewards.TryGetValue(rankZeroReward, out Rewards);
                 }
 
-                IEnumerable<SetReward> setRewards = Rewards.Cast<SetReward>();
+                IEnumerable<SetReward> setRewards = (Rewards ?? new List<Reward>()).Cast<SetReward>();
                 return setRewards;
             }
         }
