@@ -35,13 +35,15 @@ namespace Game
     protected virtual void OnStateStarted()
     {
       CameraDirector.ResetCameras();
-      // A disconnect that happened while no state was listening is handled as soon as a new state
-      // starts.
+      // A disconnect that happened while no state was listening is handled on the first update
+      // after a new state starts.
       if( TorNetServerManager.Instance.HasDisconected )
       {
-        HandleDisconnect();
+        mDisconnectPending = true;
       }
     }
+
+    private bool mDisconnectPending = false;
 
     private bool mRecentlyResumed = false;
     protected virtual void OnAppResumed()
@@ -153,6 +155,15 @@ namespace Game
     // Called each frame
     public void UpdateState()
     {
+      if( mDisconnectPending )
+      {
+        mDisconnectPending = false;
+        if( TorNetServerManager.Instance.HasDisconected )
+        {
+          HandleDisconnect();
+          return;
+        }
+      }
       OnStateUpdated();
     }
     // Called each frame
