@@ -162,14 +162,19 @@ namespace Game
                         GearItem gear = GameDatabase.Instance.TryGetGearItem(item.Key);
                         if(gear != null)
                         {
-                            // Only craftable ingredients are expanded; a shortfall of a base
-                            // material is not added to the result.
+                            // Craftable ingredients are expanded; a shortfall of a non-gear
+                            // ingredient is added to the result as is.
                             Dictionary<string, int> deeperCalcs = gear.RecursivelyGetMaterialCost((int)required);
                             foreach(var deepItem in deeperCalcs)
                             {
                                 if (!result.ContainsKey(deepItem.Key)) result.Add(deepItem.Key, 0);
                                 result[deepItem.Key] += deepItem.Value;
                             }
+                        }
+                        else
+                        {
+                            if (!result.ContainsKey(item.Key)) result.Add(item.Key, 0);
+                            result[item.Key] += (int)required;
                         }
                     }
 
@@ -238,7 +243,7 @@ namespace Game
 
         /// <summary>
         /// Soft currency needed to craft the missing quantity, adding the cost of crafting each
-        /// ingredient's recipe amount.
+        /// ingredient's recipe amount for every missing piece.
         /// </summary>
         private int GetCurrentCostInternal(GearItem target, int quantity = 1)
         {
@@ -262,7 +267,7 @@ namespace Game
                     foreach (var item in targetStats.Recipe)
                     {
                         GearItem gear = GameDatabase.Instance.TryGetGearItem(item.Key);
-                        cost += GetCurrentCostInternal(gear, item.Value);
+                        cost += GetCurrentCostInternal(gear, item.Value * needed);
                     }
                 }
                 return cost;
