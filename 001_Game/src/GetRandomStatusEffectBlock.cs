@@ -63,8 +63,10 @@ namespace Game
             {
                 // With either parameter unlinked, the variable is cleared to null and flow still
                 // continues on Out.
-                VariableBlock variable = VariableOutConnection.Links.FirstOrDefault().Source.Block as VariableBlock;
-                variable.Set(context, null);
+                var link = VariableOutConnection.Links.FirstOrDefault();
+                VariableBlock variable = link != null ? link.Source.Block as VariableBlock : null;
+                if (variable != null)
+                    variable.Set(context, null);
                 result.Set(OutConnection, BehaviorTreeFlowResult.Success);
             }
         }
