@@ -37,8 +37,8 @@ namespace Game
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // Only the minifig link is checked, so the Duration variable must also be linked.
-            if (MinifigConnection.Connected)
+            // Both the minifig and the Duration variable must be linked.
+            if (MinifigConnection.Connected && VariableOutConnection.Connected)
             {
                 MinifigAPController minifig = MinifigConnection.GetValue(context) as MinifigAPController;
                 // The effect type comes only from the editor value.
