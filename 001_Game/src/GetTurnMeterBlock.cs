@@ -36,8 +36,9 @@ namespace Game
                 // A charge of 250 gives 25; the value stays a float even though the parameter is
                 // declared as int.
                 float result_percentage = ((float)minifig.CurrentCharge / 1000f) * 100.0f;
-                VariableBlock variable = VariableOutConnection.Links.FirstOrDefault().Source.Block as VariableBlock;
-                variable.Set(context, result_percentage);
+                VariableBlock variable = VariableOutConnection.Links.FirstOrDefault()?.Source.Block as VariableBlock;
+                if (variable != null)
+                    variable.Set(context, result_percentage);
                 result.Set(OutConnection, BehaviorTreeFlowResult.Success);
             }
         }
