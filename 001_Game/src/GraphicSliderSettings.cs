@@ -32,7 +32,7 @@ namespace Game
         public VisualQuality GetCurrentGOQualityIndex()
         {
             // -2 means no value was ever saved. That is treated as stored 0, which maps to
-            // BetterVisual after the +1 shift.
+            // Optimal.
             int savedIdx = GameApplication.GetPropertyInt(KEY_NAME, SECTION_NAME, -2);
 
             if (savedIdx == -2)
@@ -46,9 +46,8 @@ namespace Game
             }
 
             LogUtils.Info($" GraphicSetting GetCurrentGOQualityIndex = {savedIdx}");
-            // The stored value is shifted by +1 here, but ApplyVisualQuality saves the enum value
-            // unshifted. So saving Optimal (0) reads back as BetterVisual (1).
-            return (VisualQuality)(savedIdx + 1);
+            // The stored value is the enum value as saved by ApplyVisualQuality.
+            return (VisualQuality)savedIdx;
         }
 
         public void ApplyVisualQuality(VisualQuality idx)
