@@ -84,11 +84,12 @@ namespace Game
             var gifts = innerBody.GetJArrayValue("gifts");
 			// Each gift entry is cast to JObject, so a non-object element in "gifts" throws an
 			// InvalidCastException here.
+			hermesMessage.MessageContents = new List<HermesGiftData>();
 			foreach(JObject gift in gifts)
 			{
 				var hermesGiftData = HermesGiftData.Deserialize(gift);
-				// Gifts are added to the list the serializer may already have filled from a
-				// top-level "gifts" key, so such entries can appear twice.
+				// Gifts are added to a fresh list, replacing any the serializer filled from a
+				// top-level "gifts" key.
 				hermesMessage.MessageContents.Add(hermesGiftData);
 			}
 
