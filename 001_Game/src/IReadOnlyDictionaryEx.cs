@@ -50,7 +50,7 @@ namespace Game
         {
             if (!dict.Any()) return default(TValue);
 
-            float sumOfAllWeights = dict.Keys.Sum();
+            float sumOfAllWeights = dict.Sum(kv => kv.Key * kv.Value.Count());
 
             if (sumOfAllWeights < 0)
                 throw new ArgumentException("Sum of weights is less than zero - negative weights are not supported!");
@@ -59,21 +59,19 @@ namespace Game
 
             foreach (var kv in dict)
             {
-                randomValue -= kv.Key;
-
-                // An empty group consumes its key once and yields nothing.
+                // An empty group consumes nothing and yields nothing.
                 foreach(var item in kv.Value)
                 {
+                    randomValue -= kv.Key;
                     if (randomValue < 0)
                     {
                         return item;
                     }
-                    randomValue -= kv.Key;
                 }
             }
 
-            // Reached when the roll is not used up by the walk. This includes every case where
-            // groups hold more than one item, since the sum counts each key only once.
+            // Reached when the roll is not used up by the walk. This happens only through
+            // float rounding, since the sum counts each key once per item.
             return dict.Last().Value.RandomElement();
         }
 
