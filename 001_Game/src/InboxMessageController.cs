@@ -155,11 +155,17 @@ namespace Game
 
         private void FormatNewsFeed(NewsFeedMessageData data)
         {
-            if (data.Asset != null)
+            if (!string.IsNullOrEmpty(data.Asset))
             {
                 // Not awaited: the text shows straight away and the header appears later, pushing
                 // the message area down.
                 DisplayHeaderImageAsync(data.Asset);
+            }
+            else
+            {
+                View.Header.Visible = false;
+                View.MessageBounds.Y = View.Header.Y;
+                View.MessageBounds.List.Y = View.MessageBounds.Y;
             }
             View.MessageBounds.DataLength = string.IsNullOrEmpty(data.Message) ? 0 : 1;
 
@@ -226,8 +232,17 @@ namespace Game
             View.Header.Visible = false;
             if (string.IsNullOrEmpty(assetId)) return;
 
+            InboxMessageData requested = mData;
             string localPath = GetAssetPath(assetId);
-            if (!File.Exists(localPath)) await DownloadHeaderImageAsync(assetId);
+            try
+            {
+                if (!File.Exists(localPath)) await DownloadHeaderImageAsync(assetId);
+            }
+            catch (System.Exception e)
+            {
+                LogUtils.Error("Error " + e.Message + " while downloading image " + assetId);
+            }
+            if (mData != requested) return;
             if (File.Exists(localPath))
             {
                 View.Header.Visible = true;
