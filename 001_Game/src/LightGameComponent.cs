@@ -49,6 +49,7 @@ namespace Game
                     }
 
                     parentLightRigGO = null;
+                    parentLightRig = null;
                     gizmoColor = Ixtarex.Engine.Color.Yellow;
                 }
                 else
