@@ -176,7 +176,7 @@ namespace Game
             mInputManager.BubblePhaseTouch -= OnTouchEvent;
             mInputManager.MouseEventCallback -= OnMouseEvent;
             GameApplication.Instance.AppMinimized -= OnAppMinimized;
-            base.OnStop();
+            base.OnDeactivate();
         }
 
         public void SetState(StateID newState, bool isSet)
@@ -294,12 +294,13 @@ namespace Game
             AutoRotateDuration = time;
 
             // A zero or negative time snaps straight to the inner-clamped rotation and stops the
-            // timer. The state stays AutoRotating, and DoAutoRotation then returns early.
+            // timer. Control then returns to the Enabled state.
             if (time <= 0.0f)
             {
                 Vector3 clampedRot = ClampInnerRotationBounds(rotation);
                 GameObject.LocalRotation = Quaternion.FromEulerDeg(clampedRot);
                 mAutoRotateTimer.StopTimer();
+                mMovementState = CameraMovementState.Enabled;
             }
         }
 
@@ -352,7 +353,10 @@ namespace Game
                 GameObject.LocalPosition = position;
             }
             else
+            {
                 mAutoMoveTimer.StopTimer();
+                mMovementState = CameraMovementState.Enabled;
+            }
         }
 
         public void StartAutoMoveCamera(Vector3 position, double time, bool clampBoundaries = true)
@@ -363,15 +367,13 @@ namespace Game
             }
             mAutoMoveTimer.StartTimer();
 
-            // When clampBoundaries is true, the end position is left at its previous value.
-            if (!clampBoundaries)
-            {
-                mMoveEndPosition = position;
-            }
+            // The end position is the requested position, whatever clampBoundaries says.
+            mMoveEndPosition = position;
 
             mMoveStartPosition = GameObject.LocalPosition;
 
             mMovementState = CameraMovementState.AutoMoving;
+            AutoMoveDuration = (float)time;
 
             if (time <= 0.0)
             {
