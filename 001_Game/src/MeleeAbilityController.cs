@@ -187,8 +187,8 @@ namespace Game
         protected override void OnComplete()
         {
             base.OnComplete();
-            // This has no null check, unlike Play, so it throws when the component is absent.
-            CurrentMinifig.GetComponent<ActionAnimationManagerComponent>().Unsubscribe( this );
+            // Like Play, this allows the component to be absent.
+            CurrentMinifig.GetComponent<ActionAnimationManagerComponent>()?.Unsubscribe( this );
             OnSequenceComplete?.Invoke( Report.User );
         }
 
