@@ -113,10 +113,11 @@ namespace Game
         {
             // The input is stored before the event so handlers can read it through AttackInput.
             mAttackInput = attackInput;
+            mAttackDecision = null;
 
             OnMakingAttackDecision?.Invoke(this, EventArgs.Empty);
 
-            // A decision already set, whether by a handler or by a previous call, is returned
+            // A decision already set by a handler is returned
             // unchanged instead of a random one.
             if (mAttackDecision == null)
             {
