@@ -144,6 +144,7 @@ namespace Game
             GameObject.AddComponent<MinifigComponent>(data);
 
             Data = data;
+            mAttributesCalculator = GameDatabase.Instance.GetMinifigAttributesCalculator(StoreId);
             Tags = Data.GetTags().ToArray();
 
             SetupAbilities();
