@@ -463,9 +463,8 @@ namespace Game
             }
 
             var turn = ActionPhaseManager.Instance.CurrentTurn;
-            // Unlike TakeDamage, this assumes mBodyguardController is non-null whenever a turn
-            // exists.
-            if (turn != null && turn.mBodyguardController.mBodyguard)
+            // As in TakeDamage, a turn without a bodyguard controller plays the dodge animation.
+            if (turn?.mBodyguardController != null && turn.mBodyguardController.mBodyguard)
             {
                 turn.mBodyguardController.AnimateBodyguard();
             }
