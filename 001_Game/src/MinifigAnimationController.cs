@@ -133,7 +133,9 @@ namespace Game
 				//The manual Update() call might cause rollover into the same animation, so we check for that and restart it
 				if (Animator.Time == 0.0f && HasAnimation(CurrentAnimationName))
 				{
+					State = ControllerState.Idle;
 					PlayAnimation(CurrentAnimationName);
+					OnAnimationEnded?.Invoke(Controller, animation);
 					return;
 				}
 
