@@ -107,9 +107,9 @@ namespace Game
         {
             if (Tags == null)
             {
-                // Tags are cached on first call from the game database; an unknown StoreId passes
-                // null to the List constructor, which throws.
-                Tags = new List<string>(GameDatabase.Instance.TryGetMinifigItem(StoreId)?.Tags);
+                // Tags are cached on first call from the game database; an unknown StoreId yields
+                // an empty list.
+                Tags = new List<string>((IEnumerable<string>)GameDatabase.Instance.TryGetMinifigItem(StoreId)?.Tags ?? new string[0]);
             }
             return Tags;
         }
@@ -118,7 +118,7 @@ namespace Game
         {
             if (HiddenTags == null)
             {
-                HiddenTags = new List<string>(GameDatabase.Instance.TryGetMinifigItem(StoreId)?.HiddenTags);
+                HiddenTags = new List<string>((IEnumerable<string>)GameDatabase.Instance.TryGetMinifigItem(StoreId)?.HiddenTags ?? new string[0]);
             }
             return HiddenTags;
         }
