@@ -294,7 +294,8 @@ namespace Game
                                 // Only one member of a group keeps its stat modifiers active. When
                                 // the types differ, the one with the lower enum value is
                                 // suspended, so the higher type wins.
-                                SuspendPriorityEffect(statusEffect.Data.Type > other.Type ? element.Value.First() : statusEffect);
+                                var top = element.Value.OrderBy(x => x.Data.Type).Last();
+                                SuspendPriorityEffect(statusEffect.Data.Type > top.Data.Type ? top : statusEffect);
                                 StatusEffects[element.Key].Add(statusEffect);
                                 replaced = true;
 
@@ -303,13 +304,20 @@ namespace Game
                         }
                     }
 
-                    // No matching group exists, or this type already has its own key, so the
-                    // effect starts a new list under its own type.
+                    // If this type already has its own key, the effect joins that list. Otherwise,
+                    // when no matching group exists, it starts a new list under its own type.
                     if (!replaced)
                     {
-                        var list = new List<ActiveStatusEffect>();
-                        list.Add(statusEffect);
-                        StatusEffects.Add(statusEffect.Data.Type, list);
+                        if (StatusEffects.ContainsKey(statusEffect.Data.Type))
+                        {
+                            StatusEffects[statusEffect.Data.Type].Add(statusEffect);
+                        }
+                        else
+                        {
+                            var list = new List<ActiveStatusEffect>();
+                            list.Add(statusEffect);
+                            StatusEffects.Add(statusEffect.Data.Type, list);
+                        }
                     }
                 }
 
