@@ -207,6 +207,10 @@ namespace Game
             // This is a second dictionary lookup. The null check above guarantees it finds the
             // entry.
             int current = GetUnlockedMinifigByStoreId(storeId).Growth.Rank;
+            if (current >= MinifigUIUtils.GetMinifigMaxRank())
+            {
+                return false;
+            }
             return CanMinifigRankUpInternal(storeId, current + 1);
         }
 
