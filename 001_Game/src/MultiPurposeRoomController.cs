@@ -103,7 +103,10 @@ namespace Game
 
 				MultiPurposeRoom room = new MultiPurposeRoom();
 				room.Container = TemplateUtils.CreateObject(GameObject, exteriorRoomTemplate);
-				mRooms.Add(exteriorRoomTemplate, room);
+				if (room.Container != null)
+				{
+					mRooms.Add(exteriorRoomTemplate, room);
+				}
 				return room.Container;
 			}
 
