@@ -307,9 +307,8 @@ public class OizysManager : Component
 
         GetSystemInternal<PopupsSystem>().SetDefaultLayout(message.ToString());
 
-        // The key differs in case from keepAspectRatioHeight, so this adds a separate property and
-        // the animated layout also carries the original keepAspectRatioHeight of true.
-        message["KeepAspectRatioHeight"] = false;
+        // The animated layout does not hold the aspect ratio by height.
+        message["keepAspectRatioHeight"] = false;
 
         GetSystemInternal<PopupsSystem>().SetDefaultAnimatedLayout(message.ToString());
 
