@@ -31,7 +31,7 @@ namespace Game
             // checking whether it is available or passive.
             if (attackContext.Attacker.EffectsManager.HasActiveEffect(AbilityEffectModifier.AbilityBlock))
             {
-                Ability = attackContext.Attacker.AbilitiesComponent.Abilities.DifficultyRestriction(AIDifficulty.Low).First();
+                Ability = attackContext.Attacker.AbilitiesComponent.Abilities.DifficultyRestriction(AIDifficulty.Low).FirstOrDefault();
             }
             else
             {
