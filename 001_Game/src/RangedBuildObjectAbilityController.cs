@@ -38,7 +38,15 @@ namespace Game
             // A missing target report counts as a hit; only an explicit dodge marks the shot as a
             // miss.
             bool wasTargetHit = Report.GetTargetReport()?.HitState != HitStateType.Dodged;
-            // Fire relies on a prior spawn event having set ProjectileObj for this move.
+            // Fire uses the ProjectileObj a prior spawn event set for this move; without one the
+            // move ends as a build move does: effects now, completion when the main animation
+            // ends (not here, inside the listeners' loop).
+            if (ProjectileObj == null)
+            {
+                if (!isFlair)
+                    OnAnimationEventAction(attachPoint, nodeName, isFlair);
+                return;
+            }
             ProjectileObj.OnMovementComplete += OnProjectileComplete;
             ProjectileObj.Fire(CurrentMinifig.GameObject, GetHitNode(), isFlair, wasTargetHit);
 
