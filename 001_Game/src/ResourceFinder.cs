@@ -161,6 +161,11 @@ namespace Game
 				return;
 			}
 
+			foreach (var existing in RewardLookup.Values)
+			{
+				existing.AchievementInfo.RemoveAll(a => a.Category == ActivitiesMenuController.Screen.Calendar);
+			}
+
 			foreach (var entry in calendar)
 			{
 				// One info object is shared by every item of a calendar day.
@@ -182,6 +187,10 @@ namespace Game
 		{
 			foreach (var set in sets)
 			{
+				foreach (var existing in RewardLookup.Values)
+				{
+					existing.NeighborhoodInfo.RemoveAll(n => n.SetId == set.StoreId);
+				}
 				CreateSetInfoObject(set.StoreId);
 			}
 		}
