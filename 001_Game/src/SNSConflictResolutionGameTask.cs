@@ -74,7 +74,6 @@ namespace Game
             mEmptyPopupController.PushOnTop();
             var resp = await TorNetServerManager.ResolveSNSLinkingConflict(mCredential, mSecret, MySecret,
                 SNSConflictResolution.RelinkAll, relinkTarget);
-            mEmptyPopupController.QueuePop();
 
             if (resp.IsSuccess && relinkTarget == SNSRelinkAllTarget.Them)
                 Reconnect(); // After late-login, we need to reconnect and not pop mEmptyPopupController since new state will be pushed
