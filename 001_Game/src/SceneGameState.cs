@@ -187,6 +187,8 @@ namespace Game
             if ( resp.ResponseCode == GaiaSystem.ResponseCode.OPERATION_SUCCESSFULL )
             {
                 string url = resp.GetResponseStr();
+                try
+                {
                 WebRequest req = WebRequest.Create( url );
                 HttpWebResponse response = (HttpWebResponse)req.GetResponse();
                 using ( var stream = response.GetResponseStream() )
@@ -204,6 +206,11 @@ namespace Game
                     popup.OnCustomerCareTapped += () => { GetSystem<IGBSystem>()?.ShowCustomerCare(); };
                     popup.PushQueued();
                     GameStateManager.Instance.mShouldShowCannotGoBack = false;
+                }
+                }
+                catch ( System.Exception e )
+                {
+                    LogUtils.Error( "Ban message could not be loaded: " + e );
                 }
 
             }
