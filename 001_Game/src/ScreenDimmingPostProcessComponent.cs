@@ -110,7 +110,7 @@ namespace Game
 
         /// <summary>
         /// Draws only after PostProcess has given a target in this frame. The target is cleared so
-        /// the layer is drawn on its own before it is combined.
+        /// the layer is drawn on its own before it is combined, unless the target is the screen.
         /// </summary>
         protected override void BeginPass(GraphicsSystem.RenderPassState state)
         {
@@ -119,7 +119,8 @@ namespace Game
                 if (mCurrentTarget != null)
                 {
                     BeganPass = true;
-                    mCurrentTarget?.Clear(Color.Clear, ClearBufferBit.Color);
+                    if (!mCurrentTarget.IsScreenTarget)
+                        mCurrentTarget.Clear(Color.Clear, ClearBufferBit.Color);
                     state.MaterialTechniqueMap = TechniqueName;
                     base.BeginPass(state);
                 }
