@@ -62,6 +62,7 @@ namespace Game
 
                     MinifigAPController caster = asc.User;
 
+                    list = new List<MinifigAPController>(list);
                     list.Remove(caster);
                 }
 
