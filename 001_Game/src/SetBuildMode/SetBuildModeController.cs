@@ -425,6 +425,9 @@ namespace Game.SetBuildMode
             InputManagerComponent.Instance.TouchEventCallback -= ExitState;
             InputManagerComponent.Instance.TouchEventCallback -= ShowBoxTransition;
 
+            mAutoSkipBoxArtTimer.Tick -= MAutoSkipBoxArtTimer_Tick;
+            mAutoSkipBoxArtTimer.Stop();
+
             // Setting the animator to null makes OnUpdate return at once after disposal.
             mAnimator = null;
 
