@@ -99,6 +99,7 @@ namespace Game
         {
             Game.Components.UI.UIRootNode.Instance.RemoveFromLayer(UserInterface.UILayer.Hud, BtnContainer);
             PlayerProfile.Instance.InventoryValueChangedEvent -= OnInventoryChanged;
+            UserInterface.TweenMax.KillAllByTag(kToolBtnTweenTag);
             BtnContainer = null;
         }
 
