@@ -65,6 +65,7 @@ namespace Game
         public SetDiorama CurrentSet => mCurrentDiorama?.GetComponent<SetDiorama>();
 
         private GameObject mCurrentDiorama;
+        private readonly HashSet<GameObject> mPendingToolDrops = new HashSet<GameObject>();
 
         public void OnSetDioramaClicked(GameObject setObject)
         {
@@ -84,7 +85,7 @@ namespace Game
         {
             PlayerProfile playerProfile = PlayerProfile.Instance;
             string legoSetStoreId = $"Set_{setObject?.Name}";
-            long itemEnergyOwned = playerProfile.InventoryData.ItemCount("BrickSeparator");
+            long itemEnergyOwned = playerProfile.InventoryData.ItemCount("BrickSeparator") - mPendingToolDrops.Count;
 
             CurrentSet?.EndAllOtherSetHoverAnimations();
             // Dropping the tool needs an owned set and at least one separator. A true result only
@@ -105,6 +106,7 @@ namespace Game
                         // The separator is deducted only when the effect's animator raises an
                         // event. If no event is ever raised, the tool is never spent.
                         vfxAnimator.EventHandlers += (x, y) => OnToolDropVFXComplete(legoSetStoreId, explosionVFX);
+                        mPendingToolDrops.Add(explosionVFX);
                         return true;
                     }
                     else
@@ -129,6 +131,7 @@ namespace Game
         {
 
             PlayerProfile.Instance.InventoryData.AddItem("BrickSeparator", -1);
+            mPendingToolDrops.Remove(vfxContainer);
 
             vfxContainer.Destroy();
             vfxContainer = null;
@@ -139,6 +142,7 @@ namespace Game
             if (CurrentSet != null)
             {
 	            CurrentSet.Cleanup();
+                mPendingToolDrops.Clear();
                 mCurrentDiorama.Destroy();
                 mCurrentDiorama = null;
             }
