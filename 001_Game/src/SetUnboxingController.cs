@@ -28,8 +28,9 @@ namespace Game
 			BoxMaterial.Material?.GetParameter("AlbedoMap").SetTexture(set.GetFullIconImagePath());
             CameraAnimator.Time = 0.0f;
             BoxAnimator.Time = 0.0f;
-            // The handler is added on every play and never removed, so repeated plays add handlers
-            // that each restore the camera and raise OnComplete.
+            // The handler is detached before it is attached, so only one stays attached across
+            // repeated plays.
+            CameraAnimator.EventHandlers -= OnUnboxingCompleted;
             CameraAnimator.EventHandlers += OnUnboxingCompleted;
         }
 
