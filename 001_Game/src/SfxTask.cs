@@ -27,7 +27,7 @@ namespace Game
             {
                 globalAudio?.SetState(mVariableLabel, mValue);
             }
-            globalAudio.StartAction(mSfxName);
+            globalAudio?.StartAction(mSfxName);
             // Finishes straight after starting the sound; it does not wait for playback.
             Finish();
         }
