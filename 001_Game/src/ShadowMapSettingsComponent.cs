@@ -271,7 +271,7 @@ namespace Game
             // light set by another settings component stays in place.
             base.OnDestroy();
             ShadowMapComponent effect = World.GetGlobalComponent<ShadowMapComponent>();
-            if (effect?.Light == Light)
+            if (effect != null && effect.Light == Light)
             {
                 effect.Light = null;
             }
