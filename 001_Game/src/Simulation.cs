@@ -26,7 +26,7 @@ namespace Game
         public IReadOnlyList<MinifigAPController> TeamTwoControllers => TeamTwo.ActiveMinifigs;
 
         /// <summary>
-        /// Living figures that get ticked; a figure is removed on death and is not re-added here on
+        /// Living figures that get ticked; a figure is removed on death and is re-added here on
         /// revive.
         /// </summary>
         public List<MinifigAPController> ControllerQueue = new List<MinifigAPController>();
@@ -184,6 +184,9 @@ namespace Game
                     TeamOne.Revive(dudski);
                 else
                     TeamTwo.Revive(dudski);
+
+                if (!ControllerQueue.Contains(dudski))
+                    ControllerQueue.Add(dudski);
 
                 CombatSimulationManager.Instance.AddLogMessage($"{dudski.StoreId} has revived.");
 			}
