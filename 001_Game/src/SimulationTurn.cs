@@ -100,7 +100,7 @@ namespace Game {
 			foreach (var item in Counters) {
 				// A counter also needs its user alive, since the root attack or an earlier
 				// sub-turn may have killed it.
-				if (item.User.HP > 0 && item.MainTarget.HP > 0) {
+				if (item.User.HP > 0 && item.MainTarget != null && item.MainTarget.HP > 0) {
 					BattleManager.Instance.OnMinifigCounter( item.User, item.MainTarget );
 					BattleStatisticsManager.Instance.RegisterCounter( item.User );
 					item.Effects.ForEach( e => e.Key.TakeEffects( e.Value ) );
