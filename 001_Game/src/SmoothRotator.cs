@@ -72,5 +72,12 @@ namespace Game
             if(mAutoRotate)
                 AutoRotate();
         }
+
+        protected override void OnDestroy()
+        {
+            InputManagerComponent.Instance.TouchEventCallback -= OnTouchAction;
+            mAutoRotate = false;
+            base.OnDestroy();
+        }
     }
 }
