@@ -185,6 +185,7 @@ namespace Game
             if (e.Name == "clipEnd")
             {
                 LongestAnimation.EventHandlers -= OnVfxComplete;
+                MainTarget.OnMinifigKilled -= OnTargetKilled;
                 mMainVfxObj?.Destroy();
                 mMainVfxObj = null;
                 bVfxComplete = true;
