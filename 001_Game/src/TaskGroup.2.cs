@@ -80,8 +80,15 @@ namespace Game
                     SynchronizationContext.Current.Post(
                         (state) =>
                         {
-                            Task task = taskFactory?.Invoke();
-                            tcs.SetResult(task);
+                            try
+                            {
+                                Task task = taskFactory?.Invoke();
+                                tcs.SetResult(task);
+                            }
+                            catch (Exception e)
+                            {
+                                tcs.SetException(e);
+                            }
                         }, null);
 
                     // The outer await yields the Task created on the main thread, and the inner
@@ -106,8 +113,15 @@ namespace Game
                     SynchronizationContext.Current.Post(
                         (state) =>
                         {
-                            task?.Invoke();
-                            tcs.SetResult(null);
+                            try
+                            {
+                                task?.Invoke();
+                                tcs.SetResult(null);
+                            }
+                            catch (Exception e)
+                            {
+                                tcs.SetException(e);
+                            }
                         }, null);
 
                     await tcs.Task;
