@@ -62,6 +62,13 @@ namespace Game
                 // running.
                 mTimeCheckers[index].WantsRemoval = true;
             }
+
+            // A timer still waiting to be merged is flagged too, so it is dropped on the next update
+            int pendingIndex = mTimeCheckersToBeAdded.FindIndex(data => data.Timer == timer && !data.WantsRemoval);
+            if (pendingIndex >= 0)
+            {
+                mTimeCheckersToBeAdded[pendingIndex].WantsRemoval = true;
+            }
         }
 
         ////// Member class for time checker
