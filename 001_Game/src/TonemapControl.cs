@@ -179,7 +179,7 @@ namespace Game {
             get { return m_VerticalGradMultiplier; }
             set { 
                 m_VerticalGradMultiplier = value; 
-                if(Active)
+                if(Active && IsMinifig)
                 {
                     m_verticalGradMultParam.SetValue(m_VerticalGradMultiplier.ToVector3());
                 }
