@@ -323,13 +323,13 @@ namespace Game
                 {
                     // OnTouch listeners run before the bindings for the same event.
                     OnTouch?.Invoke(touchEvent);
-                    Bindings.ForEach(binding => binding.OnTouchEvent(touchEvent));
+                    new List<Binding>(Bindings).ForEach(binding => binding.OnTouchEvent(touchEvent));
                 }
             }
             else
             {
                 OnTouch?.Invoke(touchEvent);
-                Bindings.ForEach(binding => binding.OnTouchEvent(touchEvent));
+                new List<Binding>(Bindings).ForEach(binding => binding.OnTouchEvent(touchEvent));
             }
         }
 
