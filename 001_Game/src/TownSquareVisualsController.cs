@@ -91,9 +91,10 @@ namespace Game
             }
             else if (!profile.LTreeVisible)
             {
-                // The field keeps its reference after Destroy, so while it is non-null a later
-                // profile that shows the tree will not create it again.
+                // The field is cleared after Destroy, so a later profile that shows the tree
+                // creates it again.
                 Tree1?.Destroy();
+                Tree1 = null;
             }
 
             if (profile.RTreeVisible && Tree2 == null)
@@ -103,6 +104,7 @@ namespace Game
             else if(!profile.RTreeVisible)
             {
                 Tree2?.Destroy();
+                Tree2 = null;
             }
 
             if(profile.LBoulderVisible && Boulder1 == null )
@@ -112,6 +114,7 @@ namespace Game
             else if (!profile.LBoulderVisible)
             {
                 Boulder1?.Destroy();
+                Boulder1 = null;
             }
             
             if(profile.RBoulderVisible && Boulder2 == null)
@@ -121,6 +124,7 @@ namespace Game
             else if (!profile.RBoulderVisible)
             {
                 Boulder2?.Destroy();
+                Boulder2 = null;
             }
 
             if (profile.TownSquareVFX && Fireflies == null)
@@ -130,6 +134,7 @@ namespace Game
             else if (!profile.TownSquareVFX)
             {
                 Fireflies?.Destroy();
+                Fireflies = null;
             }
 
             // The null check makes sure the first apply always creates a ground, even when
