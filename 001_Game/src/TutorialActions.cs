@@ -232,7 +232,7 @@ namespace Game
 				targetButton.DestroyShine();
 
 				//Restore our highlighted element
-				legoSwfComponent.RemoveFromTopmostRenderList(targetButton);
+				legoSwfComponent.RemoveFromTopmostRenderList(IncludeContainerObj ? targetButton.Parent : targetButton);
 			}
 
 			//Remove any call to action or attention pulse animation
@@ -627,7 +627,14 @@ namespace Game
             // only waits for the round trip.
             Task.Run(async () =>
             {
-                GVSGetStoreConfigResponse res = await TorNetServerManager.Instance.SendGetStoreConfig(StoreType.Tutorial);
+                try
+                {
+                    GVSGetStoreConfigResponse res = await TorNetServerManager.Instance.SendGetStoreConfig(StoreType.Tutorial);
+                }
+                catch (Exception ex)
+                {
+                    Common.LogUtils.Error(string.Format("Tutorial store config request failed: {0}", ex.Message));
+                }
                 // EndAction is posted back to the world's context so the tutorial advances on the
                 // game thread, not the task thread.
                 GameApplication.Instance.World.Context.Post(x =>
