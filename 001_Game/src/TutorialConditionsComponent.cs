@@ -26,9 +26,8 @@ namespace Game
                 if (!TutorialManager.Instance.IsTutorialCompleted(type)) return false;
             }
 
-            // RecoveryScreen defaults to None, so with the default a None current screen also
-            // passes this check.
-            if (currentScreen != RequiredScreen && currentScreen != RecoveryScreen) return false;
+            // RecoveryScreen defaults to None, meaning no recovery screen is configured.
+            if (currentScreen != RequiredScreen && (RecoveryScreen == RequiredScreen.None || currentScreen != RecoveryScreen)) return false;
 
             if (!string.IsNullOrWhiteSpace(RequiredActiveMinifig))
             {
@@ -46,7 +45,7 @@ namespace Game
 
             // Recover runs only after every other check has passed, so a failed check never
             // triggers recovery.
-            if (currentScreen == RecoveryScreen)
+            if (RecoveryScreen != RequiredScreen.None && currentScreen == RecoveryScreen)
             {
                 GetComponent<Tutorial>()?.Recover();
             }
