@@ -108,8 +108,9 @@ namespace Game
 
                 mActiveTutorial = t;
                 mPreppedTutorial = null;
-                // The End subscription is added on every start. A tutorial started more than once
-                // without ForceStopCurrentTutorial would fire TutorialEnded several times.
+                // The End subscription is removed before it is added, so a tutorial started more than
+                // once keeps a single TutorialEnded handler.
+                t.End -= TutorialEnded;
                 t.End += TutorialEnded;
                 t?.Start();
             }
