@@ -128,13 +128,19 @@ namespace Game
                 GameTaskUtils.Run(new ListenToAnimationEndEventTask(animationRoot), OnComplete);
                 ActionPhaseManager.Instance.OnBattleExited += OnBattleExited;
             }
+            else if (mAnimationObject != null)
+            {
+                // Completed on the context, after the turn has begun animating this ability.
+                World.Context.Post(x => OnComplete(), null);
+            }
         }
 
         private void OnBattleSpeedChanged(object sender, float speed)
         {
             var animationRoot = FindUltimateAnimation(mAnimationObject);
-            // Searches direct children of the root, unlike Play, which only set animators on the
-            // root itself.
+            // Every animator on the root, as Play set them up, and the first on each object below it.
+            foreach (var rootAnimator in animationRoot.GetComponents<EmbeddedAnimatorComponent>())
+                rootAnimator.TimeScale = speed;
             var animators = animationRoot.AllChildren.Select(g => g.GetComponent<EmbeddedAnimatorComponent>()).Where(c => c != null); ;
             animators.ForEach(animator => animator.TimeScale = speed);
         }
@@ -185,6 +191,7 @@ namespace Game
             ActionPhaseMgr.TargetVisibilty(false);
             ActionPhaseMgr.ShowPostUltimateUI();
             ActionPhaseManager.Instance.OnBattleSpeedChanged -= OnBattleSpeedChanged;
+            ActionPhaseManager.Instance.OnBattleExited -= OnBattleExited;
 
             foreach (var mf in GetAttackerTeam())
             {
