@@ -24,9 +24,9 @@ namespace Game
                 return null;
 
             var seconds = Convert.ToInt64(reader.Value);
-            // The value is read as UTC seconds and returns a DateTime with Kind Unspecified. A
+            // The value is read as UTC seconds and returns a DateTime with Kind Utc. A
             // null token gives null, so the target should be nullable.
-            return System.DateTimeOffset.FromUnixTimeSeconds(seconds).DateTime;
+            return System.DateTimeOffset.FromUnixTimeSeconds(seconds).UtcDateTime;
         }
     }
 }
