@@ -39,6 +39,11 @@ namespace Game
             if (flVfx != null)
             {
                 mFlairVFX.Remove(element.Key);
+                foreach (var t in mTaskToGameObject.Where(kv => kv.Value == element.Key).Select(kv => kv.Key).ToList())
+                {
+                    t.Finished -= ParallelTaskFinished;
+                    mTaskToGameObject.Remove(t);
+                }
                 flVfx.Destroy();
                 return true;
             }
@@ -139,6 +144,7 @@ namespace Game
                         if (ActionPhaseManager.Instance != null)
                         {
                             // Subscribes on every spawn, including when creation fails.
+                            ActionPhaseManager.Instance.OnBattleSpeedChanged -= OnBattleSpeedChanged;
                             ActionPhaseManager.Instance.OnBattleSpeedChanged += OnBattleSpeedChanged;
                         }
 
