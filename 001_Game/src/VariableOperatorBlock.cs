@@ -73,6 +73,8 @@ namespace Game
                 case ExpressionType.Multiply:
                     return one * two;
                 case ExpressionType.Divide:
+                    if (two == 0)
+                        return 0;
                     return Convert.ToInt32(Convert.ToSingle(one) / two);
                 case ExpressionType.PercentOf: // two is a % of one
                     return (int)(one * (two / 100f));
