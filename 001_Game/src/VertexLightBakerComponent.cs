@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 
 namespace Game
 {
@@ -18,6 +19,8 @@ namespace Game
         private static readonly int FileVersion = 2;
 
         private List<GameObject> GameObjectsToDisable = new List<GameObject>();
+
+        private static int s_liveInstances = 0;
 
         private float m_maxLightIntensity;
 
@@ -40,14 +43,16 @@ namespace Game
         public VertexLightBakerComponent()
         {
             // The constructor turns on the second vertex colour stream globally and the finalizer
-            // turns it off, so the setting lasts only while an instance is alive.
+            // of the last live instance turns it off, so the setting lasts while any instance is alive.
+            Interlocked.Increment(ref s_liveInstances);
             ColladaFactory.SetNeedVertexColor1Stream(true);
             if (MainLoop.IsEditor) ColladaFactory.SetCustomHardwareTransformFeedbackeffect("TransformSceneNode.bdae");
         }
 
         ~VertexLightBakerComponent()
         {
-            ColladaFactory.SetNeedVertexColor1Stream(false);
+            if (Interlocked.Decrement(ref s_liveInstances) == 0)
+                ColladaFactory.SetNeedVertexColor1Stream(false);
         }
 
         protected override void OnCreate()
