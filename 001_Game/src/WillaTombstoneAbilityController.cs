@@ -90,9 +90,12 @@ namespace Game
                 }
                 if (Report.IsKillShot(Report.MainTarget))
                 {
-                    // Reparented so the spirit outlives the killed target's object; this expects
-                    // SpiritVfx to have been created above.
-                    mSpiritVfx.Parent = GameObject.Parent;
+                    // Reparented so the spirit outlives the killed target's object, when
+                    // SpiritVfx was created above.
+                    if (mSpiritVfx != null)
+                    {
+                        mSpiritVfx.Parent = GameObject.Parent;
+                    }
 
                     if (TombstoneAnim != null)
                     {
@@ -118,7 +121,7 @@ namespace Game
 
                 TakeEffects(HitVfx);
 
-                if (missed)
+                if (missed || mSpiritVfx == null)
                 {
                     CurrentMinifig.AnimationController.OnAnimationEnded += OnAnimationComplete;
                 }
