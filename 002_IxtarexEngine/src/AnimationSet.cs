@@ -15,9 +15,9 @@ public class AnimationSet : IDisposable, INativeReference
 {
 	public AnimationSet()
 	{
-		// InitSelf is never called, so 'self' stays zero: CloseHandle destroys nothing, Self
-		// throws, and the finalizer still runs and prints its warning.
+		// The native set is also saved into 'self', so CloseHandle destroys it on disposal.
 		handle = Create_private();
+		InitSelf(handle);
 	}
 
 	[DllImport("nativeengine", CallingConvention = CallingConvention.Cdecl)]
