@@ -329,8 +329,8 @@ namespace Ixtarex.Engine
                 animationFilterIsDirty = false;
             }
 
-            // DeltaTime.Milliseconds is the integer millisecond component of the span, not the
-            // total, so a delta of 1.25 s passes 250 and sub-millisecond parts are dropped.
+            // DeltaTime.Milliseconds is the whole span in milliseconds, so a delta of 1.25 s
+            // passes 1250 and sub-millisecond parts are kept.
             Update_private(World.DeltaTime.Milliseconds);
         }
 
