@@ -111,6 +111,8 @@ namespace Ixtarex.Engine
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            if (cinematicComponent != null)
+                cinematicComponent.CinematicStop -= Cinematic_Stop;
             // A connected instance input can name a different object on every run, so the cached
             // component is never trusted then.
             if (cinematicComponent == null || InputInstanceConnection.Connected)
@@ -122,7 +124,7 @@ namespace Ixtarex.Engine
                 // into the same context.
                 eventContext = context;
 
-                // Subscribed only when someone listens; each Run adds a handler, and the handler
+                // Subscribed only when someone listens; each Run keeps at most one handler, and the handler
                 // removes itself on the first stop.
                 if (EndOfClipConnection.Connected)
                     cinematicComponent.CinematicStop += Cinematic_Stop;
