@@ -211,18 +211,22 @@ namespace Ixtarex.Engine
 		[Scriptable]
 		public void Play(string clipName = null)
 		{
+			// A name not found in Clips leaves the current state untouched.
+			Clip clip = string.IsNullOrEmpty(clipName) ? null : Cinematic.Clips.Find((Clip c) => c.Name == clipName);
+			if (!string.IsNullOrEmpty(clipName) && clip == null)
+			{
+				return;
+			}
 			isPlaying = true;
-			if (clipName == null)
+			if (clip == null)
 			{
 				time = TimeBegin;
 				timeBegin = TimeBegin;
 				timeEnd = TimeEnd;
-				CurrentClip = null;
+				CurrentClip = clipName;
 			}
 			else
 			{
-				// A name not found in Clips gives null and throws on the next line.
-				Clip clip = Cinematic.Clips.Find((Clip c) => c.Name == clipName);
 				time = clip.TimeBegin;
 				timeBegin = clip.TimeBegin;
 				timeEnd = clip.TimeEnd;
