@@ -56,6 +56,7 @@ namespace Ixtarex.Engine
                 }
 
                 SetStatus(StatusFlags.Created, false);
+                UpdateActive();
 
                 SetStatus(StatusFlags.Destroyed, true);
             }
