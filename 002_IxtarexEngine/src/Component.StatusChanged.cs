@@ -14,6 +14,8 @@ namespace Ixtarex.Engine
 			{
 				// Created on first access. Its Destroying handler cancels the token when the
 				// component is destroyed.
+				if (Destroyed)
+					return new CancellationToken(true);
 				if (source == null)
 				{
 					source = new CancellationTokenSource();
@@ -24,7 +26,7 @@ namespace Ixtarex.Engine
 					OnStatusChanged += (sender, args) =>
 					{
 						// Once Destroyed is set the source is cancelled and disposed; a later read
-						// creates a fresh source, whose token is never cancelled by destruction.
+						// returns an already cancelled token.
 						if (Destroyed && source != null)  // Dispose since we won't reuse it again
 							MoreAsync.CancelAndDispose(ref source);
 					};
