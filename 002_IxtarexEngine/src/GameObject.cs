@@ -2117,7 +2117,7 @@ namespace Ixtarex.Engine
 		{
 			if(space == Space.Object)
 			{
-				rotation = WorldRotation * rotation;
+				rotation = WorldRotation * rotation * WorldRotation.Inverse();
 			}
 			WorldRotation = rotation * WorldRotation;
 		}
