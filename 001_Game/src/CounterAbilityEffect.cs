@@ -2,8 +2,8 @@
 namespace Game
 {
     /// <summary>
-    /// Combine returns a plain CounterAbilityEffect, so merging AuxCounter effects loses the Aux
-    /// subtype.
+    /// Combine returns the base type; AuxCounterAbilityEffect overrides it so merging two of those
+    /// keeps the Aux subtype.
     /// </summary>
     public class CounterAbilityEffect : AbilityEffect
     {
@@ -41,6 +41,12 @@ namespace Game
     {
         public AuxCounterAbilityEffect(double chance, double value) : base(chance, value)
         {
+        }
+
+        public override AbilityEffect Combine(AbilityEffect other)
+        {
+            var combined = (CounterAbilityEffect)base.Combine(other);
+            return new AuxCounterAbilityEffect(combined.Chance, combined.Value);
         }
 
         public override void CalculateReport(MinifigAPController userController, MinifigAPController targetController, AbilityEffectReport report)
