@@ -131,6 +131,19 @@ namespace Tests
 			Assert.Equal(5, AbilityProcessor.CalculateAbsoluteAttack(ability.Effects, Stats(10, 50, 0)), 3);
 		}
 
+		// An ability whose script applies two percentage heals to one ally, as two Apply Effect blocks do: they merge into
+		// one heal of their summed share of the ally's MaxHP.
+		[Fact]
+		public void TwoPercentageHealsOnOneAllyHealTheirSumOfItsMaxHP()
+		{
+			var healer = Fig("Healer", Stats(200, 10, 10));
+			var ally = Fig("Ally", Stats(100, 10, 10));
+			var script = app.World.CreateObject(app.World.Root, "Ability").AddComponent<AbilityScriptComponent>();
+			script.OnAbilityUsed += (s, e) => { script.AddEffect(ally, new HealPercentageAbilityEffect(10)); script.AddEffect(ally, new HealPercentageAbilityEffect(15)); };
+			var report = script.UseAbility(healer, ally, new List<MinifigAPController> { ally }, new List<MinifigAPController>()).CalculateReport();
+			Assert.Equal(25, report.Effects[ally].Heal);
+		}
+
 		// --- status effects: applied, ticking, expiring, immunities, deathproof ---
 
 		[Fact]
