@@ -125,6 +125,22 @@ namespace Tests
 			Assert.True(profile.IsAchievementClaimed(7));
 		}
 
+		// A player who claimed achievement 0 in an earlier session: loading the dailies adds no all-dailies progress, and
+		// claiming daily 0, which claims achievement 0 along, counts it once.
+		[Fact]
+		public void ClaimingTheAllDailiesDailyAfterAchievementZeroCountsOnce()
+		{
+			game.Write("Json/Achievements.json", "{achievements:[{id:3,type:'Achievement',subtype:'CompleteAllDailies',targetValue:5,title:'',description:'',rewards:{HardCurrency:5}}]}");
+			game.Write("Json/Dailies.json", "{achievements:[{id:0,type:'Daily',subtype:'CompleteAllDailies',targetValue:1,title:'',description:'',rewards:{HardCurrency:5}}]}");
+			game.Global<LegoSWFComponent>();
+			game.Profile();
+			var achievements = AchievementManager.Instance;
+			Assert.Equal(0, achievements.AllVisibleAchievements.Single().currValue);
+
+			Assert.True(achievements.TryClaimDailies(0));
+			Assert.Equal(1, achievements.AllVisibleAchievements.Single().currValue);
+		}
+
 		// --- a tutorial ---
 
 		[Fact]
