@@ -141,6 +141,21 @@ namespace Tests
 			Assert.Equal(1, achievements.AllVisibleAchievements.Single().currValue);
 		}
 
+		// --- a challenge ---
+
+		// A challenge running today, before the player has any progress in it: its first battle is open.
+		[Fact]
+		public void ChallengeRunningTodayOpensItsFirstBattleBeforeAnyProgress()
+		{
+			game.Profile();
+			var manager = app.World.CreateObject(app.World.Root, "Campaigns").AddComponent<CampaignManagerComponent>();
+			var challenge = app.World.CreateObject(app.World.Root, "gmt_challenge").AddComponent<Challenge>();
+			challenge.DaysRunning = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList();
+			challenge.Chapters = new List<CampaignChapter> { new CampaignChapter { BattleDefTemplates = new List<string> { "c1.tx", "c2.tx" } } };
+			Assert.True(manager.IsBattleUnlocked(challenge, 0, 0));
+			Assert.False(manager.IsBattleUnlocked(challenge, 0, 1));
+		}
+
 		// --- a tutorial ---
 
 		[Fact]
