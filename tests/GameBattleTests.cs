@@ -146,6 +146,16 @@ namespace Tests
 			Assert.Equal(40, PlayerProfile.Instance.InventoryData.ItemCount("SoftCurrency"));
 		}
 
+		// Without a cinematic intro, the players' entrance leads to the battle's beginning, which makes the speed and
+		// settings button usable.
+		[Fact]
+		public void StandardEntranceLeadsToTheBeginningThatEnablesTheSettingsButton()
+		{
+			var manager = Launch();
+			FramesUntil(() => manager.CurrentTurn != null);
+			Assert.True(manager.mCallSettingBtn);
+		}
+
 		[Fact]
 		public void BattleWithAnEmptyTeamIsRefusedByInit()
 		{
