@@ -27,10 +27,10 @@ namespace Game
             }
             else
             {
-                // Whole days are dropped here, so 1 day 2 hours prints as "02:00".
+                // Hours are shown as total hours, so 1 day 2 hours prints as "26:00".
                 if((int)timespan.TotalHours > 0)
                 {
-                    return timespan.ToString("hh\\:mm");
+                    return ((int)timespan.TotalHours).ToString("00") + ":" + timespan.ToString("mm");
                 }
                 else if(timespan.TotalSeconds > 0)
                 {
