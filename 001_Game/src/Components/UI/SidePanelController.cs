@@ -428,10 +428,10 @@ namespace Game.Components.UI
 			int refreshIndex = mCurrentCampaign.Chapters[mCurrentBattleData.ChapterIndex].BattleDefTemplates.IndexOf(mCurrentBattleData.Definition.TemplatePath);
 			mRemainingNodeAttempts = CampaignManagerComponent.Instance.GetRemainingNodeAttempts(mCurrentCampaign.CampaignId, mCurrentBattleData.Definition, mCurrentBattleData.Definition.TemplatePath, mCurrentBattleData.ChapterIndex, refreshIndex);
 			// Gold when attempts remain, orange at zero. The color is written into the label as a
-			// decimal number.
+			// hex colour code.
 			uint remainingColor = mRemainingNodeAttempts > 0 ? 0xF0C350u : 0xFF4E00u;
 			mSidePanel.Remaining.Visible = mRemainingNodeAttempts >= 0;
-			mSidePanel.Remaining.TF.SetText(string.Format("<font color='{0}'>x {1}</font> REMAINING", remainingColor, mRemainingNodeAttempts));
+			mSidePanel.Remaining.TF.SetText(string.Format("<font color='#{0:X6}'>x {1}</font> REMAINING", remainingColor, mRemainingNodeAttempts));
 			UpdateButtonStates();
 		}
 
