@@ -1468,7 +1468,7 @@ namespace Game.Components.UI
                     OwnedCount.GotoAndStop(HasAmount ? 1 : 0);
                     OwnedCount.TF.TextColor = (uint)(HasAmount ? 0x14002d : 0xffffff);
                     OwnedCount.TF.Alpha = HasAmount ? 0.5f : 1f;
-                    OwnedCount.TF.SetText($"<font color='{(uint)(HasAmount ? 0x14002d : 0xF0C350)}'>{resource}</font> / {mRequiredAmount}");
+                    OwnedCount.TF.SetText($"<font color='#{(uint)(HasAmount ? 0x14002d : 0xF0C350):X6}'>{resource}</font> / {mRequiredAmount}");
                 }
                 else
                 {
