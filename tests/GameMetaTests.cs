@@ -325,6 +325,10 @@ namespace Tests
 			var item = JObject.Parse("{item:'MinifigXP',_id:'xp_pack',quantity:50,billing_methods:[{type:'soft',price:[{currency:'SoftCurrency',price:40}]}]}").ToObject<StoreOfflineItem>();
 			Assert.True(game.Until(() => store.TryPurchaseOfflineItem(StoreType.General, "slot1", item)).IsSuccess);
 			Assert.Equal(60, profile.InventoryData.ItemCount("SoftCurrency"));
+			// A blind bag whose listing names no quantity (the box's draw decides it) is bought the same way.
+			var bag = JObject.Parse("{item:'BlindBagRewards_Common',_id:'BlindBagRewards_Common',billing_methods:[{type:'soft',price:[{currency:'SoftCurrency',price:20}]}]}").ToObject<StoreOfflineItem>();
+			Assert.True(game.Until(() => store.TryPurchaseOfflineItem(StoreType.General, "slot2", bag)).IsSuccess);
+			Assert.Equal(40, profile.InventoryData.ItemCount("SoftCurrency"));
 
 			lannelia.IAPSystem.TransactionCompletedArgs answer = null;
 			OizysManager.Instance.OnlineSystemManager.TransactionCompletedObservers += (s, a) => answer = a;
