@@ -213,6 +213,8 @@ namespace Game.Components.UI
             card.InfoBtnOn.ButtonTap += OnInfoButtonTapped;
 
             card.InfoBtnOn.Visible = false;
+            card.InfoBtnOff.Visible = true;
+            card.EarnShardsTF.Visible = true;
         }
         protected virtual void SetButtonText( CampaignCardMovieClip card, bool isLocked, bool isActive )
         {
