@@ -172,6 +172,7 @@ namespace Game.Components.UI
             card.InfoBtnOn.ButtonTap += OnInfoButtonTapped;
             // Every card starts with the info overlay closed.
             card.InfoBtnOn.Visible = false;
+            card.InfoBtnOff.Visible = true;
         }
 
         /// <summary>
