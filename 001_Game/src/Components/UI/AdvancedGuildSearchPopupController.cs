@@ -637,7 +637,7 @@ namespace Game.Components.UI
                 // Keeps the handle between the end of the Current strip and the end of the
                 // Potential strip.
                 float progressPos = Ixtarex.Engine.GameMath.Min(Ixtarex.Engine.GameMath.Max(pos, mWidget.Current.X + mWidget.Current.Width), mWidget.Potential.X + mWidget.Potential.Width);
-                float percent = (progressPos - mWidget.Bounds.X) / (mWidget.Bounds.Width - mWidget.Bounds.X);
+                float percent = (progressPos - mWidget.Bounds.X) / mWidget.Bounds.Width;
 
                 if (complete)
                 {
