@@ -36,7 +36,7 @@ namespace Game.Components.UI.Data
             else
             {
                 MinifigItem minifigItem = gameDatabase?.TryGetMinifigItem(StoreId);
-                Tags = minifigItem.Tags.ToList();
+                Tags = minifigItem?.Tags.ToList() ?? Tags;
             }
         }
     }
