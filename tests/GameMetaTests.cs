@@ -8,6 +8,7 @@ using Game;
 using Game.Components;
 using Game.Components.Notifications;
 using Game.Components.UI;
+using Game.Components.UI.Data;
 using Ixtarex.Engine;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -389,6 +390,28 @@ namespace Tests
 			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleKeep.txt")));
 			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleKeep.txt")))
 				Assert.Equal("towers", reader.ReadToEnd());
+		}
+
+		// --- an event battle's entry rules ---
+
+		[Fact]
+		public void EventBattleIsOpenWhenTheRequiredMinifigIsHeldAndLockedWhenItIsNot()
+		{
+			game.Profile();
+			MinifigManagerComponent.Instance.UnlockMinifig(GameWorld.Knight);
+			// The battle template's restrictions, checked as the campaign map's side panel checks them.
+			var restrictions = game.World.CreateObject(game.World.Root, "b1").AddComponent<BattleRestrictions>();
+			restrictions.IsSetRequired = false;
+			EventEligibility Eligibility(string required)
+			{
+				restrictions.RequiredMinifigs = new List<string> { required };
+				var team = EventEligibilityUtils.GetEligibleData(restrictions);
+				var requirements = EventEligibilityUtils.GetRequirementsList(restrictions);
+				requirements.ForEach(r => r.SetupIsRestrictionMet(team, restrictions));
+				return EventEligibilityUtils.GetEventEligibility(team, requirements, restrictions);
+			}
+			Assert.Equal(EventEligibility.Pass, Eligibility(GameWorld.Knight));
+			Assert.Equal(EventEligibility.HardFail, Eligibility(GameWorld.Wizard));
 		}
 
 		// --- guilds and PvP, through the server stand-in ---
