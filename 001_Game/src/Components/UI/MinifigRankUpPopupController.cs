@@ -589,15 +589,15 @@ public event Action OnRankUpComplete;
       if(minifigDetails.CurrentClipName=="rank_up"){
         minifigDetails.CurrentClipName="rank_up_idle";
         minifigDetails.Loop=true;
-        visualMinifig.CurrentClipName="rank_up_idle";
-        visualMinifig.Loop=true;
+        if(visualMinifig!=null) visualMinifig.CurrentClipName="rank_up_idle";
+        if(visualMinifig!=null) visualMinifig.Loop=true;
         AnimateNewStarDropIn();
       }
       else {
         minifigDetails.CurrentClipName="assembly_idle";
         minifigDetails.Loop=true;
-        visualMinifig.CurrentClipName="assembly_idle";
-        visualMinifig.Loop=true;
+        if(visualMinifig!=null) visualMinifig.CurrentClipName="assembly_idle";
+        if(visualMinifig!=null) visualMinifig.Loop=true;
         AnimateRankStarsIn();
                 }
             }
