@@ -171,6 +171,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void GearUpPopupOfAFigureWithoutAnAnimationBinderGoesToItsIdleClipWhenTheRankUpClipEnds()
+		{
+			UI();
+			// The details room as the figure details screen fills it: the figure, whose model has no animation binder, and its details object.
+			const string DetailsRoom = "Templates/Rooms/MinifigDetailsRoomContents.tx";
+			game.Write(DetailsRoom, "{Type:'GameObject',Children:[{Type:'GameObject',Name:'MinifigNode',Children:[{Type:'GameObject',Name:'Figure'},{Type:'GameObject',Name:'Details',Children:[{Type:'EmbeddedAnimatorComponent'}]}]}]}");
+			game.Write("Templates/VFX/minifigs/vfx_minifig_rank_up_scene.tx", "{Type:'GameObject'}");
+			MinifigManagerComponent.Instance.UnlockMinifig(GameWorld.Knight);
+			var details = MultiPurposeRoomController.Instance.GetOrAddRoom(DetailsRoom).GetChildByName("MinifigNode").Children.ElementAt(1).GetComponent<EmbeddedAnimatorComponent>();
+			// The popup as the details screen shows it after a gear tier (MinifigDetailsMenuController.ShowGearUpPopup); the details
+			// animator's rank-up clip ends on the next frame.
+			var popup = new MinifigGearUpPopupController();
+			popup.SetRoom(DetailsRoom);
+			popup.PushOnTop(new UserInterface.PopupPushParams(false) { RequiresOverlay = false, BlurScreen = false, AnimatePopUp = false });
+			Assert.True(popup.Play(new MinifigGearUpPopupController.GearUpPopupParams(GameWorld.Knight, 10, 12, new MinifigGearTierInfo { Tier = 1 })));
+			game.Frames(2);
+			Assert.True(details.Loop);
+		}
+
+		[Fact]
 		public void SettingsCreditsButtonGoesToCreditsAndTheBackModuleReturns()
 		{
 			UI();
