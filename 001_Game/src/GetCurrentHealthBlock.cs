@@ -37,9 +37,8 @@ namespace Game
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // Only the minifig link is checked here, so an unlinked Health output makes
-            // FirstOrDefault return null and the access below throws.
-            if (MinifigConnection.Connected)
+            // Both the minifig and the Health output must be linked.
+            if (MinifigConnection.Connected && VariableOutConnection.Connected)
             {
                 MinifigAPController minifig = MinifigConnection.GetValue(context) as MinifigAPController;
                 int healthToGrab = 0;
