@@ -36,8 +36,8 @@ namespace Game
 
                 int amt = minifig.EffectsManager.GetCounter(CounterType.ImmediateValue);
 
-                VariableBlock temp = VariableOutConnection.Links.FirstOrDefault().Source.Block as VariableBlock;
-                temp.Set(context, amt);
+                VariableBlock temp = VariableOutConnection.Links.FirstOrDefault()?.Source.Block as VariableBlock;
+                temp?.Set(context, amt);
 
                 result.Set(OutConnection, BehaviorTreeFlowResult.Succeeded, true);
             }
