@@ -36,8 +36,8 @@ namespace Game
             // The product is truncated toward zero: 30 at 25 percent gives 7, not 8.
             int effectResult = (int)(amount * percentage);
             // The result goes into the first variable block linked to Result.
-            VariableBlock variable =  VariableOutConnection.Links.FirstOrDefault().Source.Block as VariableBlock;
-            variable.Set(context, effectResult);
+            VariableBlock variable =  VariableOutConnection.Links.FirstOrDefault()?.Source.Block as VariableBlock;
+            variable?.Set(context, effectResult);
             result.Set(OutConnection, BehaviorTreeFlowResult.Success);
         }
     } 
