@@ -43,8 +43,9 @@ namespace Game
             {
                 // A room that already exists belongs to someone else and is left in place when
                 // this state stops. Only a room this state created is destroyed.
+                GameObject ownRoom = mRoomExternallyLoaded ? null : mCurrentRoom;
                 mCurrentRoom = MultiPurposeRoomController.Instance.GetRoom("Templates/Rooms/MinifigDetailsRoomContents.tx") as GameObject;
-                if (mCurrentRoom != null)
+                if (mCurrentRoom != null && mCurrentRoom != ownRoom)
                 {
                     mRoomExternallyLoaded = true;
                 }
