@@ -390,6 +390,16 @@ namespace Tests
 			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleKeep.txt")));
 			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleKeep.txt")))
 				Assert.Equal("towers", reader.ReadToEnd());
+
+			// A file map that doesn't parse: the game started again still ends the DLC step of its loading, with no pack for the file.
+			File.Delete(Path.Combine(catalog, "dlcfilemap"));
+			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:[}}");
+			game.Restart();
+			game.Profile();
+			game.Online();
+			dlc = DLCManager.Instance;
+			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+			Assert.False(dlc.IsFileInstalled("Design/CastleKeep.txt"));
 		}
 
 		// --- an event battle's entry rules ---
