@@ -262,6 +262,17 @@ namespace Tests
 			Assert.Contains(draws, reward => reward.Id == GameWorld.Wizard);
 		}
 
+		[Fact]
+		public void GachaBoxOddsAddUpAnItemThatTwoEntriesOfItsTableGive()
+		{
+			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet + "[BlindBagRewards_Coins]\nIsGoldenReward\tPercent\tRewardTable\nfalse\t1\tCoinLoot\n" +
+				"[CoinLoot]\nId\tWeight\tQuantity\tMultiplierMin\tMultiplierMax\tVFX\nSoftCurrency\t1\t10\t1\t1\t0\nSoftCurrency\t1\t10\t1\t1\t0\nHardCurrency\t2\t1\t1\t1\t0\n");
+			game.Meta();
+			// The odds screen's odds: the two coin entries of the table add up, a quarter each.
+			var box = GameDatabase.Instance.GachaBoxes["BlindBagRewards_Coins"];
+			Assert.Equal(new Dictionary<int, float> { { 10, 0.5f } }, box.GetDropChanceForItem("SoftCurrency"));
+		}
+
 		// --- events ---
 
 		[Fact]
