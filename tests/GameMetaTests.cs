@@ -273,6 +273,22 @@ namespace Tests
 			Assert.Equal(new Dictionary<int, float> { { 10, 0.5f } }, box.GetDropChanceForItem("SoftCurrency"));
 		}
 
+		// --- gear crafting ---
+
+		[Fact]
+		public void GearCraftCostAndCheckCountEveryMissingIngredient()
+		{
+			game.Write("Design/Gear.json", "{\"helmet\":{\"Recipe\":{\"visor\":2},\"CraftingCurrencyCost\":20},\"visor\":{\"Recipe\":{\"plate\":1},\"CraftingCurrencyCost\":10}," +
+				"\"plate\":{\"Recipe\":{\"ore\":1},\"CraftingCurrencyCost\":5}}");
+			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet.Replace("[Gear]\nStoreId\n", "[GearJson]\nPath\nDesign/Gear.json\n[Gear]\nStoreId\nhelmet\nvisor\nplate\n"));
+			game.Profile();
+			var helmet = GameDatabase.Instance.TryGetGearItem("helmet");
+			// Two visors to craft, each from a plate to craft: 20 + 2 * 10 + 2 * 5.
+			Assert.Equal(50, helmet.GetCurrentCost());
+			// The plates' ore is not owned.
+			Assert.False(helmet.CanCraft());
+		}
+
 		// --- events ---
 
 		[Fact]
