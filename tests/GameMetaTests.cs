@@ -339,6 +339,21 @@ namespace Tests
 			Assert.Null(states.GoToState(town) == town ? null : town);
 		}
 
+		[Fact]
+		public void AStatePushedAfterTheGameServerDroppedSendsThePlayerToTheTownSquare()
+		{
+			game.Global<TorNetServerManager>();
+			var holder = app.World.CreateObject(app.World.Root, "States");
+			holder.AddComponent<GameStateManagerComponent>();
+			holder.AddComponent<GSTransitionComponent>();
+			// The link dropped while no state listened; the next state pushed clears the stack on its first frame and loads the town square.
+			TorNetServerManager.Instance.HasDisconected = true;
+			GameStateManager.Instance.SetCurrentState(new ProbeState("town", new List<string>()));
+			game.Frames(1);
+			Assert.Equal(TRACKING_SCREEN.TRACKING_SCREEN_PIPTOWN, Assert.IsType<GSTransition>(GameStateManager.Instance.CurrentGameState).StateToLoad.GetTrackingScreen());
+			Assert.False(TorNetServerManager.Instance.HasDisconected);
+		}
+
 		// --- the store ---
 
 		[Fact]
