@@ -525,10 +525,10 @@ namespace Game.Components.UI
         {
             var lQualityIndex = mGraphicSliderSettings.GetCurrentGOQualityIndex();
 
-            // The quality index is cast to int and used to index kGraphicsSettings. The button
+            // The quality plus one (BetterPerformance is -1) indexes kGraphicsSettings. The button
             // names there must match the cases in OnGraphicsRadioChanged. Passing false here
             // appears to suppress the change event.
-            mView.Settings.GraphicsRadio.SetSelectedButton (kGraphicsSettings[(int) lQualityIndex], false);
+            mView.Settings.GraphicsRadio.SetSelectedButton (kGraphicsSettings[(int) lQualityIndex + 1], false);
 
             // Removing the handler before adding it keeps exactly one subscription, because this
             // method runs again after each cancelled change.
