@@ -79,6 +79,13 @@ namespace Tests
 			Assert.True(figs.TryRankUpMinifig(GameWorld.Knight));
 			Assert.Equal(2, figs.GetUnlockedMinifigByStoreId(GameWorld.Knight).Growth.Rank);
 			Assert.Equal(0, profile.InventoryData.ItemCount("SoftCurrency") + profile.InventoryData.ItemCount(GameWorld.Knight));
+
+			// Rank 3 is the table's last: past it the costs read 0, and the figure still ranks up no further.
+			profile.InventoryData.AddItem("SoftCurrency", 600);
+			profile.InventoryData.AddItem(GameWorld.Knight, 40);
+			Assert.True(figs.TryRankUpMinifig(GameWorld.Knight));
+			Assert.False(figs.TryRankUpMinifig(GameWorld.Knight));
+			Assert.Equal(3, figs.GetUnlockedMinifigByStoreId(GameWorld.Knight).Growth.Rank);
 		}
 
 		[Fact]
