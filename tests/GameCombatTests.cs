@@ -171,6 +171,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PriorityEffectOfATypeAlreadyHeldStacksUpToItsMaxStacks()
+		{
+			var attackUp = Define(StatusEffectType.AttackUpOne, StatusEffectDurationTickType.OnTurnEnd, (AbilityEffectModifier.StatUp, StatusEffectTriggerType.OnEffectApplied, 50, MinifigAttributeId.Attack));
+			attackUp.SubType = StatusEffectSubType.Priority;
+			attackUp.MaxStacks = 2;
+			var fig = Fig("Stacked", Stats(100, 100, 0), linkEffects: false);
+			var manager = new MinifigEffectsManager(fig);
+
+			manager.ApplyEffectReport(Report(fig, attackUp, 2));
+			manager.ApplyEffectReport(Report(fig, attackUp, 2));
+			Assert.Equal(2, manager.GetStatusEffectStackAmount(StatusEffectType.AttackUpOne));
+		}
+
+		[Fact]
 		public void DeathproofLeavesOneHPOnceAndImmunityLastsAsLongAsItsEffect()
 		{
 			var deathproof = Define(StatusEffectType.Deathproof, StatusEffectDurationTickType.OnTurnEnd, (AbilityEffectModifier.Deathproof, StatusEffectTriggerType.OnEffectApplied, 0, MinifigAttributeId.NONE));
