@@ -350,6 +350,10 @@ namespace Tests
 			enemy.TakeEffects(Report(enemy, block, 1));
 			((IAttackDecisionAIContext)ai).AttackDecision = null;
 			Assert.Same(basic, ai.MakeAttackDecision(input).Ability);
+
+			// Blocked with no Low-difficulty ability (cooldown 1 or less), the pick falls back to any ability.
+			enemy.AbilitiesComponent.Abilities.RemoveAll(a => a.MaxCooldown <= 1);
+			Assert.Contains(ai.MakeAttackDecision(input).Ability, enemy.AbilitiesComponent.Abilities);
 		}
 
 		// --- minifig stats, ranks and levels ---
