@@ -142,8 +142,8 @@ namespace Game
         {
             mIsRunning = false;
 
-            // Removal is only flagged; a checker still queued for adding is not found and will be
-            // added on the next update.
+            // Removal is only flagged, also for a checker still queued for adding; the manager
+            // drops it on its next update.
             TimeCheckerManager.Instance.RemoveTimeChecker(this);
         }
 
