@@ -26,7 +26,7 @@ namespace Game
 
         /// <summary>
         /// The scene is only set up when the spawned object holds an ultimate animation. Without
-        /// one, nothing starts OnComplete apart from the battle-exit subscription.
+        /// one, it completes without a cinematic.
         /// </summary>
         public override void Play()
         {
@@ -58,6 +58,12 @@ namespace Game
                     listener.RegisterAnimator( mAnimationObject.GetComponent<BaseAnimatorComponent>() );
                     listener.DeregisterAnimator( CurrentMinifig.GameObject.GetComponent<BaseAnimatorComponent>() );
                 }
+            }
+            else if ( mAnimationObject is object )
+            {
+                // Completed on the context, after the turn has begun animating this ability.
+                World.Context.Post( x => OnComplete(), null );
+                return;
             }
 
             ActionPhaseManager.Instance.OnBattleExited += OnBattleExited;
