@@ -103,7 +103,7 @@ namespace Tests
 
 			probe.Log.Clear();
 			child.RemoveComponent(probe);
-			Assert.Equal(new[] { "Stop", "Destroy" }, probe.Log);
+			Assert.Equal(new[] { "Stop", "Destroy", "Deactivate" }, probe.Log);
 			Assert.Empty(child.Components);
 			Assert.DoesNotContain(probe, world.EnumerateActiveComponents<LifecycleProbeComponent>());
 
