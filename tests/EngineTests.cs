@@ -245,5 +245,34 @@ namespace Tests
 			Assert.Equal(1, counter.First);
 			Assert.Equal(2, counter.Second);
 		}
+
+		[Fact]
+		public void VariableOperatorBlockDividingByAZeroVariableLetsTheSequenceGoOn()
+		{
+			StartFiles();
+			File.WriteAllText(Path.Combine(root, "data", "divide.seq"),
+				"<Sequence>" +
+				"<Block id='start' type='Ixtarex.Sequences.StartBlock'/>" +
+				"<Block id='counter' type='Ixtarex.Engine.ComponentBlock'><Property name='Path' value=':Counter'/></Block>" +
+				"<Block id='one' type='Ixtarex.Sequences.VariableBlock'><Property name='InitialValue' value='7'/></Block>" +
+				"<Block id='two' type='Ixtarex.Sequences.VariableBlock'><Property name='InitialValue' value='0'/></Block>" +
+				"<Block id='sum' type='Ixtarex.Sequences.VariableBlock'/>" +
+				"<Block id='divide' type='Game.VariableOperatorBlock'><Property name='Expression' value='Divide'/></Block>" +
+				"<Block id='after' type='Ixtarex.Sequences.SetPropertyBlock'><Property name='PropertyName' value='Second'/><Property name='Value' value='2'/></Block>" +
+				"<Link from='start.out' to='divide.In'/>" +
+				"<Link from='one.value' to='divide.Variable One'/>" +
+				"<Link from='two.value' to='divide.Variable Two'/>" +
+				"<Link from='sum.value' to='divide.Combined Variable'/>" +
+				"<Link from='divide.Out' to='after.in'/>" +
+				"<Link from='counter.get' to='after.target'/>" +
+				"</Sequence>");
+			var go = app.World.CreateObject(app.World.Root, "Scripted", CreateOptions.SuspendCreate);
+			var counter = go.AddComponent<CounterComponent>();
+			go.AddComponent<SequenceComponent>().SequencePath = "divide.seq";
+
+			go.FinishCreate();
+
+			Assert.Equal(2, counter.Second);
+		}
 	}
 }
