@@ -27,7 +27,7 @@ namespace Tests
 		// Two teams of one figure: the knight for the player, with one ability (a strike whose sequence deals damage when
 		// the ability is used), and the wizard for the enemy, faster but too weak to survive it, with the same strike and
 		// an AI whose sequence picks the ability and the target as the game's AI blocks do.
-		void WriteBattle()
+		void WriteBattle(string strikeController)
 		{
 			game.Write("Design/Meta.xlsx", GameWorld.MetaSheet.Replace("StartingRank\n" + GameWorld.Knight + "\tKnight\t1\n" + GameWorld.Wizard + "\tWizard\t2\n",
 				"StartingRank\tTemplate\n" + GameWorld.Knight + "\tKnight\t1\tFigs/knight.tx\n" + GameWorld.Wizard + "\tWizard\t2\tFigs/wizard.tx\n")
@@ -51,7 +51,7 @@ namespace Tests
 				<Link from='2.Ability' to='4.Ability'/><Link from='3.Target' to='4.Target'/></Sequence>");
 			game.Write("Abilities/strike.tx", @"{Type:'GameObject',Name:'Strike',Children:[
 				{Type:'AbilityScriptComponent'},
-				{Type:'StationaryAbilityController',Values:{MainAnimationName:'battle_attack'}},
+				" + strikeController + @",
 				{Type:'AbilityComponent',Values:{AbilityId:'Strike',AbilityScript:{'$ref':'.'},Controller:{'$ref':'.'}}},
 				{Type:'SequenceComponent',Values:{SequencePath:'Abilities/strike.seq'}}]}");
 			game.Write("Abilities/strike.seq", @"<Sequence>
@@ -82,9 +82,9 @@ namespace Tests
 		}
 
 		// The globals, then the tutorial step's action that launches the battle; frames until GSActionPhase has loaded the level's manager.
-		ActionPhaseManager Launch()
+		ActionPhaseManager Launch(string strikeController = "{Type:'StationaryAbilityController',Values:{MainAnimationName:'battle_attack'}}")
 		{
-			WriteBattle();
+			WriteBattle(strikeController);
 			game.Global<LegoSWFComponent>();
 			// The scene's audio: the global actor and the ambiance (the battle's music is the level's).
 			game.World.CreateObject(game.World.WorldComponents, "Audio").AddComponent<Ixtarex.VSS.AudioGlobalActorComponent>();
@@ -154,6 +154,24 @@ namespace Tests
 			var manager = Launch();
 			FramesUntil(() => manager.CurrentTurn != null);
 			Assert.True(manager.mCallSettingBtn);
+		}
+
+		// The strike played as an ultimate whose cinematic template holds no main character node: it ends without one, so the
+		// wizard's turn ends and the knight's follows.
+		[Fact]
+		public void UltimateWhoseTemplateLacksTheMainCharacterNodeStillEndsTheTurn()
+		{
+			game.Write("Ultimates/plain.tx", "{Type:'GameObject',Name:'Plain'}");
+			var manager = Launch("{Type:'UltimateAbilityController',Values:{AnimationTemplate:'Ultimates/plain.tx'}}");
+			FramesUntil(() => manager.CurrentTurn != null);
+			var knight = manager.PlayerControllers.Single();
+			Assert.NotSame(knight, manager.Attacker);
+			FramesUntil(() => manager.State == ActionPhaseManager.ActionPhaseState.Ticking && manager.Attacker == knight);
+			Assert.Same(knight, manager.Attacker);
+			Assert.False(manager.mAnimateAbility);
+			// The hit's damage digits appear on UI timers of real time, which outlive this world: let them run out here.
+			var shown = System.Diagnostics.Stopwatch.StartNew();
+			FramesUntil(() => shown.ElapsedMilliseconds > 200);
 		}
 
 		[Fact]
