@@ -274,5 +274,31 @@ namespace Tests
 
 			Assert.Equal(2, counter.Second);
 		}
+
+		[Fact]
+		public void CinematicBlockWithTheDefaultClipNamePlaysTheWholeCinematicToItsEnd()
+		{
+			StartFiles();
+			File.WriteAllText(Path.Combine(root, "data", "cinematic.seq"),
+				"<Sequence>" +
+				"<Block id='start' type='Ixtarex.Sequences.StartBlock'/>" +
+				"<Block id='counter' type='Ixtarex.Engine.ComponentBlock'><Property name='Path' value=':Counter'/></Block>" +
+				"<Block id='play' type='Ixtarex.Engine.CinematicBlock'/>" +
+				"<Block id='ended' type='Ixtarex.Sequences.SetPropertyBlock'><Property name='PropertyName' value='Second'/><Property name='Value' value='2'/></Block>" +
+				"<Link from='start.out' to='play.in'/>" +
+				"<Link from='play.endOfClip' to='ended.in'/>" +
+				"<Link from='counter.get' to='ended.target'/>" +
+				"</Sequence>");
+			var go = app.World.CreateObject(app.World.Root, "Scripted", CreateOptions.SuspendCreate);
+			var counter = go.AddComponent<CounterComponent>();
+			go.AddComponent<CinematicComponent>().TimeEnd = 0.5f;
+			go.AddComponent<SequenceComponent>().SequencePath = "cinematic.seq";
+
+			go.FinishCreate();
+			for (int i = 0; i < 60; i++)
+				app.Update(Time.FromSeconds(1 / 60f));
+
+			Assert.Equal(2, counter.Second);
+		}
 	}
 }
