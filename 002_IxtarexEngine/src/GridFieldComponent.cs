@@ -102,9 +102,9 @@ namespace Ixtarex.Engine
             }
             set
             {
-                // The first value assigned is only stored and gets parsed in OnCreate; later
-                // values are parsed immediately.
-                if (serializationData == null)
+                // The first value assigned before creation is only stored and gets parsed in
+                // OnCreate; later values are parsed immediately.
+                if (serializationData == null && (!Created || value == null))
                     serializationData = value;
                 else
                 {
@@ -120,7 +120,7 @@ namespace Ixtarex.Engine
                         // Each entry is "name*count"; value names must not contain commas or
                         // asterisks.
                         Tuple<T, int>[] runLengths =
-                            m.Groups["Data"].Value.Split(',')
+                            m.Groups["Data"].Value.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                                 .Select(X => X.Split('*')).Select(X => Tuple.Create(GetValueFromName(X[0]),
                                     int.Parse(X[1], CultureInfo.InvariantCulture))).ToArray();
 
