@@ -126,6 +126,10 @@ namespace Ixtarex.Engine
 			{
 				mData = JObject.Parse(strSave);
 			}
+			else if (mData == null)
+			{
+				mData = new JObject();
+			}
 
 			return (mData != null);
 		}
