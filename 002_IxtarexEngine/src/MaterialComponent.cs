@@ -643,9 +643,9 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				// For a non-root object this reads Parent, which is assumed to be non-null.
+				// For a non-root object this reads Parent, which may be null.
 				return this.GameObject.IsColladaRoot() ? this.GameObject:
-						this.GameObject.Parent.IsColladaRoot() ? this.GameObject.Parent : null;
+						this.GameObject.Parent?.IsColladaRoot() == true ? this.GameObject.Parent : null;
 			}
 		}
 
