@@ -168,6 +168,7 @@ namespace Ixtarex.Engine
                     {
                         if (bindings[i].Node != null)
                         {
+                            bindings[i].Bindings.Clear();
                             for (int j = 0; j < GetNumberOfBindingData_private(i); j++)
                             {
                                 // Data that is inactive or has non-positive weight is skipped, so
