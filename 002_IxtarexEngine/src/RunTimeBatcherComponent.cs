@@ -150,7 +150,10 @@ namespace Ixtarex.Engine
             {
                 var tag = component as TagBatchableComponent;
 
-                Add(tag.GameObject);
+                if (tag.Label == Label)
+                {
+                    Add(tag.GameObject);
+                }
             }
 
             Dirty = true;
@@ -164,7 +167,7 @@ namespace Ixtarex.Engine
             {
                 // Resets the native bindings of every mesh, then bakes with zero meshes so this
                 // layer set ends up with an empty batch.
-                void Unbatch(HashSet<MeshComponent> meshComponents)
+                void Unbatch(HashSet<MeshComponent> meshComponents, bool castShadow)
                 {
                     var meshComponentArray = meshComponents.Select(m => ((INativeReference)m).Self).ToArray();
                     // The handle array is pinned only for the native call and freed right after
@@ -173,11 +176,11 @@ namespace Ixtarex.Engine
                     ResetBindings_private(meshComponentArray.Length, meshComponentHandle.AddrOfPinnedObject());
                     meshComponentHandle.Free();
 
-                    Bake_private(meshComponentsWithRenderLayers.Key.Count(), meshComponentsWithRenderLayers.Key, 0, IntPtr.Zero, 0, false);
+                    Bake_private(meshComponentsWithRenderLayers.Key.Count(), meshComponentsWithRenderLayers.Key, 0, IntPtr.Zero, 0, castShadow);
                 }
 
-                Unbatch(meshComponentsWithRenderLayers.Value.Item1);
-                Unbatch(meshComponentsWithRenderLayers.Value.Item2);
+                Unbatch(meshComponentsWithRenderLayers.Value.Item1, true);
+                Unbatch(meshComponentsWithRenderLayers.Value.Item2, false);
             }
         }
 
@@ -214,7 +217,7 @@ namespace Ixtarex.Engine
         {
             base.OnRender(renderInfo);
 
-            if (Dirty)
+            if (Dirty && BakedMeshComponentsByRenderLayers != null)
             {
                 // Cleared before baking, so a change made during baking marks the batcher dirty
                 // again for the next frame.
