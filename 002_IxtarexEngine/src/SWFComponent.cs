@@ -710,7 +710,7 @@ namespace Ixtarex.Engine
                 foreach (var controller in activeControllers.Values)
                 {
                     TimeSpan sinceLastUpdate = DateTime.Now.Subtract(controller.lastMoveEventTime);
-                    if (sinceLastUpdate.TotalMilliseconds >= HOLD_DELAY && controller.topMost != null)
+                    if (sinceLastUpdate.TotalMilliseconds >= HOLD_DELAY && controller.topMost != null && controller.maxDistanceSq <= HOLD_MAX_DISTANCE_SQ)
                     {
                         TouchEventArgs evt = new TouchEventArgs(TouchEventArgs.TouchType.HOLD, true, true, (int)controller.touchId, controller.primary, controller.beginLocalPos, controller.beginStagePos);
                         controller.topMost.DispatchTouchHold(evt);
