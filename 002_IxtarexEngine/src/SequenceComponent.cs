@@ -128,6 +128,7 @@ namespace Ixtarex.Engine
             if (sequence != null)
             {
                 host = CreateHostInstance();
+                host.CurrentSequenceExecutedChanged += Host_CurrentSequenceExecutedChanged;
                 // The sequence is initialised against the host before the host is given it.
                 sequence.Init(host);
                 host.SetSequence(sequence);
