@@ -33,8 +33,8 @@ namespace Ixtarex.Engine
 				material.DepthWriteEnabled = true;
 
 				// Two 100 segment circles on planes with Up and Right normals outline the sphere.
-				GeometryFactory.CreateCircle(this, Plane.FromPointNormal(Vector3.Zero, Vector3.Up), Radius, 100, color, material);
-				GeometryFactory.CreateCircle(this, Plane.FromPointNormal(Vector3.Zero, Vector3.Right), Radius, 100, color, material);
+				GeometryFactory.CreateCircle(this, Plane.FromPointNormal(Vector3.Zero, Vector3.Up), 1, 100, color, material);
+				GeometryFactory.CreateCircle(this, Plane.FromPointNormal(Vector3.Zero, Vector3.Right), 1, 100, color, material);
 			}
 
 			UpdateBoundingBox();
