@@ -256,7 +256,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{ return colorTransform.Alpha; }
 
 			set
-			{ colorTransform.Alpha = value; }
+			{
+				colorTransform.Alpha = value;
+				InvalidateCache();
+			}
 		}
 
 		[Category("Display")]
