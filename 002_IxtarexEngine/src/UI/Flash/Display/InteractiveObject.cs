@@ -453,7 +453,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 			{
 				// A fresh args object is passed so cancel handlers do not see values changed by
 				// drop handlers.
-				var decline = new DragEventArgs(this, target, relativePos, dragState.data);
+				var decline = new DragEventArgs(this, target, relativePos, de.Data);
 				target?.OnDragCancel(decline);
 				OnDragCancel(decline);
 			}
