@@ -24,8 +24,8 @@ namespace Manhattan
 		
 
 		/// <summary>
-		/// This overrides the base disposal but never calls it, so only the cached child wrappers
-		/// are released here.
+		/// This overrides the base disposal; the cached child wrappers are released here before
+		/// the base disposal runs.
 		/// </summary>
 		protected override void Dispose2(bool disposing)
 		{
@@ -48,6 +48,7 @@ namespace Manhattan
 			}
 
 			mDisposed = true;
+			base.Dispose2(disposing);
 		}
 
 		#endregion
