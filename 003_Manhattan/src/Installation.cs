@@ -124,6 +124,11 @@ namespace Manhattan
             {
                 InstallationAdapter_Destruct(self);
                 self = IntPtr.Zero;
+                if (mWeakGCHandle != IntPtr.Zero)
+                {
+                    GCHandleReferenceCounter.Release(mWeakGCHandle);
+                    mWeakGCHandle = IntPtr.Zero;
+                }
             // The delegate handles are freed only when a native object existed; an instance whose
             // self was already zero keeps them.
             if (m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnProgressFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction.IsAllocated)
