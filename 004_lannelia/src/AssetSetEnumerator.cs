@@ -101,10 +101,12 @@ namespace lannelia
     [DoNotSerialize]
     IntPtr self = new IntPtr();
     bool disposed = false;
+    AssetSet set;
     protected virtual void ConstructNative(AssetSet _object)
     {
-      // Only the set's raw pointer is passed; the enumerator takes no reference to the managed
-      // AssetSet, so the set must stay alive and undisposed while enumerating.
+      // Only the set's raw pointer is passed to native code; the enumerator holds a reference to the
+      // managed AssetSet so it stays alive while enumerating, but it must not be disposed meanwhile.
+      set = _object;
       InitSelf(ManhattanAssetSetEnumeratorAdapter_Construct_ManhattanAssetSetAdapter(_object.GetCPlusPlusInstance()));
     }
     public AssetSetEnumerator(AssetSet _object)
