@@ -45,38 +45,41 @@ namespace lannelia
 		public Asset GetAsset(Func<Asset, bool> selector)
     {
       // The handle keeps the selector reachable while only its IntPtr sits on the native side.
-      // AssetSelectorCallback frees it after it runs.
+      // It is freed once the native call returns.
       GCHandle h = GCHandle.Alloc(selector);
-      return GetAsset(GCHandle.ToIntPtr(h));
+      try { return GetAsset(GCHandle.ToIntPtr(h)); }
+      finally { h.Free(); }
     }
 
     // GetAssets
     public AssetSet GetAssets(Func<Asset, bool> selector)
     {
       GCHandle h = GCHandle.Alloc(selector);
-      return GetAssets(GCHandle.ToIntPtr(h));
+      try { return GetAssets(GCHandle.ToIntPtr(h)); }
+      finally { h.Free(); }
     }
 
     // GetAssets with sorter
     public AssetSet GetAssets(Func<Asset, bool> selector, Func<Asset, Asset, bool> sorter)
     {
-      // Each delegate needs its own handle. The selector and sorter callbacks each free the handle
-      // they receive after invoking it.
+      // Each delegate needs its own handle. Both handles are freed once the native call returns.
       GCHandle hSelector = GCHandle.Alloc(selector);
       GCHandle hSorter =GCHandle.Alloc(sorter);
 
-      return GetAssets(GCHandle.ToIntPtr(hSelector), GCHandle.ToIntPtr(hSorter));
+      try { return GetAssets(GCHandle.ToIntPtr(hSelector), GCHandle.ToIntPtr(hSorter)); }
+      finally { hSelector.Free(); hSorter.Free(); }
     }
 
     // GetPackageInstaller
     public PackageInstaller GetPackageInstaller(Func<Asset, bool> selector, Func<Asset, Asset, bool> sorter)
     {
-      // These handles follow the same ownership rule as in GetAssets: the matching static callback
-      // frees each one after invoking it.
+      // These handles follow the same ownership rule as in GetAssets: the installer's assets are
+      // selected and sorted during the call, so both are freed once it returns.
       GCHandle hSelector = GCHandle.Alloc(selector);
       GCHandle hSorter =GCHandle.Alloc(sorter);
 
-      return GetPackageInstaller(GCHandle.ToIntPtr(hSelector), GCHandle.ToIntPtr(hSorter));
+      try { return GetPackageInstaller(GCHandle.ToIntPtr(hSelector), GCHandle.ToIntPtr(hSorter)); }
+      finally { hSelector.Free(); hSorter.Free(); }
     }
 
     ////////////////////////////////
@@ -95,9 +98,8 @@ namespace lannelia
 
       bool res = fn(candidate);
 
-      // The handle is freed after a single invocation, so del must not be used again after this
-      // point.
-      h.Free();
+      // The handle is not freed here, since native code may invoke the selector once per
+      // candidate. The code that allocated it frees it.
       return res;
     }
 
@@ -122,14 +124,13 @@ namespace lannelia
     {
       Asset first = new Asset(i_first);
       Asset second = new Asset(i_second);
-      // del must wrap a Func<Asset, Asset, bool>. After this call it is freed just like in
-      // AssetSelectorCallback.
+      // del must wrap a Func<Asset, Asset, bool>. Like in AssetSelectorCallback, it is not freed
+      // here, since a sort performs many comparisons.
       GCHandle h = GCHandle.FromIntPtr(del);
       Func<Asset, Asset, bool> fn = (h.Target as Func<Asset, Asset, bool>);
 
       bool res = fn(first, second);
 
-      h.Free();
       return res;
     }
 
