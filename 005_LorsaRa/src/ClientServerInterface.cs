@@ -135,6 +135,7 @@ namespace LorsaRa {
 				} else {
 					string serviceURL;
 					status = mGetServiceURLDelegate (name, out serviceURL);
+					if (serviceURL == null) return status;
 					if (serviceURL.Length > size) {
 						size = serviceURL.Length;
 						mUrlStringCache = serviceURL;
@@ -167,6 +168,7 @@ namespace LorsaRa {
 				} else {
 					string encryptedToken;
 					status = mEncryptTokenDelegate (token, nonce, out encryptedToken);
+					if (encryptedToken == null) return status;
 					if (encryptedToken.Length > buffer_len) {
 						buffer_len = encryptedToken.Length;
 						mEncryptTokenStringCache = encryptedToken;
