@@ -88,12 +88,11 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The non-generic enumerator yields key/value pairs, while the generic one yields values
-		/// only.
+		/// Both the non-generic and the generic enumerator yield values only.
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			return dict.GetEnumerator();
+			return dict.Values.GetEnumerator();
 		}
 
 		System.Collections.Generic.IEnumerator<V> IEnumerable<V>.GetEnumerator()
