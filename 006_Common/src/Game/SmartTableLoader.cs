@@ -117,9 +117,9 @@ namespace Game
 			else if (keyType.IsGenericType && propertyType.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var lst = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(propertyType.GenericTypeArguments[0]));
-				var str = cellValue as string;
+				var str = Convert.ToString(cellValue, System.Globalization.CultureInfo.InvariantCulture);
 				//check for syntaxic sugar
-				if (str.Contains(','))
+				if (!string.IsNullOrEmpty(str))
 				{
 					var typ = propertyType.GenericTypeArguments[0];
 					foreach (var val in str.Split(','))
@@ -128,7 +128,7 @@ namespace Game
 						{
 							lst.Add(Enum.Parse(typ, val));
 						}
-						else if (typ.IsPrimitive)
+						else if (typ.IsPrimitive || typ == typeof(string))
 						{
 							lst.Add(Convert.ChangeType(val, propertyType.GenericTypeArguments[0]));
 						}
@@ -141,7 +141,7 @@ namespace Game
 				if (keyType.IsGenericType && keyType.GetGenericTypeDefinition() == typeof(Nullable<>))
 				{
 					var tmp = Nullable.GetUnderlyingType(keyType);
-					// Empty strings fall through to ChangeType on the underlying type.
+					// Empty strings leave the value null.
 					if (cellValue is string && !string.IsNullOrEmpty(cellValue as string))
 					{
 						if (tmp.IsEnum)
@@ -152,7 +152,7 @@ namespace Game
 							value = Convert.ChangeType(cellValue, tmp != null ? tmp : keyType);
 						}
 					}
-					else
+					else if (!(cellValue is string))
 					{
 						value = Convert.ChangeType(cellValue, tmp != null ? tmp : keyType);
 					}
@@ -347,7 +347,7 @@ namespace Game
 				}
 
 				// Add throws on duplicate keys, unlike GenericDictCollection, which overwrites.
-				ret.Add(Convert.ChangeType(kvalue, keyType), Convert.ChangeType(value, valueType));
+				ret.Add(Convert.ChangeType(kvalue, keyType), value);
 			}
 			return ret;
 		}
