@@ -64,7 +64,7 @@ namespace Game
 				object[] row = table.Rows[i];
 				// With no type column, null makes the collection fall back to its declared element
 				// type.
-				string typeName = typeColumn == -1 ? null : row[typeColumn].ToString();
+				string typeName = typeColumn == -1 ? null : row[typeColumn]?.ToString();
 				Type type = ret.GetElementType(typeName);
 				if (type != null)
 				{
