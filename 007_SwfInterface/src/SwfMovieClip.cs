@@ -27,7 +27,9 @@ namespace SwfInterface
 				if (mGreyScale == value)
 					return;
 				var clampedLum = 0.3f;
-				var gsMat = new Matrix(clampedLum, clampedLum, clampedLum, 0, clampedLum, clampedLum, clampedLum, 0, clampedLum, clampedLum, clampedLum, 0, 0, 0, 0, 1);
+				var gsMat = value
+					? new Matrix(clampedLum, clampedLum, clampedLum, 0, clampedLum, clampedLum, clampedLum, 0, clampedLum, clampedLum, clampedLum, 0, 0, 0, 0, 1)
+					: new Matrix(1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1);
 				var gsFilter = new ColorMatrixFilter(gsMat);
 				UpdateFilter(gsFilter);
 				mGreyScale = value;
