@@ -38,15 +38,15 @@ namespace SwfInterface
 		public UserInterface.CSScrollableList List { get; private set; }
 		public bool IsInit { get; private set; }
 		/// <summary>
-		/// The getter reports whether input is enabled, and the setter turns dragging on when input
+		/// The getter reports whether input is disabled, and the setter turns dragging off when input
 		/// is turned off.
 		/// </summary>
 		public bool Disabled
 		{
-			get => MouseEnabled && MouseChildren;
+			get => !(MouseEnabled && MouseChildren);
 			set
 			{
-				MouseEnabled = MouseChildren = value;
+				MouseEnabled = MouseChildren = !value;
 
 				if (List != null)
 				{
@@ -441,7 +441,7 @@ namespace SwfInterface
 
 		public bool AllowDrag
 		{
-			get => List?.AllowDrag == false;
+			get => List?.AllowDrag == true;
 			set
 			{
 				if (List?.AllowDrag != null)
