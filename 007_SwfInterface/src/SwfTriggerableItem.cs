@@ -95,9 +95,10 @@ namespace SwfInterface
                 IsInit = true;
                 SetupImage();
                 UpdateGreyScale();
-                // AddListeners runs even when IsTappable is false, so a reinit can restore tap
-                // handling on an item that was not tappable.
-                AddListeners();
+                // Listeners are removed first so a reinit never adds them twice, and are only
+                // added back while the item is tappable.
+                RemoveListeners();
+                if (mTappable) { AddListeners(); }
             }
         }
         public void Clear()
@@ -126,9 +127,10 @@ namespace SwfInterface
 
             if (!IsInit)
             {
-                // Replays any Init that came before the clip was ready; with no stored URI this
-                // ends in Clear.
-                Init(Data, ImageURI, BackerURI, TierURI);
+                // Replays any Init that came before the clip was ready; with no stored URI the
+                // image is only hidden and subscribers are kept.
+                if (string.IsNullOrEmpty(ImageURI)) { ClearImage(); }
+                else { Init(Data, ImageURI, BackerURI, TierURI); }
             }
         }
         /// <summary>
