@@ -89,13 +89,13 @@ namespace UserInterface
 
 		private void UnloadBitmap()
 		{
-			// Only mutable bitmap data is cleared; immutable data is left alone before disposal.
+			// Only mutable bitmap data is cleared; immutable data is left alone before it is released.
 			if (Bitmap?.BitmapData != null && Bitmap.BitmapData.Mutable)
 			{
 				Bitmap.BitmapData.Clear();
 			}
 			
-			Bitmap?.Dispose();
+			Bitmap.BitmapData = null;
 		}
 
 		/// <summary>
