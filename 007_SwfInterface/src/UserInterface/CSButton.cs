@@ -77,8 +77,8 @@ namespace UserInterface
 		}
 		
 		/// <summary>
-		/// Hides the base property so that each change also switches to the disabled art, falling
-		/// back to the off art; it is not virtual dispatch.
+		/// Hides the base property so that disabling switches to the disabled art, falling back to
+		/// the off art, and enabling switches to the off art; it is not virtual dispatch.
 		/// </summary>
 		public new bool MouseEnabled
 		{
@@ -90,7 +90,14 @@ namespace UserInterface
 			set
 			{
 				base.MouseEnabled = value;
-				SetDisabledState();
+				if (value)
+				{
+					DisplayOffState();
+				}
+				else
+				{
+					SetDisabledState();
+				}
 			}
 		}
 		
