@@ -269,10 +269,11 @@ namespace UserInterface
             touchEvent.StopImmediatePropaggation();
 
             // Stepping right from the last entry wraps to 0; with 3 options, 2 becomes 0. The
-            // index is not copied back here, so the payload comes from cheatMenuList.Index as it
-            // stands.
+            // index is copied back before dispatching, so the payload matches the entry now
+            // shown.
             mList.DisplayList(mList.Value < (mList.ItemCount - 1) ? mList.Value + 1 : 0);
             var cheatMenuList = Data as CheatMenuList;
+            cheatMenuList.Index = mList.Value;
             cheatMenuList.DispatchEvent(new CheatMenuClickEvent(CheatMenuClickEvent.SubTypeID.RightArrow, cheatMenuList.Data[cheatMenuList.Index]));
         }
 
