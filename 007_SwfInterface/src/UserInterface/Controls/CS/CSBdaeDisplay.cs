@@ -108,7 +108,7 @@ namespace UserInterface.Controls.CS
         /// Off stage, Init is deferred; removing the handler first keeps repeated path changes from
         /// subscribing it twice.
         /// </summary>
-        void                                    ReInit              ()                                          { Clear(); if( Stage != null ) { Init(); } else { AddedToStage -= OnAddedToStage; AddedToStage += OnAddedToStage; } }
+        void                                    ReInit              ()                                          { Clear(); if( Stage != null ) { Init(); RemovedFromStage -= OnRemovedFromStage; RemovedFromStage += OnRemovedFromStage; } else { AddedToStage -= OnAddedToStage; AddedToStage += OnAddedToStage; } }
 
         /// <summary>
         /// Destroying the manager releases the VFX it created; RemoveChild also runs before the
