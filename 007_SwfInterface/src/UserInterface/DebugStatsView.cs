@@ -60,8 +60,7 @@ namespace UserInterface
 		}
 
 		/// <summary>
-		/// The three fields are created here, but they are added and styled only in InitDebugText,
-		/// and mStatsText is never added as a child.
+		/// The three fields are created here, but they are added and styled only in InitDebugText.
 		/// </summary>
 		private CSTextfield mStatsText = new CSTextfield();
 		private CSTextfield mCredentialText = new CSTextfield();
@@ -78,6 +77,7 @@ namespace UserInterface
 			HAnchor = Ixtarex.Engine.UI.Layout.HorizontalAnchor.LEFT;
 			VAnchor = Ixtarex.Engine.UI.Layout.VerticalAnchor.CENTER;
 			Layer = UILayer.OverHud;
+			InitDebugText();
 		}
 
 		private void InitDebugText()
@@ -114,6 +114,7 @@ namespace UserInterface
 			AddChild(mBackground);
 			AddChild(mCredentialText);
 			AddChild(mBuildInfoText);
+			AddChild(mStatsText);
 		}
 	}
 }
