@@ -60,11 +60,11 @@ namespace UserInterface
 			public static double EaseInOut(double currentTime, double startValue, double deltaValue, double duration)
 			{
 				if ((currentTime /= duration / 2.0) < 1.0) {
-					// 3.5949095 is 1.70158 scaled for the half-length halves; each half keeps its
-					// own overshoot.
-					return deltaValue / 2.0 * (currentTime * currentTime * (3.5949095 * currentTime - 1.70158)) + startValue;
+					// 2.5949095 is the 1.70158 overshoot scaled by 1.525 for the half-length halves,
+					// and 3.5949095 is that plus 1.
+					return deltaValue / 2.0 * (currentTime * currentTime * (3.5949095 * currentTime - 2.5949095)) + startValue;
 				}
-				return deltaValue / 2.0 * ((currentTime -= 2.0) * currentTime * (3.5949095 * currentTime + 1.70158) + 2.0) + startValue;
+				return deltaValue / 2.0 * ((currentTime -= 2.0) * currentTime * (3.5949095 * currentTime + 2.5949095) + 2.0) + startValue;
 			}
 		}
 
