@@ -197,7 +197,7 @@ namespace UserInterface
 
 			layerManager.RemoveFromLayer(UILayer.OverHud, mNumberContainer);
 
-			OnRemoveDigits (this);
+			OnRemoveDigits?.Invoke(this);
 		}
 	}
 }
