@@ -108,6 +108,7 @@ namespace UserInterface
 		/// </summary>
 		public void Destroy ()
 		{
+			if (mVideoContainer == null) return;
 			mVideoContainer.PlaybackChanged -= VideoContainer_PlaybackChanged;
 			RemoveChild (mVideoContainer);
 			mVideoContainer = null;
