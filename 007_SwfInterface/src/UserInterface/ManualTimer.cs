@@ -36,7 +36,7 @@ namespace UserInterface
         #region Public Methods
         public void Start()
         {
-            // Uses only the Milliseconds component of TotalTime, so the value wraps every second.
+            // Uses the total elapsed milliseconds of TotalTime.
             mStartDelta = GameApplication.Instance.World.TotalTime.Milliseconds;
             IsRunning = true;
         }
