@@ -194,9 +194,9 @@ namespace UserInterface
                 Tail = GenerateTail(Fill);
                 Tail.X = Fill.X;
                 Tail.Y = Fill.Y;
-                // The trail is inserted one index below the fill, or at 0, so it draws behind the
+                // The trail is inserted at the fill's index, directly beneath it, so it draws behind the
                 // fill.
-                Fill.Parent.AddChildAt(Tail, GameMath.Max(Fill.Parent.GetChildIndex(Fill) - 1, 0));
+                Fill.Parent.AddChildAt(Tail, GameMath.Max(Fill.Parent.GetChildIndex(Fill), 0));
             }
 
             if (Direction == FillDirection.Left)
