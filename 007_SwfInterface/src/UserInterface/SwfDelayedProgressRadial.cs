@@ -91,6 +91,9 @@ namespace UserInterface
             mTailPercent = mFillPercent = mLeadPercent;
             // All three arcs are set to the lead value when the animation finishes.
             UIGraphics.DrawCircleProgress(Tail, mFillPercent, -90, 2f);
+            UIGraphics.DrawCircleProgress(Fill, mFillPercent, -90, 2f);
+            if (Lead != null)
+                Lead.Alpha = 0;
         }
 
         protected override void UpdateTail(float progress)
@@ -101,7 +104,8 @@ namespace UserInterface
             {
                 mFillPercent = GameMath.Min(mLeadPercent, mFillPercent + mFillByPercent);
                 UIGraphics.DrawCircleProgress(Fill, mFillPercent, -90, 2f);
-                Lead.Alpha = (mFillPercent >= mLeadPercent) ? 0 : 1;
+                if (Lead != null)
+                    Lead.Alpha = (mFillPercent >= mLeadPercent) ? 0 : 1;
             }
             if (mTailPercent > mFillPercent)
             {
