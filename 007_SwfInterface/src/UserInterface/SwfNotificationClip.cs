@@ -52,6 +52,7 @@ namespace UserInterface
 		private SwfTextfield mTF;
 
 		private bool bIsHighPrio = true;
+		private bool bHasDefaultPosition = false;
 
 		public SwfNotificationClip()
 		{
@@ -133,12 +134,14 @@ namespace UserInterface
 			mIntervalTimer.Stop();
 			if (mAnimationTween != null)
 				mAnimationTween.Kill();
-			Y = mDefaultPosition.Y;
+			if (bHasDefaultPosition)
+				Y = mDefaultPosition.Y;
 		}
 
 		private void SetDefaultPosition(float x, float y)
 		{
 			mDefaultPosition = new Vector2(x, y);
+			bHasDefaultPosition = true;
 		}
 
 		private void AnimateToTop(ITween tween = null, object e = null)
