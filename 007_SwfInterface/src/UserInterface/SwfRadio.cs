@@ -113,7 +113,7 @@ namespace UserInterface
 
         public void ClearButtons()
         {
-            var buttons = Children.OfType<SwfCheckBox>();
+            var buttons = Children.OfType<SwfCheckBox>().ToList();
 
             // Removes children but keeps the OnStateChanged subscriptions on the removed buttons.
             buttons?.ForEach(btn => RemoveChild(btn));
