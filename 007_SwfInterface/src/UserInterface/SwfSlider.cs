@@ -103,7 +103,7 @@ namespace UserInterface
             {
                 LogUtils.Error(string.Format("Unable to initialize Slider. Either the Indicator -> {0} or the Track -> {1} is null.", IndicatorObj, TrackObj));
                 // Left uninitialised: no touch listeners are attached, and any later position
-                // change would dereference the null objects.
+                // change only stores the value.
                 return;
             }
 
@@ -204,13 +204,17 @@ namespace UserInterface
             bool reversed = Direction == SliderDirection.Horizontal ? HorizontalOrientation == HorizontalSliderOrientation.Right : VerticalOrientation == VerticalSliderOrientation.Bottom;
             float mappedPercentage = reversed ? (1.0f - percentage) : percentage;
 
-            if (Direction == SliderDirection.Horizontal)
+            // Before the children are found, only the value is stored; OnAddedToStage applies it.
+            if (TrackObj != null && IndicatorObj != null)
             {
-                SetIndicatorPosition(TrackObj.X + (TrackObj.Width - IndicatorObj.Width) * (mappedPercentage), 0.0f);
-            }
-            else
-            {
-                SetIndicatorPosition(0.0f, TrackObj.Y + (TrackObj.Height - IndicatorObj.Height) * mappedPercentage);
+                if (Direction == SliderDirection.Horizontal)
+                {
+                    SetIndicatorPosition(TrackObj.X + (TrackObj.Width - IndicatorObj.Width) * (mappedPercentage), 0.0f);
+                }
+                else
+                {
+                    SetIndicatorPosition(0.0f, TrackObj.Y + (TrackObj.Height - IndicatorObj.Height) * mappedPercentage);
+                }
             }
 
             if (callback)
