@@ -266,6 +266,7 @@ namespace UserInterface
 			}
 			if (useBezier) {
 				// BezierProp must hold at least four numbers: control point then end point.
+				bezierProp = args.BezierProp;
 				InitBezierProp(target.X, target.Y, new[,] { { args.BezierProp[0], args.BezierProp[1] }, { args.BezierProp[2], args.BezierProp[3] } });
 			}
 			if (useBrightness) {
@@ -416,8 +417,8 @@ namespace UserInterface
 				if (useAlpha) target.Alpha = startAlpha + (Ratio * factorAlpha);
 				if (useBezier) ChangeBezierFactor(Ratio);
 				if (useTint) {
-					// The tint color is scaled by the whole color value, not by Ratio.
-					ChangeTintFactor(tintColor);
+					// The tint color is scaled by Ratio.
+					ChangeTintFactor(Ratio);
 					TweenMax.Tint(target, tintR, tintG, tintB);
 				}
 				if (useBrightness || useContrast || useSaturation) TweenMax.SetColorMatrix(target, factorBrightness * Ratio, factorContrast * Ratio, factorSaturation * Ratio);
