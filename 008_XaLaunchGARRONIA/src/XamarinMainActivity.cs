@@ -255,8 +255,8 @@ namespace XaLaunchGARRONIA
 			{
 				this.activity = activity;
 				this.topView = activity.Window.DecorView;
-				// Taken once, from the root view's height at construction time. A height of 1080
-				// gives a threshold of 216.
+				// Taken from the root view's height; if it is not laid out yet, taken again on a
+				// later layout pass. A height of 1080 gives a threshold of 216.
 				this.minThreshold = this.topView.Height / 5;
 
 
@@ -268,6 +268,8 @@ namespace XaLaunchGARRONIA
 				// Fills visibleRect with the part of the window not covered by system UI or the
 				// keyboard.
 				this.topView.GetWindowVisibleDisplayFrame (this.visibleRect);
+				if (this.minThreshold == 0)
+					this.minThreshold = this.topView.Height / 5;
 
 				int visibleHeight = visibleRect.Height();
 				// A stored height of zero means no layout has been seen yet; that pass only
