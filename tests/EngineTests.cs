@@ -221,6 +221,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RunTimeBatcherActivatesBesideATagOfAnotherLabelAndLeavesItsMeshes()
+		{
+			var world = app.World;
+			var walls = world.CreateObject(world.Root, "Walls");
+			walls.AddComponent<TagBatchableComponent>().Label = "Walls";
+			world.CreateObject(walls, "Brick").AddComponent<MeshComponent>();
+			var batcher = world.CreateObject(world.Root, "Batcher").AddComponent<RunTimeBatcherComponent>();
+
+			batcher.OnBeforeRender(world.RenderInfo);
+			batcher.OnRender(world.RenderInfo);
+
+			Assert.True(batcher.Active);
+			Assert.Equal(0, batcher.BatchCount);
+		}
+
+		[Fact]
 		public void SequenceComponentPassesControlThroughTheBlocksConnections()
 		{
 			StartFiles();
