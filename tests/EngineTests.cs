@@ -237,6 +237,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SwfTouchHeldStillSendsOneHold()
+		{
+			var swf = app.World.AddGlobalComponent<LayeredSWFComponent>();
+			int holds = 0;
+			swf.Stage.TouchHold += (sender, e) => holds++;
+			swf.Input.ProcessInput(new TouchPadEvent { type = InputManager.InputEventType.Touchpad_Began, pointX = 10, pointY = 10 });
+
+			System.Threading.Thread.Sleep(SWFComponent.TouchManager.HOLD_DELAY + 50);
+			for (int i = 0; i < 3; i++)
+				app.Update(Time.FromSeconds(1 / 60f));
+
+			Assert.Equal(1, holds);
+		}
+
+		[Fact]
 		public void SequenceComponentPassesControlThroughTheBlocksConnections()
 		{
 			StartFiles();
