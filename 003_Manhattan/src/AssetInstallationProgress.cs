@@ -22,8 +22,8 @@ public class AssetInstallationProgress : Progress
 
    bool mDisposed;
    /// <summary>
-   /// Overrides Progress disposal and does not call base.Dispose2, so only the cached sub-progress
-   /// objects are disposed here. The flag makes repeated calls do nothing.
+   /// Overrides Progress disposal: the cached sub-progress objects are disposed here before the
+   /// base disposal runs. The flag makes repeated calls do nothing.
    /// </summary>
    protected override void Dispose2(bool disposing)
    {
@@ -41,6 +41,7 @@ public class AssetInstallationProgress : Progress
       }
 
       mDisposed = true;
+      base.Dispose2(disposing);
    }
    #endregion
    
