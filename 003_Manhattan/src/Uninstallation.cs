@@ -93,6 +93,7 @@ namespace Manhattan
 
             UninstallationAdapter_Destruct(self);
             self = System.IntPtr.Zero;
+            GCHandleReferenceCounter.Release(mWeakGCHandle);
 
             if (m_gcHandle_SetCallbackInformationSystem_IntPtr_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnStartedFunction_OnFinishedFunction_Uninstallation_AllocStrongGCHandleFunction.IsAllocated)
             {
