@@ -34,6 +34,7 @@ namespace Manhattan
 				mProgressCache?.Dispose();
 			}
 			mDisposed = true;
+			base.Dispose2(disposing);
 		}
 		#endregion
 		
