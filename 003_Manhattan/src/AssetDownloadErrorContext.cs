@@ -48,6 +48,7 @@ namespace Manhattan
 				mProgressCache?.Dispose();
 			}
 			mDisposed = true;
+			base.Dispose2(disposing);
 		}
 		#endregion
 		
