@@ -24,6 +24,7 @@ namespace Manhattan
 				mProgressCache?.Dispose();
 			}
 			mDisposed = true;
+			base.Dispose2(disposing);
 		}
 		#endregion
 		
