@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text;
 using lannelia;
 using Xunit;
@@ -21,6 +23,24 @@ namespace Tests
 			Assert.Equal("lannelia.GaiaSystem", gaia.GetName());
 			Assert.Equal("lannelia.ManhattanSystem", manhattan.GetName());
 			Assert.NotEqual(gaia.GetCPlusPlusInstance(), IntPtr.Zero);
+		}
+
+		[Fact]
+		public void ManhattanSystemSelectsAndSortsEveryCatalogAsset()
+		{
+			string catalog = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "lannelia-" + Guid.NewGuid().ToString("N"))).FullName;
+			foreach (string name in new[] { "intro", "maps", "music" })
+				File.WriteAllText(Path.Combine(catalog, name + ".pak"), name);
+			OnlineSystemManager manager = new OnlineSystemManager(Encoding.UTF8.GetBytes(kCreationSettings));
+			manager.RegisterCallbacks();
+			ManhattanSystem manhattan = manager.GetSystem<ManhattanSystem>();
+			manhattan.UpdatePandoraURL(catalog);
+			manhattan.CheckUpdate();
+
+			AssetSet assets = manhattan.GetAssets(manhattan.All, (a, b) => string.CompareOrdinal(a.Name, b.Name) > 0);
+
+			Assert.Equal(new[] { "music", "maps", "intro" }, assets.Select(a => a.Name));
+			Directory.Delete(catalog, true);
 		}
 
 		[Fact]
