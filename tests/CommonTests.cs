@@ -23,6 +23,21 @@ namespace Tests
 		public CommonTestItem Weapon { get; set; }
 	}
 
+	public class CommonTestParty
+	{
+		public List<string> Names { get; set; }
+		public List<CommonTestElement> Elements { get; set; }
+		public List<int> Levels { get; set; }
+	}
+
+	public class CommonTestRune : IHasId<string>
+	{
+		public string Id { get; set; }
+		public string GetId() => Id;
+	}
+
+	public class CommonTestFireRune : CommonTestRune { }
+
 	public class CommonTests
 	{
 		[Fact]
@@ -47,6 +62,29 @@ namespace Tests
 			Assert.Null(heroes[2].Weapon);
 			Assert.Equal("Raft", items[2].Name);
 			Assert.Equal(0, items[2].Damage);
+		}
+
+		static Database Load(string text)
+		{
+			string file = Path.Combine(Path.GetTempPath(), "common-tests-" + Guid.NewGuid().ToString("N") + ".xlsx");
+			File.WriteAllText(file, text);
+			Database db = Database.GetDatabase(file);
+			File.Delete(file);
+			return db;
+		}
+
+		[Fact]
+		public void SmartTableLoaderLoadsListCellsAndTypedDictionaryRows()
+		{
+			Database db = Load("[Parties]\nNames\tElements\tLevels\nAda,Bo\tWater\t5\n[Runes]\nId\t__type__\nr1\t\nr2\tCommonTestFireRune\n");
+			CommonTestParty party = SmartTableLoader.LoadTableAsList<CommonTestParty>(db.Tables["Parties"])[0];
+			Dictionary<string, CommonTestRune> runes = SmartTableLoader.LoadTableAsDict<string, CommonTestRune>(db.Tables["Runes"], "Id");
+
+			Assert.Equal(new[] { "Ada", "Bo" }, party.Names);
+			Assert.Equal(new[] { CommonTestElement.Water }, party.Elements);
+			Assert.Equal(new[] { 5 }, party.Levels);
+			Assert.IsType<CommonTestRune>(runes["r1"]);
+			Assert.IsType<CommonTestFireRune>(runes["r2"]);
 		}
 
 		[Fact]
