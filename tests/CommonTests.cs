@@ -88,6 +88,19 @@ namespace Tests
 		}
 
 		[Fact]
+		public void LoadTableFillsADictCollectionWhenARowLeavesTheTypeEmpty()
+		{
+			Database db = Load("[Runes]\nId\t__type__\nr1\t\nr2\tTests.CommonTestFireRune, Tests\n");
+			var loaded = new List<CommonTestRune>();
+			foreach (CommonTestRune rune in db.Tables["Runes"].LoadTable<GenericDictCollection<string, CommonTestRune>>(db))
+				loaded.Add(rune);
+
+			Assert.Equal(2, loaded.Count);
+			Assert.IsType<CommonTestRune>(loaded[0]);
+			Assert.IsType<CommonTestFireRune>(loaded[1]);
+		}
+
+		[Fact]
 		public void BitMaskSetsClearsAndTestsBits()
 		{
 			var mask = new BitMask<CommonTestElement>();
