@@ -64,5 +64,23 @@ namespace Tests
 			Assert.Empty(mShown);
 			Assert.Empty(mHidden);
 		}
+
+		[Fact]
+		public void KeyboardListenerBuiltBeforeTheFirstLayoutIgnoresChangesUpToAFifth()
+		{
+			Android.App.Activity activity = new Android.App.Activity();
+			View view = activity.Window.DecorView;
+			view.ViewTreeObserver.AddOnGlobalLayoutListener(new XamarinMainActivity.KeyboardListener(activity));
+			view.Width = 1920;
+			view.Height = 1000;
+			foreach (int height in new[] { 1000, 900, 1000 })
+			{
+				view.WindowVisibleDisplayFrame = new Rect(0, 0, 1920, height);
+				view.ViewTreeObserver.DispatchOnGlobalLayout();
+			}
+
+			Assert.Empty(mShown);
+			Assert.Empty(mHidden);
+		}
 	}
 }
