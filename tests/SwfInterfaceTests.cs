@@ -313,6 +313,34 @@ namespace Tests
 		}
 
 		[Fact]
+		public void CSBitmap_ShowsPathSetAfterEmptyAndAfterStageRevisit()
+		{
+			string data = TempFolder();
+			var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 50, 0, 0, 0, 50 };
+			File.WriteAllBytes(Path.Combine(data, "splash.png"), png);
+			GlfStream.AddZipPath(data);
+			try
+			{
+				// As IntroView does: made with no path, put on stage, then given one.
+				var stage = NewStage();
+				var image = new CSBitmap();
+				stage.AddChild(image);
+				image.Path = "splash.png";
+				Assert.False(image.Bitmap.IsDisposed);
+				Assert.NotNull(image.Bitmap.BitmapData);
+
+				stage.RemoveChild(image);
+				stage.AddChild(image);
+				Assert.False(image.Bitmap.IsDisposed);
+				Assert.NotNull(image.Bitmap.BitmapData);
+			}
+			finally
+			{
+				GlfStream.PopZip();
+			}
+		}
+
+		[Fact]
 		public void CSScrollableList_ScrollsThroughItems()
 		{
 			var list = new CSScrollableList(typeof(Sprite), new VerticalLayout(), new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, 100, 100));
