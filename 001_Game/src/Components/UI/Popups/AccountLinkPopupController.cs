@@ -208,7 +208,7 @@ namespace Game.Components.UI.Popups
         {
             // Removes icons added by an earlier refresh, found by the "ph_" name prefix, so
             // repeated refreshes don't stack duplicates.
-            target.Children.Where(c => c.Name.Contains("ph_")).ForEach(clip =>
+            target.Children.Where(c => c.Name.Contains("ph_")).ToList().ForEach(clip =>
             {
                 clip.Parent.RemoveChild(clip);
             });
