@@ -186,7 +186,7 @@ namespace Game.Components.UI
             if (currentlyLoading && loadStartTime.HasValue)
             {
                 if(currentAction != TRACKING_ACTION_NAME.TRACKING_ACTION_NAME_NA)
-                TrackingEventHelper.CreateLoadingTimesEvent(currentAction, Math.Max(0, DateTime.UtcNow.Subtract(loadStartTime.Value).Seconds));
+                TrackingEventHelper.CreateLoadingTimesEvent(currentAction, Math.Max(0, (int)DateTime.UtcNow.Subtract(loadStartTime.Value).TotalSeconds));
                 loadStartTime = null;
                 currentlyLoading = false;
             }
