@@ -37,7 +37,7 @@ namespace UserInterface
             if (Tail == null && Fill != null)
             {
                 Tail = GenerateTail(Fill);
-                Fill.Parent.AddChildAt(Tail, GameMath.Max(Fill.Parent.GetChildIndex(Fill) - 1, 0));
+                Fill.Parent.AddChildAt(Tail, GameMath.Max(Fill.Parent.GetChildIndex(Fill), 0));
             }
         }
 
