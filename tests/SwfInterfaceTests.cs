@@ -1,6 +1,7 @@
 // Tests of 007_SwfInterface: the Flash views and the UserInterface library over the Flash stand-in.
 using System;
 using System.IO;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Layout;
@@ -337,6 +338,23 @@ namespace Tests
 			finally
 			{
 				GlfStream.PopZip();
+			}
+		}
+
+		[Fact]
+		public void SwfRadio_ClearButtonsRemovesEveryCheckBox()
+		{
+			using (new GameApplication(TempFolder()))
+			{
+				// As the diorama's theme bar adds its tabs, then clears them for the next themes.
+				var radio = new SwfInterface.SetDiorama.ThemeRadio();
+				radio.AddChild(new SwfInterface.SetDiorama.ThemeCheckBox { Name = "Castle" });
+				radio.AddChild(new SwfInterface.SetDiorama.ThemeCheckBox { Name = "Space" });
+				radio.UpdateButtons();
+
+				radio.ClearButtons();
+				Assert.Empty(radio.Children.OfType<SwfCheckBox>());
+				Assert.Empty(radio.Buttons);
 			}
 		}
 
