@@ -359,6 +359,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SwfDelayedProgressBar_PutsItsTrailDirectlyBeneathTheFill()
+		{
+			// The health bar as the combat HUD makes it, of a background clip and the fill above it.
+			var clip = new Sprite();
+			var background = new Sprite();
+			var fill = new Sprite();
+			clip.AddChild(background);
+			clip.AddChild(fill);
+
+			new SwfDelayedProgressBar(background, fill);
+			Assert.Equal(0, clip.GetChildIndex(background));
+			Assert.Equal(2, clip.GetChildIndex(fill));
+		}
+
+		[Fact]
 		public void CSScrollableList_ScrollsThroughItems()
 		{
 			var list = new CSScrollableList(typeof(Sprite), new VerticalLayout(), new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, 100, 100));
