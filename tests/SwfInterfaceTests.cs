@@ -374,6 +374,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void SwfDelayedProgressRadial_SnappedToAValueDrawsTheFillThere()
+		{
+			using (new GameApplication(TempFolder()))
+			{
+				// The turn dial as the combat HUD makes it: the main arc fills, the empty one trails, the full one leads.
+				var action = new SwfInterface.APCharacterStats.TurnRadials();
+				var dial = new SwfDelayedProgressRadial(action.Main, action.Empty, action.Full);
+				dial.SetProgress(0f, 0);
+
+				dial.SetProgress(0.5f, 0);
+				Assert.Equal(action.Full.Mask.Width, action.Main.Mask.Width, 3);
+				Assert.Equal(0f, action.Full.Alpha);
+			}
+		}
+
+		[Fact]
 		public void CSScrollableList_ScrollsThroughItems()
 		{
 			var list = new CSScrollableList(typeof(Sprite), new VerticalLayout(), new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, 100, 100));
