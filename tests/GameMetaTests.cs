@@ -415,10 +415,16 @@ namespace Tests
 			string catalog = Path.Combine(game.Root, "catalog");
 			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleLore.txt']}}");
 			GameWorld.Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleLore.txt", "walls");
-			game.Profile();
-			game.Online();
-			var dlc = DLCManager.Instance;
-			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+			// The game's start up to its DLC step: profile, online services, then the DLC manager on the catalogue.
+			DLCManager Started()
+			{
+				game.Profile();
+				game.Online();
+				var started = DLCManager.Instance;
+				game.Until(async () => { await started.Initialize(catalog); return true; });
+				return started;
+			}
+			var dlc = Started();
 
 			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleLore.txt")));
 			Assert.True(dlc.IsFileInstalled("Design/CastleLore.txt"));
@@ -431,10 +437,7 @@ namespace Tests
 			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:['Design/CastleKeep.txt']}}");
 			GameWorld.Pack(Path.Combine(catalog, "castle_pack"), "Design/CastleKeep.txt", "towers");
 			game.Restart();
-			game.Profile();
-			game.Online();
-			dlc = DLCManager.Instance;
-			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+			dlc = Started();
 
 			Assert.True(game.Until(() => dlc.LoadDLCFromFilePath("Design/CastleKeep.txt")));
 			using (var reader = new StreamReader(AssetStream.OpenRead("Design/CastleKeep.txt")))
@@ -444,10 +447,7 @@ namespace Tests
 			File.Delete(Path.Combine(catalog, "dlcfilemap"));
 			GameWorld.Pack(Path.Combine(catalog, "dlcfilemap"), "dlcFileMap.json", "{contents:{castle_pack:[}}");
 			game.Restart();
-			game.Profile();
-			game.Online();
-			dlc = DLCManager.Instance;
-			game.Until(async () => { await dlc.Initialize(catalog); return true; });
+			dlc = Started();
 			Assert.False(dlc.IsFileInstalled("Design/CastleKeep.txt"));
 		}
 

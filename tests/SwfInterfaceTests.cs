@@ -32,6 +32,15 @@ namespace Tests
 			return dir;
 		}
 
+		/// <summary>Serves a new folder as a zip path, holding one file: a PNG header naming a 50x50 image.</summary>
+		static void AddImageFolder(string fileName)
+		{
+			string data = TempFolder();
+			var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 50, 0, 0, 0, 50 };
+			File.WriteAllBytes(Path.Combine(data, fileName), png);
+			GlfStream.AddZipPath(data);
+		}
+
 		static Stage NewStage(float width = 1334, float height = 750)
 		{
 			var stage = new Stage();
@@ -287,11 +296,7 @@ namespace Tests
 		[Fact]
 		public void LoadImageFromURI_FitsImageInsidePlaceholder()
 		{
-			string data = TempFolder();
-			// A PNG header naming a 50x50 image.
-			var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 50, 0, 0, 0, 50 };
-			File.WriteAllBytes(Path.Combine(data, "icon.png"), png);
-			GlfStream.AddZipPath(data);
+			AddImageFolder("icon.png");
 			try
 			{
 				var placeholder = new Sprite();
@@ -316,10 +321,7 @@ namespace Tests
 		[Fact]
 		public void CSBitmap_ShowsPathSetAfterEmptyAndAfterStageRevisit()
 		{
-			string data = TempFolder();
-			var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 50, 0, 0, 0, 50 };
-			File.WriteAllBytes(Path.Combine(data, "splash.png"), png);
-			GlfStream.AddZipPath(data);
+			AddImageFolder("splash.png");
 			try
 			{
 				// As IntroView does: made with no path, put on stage, then given one.
