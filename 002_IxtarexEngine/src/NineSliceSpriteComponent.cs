@@ -355,10 +355,10 @@ namespace Ixtarex.Engine
 				};
 			}
 
-			int num;
-			if (__FastAccessMap.TryGetValue(fastTokenKey, out num)) num |= level << 24;
-			else num = SpriteComponent.aqj(fastTokenKey, level + 1);
-			return num;
+			int token;
+			if (__FastAccessMap.TryGetValue(fastTokenKey, out token)) token |= level << 24;
+			else token = SpriteComponent.aqj(fastTokenKey, level + 1);
+			return token;
 		}
 	}
 }

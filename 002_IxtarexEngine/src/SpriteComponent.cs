@@ -923,12 +923,12 @@ namespace Ixtarex.Engine
 				};
 			}
 
-			int num;
+			int token;
 			// A match returns the token with the hierarchy level in bits 24 and up; otherwise the
 			// lookup moves to MeshComponent with the level raised by one.
-			if (__FastAccessMap.TryGetValue(fastTokenKey, out num)) num |= level << 24;
-			else num = MeshComponent.alc(fastTokenKey, level + 1);
-			return num;
+			if (__FastAccessMap.TryGetValue(fastTokenKey, out token)) token |= level << 24;
+			else token = MeshComponent.alc(fastTokenKey, level + 1);
+			return token;
 		}
 	}
 }
