@@ -243,24 +243,24 @@ namespace Ixtarex.Engine
 
 		private void BeginPlay()
 		{
-			foreach (Track allTrack in Cinematic.AllTracks)
+			foreach (Track track in Cinematic.AllTracks)
 			{
-				ICinematicPlayable obj = allTrack.Property.Instance as ICinematicPlayable;
-				if (obj != null && obj.Active)
+				ICinematicPlayable playable = track.Property.Instance as ICinematicPlayable;
+				if (playable != null && playable.Active)
 				{
-					obj.BeginPlay();
+					playable.BeginPlay();
 				}
 			}
 		}
 
 		private void EndPlay()
 		{
-			foreach (Track allTrack in Cinematic.AllTracks)
+			foreach (Track track in Cinematic.AllTracks)
 			{
-				ICinematicPlayable obj = allTrack.Property.Instance as ICinematicPlayable;
-				if (obj != null && obj.Active)
+				ICinematicPlayable playable = track.Property.Instance as ICinematicPlayable;
+				if (playable != null && playable.Active)
 				{
-					obj.EndPlay();
+					playable.EndPlay();
 				}
 			}
 		}
