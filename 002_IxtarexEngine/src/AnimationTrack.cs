@@ -134,10 +134,10 @@ namespace Ixtarex.Engine
 			}
 			if (!Loop)
 			{
-				float seconds2 = Length.Seconds;
+				float lengthSeconds = Length.Seconds;
 				// Ended fires once, on the update that first moves past Length; a jump backward in
 				// time re-arms it.
-				if (lastTime < seconds2 && seconds2 < seconds)
+				if (lastTime < lengthSeconds && lengthSeconds < seconds)
 				{
 					this.Ended?.Invoke(this);
 				}
