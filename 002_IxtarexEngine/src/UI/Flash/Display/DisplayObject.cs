@@ -1212,7 +1212,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
 				{
 					foreach (Filter f in filters)
 					{
-						byte[] array = f.ToByteArray();
+						byte[] filterArray = f.ToByteArray();
 						BlurFilter bf = f as BlurFilter;
 						// Only blur filters pass a second parameter block. For others the array is
 						// null, and fixed turns that into a null pointer.
@@ -1220,11 +1220,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 						// The arrays stay pinned only inside this block, so the native call must
 						// not keep the pointers.
-						fixed (byte* fixedArray = array)
-						fixed (byte* fixedArray2 = blurArray)
+						fixed (byte* fixedFilterArray = filterArray)
+						fixed (byte* fixedBlurArray = blurArray)
 						{
-							IntPtr arrayToFilter = (IntPtr)fixedArray;
-							IntPtr arrayToBlur = (IntPtr)fixedArray2;
+							IntPtr arrayToFilter = (IntPtr)fixedFilterArray;
+							IntPtr arrayToBlur = (IntPtr)fixedBlurArray;
 
 							FlashEngine.Instance.AddFilter(renderHandler, arrayToFilter, arrayToBlur, (int)f.ID);
 						}
@@ -1810,17 +1810,17 @@ namespace Ixtarex.Engine.UI.Flash.Display
 
 		internal TObject GetDefaultTemplate()
 		{
-			TObject obj;
+			TObject template;
 			Type t = GetType();
 			// One template is shared per type and built from the first instance that asks for it.
 			// This dictionary has no lock.
-			if (!defaultTemplates.TryGetValue(t, out obj))
+			if (!defaultTemplates.TryGetValue(t, out template))
 			{
-				obj = (TObject)TemplateActivator.CreateTemplate(this);
-				defaultTemplates.Add(t, obj);
+				template = (TObject)TemplateActivator.CreateTemplate(this);
+				defaultTemplates.Add(t, template);
 			}
 
-			return obj;
+			return template;
 		}
 		//</ITemplatable>
 
