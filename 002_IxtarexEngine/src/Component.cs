@@ -280,30 +280,30 @@ namespace Ixtarex.Engine
 			// is called before the first usage of any object of this type (in this case - before the first Component instance is created)
 			static Events()
 			{
-				Create = GetSafeAction(c => ((Component)c).OnCreate(), ComponentEventType.Create);
-				Start = GetSafeAction(c => ((Component)c).OnStart(), ComponentEventType.Start);
-				PostStart = GetSafeAction(c => ((Component)c).OnPostStart(), ComponentEventType.PostStart);
-				Activate = GetSafeAction(c => ((Component)c).OnActivate(), ComponentEventType.Activate);
-				Deactivate = GetSafeAction(c => ((Component)c).OnDeactivate(), ComponentEventType.Deactivate);
-				Update = GetSafeAction(c => ((Component)c).OnUpdate(), ComponentEventType.Update);
-				EditorUpdate = GetSafeAction(c => ((Component)c).OnEditorUpdate(), ComponentEventType.EditorUpdate);
-				ConstantUpdate = GetSafeAction(c => ((Component)c).OnConstantUpdate(), ComponentEventType.ConstantUpdate);
-				PhysicsUpdate = GetSafeAction(c => ((Component)c).OnPhysicsUpdate(), ComponentEventType.PhysicsUpdate);
-				PostUpdate = GetSafeAction(c => ((Component)c).OnPostUpdate(), ComponentEventType.PostUpdate);
+				Create = GetSafeAction(c => c.OnCreate(), ComponentEventType.Create);
+				Start = GetSafeAction(c => c.OnStart(), ComponentEventType.Start);
+				PostStart = GetSafeAction(c => c.OnPostStart(), ComponentEventType.PostStart);
+				Activate = GetSafeAction(c => c.OnActivate(), ComponentEventType.Activate);
+				Deactivate = GetSafeAction(c => c.OnDeactivate(), ComponentEventType.Deactivate);
+				Update = GetSafeAction(c => c.OnUpdate(), ComponentEventType.Update);
+				EditorUpdate = GetSafeAction(c => c.OnEditorUpdate(), ComponentEventType.EditorUpdate);
+				ConstantUpdate = GetSafeAction(c => c.OnConstantUpdate(), ComponentEventType.ConstantUpdate);
+				PhysicsUpdate = GetSafeAction(c => c.OnPhysicsUpdate(), ComponentEventType.PhysicsUpdate);
+				PostUpdate = GetSafeAction(c => c.OnPostUpdate(), ComponentEventType.PostUpdate);
 				// The render hooks read World.RenderInfo, so these require the component to be
 				// attached to a world.
-				BeforeRender = GetSafeAction(c => ((Component)c).OnBeforeRender(((Component)c).World.RenderInfo), ComponentEventType.BeforeRender);
-				Render = GetSafeAction(c => ((Component)c).OnRender(((Component)c).World.RenderInfo), ComponentEventType.Render);
-				PostRender = GetSafeAction(c => ((Component)c).OnPostRender(((Component)c).World.RenderInfo), ComponentEventType.PostRender);
-				BeginRenderLayer = GetSafeAction(c => ((Component)c).OnBeginRenderLayer(((Component)c).World.RenderInfo), ComponentEventType.BeginRenderLayer);
-				EndRenderLayer = GetSafeAction(c => ((Component)c).OnEndRenderLayer(((Component)c).World.RenderInfo), ComponentEventType.EndRenderLayer);
-				Stop = GetSafeAction(c => ((Component)c).OnStop(), ComponentEventType.Stop);
+				BeforeRender = GetSafeAction(c => c.OnBeforeRender(c.World.RenderInfo), ComponentEventType.BeforeRender);
+				Render = GetSafeAction(c => c.OnRender(c.World.RenderInfo), ComponentEventType.Render);
+				PostRender = GetSafeAction(c => c.OnPostRender(c.World.RenderInfo), ComponentEventType.PostRender);
+				BeginRenderLayer = GetSafeAction(c => c.OnBeginRenderLayer(c.World.RenderInfo), ComponentEventType.BeginRenderLayer);
+				EndRenderLayer = GetSafeAction(c => c.OnEndRenderLayer(c.World.RenderInfo), ComponentEventType.EndRenderLayer);
+				Stop = GetSafeAction(c => c.OnStop(), ComponentEventType.Stop);
 				// Destroying subscribers run before OnDestroy, so anything hooked to destruction,
 				// such as the cancellation source, fires before the subclass tears down.
 				Destroy = GetSafeAction(c =>
 					{
-						((Component)c).Destroying?.Invoke(c);
-						((Component)c).OnDestroy();
+						c.Destroying?.Invoke(c);
+						c.OnDestroy();
 					}, ComponentEventType.Destroy);
 			}
 
