@@ -238,12 +238,12 @@ namespace Ixtarex.Engine
 				}
 				else
 				{
-					using (ManualResetEventSlim manuelParentSlim = new ManualResetEventSlim())
+					using (ManualResetEventSlim reset = new ManualResetEventSlim())
 					{
-						workItems.Enqueue(new WorkItem(callback, state, manuelParentSlim));
+						workItems.Enqueue(new WorkItem(callback, state, reset));
 						this.WorkItemAdded?.Invoke();
 						// Blocks the caller until the game thread reaches this item and runs it.
-						manuelParentSlim.Wait();
+						reset.Wait();
 					}
 				}
 			}
