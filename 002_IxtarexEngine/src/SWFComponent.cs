@@ -535,9 +535,9 @@ namespace Ixtarex.Engine
             ///</summary>
             public InteractiveObject Focus { 
                 get {
-                    InteractiveObject fugueso = null;
-                    focus.TryGetTarget(out fugueso);
-                    return fugueso;
+                    InteractiveObject target = null;
+                    focus.TryGetTarget(out target);
+                    return target;
                 } 
                 private set {
                     focus.SetTarget(value);
