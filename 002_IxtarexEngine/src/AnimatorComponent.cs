@@ -255,12 +255,12 @@ namespace Ixtarex.Engine
             get
             {
                 uint count = GetAnimationDictionaryCount();
-                var dicoretries = new List<string>();
+                var dictionaries = new List<string>();
                 for (uint i = 0; i < count; ++i)
                 {
-                    dicoretries.Add(GetAnimationDictionaryName(i));
+                    dictionaries.Add(GetAnimationDictionaryName(i));
                 }
-                return dicoretries;
+                return dictionaries;
             }
         }
         #endregion
