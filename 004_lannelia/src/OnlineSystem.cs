@@ -3,7 +3,7 @@ using reactor;
 namespace lannelia
 {
   /// <summary>
-  /// Managed view of a native online-service object; its handle code is in OnlineSystem.2.cs.
+  /// Managed view of a native online-service object; its handle code is in OnlineSystem.Native.cs.
   /// </summary>
   public partial class OnlineSystem
   {
