@@ -808,5 +808,5 @@ namespace lannelia {
     [DllImport("nativeengine.dll", EntryPoint = "GaiaSystem_GetPandoraServiceURL", CallingConvention = CallingConvention.Cdecl)]
     private static extern ResponseCode GaiaSystem_GetPandoraServiceURL(System.IntPtr self, string serviceName, [MarshalAs(UnmanagedType.LPStr)] System.Text.StringBuilder serviceUrl);
   }
-} // namespace oizys
+} // namespace lannelia
 #pragma warning restore 1591

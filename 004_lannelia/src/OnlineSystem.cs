@@ -9,4 +9,4 @@ namespace lannelia
   {
     protected System.IntPtr Self { get { return self; } }
   }
-} // namespace oizys
+} // namespace lannelia
