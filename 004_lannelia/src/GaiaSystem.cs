@@ -543,33 +543,33 @@ namespace lannelia {
     public static void GaiaCallback(System.IntPtr response, System.IntPtr del)
     {
 
-      var val = new GaiaRequest(response);
+      var request = new GaiaRequest(response);
       // del must be a live GCHandle. FromIntPtr on a freed or foreign pointer throws or returns
       // the wrong object.
       var handle = GCHandle.FromIntPtr(del);
       var completion = (Action<GaiaRequest>)handle.Target;
       // The handle is not freed here, so the same del can be delivered again, as registered
       // callbacks require.
-      completion(val);
+      completion(request);
     }
     [MonoPInvokeCallback(typeof(Auth_CB))]
     public static void AuthCallback(System.IntPtr response, string bannedMsg, System.IntPtr del)
     {
 
-      var val = new GaiaRequest(response);
+      var request = new GaiaRequest(response);
       var handle = GCHandle.FromIntPtr(del);
       // Casting to the two-argument Action is what separates this handler from GaiaCallback's.
       var completion = (Action<GaiaRequest, string>)handle.Target;
-      completion(val, bannedMsg);
+      completion(request, bannedMsg);
     }
     [MonoPInvokeCallback(typeof(Gaia_CB))]
     public static void GaiaTaskCallback(System.IntPtr response, System.IntPtr del)
     {
 
-      var val = new GaiaRequest(response);
+      var request = new GaiaRequest(response);
       var handle = GCHandle.FromIntPtr(del);
       var completion = (Action<GaiaRequest>)handle.Target;
-      completion(val);
+      completion(request);
       // Frees only after the Action returns. A second delivery of the same del would then hit a
       // freed handle.
       handle.Free();
