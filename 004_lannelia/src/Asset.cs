@@ -143,9 +143,9 @@ namespace lannelia
                 if (disposing) {
                     // A local copy guards against a subscriber being removed between the null
                     // check and the call.
-                    Action w = this.Disposing;
-                    if (w != null) {
-                        w();
+                    Action handler = this.Disposing;
+                    if (handler != null) {
+                        handler();
                     }
                 }
                 this.CloseHandle();

@@ -112,9 +112,9 @@ namespace lannelia
         protected virtual void Dispose2(bool disposing) {
             if (!this.disposed) {
                 if (disposing) {
-                    Action w = this.Disposing;
-                    if (w != null) {
-                        w();
+                    Action handler = this.Disposing;
+                    if (handler != null) {
+                        handler();
                     }
                 }
                 this.CloseHandle();
