@@ -10,9 +10,9 @@ public class GameOptionsSystem : OnlineSystem {
 		    // The native side is asked for the text length first so the StringBuilder has enough
 		    // capacity before the native call fills it. The same size-then-fill order is used by
 		    // the other string getters.
-		    StringBuilder w = new StringBuilder((int)GetDebugInfoSize());
-		    GetDebugInfo(w);
-            return w.ToString();
+		    StringBuilder builder = new StringBuilder((int)GetDebugInfoSize());
+		    GetDebugInfo(builder);
+            return builder.ToString();
 		}
 	}
 
@@ -21,17 +21,17 @@ public class GameOptionsSystem : OnlineSystem {
 	/// whichever string the native side returns, the stored value or the default.
 	/// </summary>
 	public string GetProfileValueString(string option, string defaultValue) {
-        StringBuilder w = new StringBuilder((int)GetProfileValueStringSize(option, defaultValue));
+        StringBuilder builder = new StringBuilder((int)GetProfileValueStringSize(option, defaultValue));
         // If the value changes between the size query and this call, the buffer may no longer
         // match its length. The two calls are not made atomically.
-        GetProfileValueStringInner(option, defaultValue, w);
-        return w.ToString();
+        GetProfileValueStringInner(option, defaultValue, builder);
+        return builder.ToString();
 	}
 
 	public string GetLoadedProfileName(string profileType) {
-        StringBuilder w = new StringBuilder((int)GetLoadedProfileNameSize(profileType));
-        GetLoadedProfileNameInner(profileType, w);
-        return w.ToString();
+        StringBuilder builder = new StringBuilder((int)GetLoadedProfileNameSize(profileType));
+        GetLoadedProfileNameInner(profileType, builder);
+        return builder.ToString();
 	}
 
 	/// <summary>
