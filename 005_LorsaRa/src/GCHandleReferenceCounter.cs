@@ -45,9 +45,9 @@ namespace LorsaRa
         {
             lock (s_antiGarbageCollectorList)
             {
-                var handlRef = GetHandleRefFromHandle(handle);
-                if (handlRef != null)
-                    return handlRef.GCHandle.Target;
+                var handleRef = GetHandleRefFromHandle(handle);
+                if (handleRef != null)
+                    return handleRef.GCHandle.Target;
                 else
                     return null;
             }
@@ -62,22 +62,22 @@ namespace LorsaRa
         {
             lock (s_antiGarbageCollectorList)
             {
-                var handlRef = GetHandleRefFromHandle(handle);
+                var handleRef = GetHandleRefFromHandle(handle);
                 // Releasing an unknown or already freed handle throws rather than returning null,
                 // so an unbalanced Release surfaces immediately.
-                if (handlRef == null) { throw new System.NullReferenceException("Releasing a handle but the handle can't be found"); }
+                if (handleRef == null) { throw new System.NullReferenceException("Releasing a handle but the handle can't be found"); }
 
                 // The target is read before the handle may be freed below, because Target is no
                 // longer readable once Free has run.
-                var obj = handlRef.GCHandle.Target;
+                var target = handleRef.GCHandle.Target;
 
-                if (--handlRef.ReferenceCount == 0)
+                if (--handleRef.ReferenceCount == 0)
                 {
-                    s_antiGarbageCollectorList.Remove(handlRef);
-                    handlRef.GCHandle.Free();
+                    s_antiGarbageCollectorList.Remove(handleRef);
+                    handleRef.GCHandle.Free();
                 }
 
-                return (obj);
+                return (target);
             }
         }
 
@@ -95,25 +95,25 @@ namespace LorsaRa
 
             lock (s_antiGarbageCollectorList)
             {
-                var handlRef = GetHandleRefFromObject(instance);
+                var handleRef = GetHandleRefFromObject(instance);
 
-                if (handlRef == null)
+                if (handleRef == null)
                 {
-                    handlRef = new HandleRef()
+                    handleRef = new HandleRef()
                     {
                         ReferenceCount = amount,
                         GCHandle = GCHandle.Alloc(instance, handleType),
                     };
-                    handlRef.GCHandleIntPtr = GCHandle.ToIntPtr(handlRef.GCHandle);
-                    s_antiGarbageCollectorList.Add(handlRef);
+                    handleRef.GCHandleIntPtr = GCHandle.ToIntPtr(handleRef.GCHandle);
+                    s_antiGarbageCollectorList.Add(handleRef);
                 }
                 else
                 {
                     // A repeat Retain keeps the handleType of the first call, so a different type
                     // passed here is ignored.
-                    handlRef.ReferenceCount += amount;
+                    handleRef.ReferenceCount += amount;
                 }
-                retPtr = handlRef.GCHandleIntPtr;
+                retPtr = handleRef.GCHandleIntPtr;
             }
 
             return retPtr;
