@@ -88,10 +88,10 @@ namespace Manhattan
 				if(disposing)
 				{
 					// Copied to a local so the null check and the call see the same delegate.
-					var disposing2 = Disposing;
+					var handler = Disposing;
 
-					if (disposing2 != null)
-						disposing2();
+					if (handler != null)
+						handler();
 				}
 
 				// The native object is released on both the Dispose and finalizer paths.
