@@ -272,48 +272,48 @@ namespace Manhattan {
         /// skipped.
         /// </summary>
         internal virtual void ConstructNative(AllocStrongGCHandleFunction i_allocStrongGCHandleFunction, FreeGCHandleFunction i_freeGCHandleFunction, OnInitializationOkFunction i_onInitializationOkFunction, OnInitializationErrorFunction i_onInitializationErrorFunction, OnUpdateCheckOkFunction i_onUpdateCheckOkFunction, OnUpdateCheckErrorFunction i_onUpdateCheckErrorFunction, OnSwitchedToUpdateOkFunction i_onSwitchedToUpdateOkFunction, OnSwitchedToUpdateErrorFunction i_onSwitchedToUpdateErrorFunction) {
-            GCHandle replacement = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_AllocStrongGCHandleFunction;
+            GCHandle previousAllocStrongGCHandle = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_AllocStrongGCHandleFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_AllocStrongGCHandleFunction = GCHandle.Alloc(i_allocStrongGCHandleFunction);
-            GCHandle other = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_FreeGCHandleFunction;
+            GCHandle previousFreeGCHandle = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_FreeGCHandleFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_Uninstallation_FreeGCHandleFunction = GCHandle.Alloc(i_freeGCHandleFunction);
-            GCHandle other2 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationOkFunction;
+            GCHandle previousOnInitializationOk = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationOkFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationOkFunction = GCHandle.Alloc(i_onInitializationOkFunction);
-            GCHandle other3 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationErrorFunction;
+            GCHandle previousOnInitializationError = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationErrorFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnInitializationErrorFunction = GCHandle.Alloc(i_onInitializationErrorFunction);
-            GCHandle other4 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckOkFunction;
+            GCHandle previousOnUpdateCheckOk = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckOkFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckOkFunction = GCHandle.Alloc(i_onUpdateCheckOkFunction);
-            GCHandle other5 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckErrorFunction;
+            GCHandle previousOnUpdateCheckError = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckErrorFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnUpdateCheckErrorFunction = GCHandle.Alloc(i_onUpdateCheckErrorFunction);
-            GCHandle other6 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateOkFunction;
+            GCHandle previousOnSwitchedToUpdateOk = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateOkFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateOkFunction = GCHandle.Alloc(i_onSwitchedToUpdateOkFunction);
-            GCHandle other7 = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateErrorFunction;
+            GCHandle previousOnSwitchedToUpdateError = m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateErrorFunction;
             m_gcHandle_AssetManagerStrategyAdapterAllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction_AssetManagerStrategy_OnSwitchedToUpdateErrorFunction = GCHandle.Alloc(i_onSwitchedToUpdateErrorFunction);
             // The same delegate instances that are pinned above are passed here. Passing different
             // instances would leave the pointers that native code holds unrooted.
             InitSelf(AssetManagerStrategyAdapter_Construct_AllocStrongGCHandleFunction_FreeGCHandleFunction_OnInitializationOkFunction_OnInitializationErrorFunction_OnUpdateCheckOkFunction_OnUpdateCheckErrorFunction_OnSwitchedToUpdateOkFunction_OnSwitchedToUpdateErrorFunction(i_allocStrongGCHandleFunction, i_freeGCHandleFunction, i_onInitializationOkFunction, i_onInitializationErrorFunction, i_onUpdateCheckOkFunction, i_onUpdateCheckErrorFunction, i_onSwitchedToUpdateOkFunction, i_onSwitchedToUpdateErrorFunction));
-            if (replacement.IsAllocated) {
-                replacement.Free();
+            if (previousAllocStrongGCHandle.IsAllocated) {
+                previousAllocStrongGCHandle.Free();
             }
-            if (other.IsAllocated) {
-                other.Free();
+            if (previousFreeGCHandle.IsAllocated) {
+                previousFreeGCHandle.Free();
             }
-            if (other2.IsAllocated) {
-                other2.Free();
+            if (previousOnInitializationOk.IsAllocated) {
+                previousOnInitializationOk.Free();
             }
-            if (other3.IsAllocated) {
-                other3.Free();
+            if (previousOnInitializationError.IsAllocated) {
+                previousOnInitializationError.Free();
             }
-            if (other4.IsAllocated) {
-                other4.Free();
+            if (previousOnUpdateCheckOk.IsAllocated) {
+                previousOnUpdateCheckOk.Free();
             }
-            if (other5.IsAllocated) {
-                other5.Free();
+            if (previousOnUpdateCheckError.IsAllocated) {
+                previousOnUpdateCheckError.Free();
             }
-            if (other6.IsAllocated) {
-                other6.Free();
+            if (previousOnSwitchedToUpdateOk.IsAllocated) {
+                previousOnSwitchedToUpdateOk.Free();
             }
-            if (other7.IsAllocated) {
-                other7.Free();
+            if (previousOnSwitchedToUpdateError.IsAllocated) {
+                previousOnSwitchedToUpdateError.Free();
             }
         }
         /// <summary>
