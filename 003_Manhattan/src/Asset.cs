@@ -323,7 +323,7 @@ namespace Manhattan {
             {
                 return false;
             }
-            if((object)this == (object)i_asset)
+            if((object)this == i_asset)
             {
                 return true;
             }
