@@ -49,11 +49,11 @@ namespace Manhattan
 
       public global::System.Collections.Generic.IEnumerator< global::Manhattan.Asset > GetEnumerator()
       {
-         var obj = new global::Manhattan.AssetSetEnumerator(this);
+         var enumerator = new global::Manhattan.AssetSetEnumerator(this);
          // Keeps this set reachable until the enumerator has built its native counterpart from our
          // pointer, so the finalizer cannot destroy the native set in the middle of that call.
          global::System.GC.KeepAlive(this);
-         return obj;
+         return enumerator;
       }
 
       global::System.Collections.IEnumerator global::System.Collections.IEnumerable.GetEnumerator()
@@ -100,13 +100,13 @@ namespace Manhattan
       /// </summary>
       public override int GetHashCode()
       {
-         string objString = "";
+         string assetNames = "";
          // Throws if the native set was already released.
-         foreach (var obj in this)
+         foreach (var asset in this)
          {
-            objString += obj.Name;
+            assetNames += asset.Name;
          }
-         return objString.GetHashCode();
+         return assetNames.GetHashCode();
       }
 
       /// <summary>
