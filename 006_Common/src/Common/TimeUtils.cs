@@ -7,11 +7,11 @@ namespace Common {
         /// example, 3725 gives "1:2:5".
         /// </summary>
         public static string GetTimeString(float amountOfTime) {
-            float days = GameMath.Floor(amountOfTime / 3600);
-            float hours = GameMath.Floor((amountOfTime - days*3600) / 60);
-            float minutes = GameMath.Floor(amountOfTime - days*3600 - hours * 60);
+            float hours = GameMath.Floor(amountOfTime / 3600);
+            float minutes = GameMath.Floor((amountOfTime - hours*3600) / 60);
+            float seconds = GameMath.Floor(amountOfTime - hours*3600 - minutes * 60);
 
-            return $"{days}:{hours}:{minutes}";
+            return $"{hours}:{minutes}:{seconds}";
         }
     }
 }
