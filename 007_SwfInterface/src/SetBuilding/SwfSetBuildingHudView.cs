@@ -2,9 +2,6 @@ using UserInterface;
 
 namespace SwfInterface.SetBuilding
 {
-    /// <summary>
-    /// Derives from HudView without the UserInterface prefix that the other views use.
-    /// </summary>
     [SwfAsset("Flash/SetBuilding.swf")]
     public class SwfSetBuildingHudView : HudView
     {
