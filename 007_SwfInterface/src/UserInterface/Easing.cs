@@ -123,23 +123,23 @@ namespace UserInterface
 			{
 				// Period is 0.3 of the duration and the phase shift a quarter of that; the
 				// exact-end check returns the end without the tail.
-				double num = duration * 0.3;
-				double num2 = num / 4.0;
-				double num3 = deltaValue;
+				double period = duration * 0.3;
+				double phaseShift = period / 4.0;
+				double amplitude = deltaValue;
 				if (currentTime == 0.0) {
 					return startValue;
 				}
 				if ((currentTime /= duration) == 1.0) {
 					return startValue + deltaValue;
 				}
-				return 0.0 - (num3 * Math.Pow(2.0, 10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - num2) * (Math.PI * 2.0) / num)) + startValue;
+				return 0.0 - (amplitude * Math.Pow(2.0, 10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - phaseShift) * (Math.PI * 2.0) / period)) + startValue;
 			}
 
 			public static double EaseOut(double currentTime, double startValue, double deltaValue, double duration)
 			{
-				double num = duration * 0.3;
-				double num2 = num / 4.0;
-				double num3 = deltaValue;
+				double period = duration * 0.3;
+				double phaseShift = period / 4.0;
+				double amplitude = deltaValue;
 				if (currentTime == 0.0) {
 					return startValue;
 				}
@@ -148,15 +148,15 @@ namespace UserInterface
 				}
 				// Decay 2^(-10t) leaves a tiny sine wobble around the end value before t reaches
 				// 1.
-				return num3 * Math.Pow(2.0, -10.0 * currentTime) * Math.Sin((currentTime * duration - num2) * (Math.PI * 2.0) / num) + deltaValue + startValue;
+				return amplitude * Math.Pow(2.0, -10.0 * currentTime) * Math.Sin((currentTime * duration - phaseShift) * (Math.PI * 2.0) / period) + deltaValue + startValue;
 			}
 
 			public static double EaseInOut(double currentTime, double startValue, double deltaValue, double duration)
 			{
 				// The in-out form uses a period of 0.45 of the duration, applied to each half.
-				double num = duration * 0.44999999999999996;
-				double num2 = num / 4.0;
-				double num3 = deltaValue;
+				double period = duration * 0.44999999999999996;
+				double phaseShift = period / 4.0;
+				double amplitude = deltaValue;
 				if (currentTime == 0.0) {
 					return startValue;
 				}
@@ -164,9 +164,9 @@ namespace UserInterface
 					return startValue + deltaValue;
 				}
 				if (currentTime < 1.0) {
-					return -0.5 * (num3 * Math.Pow(2.0, 10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - num2) * (Math.PI * 2.0) / num)) + startValue;
+					return -0.5 * (amplitude * Math.Pow(2.0, 10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - phaseShift) * (Math.PI * 2.0) / period)) + startValue;
 				}
-				return num3 * Math.Pow(2.0, -10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - num2) * (Math.PI * 2.0) / num) * 0.5 + deltaValue + startValue;
+				return amplitude * Math.Pow(2.0, -10.0 * (currentTime -= 1.0)) * Math.Sin((currentTime * duration - phaseShift) * (Math.PI * 2.0) / period) * 0.5 + deltaValue + startValue;
 			}
 		}
 
