@@ -132,13 +132,13 @@ namespace UserInterface.Views.Huds
 		/// </summary>
 		private void ResizeAndCenterBitmap(CSBitmap _bmp)
 		{
-			float num = base.LayerMgr.LocalViewport.Width / _bmp.Width;
-			float num2 = base.LayerMgr.LocalViewport.Height / _bmp.Height;
+			float widthRatio = base.LayerMgr.LocalViewport.Width / _bmp.Width;
+			float heightRatio = base.LayerMgr.LocalViewport.Height / _bmp.Height;
 			// Example: a 1280x720 viewport and a 1024x1024 image give 1.25 and about 0.70, so 1.25
 			// wins; the image becomes 1280x1280 with Y = -280.
-			float num3 = GameMath.Max(num, num2);
-			_bmp.Width *= num3;
-			_bmp.Height *= num3;
+			float scale = GameMath.Max(widthRatio, heightRatio);
+			_bmp.Width *= scale;
+			_bmp.Height *= scale;
 			_bmp.X = (base.LayerMgr.LocalViewport.Width - _bmp.Width) / 2f;
 			_bmp.Y = (base.LayerMgr.LocalViewport.Height - _bmp.Height) / 2f;
 		}
