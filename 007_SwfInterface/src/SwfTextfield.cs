@@ -32,8 +32,8 @@ namespace SwfInterface
         /// Size reads and writes go to the inner textfield, not to this clip, so resizing never
         /// scales the container.
         /// </summary>
-        public override float Height { get { return ((DisplayObject)RawTextField).Height; } set { ((DisplayObject)RawTextField).Height = value; } }
-        public override float Width { get { return ((DisplayObject)RawTextField).Width; } set { ((DisplayObject)RawTextField).Width = value; } }
+        public override float Height { get { return RawTextField.Height; } set { RawTextField.Height = value; } }
+        public override float Width { get { return RawTextField.Width; } set { RawTextField.Width = value; } }
         public AntiSpillType AntiSpillType { get { return RawTextField.AntiSpillType; } set { RawTextField.AntiSpillType = value; } }
         public TextfieldType TextfieldType { get { return RawTextField.TextfieldType; } set { RawTextField.TextfieldType = value; } }
         public int MaxLines { get { return RawTextField.MaxLines; } set { RawTextField.MaxLines = value; } }
@@ -98,8 +98,8 @@ namespace SwfInterface
             {
                 //-- NOTE: Reset size.
                 RawTextField?.SetText(string.Empty);
-                ((DisplayObject)RawTextField).Width = Default.Width;
-                ((DisplayObject)RawTextField).Height = Default.Height;
+                RawTextField.Width = Default.Width;
+                RawTextField.Height = Default.Height;
             }
 
             RawTextField?.SetText(text);
@@ -116,7 +116,7 @@ namespace SwfInterface
         {
             RawTextField?.UpdateFilter<T>(filter);
         }
-        public Filter[] GetFilters => ((DisplayObject)RawTextField)?.Filters;
+        public Filter[] GetFilters => RawTextField?.Filters;
         #endregion
 
         #region private methods
