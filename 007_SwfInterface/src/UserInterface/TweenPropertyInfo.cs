@@ -13,11 +13,11 @@ namespace UserInterface
 
 		public object factor;
 
-		public TweenPropertyInfo(PropertyInfo pi, object v1, object v2)
+		public TweenPropertyInfo(PropertyInfo pi, object originalValue, object factor)
 		{
 			this.pi = pi;
-			originalValue = v1;
-			factor = v2;
+			this.originalValue = originalValue;
+			this.factor = factor;
 		}
 	}
 }
