@@ -679,7 +679,7 @@ namespace Game
                 (int cost, StoreCurrency currencyType) = StoreManagerComponent.Instance.GetStoreRefreshCost(store);
                 string title = StoreManagerComponent.Instance.GetTitleByStoreType(store);
                 string popupDescription =  Ixtarex.Engine.LocalizationExtensions.GetLocalization(Ixtarex.Engine.GameApplication.Instance.World).FormatString(ENTRY.SPEND_CONFIRMATION_REFRESH_ITEM, title);
-                bool bIsLocal13 = profile.ProfileFieldsData.IsPlayerAgeRestricted();
+                bool bIsAgeRestricted = profile.ProfileFieldsData.IsPlayerAgeRestricted();
 
                 mSpendPopup?.QueuePop();
                 
@@ -687,11 +687,11 @@ namespace Game
 
                 // Age-restricted players below the cap get a popup showing the refresh count; at
                 // the cap the popup only explains the limit and has no confirm handler.
-                if (!bIsLocal13)
+                if (!bIsAgeRestricted)
                 {
                     mSpendPopup = new SpendConfirmationPopupController(cost, currencyType, popupDescription);
                 }
-                else if (bIsLocal13 && profile.CoppaProfileData.StoreTimesRefreshed < StoreManagerComponent.Instance.CoppaMaxTimesRefreshed)
+                else if (bIsAgeRestricted && profile.CoppaProfileData.StoreTimesRefreshed < StoreManagerComponent.Instance.CoppaMaxTimesRefreshed)
                 {
                     mSpendPopup = new SpendConfirmationPopupController(cost, STORE.REFRESH_SHOP_TITLE, popupDescription,
                         PlayerProfile.Instance.CoppaProfileData.StoreTimesRefreshed,
