@@ -85,20 +85,20 @@ namespace Game
             // The generated id is written instead of the BattleId passed to the constructor.
             obj["battleId"] = GenerateBattleId();
             obj["seed"] = RandomSeed;
-            JArray array = new JArray();
+            JArray team1 = new JArray();
             foreach (var item in Team1Stats)
             {
-                array.Add(SerializeMinifigStats(item.Value));
+                team1.Add(SerializeMinifigStats(item.Value));
             }
-            obj["team1"] = array;
+            obj["team1"] = team1;
             obj["team1SetId"] = Team1SetId;
 
-            JArray array2 = new JArray();
+            JArray team2 = new JArray();
             foreach (var item in Team2Stats)
             {
-                array2.Add(SerializeMinifigStats(item.Value));
+                team2.Add(SerializeMinifigStats(item.Value));
             }
-            obj["team2"] = array2;
+            obj["team2"] = team2;
             obj["team2SetId"] = Team2SetId;
 
             if (Logs != null && Logs.Any())
