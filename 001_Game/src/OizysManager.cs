@@ -614,7 +614,7 @@ public class OizysManager : Component
             LogUtils.Warning(string.Format("Auth failed with code: {0}, message: {1}", args.Response.ResponseCode, args.BannedMsg));
 
             // Only REQUEST_FORBIDDEN is tracked as blocked; other failures are logged only.
-            if ((GaiaSystem.ResponseCode)args.Response.ResponseCode == GaiaSystem.ResponseCode.REQUEST_FORBIDDEN)
+            if (args.Response.ResponseCode == GaiaSystem.ResponseCode.REQUEST_FORBIDDEN)
             {
                 TrackingEventHelper.CreateServerConnectEvent(TRACKING_TARGET_SERVER.TRACKING_TARGET_SERVER_JANUS, TRACKING_INTERACTION_RESULT.TRACKING_INTERACTION_RESULT_BLOCKED);
             }
