@@ -185,7 +185,7 @@ namespace Game
             foreach (MinifigAPControllerFrontEnd minifig in enemies)
             {
                 // The target, the attacker and minifigs already out of position are left alone.
-                if (minifig == (MainTarget as MinifigAPControllerFrontEnd) || minifig == CurrentMinifig || minifig.OutOfPosition)
+                if (minifig == MainTarget || minifig == CurrentMinifig || minifig.OutOfPosition)
                     continue;
 
                 minifig.PlayAnimation("battle_dodge", false);
