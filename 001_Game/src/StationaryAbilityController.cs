@@ -103,7 +103,7 @@ namespace Game
         private bool CheckDeathblow()
         {
             AbilityEffectReport report = null;
-            Report.Effects.TryGetValue(MainTarget as MinifigAPController, out report);
+            Report.Effects.TryGetValue(MainTarget, out report);
             // A target missing from the report takes no damage here.
             int damage = report?.Damage ?? 0;
             double newHP = MainTarget.HP - damage;
