@@ -851,7 +851,7 @@ namespace Game {
 									if (guildData != null)
 									{
 										MyGuildData = new GuildData();
-										MyGuildData.PopulateFromGuildServerData(GuildServerData.Deserialize(guildData as JObject));
+										MyGuildData.PopulateFromGuildServerData(GuildServerData.Deserialize(guildData));
 									}
 
 									var storeData = (JArray)data_dict["stores"];
@@ -909,7 +909,7 @@ namespace Game {
 								else
 								{
 									MyGuildData = new GuildData();
-									MyGuildData.PopulateFromGuildServerData(GuildServerData.Deserialize(data_dict as JObject));
+									MyGuildData.PopulateFromGuildServerData(GuildServerData.Deserialize(data_dict));
 								}
 							}
 						}
