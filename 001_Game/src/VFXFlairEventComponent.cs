@@ -98,7 +98,7 @@ namespace Game
                         float[] tP = jP.Select(jv => (float)jv).ToArray();
                         float[] tR = jR.Select(jv => (float)jv).ToArray();
                         Vector3 p = new Vector3(tP[0], tP[1], tP[2]);
-                        var r = new Quaternion { X = (float) tR[0], Y = (float) tR[1], Z = (float) tR[2], W = (float) tR[3]  };
+                        var r = new Quaternion { X = tR[0], Y = tR[1], Z = tR[2], W = tR[3]  };
 
                         // Decoupled flairs are parented to this object's parent so they stay where
                         // they were spawned instead of following the figure.
