@@ -29,7 +29,7 @@ namespace Game
         /// </summary>
         public override void Play()
         {
-            var attAnimMgr = (CurrentMinifig.GetComponent<ActionAnimationManagerComponent>() as ActionAnimationManagerComponent);
+            var attAnimMgr = CurrentMinifig.GetComponent<ActionAnimationManagerComponent>();
             if (attAnimMgr != null)
             {
                 attAnimMgr.Subscribe(this);
