@@ -19,7 +19,7 @@ namespace Game
             InputManagerComponent input = World.GetInputManager();
             input.TouchEventCallback += OnTouchEvent;
             input.MouseEventCallback += OnMouseEventDebugOnly;
-            // NaN means there is no drag origin, so a Drag event is ignored until a Hold arrives.
+            // NaN means there is no drag origin, so a MOVE event is ignored until a HOLD arrives.
             mLastTouchPos = Vector2.NaN;
 
             GameStateManager gsm = GameStateManager.Instance;
