@@ -111,33 +111,33 @@ namespace Game.Components.UI
 		/// </summary>
 		private void ResizePanelToScreen(object sender = null, EventArgs e = null)
 		{
-			float num = UIRootNode.Instance.ScaledBounds.Height - FreemiumBarBtm;
-			((SwfNineSlice)mView.BG).ResizeHeight(num);
+			float panelHeight = UIRootNode.Instance.ScaledBounds.Height - FreemiumBarBtm;
+			((SwfNineSlice)mView.BG).ResizeHeight(panelHeight);
 			// Space kept under the list for the divider and the see-more toggle, plus 24 of
 			// margin.
-			float num2 = mView.SeeMoreBtn.Height + mView.ListEndDivider.Height + 24f;
+			float spaceBelowList = mView.SeeMoreBtn.Height + mView.ListEndDivider.Height + 24f;
 			// When contracted, the shard progress and build/find buttons sit below the list too,
 			// so 85 more is reserved for them.
 			if (!((SwfCheckBox)mView.SeeMoreBtn).Checked)
 			{
-				num2 += 85f;
+				spaceBelowList += 85f;
 			}
 			// The list gets whatever is left below its own top edge.
-			float num3 = num - (((DisplayObject)TiersList).Y + num2);
+			float listHeight = panelHeight - (((DisplayObject)TiersList).Y + spaceBelowList);
 			Rectangle outerBounds = ((SwfScrollableList)TiersList).OuterBounds;
 			// Inner bounds may not be set yet; the outer bounds are used as the base in that case.
-			Rectangle rectangle = (((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds.IsValid ? ((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds : ((SwfScrollableList)TiersList).OuterBounds);
-			outerBounds.Height = num3;
-			rectangle.Height = num3;
+			Rectangle innerBounds = (((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds.IsValid ? ((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds : ((SwfScrollableList)TiersList).OuterBounds);
+			outerBounds.Height = listHeight;
+			innerBounds.Height = listHeight;
 			((SwfScrollableList)TiersList).OuterBounds = outerBounds;
-			((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds = rectangle;
+			((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds = innerBounds;
 			((SwfScrollableList)TiersList).ListPadding = new ListPadding(0f, 25f, 0f, 0f);
 			Sprite mask = ((SwfScrollableList)TiersList).GetMask();
 			if (mask != null)
 			{
-				mask.Height = num3;
+				mask.Height = listHeight;
 			}
-			((DisplayObject)mView.ScrollBar.BG).Height = num3;
+			((DisplayObject)mView.ScrollBar.BG).Height = listHeight;
 			// Bar size depends on the new list height, so it is recomputed only after the bounds
 			// change.
 			UpdateScrollBarHeight();
@@ -181,11 +181,11 @@ namespace Game.Components.UI
 				{
 					// Converted to panel space because the flying icon is added as a child of the
 					// view.
-					Vector2 vector = ((DisplayObject)mView).GlobalToLocal(position);
+					Vector2 localPosition = ((DisplayObject)mView).GlobalToLocal(position);
 					AbilityIcon abilityIcon = new AbilityIcon
 					{
-						X = vector.X,
-						Y = vector.Y,
+						X = localPosition.X,
+						Y = localPosition.Y,
 						Width = 200f,
 						Height = 200f
 					};
@@ -237,35 +237,35 @@ namespace Game.Components.UI
 				// Checked before the table reads below, which would otherwise look up a rank that
 				// has no entry.
 				bHasMaxRank = (setShardTable.Count <= legoSetData.Rank || ability.Ranks.Count <= legoSetData.Rank);
-				long num = PlayerProfile.Instance.InventoryData.ItemCount(StoreId);
-				long num2 = (bHasMaxRank ? 0 : setRankUpCostTable[legoSetData.Rank + 1]);
-				long num3 = (bHasMaxRank ? 0 : setShardTable[legoSetData.Rank + 1]);
+				long ownedShards = PlayerProfile.Instance.InventoryData.ItemCount(StoreId);
+				long rankUpCost = (bHasMaxRank ? 0 : setRankUpCostTable[legoSetData.Rank + 1]);
+				long requiredShards = (bHasMaxRank ? 0 : setShardTable[legoSetData.Rank + 1]);
 				// Example: 12 owned and 10 needed gives true; 0 needed gives false.
-				bHasEnoughShards = num >= num3 && num3 > 0;
+				bHasEnoughShards = ownedShards >= requiredShards && requiredShards > 0;
 				// A positive cost shows the label with a currency line; a zero cost shows only a
 				// centered label.
-				bool flag = num2 > 0;
-				bool flag2 = bHasEnoughShards && !bHasMaxRank;
-				((DisplayObject)mView.BuildBtn).Visible = flag2;
-				if (flag2)
+				bool bHasCost = rankUpCost > 0;
+				bool bCanUpgrade = bHasEnoughShards && !bHasMaxRank;
+				((DisplayObject)mView.BuildBtn).Visible = bCanUpgrade;
+				if (bCanUpgrade)
 				{
 					string fullImagePathWithStroke = instance.TryGetCurrencyItem("SoftCurrency")?.GetFullImagePathWithStroke();
 					// Rank 0 means the set is built for the first time; otherwise it ranks up.
-					string text = ((legoSetData.Rank > 0) ? Localization.ENTRY.RANK_UP : Localization.ENTRY.BUTTON_BUILD_SET);
-					string text2;
+					string label = ((legoSetData.Rank > 0) ? Localization.ENTRY.RANK_UP : Localization.ENTRY.BUTTON_BUILD_SET);
+					string costText;
 					if (GameApplication.Instance == null)
 					{
-						text2 = null;
+						costText = null;
 					}
 					else
 					{
 						World world = GameApplication.Instance.World;
-						text2 = ((world == null) ? null : world.GetLocalization()?.FormatNumber(num2));
+						costText = ((world == null) ? null : world.GetLocalization()?.FormatNumber(rankUpCost));
 					}
-					string text3 = text2;
-					((SwfTextfield)mView.BuildBtn.CenteredTF).SetText(flag ? string.Empty : text);
-					((SwfTextfield)mView.BuildBtn.TF).SetText(flag ? text : string.Empty);
-					((SwfTextfield)mView.BuildBtn.CostTF).SetText(flag ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + text3) : string.Empty);
+					string costText2 = costText;
+					((SwfTextfield)mView.BuildBtn.CenteredTF).SetText(bHasCost ? string.Empty : label);
+					((SwfTextfield)mView.BuildBtn.TF).SetText(bHasCost ? label : string.Empty);
+					((SwfTextfield)mView.BuildBtn.CostTF).SetText(bHasCost ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + costText2) : string.Empty);
 					((SwfButtonSimple)mView.BuildBtn).Data = StoreId;
 				}
 				((DisplayObject)mView.FindBtn).Visible = !bHasEnoughShards && !bHasMaxRank;
@@ -273,7 +273,7 @@ namespace Game.Components.UI
 				if (!bHasMaxRank)
 				{
 					((SwfMovieClip)shard.ShardPlaceholder).SwapImage(setItem.GetFullShardImagePath(), (MovieClipScaleMode)3);
-					MinifigUIUtils.SetShardProgress(num, num3, shard.ShardProgress, shard.ShardsTF, shard.ShardProgress.Complete, shard.ShardProgress.fillbar);
+					MinifigUIUtils.SetShardProgress(ownedShards, requiredShards, shard.ShardProgress, shard.ShardsTF, shard.ShardProgress.Complete, shard.ShardProgress.fillbar);
 					((DisplayObject)shard).Visible = true;
 				}
 				else
@@ -306,7 +306,7 @@ namespace Game.Components.UI
 		/// </summary>
 		private void SetStatusEffects(AbilityItem ability, int rank)
 		{
-			List<StatusEffectType> list = new List<StatusEffectType>();
+			List<StatusEffectType> shownEffectTypes = new List<StatusEffectType>();
 			((DisplayObjectContainer)mView.Effects).RemoveAllChildren();
 			if (rank == 0)
 			{
@@ -319,11 +319,11 @@ namespace Game.Components.UI
 				{
 					// An effect granted by several ranks is shown only once, at the first rank
 					// that lists it.
-					if (list.Contains(statusEffectType))
+					if (shownEffectTypes.Contains(statusEffectType))
 					{
 						continue;
 					}
-					list.Add(statusEffectType);
+					shownEffectTypes.Add(statusEffectType);
 					StatusEffectItem statusEffectItem = new StatusEffectItem();
 					StatusEffectComponent statusEffectComponent = null;
 					StatusEffectManager.Instance?.Effects.TryGetValue(statusEffectType, out statusEffectComponent);
@@ -360,10 +360,10 @@ namespace Game.Components.UI
 			}
 			// Share of items shown, e.g. 3 of 6 gives 0.5. The smaller of this and the pixel share
 			// below sets the bar height.
-			float num = GameMath.Clamp01((float)((SwfScrollableList)TiersList).GetDisplayedItems().GetCount() / (float)list.Count);
-			float num2 = ((SwfScrollableList)TiersList).OuterBounds.Height / ((IEnumerable<DisplayObject>)((SwfScrollableList)TiersList).GetDisplayedItems()).GetAlignmentBounds((DisplayObject)null).Height;
-			((SwfNineSlice)scrollBar.Bar).ResizeHeight(GameMath.Min(num, num2) * ((DisplayObject)scrollBar.BG).Height);
-			((DisplayObject)scrollBar).Visible = !(float.IsNaN(num) || num == 1f) || num2 < 1f;
+			float itemShare = GameMath.Clamp01((float)((SwfScrollableList)TiersList).GetDisplayedItems().GetCount() / (float)list.Count);
+			float pixelShare = ((SwfScrollableList)TiersList).OuterBounds.Height / ((IEnumerable<DisplayObject>)((SwfScrollableList)TiersList).GetDisplayedItems()).GetAlignmentBounds((DisplayObject)null).Height;
+			((SwfNineSlice)scrollBar.Bar).ResizeHeight(GameMath.Min(itemShare, pixelShare) * ((DisplayObject)scrollBar.BG).Height);
+			((DisplayObject)scrollBar).Visible = !(float.IsNaN(itemShare) || itemShare == 1f) || pixelShare < 1f;
 		}
 
 		private void OnTierListScroll(CSScrollEventArgs obj)
@@ -391,11 +391,11 @@ namespace Game.Components.UI
 		/// </summary>
 		private void OnBuildButtonPressed(object sender, EventArgs e)
 		{
-			BuildButton obj = (BuildButton)sender;
-			string obj2 = obj.Data.ToString();
+			BuildButton button = (BuildButton)sender;
+			string storeId = button.Data.ToString();
 			GameSoundManager.Instance.PlaySound("play_menu_select");
-			this.OnUpgradeRequested?.Invoke(obj2);
-			SetData(obj2);
+			this.OnUpgradeRequested?.Invoke(storeId);
+			SetData(storeId);
 			RaiseUpdateEvent();
 		}
 
@@ -410,11 +410,11 @@ namespace Game.Components.UI
 			mAnimationTween?.Kill();
 			// Panel slides out to the right edge of the viewport.
 			Rectangle localViewport = ((DisplayObject)UIRootNode.Instance).LocalViewport;
-			float num = 0f;
+			float freemiumBarHeight = 0f;
 			if (FreemiumBarController.Instance != null)
 			{
-				num = FreemiumBarController.Instance.ViewButtonDimensions.Height;
-				localViewport.Height -= num;
+				freemiumBarHeight = FreemiumBarController.Instance.ViewButtonDimensions.Height;
+				localViewport.Height -= freemiumBarHeight;
 			}
 			float width = localViewport.Width;
 			if (animate)
@@ -446,14 +446,14 @@ namespace Game.Components.UI
 		{
 			mAnimationTween?.Kill();
 			Rectangle localViewport = ((DisplayObject)UIRootNode.Instance).LocalViewport;
-			float num = 0f;
+			float freemiumBarHeight = 0f;
 			if (FreemiumBarController.Instance != null)
 			{
-				num = FreemiumBarController.Instance.ViewButtonDimensions.Height;
-				localViewport.Height -= num;
+				freemiumBarHeight = FreemiumBarController.Instance.ViewButtonDimensions.Height;
+				localViewport.Height -= freemiumBarHeight;
 			}
 			// Resting X puts the panel's right edge against the safe-area inset.
-			float num2 = localViewport.Width - ((DisplayObject)mView.BG).Width - LayoutUtils.GetInsets().Right;
+			float restingX = localViewport.Width - ((DisplayObject)mView.BG).Width - LayoutUtils.GetInsets().Right;
 			if (animate)
 			{
 				// Jumps to the hidden state first so the slide-in always starts off-screen and
@@ -461,7 +461,7 @@ namespace Game.Components.UI
 				Hide(false);
 				mAnimationTween = TweenLite.To((DisplayObject)mView, 250, new TweenLiteArgs
 				{
-					X = new float?(num2),
+					X = new float?(restingX),
 					Alpha = new float?(1f),
 					OnComplete = delegate
 					{
@@ -471,7 +471,7 @@ namespace Game.Components.UI
 			}
 			else
 			{
-				((DisplayObject)mView).X = num2;
+				((DisplayObject)mView).X = restingX;
 				((DisplayObject)mView).Alpha = 1f;
 				callback?.Invoke();
 			}
@@ -541,10 +541,10 @@ namespace Game.Components.UI
 				SetNextLevelItemData(item);
 				return;
 			}
-			int num2 = ((index < abilityRank) ? index : (index - 1));
-			int num3 = num2 + 1;
-			AbilityRank abilityRank2 = mAllTiersListData[num2];
-			SetTierEffectItemData(item, abilityRank2.DescriptionLoc, num3);
+			int tierIndex = ((index < abilityRank) ? index : (index - 1));
+			int tierNumber = tierIndex + 1;
+			AbilityRank tier = mAllTiersListData[tierIndex];
+			SetTierEffectItemData(item, tier.DescriptionLoc, tierNumber);
 		}
 
 		/// <summary>
@@ -555,8 +555,8 @@ namespace Game.Components.UI
 		{
 			if (index == 0)
 			{
-				AbilityRank abilityRank = mCurrentTiersListData[index];
-				SetCurrentEffectItemData(item, abilityRank.DescriptionLoc);
+				AbilityRank tier = mCurrentTiersListData[index];
+				SetCurrentEffectItemData(item, tier.DescriptionLoc);
 			}
 			else if (index == 1)
 			{
@@ -564,10 +564,10 @@ namespace Game.Components.UI
 			}
 			else
 			{
-				AbilityRank abilityRank2 = mCurrentTiersListData[index - 1];
+				AbilityRank tier = mCurrentTiersListData[index - 1];
 				// Stars show the tier's 1-based position among all ranks.
-				int num2 = mAllTiersListData.IndexOf(abilityRank2) + 1;
-				SetTierEffectItemData(item, abilityRank2.PreviousLoc, num2);
+				int tierNumber = mAllTiersListData.IndexOf(tier) + 1;
+				SetTierEffectItemData(item, tier.PreviousLoc, tierNumber);
 			}
 		}
 
@@ -582,16 +582,16 @@ namespace Game.Components.UI
 		{
 			// Tiers up to and including the current rank are drawn unlocked; only the current one
 			// is tagged.
-			bool flag = AbilityRank >= abilityIndex;
-			((MovieClip)item).GotoAndStop(flag ? kFrameLabelTierUnlocked : kFrameLabelTierLocked);
+			bool bIsUnlocked = AbilityRank >= abilityIndex;
+			((MovieClip)item).GotoAndStop(bIsUnlocked ? kFrameLabelTierUnlocked : kFrameLabelTierLocked);
 			((SwfTextfield)item.DescriptionTF).AntiSpillType = (AntiSpillType)2;
 			((SwfTextfield)item.DescriptionTF).SetText(description);
-			if (flag)
+			if (bIsUnlocked)
 			{
 				((SwfTextfield)item.Current.TF).SetText(Localization.ENTRY.TAG_CURRENT);
 				((DisplayObject)item.Current).Visible = (abilityIndex == AbilityRank);
 			}
-			MinifigUIUtils.SetRankOnStarStrip(flag ? item.Stars : item.StarsLocked, abilityIndex);
+			MinifigUIUtils.SetRankOnStarStrip(bIsUnlocked ? item.Stars : item.StarsLocked, abilityIndex);
 		}
 
 		private void SetNextLevelItemData(AbilityTierListItem item)
@@ -637,10 +637,10 @@ namespace Game.Components.UI
 				{
 					// The toggle is placed 10 below the last row, which may not exist yet; in that
 					// case it keeps its old position.
-					DisplayObject itemByDataIndex = ((ListView)((SwfScrollableList)TiersList).List).GetItemByDataIndex(((SwfScrollableList)TiersList).DataLength - 1);
-					if (itemByDataIndex != null)
+					DisplayObject lastItem = ((ListView)((SwfScrollableList)TiersList).List).GetItemByDataIndex(((SwfScrollableList)TiersList).DataLength - 1);
+					if (lastItem != null)
 					{
-						mView.SeeMoreBtn.Y = ((DisplayObject)TiersList).Y + itemByDataIndex.Y + itemByDataIndex.Height + 10f;
+						mView.SeeMoreBtn.Y = ((DisplayObject)TiersList).Y + lastItem.Y + lastItem.Height + 10f;
 					}
 				}
 			}
