@@ -262,10 +262,9 @@ namespace Game.Components.UI
 						World world = GameApplication.Instance.World;
 						costText = ((world == null) ? null : world.GetLocalization()?.FormatNumber(rankUpCost));
 					}
-					string costText2 = costText;
 					((SwfTextfield)mView.BuildBtn.CenteredTF).SetText(bHasCost ? string.Empty : label);
 					((SwfTextfield)mView.BuildBtn.TF).SetText(bHasCost ? label : string.Empty);
-					((SwfTextfield)mView.BuildBtn.CostTF).SetText(bHasCost ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + costText2) : string.Empty);
+					((SwfTextfield)mView.BuildBtn.CostTF).SetText(bHasCost ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + costText) : string.Empty);
 					((SwfButtonSimple)mView.BuildBtn).Data = StoreId;
 				}
 				((DisplayObject)mView.FindBtn).Visible = !bHasEnoughShards && !bHasMaxRank;
@@ -535,13 +534,12 @@ namespace Game.Components.UI
 		/// </summary>
 		private void SetExpandedTiersList(AbilityTierListItem item, int index)
 		{
-			int abilityRank;
-			if (index == (abilityRank = AbilityRank))
+			if (index == AbilityRank)
 			{
 				SetNextLevelItemData(item);
 				return;
 			}
-			int tierIndex = ((index < abilityRank) ? index : (index - 1));
+			int tierIndex = ((index < AbilityRank) ? index : (index - 1));
 			int tierNumber = tierIndex + 1;
 			AbilityRank tier = mAllTiersListData[tierIndex];
 			SetTierEffectItemData(item, tier.DescriptionLoc, tierNumber);
