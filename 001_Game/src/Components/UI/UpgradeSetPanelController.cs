@@ -82,7 +82,7 @@ namespace Game.Components.UI
 			// The view must exist before InitTiersList and InitButtons, since both read its
 			// children.
 			mView = UIRootNode.Instance.GameSwfManager.CreateManagedSwfObject<SwfUpgradeSetPanelMenuView>();
-			((SwfTextfield)mView.AbilityTypeTF).IsUpperCase = true;
+			mView.AbilityTypeTF.IsUpperCase = true;
 			InitTiersList();
 			InitButtons();
 		}
@@ -97,11 +97,11 @@ namespace Game.Components.UI
 
 		public void SetupLayout()
 		{
-			((Control)mView).LegoAnchor((VerticalAnchor)1, FreemiumBarBtm, true);
-			((Control)mView).LegoAnchor((HorizontalAnchor)3, 0f, true);
-			((Control)mView.Shard).Anchor((VerticalAnchor)3, 30f);
-			((Control)mView.BuildBtn).Anchor((VerticalAnchor)3, 20f);
-			((Control)mView.FindBtn).Anchor((VerticalAnchor)3, 20f);
+			mView.LegoAnchor((VerticalAnchor)1, FreemiumBarBtm, true);
+			mView.LegoAnchor((HorizontalAnchor)3, 0f, true);
+			mView.Shard.Anchor((VerticalAnchor)3, 30f);
+			mView.BuildBtn.Anchor((VerticalAnchor)3, 20f);
+			mView.FindBtn.Anchor((VerticalAnchor)3, 20f);
 		}
 
 		/// <summary>
@@ -112,37 +112,37 @@ namespace Game.Components.UI
 		private void ResizePanelToScreen(object sender = null, EventArgs e = null)
 		{
 			float panelHeight = UIRootNode.Instance.ScaledBounds.Height - FreemiumBarBtm;
-			((SwfNineSlice)mView.BG).ResizeHeight(panelHeight);
+			mView.BG.ResizeHeight(panelHeight);
 			// Space kept under the list for the divider and the see-more toggle, plus 24 of
 			// margin.
 			float spaceBelowList = mView.SeeMoreBtn.Height + mView.ListEndDivider.Height + 24f;
 			// When contracted, the shard progress and build/find buttons sit below the list too,
 			// so 85 more is reserved for them.
-			if (!((SwfCheckBox)mView.SeeMoreBtn).Checked)
+			if (!mView.SeeMoreBtn.Checked)
 			{
 				spaceBelowList += 85f;
 			}
 			// The list gets whatever is left below its own top edge.
-			float listHeight = panelHeight - (((DisplayObject)TiersList).Y + spaceBelowList);
-			Rectangle outerBounds = ((SwfScrollableList)TiersList).OuterBounds;
+			float listHeight = panelHeight - (TiersList.Y + spaceBelowList);
+			Rectangle outerBounds = TiersList.OuterBounds;
 			// Inner bounds may not be set yet; the outer bounds are used as the base in that case.
-			Rectangle innerBounds = (((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds.IsValid ? ((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds : ((SwfScrollableList)TiersList).OuterBounds);
+			Rectangle innerBounds = (TiersList.List.InnerBounds.IsValid ? TiersList.List.InnerBounds : TiersList.OuterBounds);
 			outerBounds.Height = listHeight;
 			innerBounds.Height = listHeight;
-			((SwfScrollableList)TiersList).OuterBounds = outerBounds;
-			((ScrollingList)((SwfScrollableList)TiersList).List).InnerBounds = innerBounds;
-			((SwfScrollableList)TiersList).ListPadding = new ListPadding(0f, 25f, 0f, 0f);
-			Sprite mask = ((SwfScrollableList)TiersList).GetMask();
+			TiersList.OuterBounds = outerBounds;
+			TiersList.List.InnerBounds = innerBounds;
+			TiersList.ListPadding = new ListPadding(0f, 25f, 0f, 0f);
+			Sprite mask = TiersList.GetMask();
 			if (mask != null)
 			{
 				mask.Height = listHeight;
 			}
-			((DisplayObject)mView.ScrollBar.BG).Height = listHeight;
+			mView.ScrollBar.BG.Height = listHeight;
 			// Bar size depends on the new list height, so it is recomputed only after the bounds
 			// change.
 			UpdateScrollBarHeight();
 			// The divider and toggle follow the list's new bottom edge.
-			mView.ListEndDivider.Y = ((DisplayObject)TiersList).Y + ((SwfScrollableList)TiersList).OuterBounds.Height;
+			mView.ListEndDivider.Y = TiersList.Y + TiersList.OuterBounds.Height;
 			mView.SeeMoreBtn.Y = mView.ListEndDivider.Y + mView.ListEndDivider.Height;
 		}
 
@@ -152,16 +152,16 @@ namespace Game.Components.UI
 		/// </summary>
 		private void InitButtons()
 		{
-			((SwfTextfield)mView.FindBtn.TF).SetText(Localization.ENTRY.FIND_PAGES);
-			((SwfButtonSimple)mView.BuildBtn).Disabled = true;
-			((SwfButtonSimple)mView.FindBtn).ButtonTap -= new EventHandler(OnFindShardPressed);
-			((SwfButtonSimple)mView.FindBtn).ButtonTap += new EventHandler(OnFindShardPressed);
-			((SwfButtonSimple)mView.BuildBtn).ButtonTap -= new EventHandler(OnBuildButtonPressed);
-			((SwfButtonSimple)mView.BuildBtn).ButtonTap += new EventHandler(OnBuildButtonPressed);
-			((SwfButtonSimple)mView.CloseBtn).ButtonTap -= new EventHandler(OnCloseButtonPressed);
-			((SwfButtonSimple)mView.CloseBtn).ButtonTap += new EventHandler(OnCloseButtonPressed);
-			((SwfCheckBox)mView.SeeMoreBtn).OnStateChanged -= ToggleTiersExpansion;
-			((SwfCheckBox)mView.SeeMoreBtn).OnStateChanged += ToggleTiersExpansion;
+			mView.FindBtn.TF.SetText(Localization.ENTRY.FIND_PAGES);
+			mView.BuildBtn.Disabled = true;
+			mView.FindBtn.ButtonTap -= new EventHandler(OnFindShardPressed);
+			mView.FindBtn.ButtonTap += new EventHandler(OnFindShardPressed);
+			mView.BuildBtn.ButtonTap -= new EventHandler(OnBuildButtonPressed);
+			mView.BuildBtn.ButtonTap += new EventHandler(OnBuildButtonPressed);
+			mView.CloseBtn.ButtonTap -= new EventHandler(OnCloseButtonPressed);
+			mView.CloseBtn.ButtonTap += new EventHandler(OnCloseButtonPressed);
+			mView.SeeMoreBtn.OnStateChanged -= ToggleTiersExpansion;
+			mView.SeeMoreBtn.OnStateChanged += ToggleTiersExpansion;
 		}
 
 		/// <summary>
@@ -181,7 +181,7 @@ namespace Game.Components.UI
 				{
 					// Converted to panel space because the flying icon is added as a child of the
 					// view.
-					Vector2 localPosition = ((DisplayObject)mView).GlobalToLocal(position);
+					Vector2 localPosition = mView.GlobalToLocal(position);
 					AbilityIcon abilityIcon = new AbilityIcon
 					{
 						X = localPosition.X,
@@ -189,21 +189,21 @@ namespace Game.Components.UI
 						Width = 200f,
 						Height = 200f
 					};
-					((SwfMovieClip)abilityIcon.Placeholder).SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
-					((DisplayObjectContainer)mView).AddChild((DisplayObject)(object)abilityIcon);
-					((DisplayObject)mView.AbilityShard).Alpha = 0f;
+					abilityIcon.Placeholder.SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
+					mView.AddChild((DisplayObject)(object)abilityIcon);
+					mView.AbilityShard.Alpha = 0f;
 					// The real shard icon stays transparent during the flight and is shown again
 					// when the copy is removed.
-					mAnimationTween = TweenLite.To((DisplayObject)abilityIcon, durationMS, new TweenLiteArgs
+					mAnimationTween = TweenLite.To(abilityIcon, durationMS, new TweenLiteArgs
 					{
-						X = new float?(((DisplayObject)mView.AbilityShard).X),
-						Y = new float?(((DisplayObject)mView.AbilityShard).Y),
-						Width = new float?(((DisplayObject)mView.AbilityShard).Width),
-						Height = new float?(((DisplayObject)mView.AbilityShard).Height),
+						X = new float?(mView.AbilityShard.X),
+						Y = new float?(mView.AbilityShard.Y),
+						Width = new float?(mView.AbilityShard.Width),
+						Height = new float?(mView.AbilityShard.Height),
 						OnComplete = delegate
 						{
-							((DisplayObject)mView.AbilityShard).Alpha = 1f;
-							((DisplayObjectContainer)mView).RemoveChild((DisplayObject)(object)abilityIcon);
+							mView.AbilityShard.Alpha = 1f;
+							mView.RemoveChild((DisplayObject)(object)abilityIcon);
 						},
 						Ease = Easing.Quadratic.EaseOut
 					}, int.MinValue);
@@ -223,17 +223,17 @@ namespace Game.Components.UI
 			IReadOnlyDictionary<long, long> setShardTable = instance.SetShardTable;
 			IReadOnlyDictionary<long, long> setRankUpCostTable = instance.SetRankUpCostTable;
 			SetItem setItem = instance.TryGetSetItem(StoreId);
-			AbilityItem ability = ((setItem != null) ? ((IEnumerable<AbilityItem>)setItem.Abilities).FirstOrDefault() : null);
+			AbilityItem ability = ((setItem != null) ? setItem.Abilities.FirstOrDefault() : null);
 			LogUtils.Assert(ability != null, "Unable to get ability info for set -> " + StoreId + ".");
 			LegoSetData legoSetData = PlayerProfile.Instance.LegoSetsProfileData.GetLegoSetData(StoreId);
 			LogUtils.Assert(legoSetData != null, "Unable to get LegoSetData for " + StoreId + ".");
 			if (legoSetData != null)
 			{
-				((SwfTextfield)mView.AbilityTitleTF).SetText(ability.NameLoc);
-				((SwfTextfield)mView.AbilityTypeTF).SetText(ability.Type.ToString());
+				mView.AbilityTitleTF.SetText(ability.NameLoc);
+				mView.AbilityTypeTF.SetText(ability.Type.ToString());
 				MinifigUIUtils.SetRankOnStarStrip(mView.Stars, legoSetData.Rank);
-				((SwfMovieClip)mView.AbilityShard.Placeholder).SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
-				((SwfButtonSimple)mView.BuildBtn).Highlighted = true;
+				mView.AbilityShard.Placeholder.SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
+				mView.BuildBtn.Highlighted = true;
 				// Checked before the table reads below, which would otherwise look up a rank that
 				// has no entry.
 				bHasMaxRank = (setShardTable.Count <= legoSetData.Rank || ability.Ranks.Count <= legoSetData.Rank);
@@ -246,7 +246,7 @@ namespace Game.Components.UI
 				// centered label.
 				bool bHasCost = rankUpCost > 0;
 				bool bCanUpgrade = bHasEnoughShards && !bHasMaxRank;
-				((DisplayObject)mView.BuildBtn).Visible = bCanUpgrade;
+				mView.BuildBtn.Visible = bCanUpgrade;
 				if (bCanUpgrade)
 				{
 					string fullImagePathWithStroke = instance.TryGetCurrencyItem("SoftCurrency")?.GetFullImagePathWithStroke();
@@ -262,24 +262,24 @@ namespace Game.Components.UI
 						World world = GameApplication.Instance.World;
 						costText = ((world == null) ? null : world.GetLocalization()?.FormatNumber(rankUpCost));
 					}
-					((SwfTextfield)mView.BuildBtn.CenteredTF).SetText(bHasCost ? string.Empty : label);
-					((SwfTextfield)mView.BuildBtn.TF).SetText(bHasCost ? label : string.Empty);
-					((SwfTextfield)mView.BuildBtn.CostTF).SetText(bHasCost ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + costText) : string.Empty);
-					((SwfButtonSimple)mView.BuildBtn).Data = StoreId;
+					mView.BuildBtn.CenteredTF.SetText(bHasCost ? string.Empty : label);
+					mView.BuildBtn.TF.SetText(bHasCost ? label : string.Empty);
+					mView.BuildBtn.CostTF.SetText(bHasCost ? ("<img style=\"vertical-align:top;\" src=\"" + fullImagePathWithStroke + "\" width=\"45\", height=\"53\"> " + costText) : string.Empty);
+					mView.BuildBtn.Data = StoreId;
 				}
-				((DisplayObject)mView.FindBtn).Visible = !bHasEnoughShards && !bHasMaxRank;
+				mView.FindBtn.Visible = !bHasEnoughShards && !bHasMaxRank;
 				ShardDataContainer shard = mView.Shard;
 				if (!bHasMaxRank)
 				{
-					((SwfMovieClip)shard.ShardPlaceholder).SwapImage(setItem.GetFullShardImagePath(), (MovieClipScaleMode)3);
+					shard.ShardPlaceholder.SwapImage(setItem.GetFullShardImagePath(), (MovieClipScaleMode)3);
 					MinifigUIUtils.SetShardProgress(ownedShards, requiredShards, shard.ShardProgress, shard.ShardsTF, shard.ShardProgress.Complete, shard.ShardProgress.fillbar);
-					((DisplayObject)shard).Visible = true;
+					shard.Visible = true;
 				}
 				else
 				{
-					((DisplayObject)shard).Visible = false;
+					shard.Visible = false;
 				}
-				((SwfCheckBox)mView.SeeMoreBtn).SetCheckState(false, true);
+				mView.SeeMoreBtn.SetCheckState(false, true);
 				SetTiersListData(ability, legoSetData.Rank);
 			}
 			// Runs even when profile data is missing, with rank 0, so effects from a previous set
@@ -292,10 +292,10 @@ namespace Game.Components.UI
 		/// </summary>
 		public void OnAsyncSetLoaded()
 		{
-			((SwfButtonSimple)mView.BuildBtn).Disabled = false;
+			mView.BuildBtn.Disabled = false;
 			if (bHasEnoughShards && !bHasMaxRank)
 			{
-				((SwfMovieClip)mView.BuildBtn).PlayShineAnimation(180);
+				mView.BuildBtn.PlayShineAnimation(180);
 			}
 		}
 
@@ -306,7 +306,7 @@ namespace Game.Components.UI
 		private void SetStatusEffects(AbilityItem ability, int rank)
 		{
 			List<StatusEffectType> shownEffectTypes = new List<StatusEffectType>();
-			((DisplayObjectContainer)mView.Effects).RemoveAllChildren();
+			mView.Effects.RemoveAllChildren();
 			if (rank == 0)
 			{
 				return;
@@ -330,10 +330,10 @@ namespace Game.Components.UI
 					if (statusEffectComponent != null)
 					{
 						string iconName = statusEffectComponent?.UISettings.IconName;
-						((SwfMovieClip)statusEffectItem.Icon).SwapImage(iconName, (MovieClipScaleMode)3);
-						((MovieClip)statusEffectItem).GotoAndStop((rank > i) ? kFrameLabelUnlocked : kFrameLabelLocked);
-						((DisplayObject)statusEffectItem).X = ((((DisplayObjectContainer)mView.Effects).NumChildren > 0) ? ((DisplayObject)mView.Effects).Width : 0f);
-						((DisplayObjectContainer)mView.Effects).AddChild((DisplayObject)(object)statusEffectItem);
+						statusEffectItem.Icon.SwapImage(iconName, (MovieClipScaleMode)3);
+						statusEffectItem.GotoAndStop((rank > i) ? kFrameLabelUnlocked : kFrameLabelLocked);
+						statusEffectItem.X = ((mView.Effects.NumChildren > 0) ? mView.Effects.Width : 0f);
+						mView.Effects.AddChild((DisplayObject)(object)statusEffectItem);
 					}
 				}
 			}
@@ -345,31 +345,31 @@ namespace Game.Components.UI
 		private void UpdateScrollBarPosition(float percentage)
 		{
 			ScrollBar scrollBar = mView.ScrollBar;
-			((DisplayObject)scrollBar.Bar).Y = ((DisplayObject)scrollBar.BG).Y + (((DisplayObject)scrollBar.BG).Height - ((DisplayObject)scrollBar.Bar).Height) * percentage;
+			scrollBar.Bar.Y = scrollBar.BG.Y + (scrollBar.BG.Height - scrollBar.Bar.Height) * percentage;
 		}
 
 		private void UpdateScrollBarHeight()
 		{
 			ScrollBar scrollBar = mView.ScrollBar;
-			List<AbilityRank> list = (((SwfCheckBox)mView.SeeMoreBtn).Checked ? mAllTiersListData : mCurrentTiersListData);
+			List<AbilityRank> list = (mView.SeeMoreBtn.Checked ? mAllTiersListData : mCurrentTiersListData);
 			if (list == null || list.Count == 0)
 			{
-				((DisplayObject)scrollBar).Visible = false;
+				scrollBar.Visible = false;
 				return;
 			}
 			// Share of items shown, e.g. 3 of 6 gives 0.5. The smaller of this and the pixel share
 			// below sets the bar height.
-			float itemShare = GameMath.Clamp01((float)((SwfScrollableList)TiersList).GetDisplayedItems().GetCount() / (float)list.Count);
-			float pixelShare = ((SwfScrollableList)TiersList).OuterBounds.Height / ((IEnumerable<DisplayObject>)((SwfScrollableList)TiersList).GetDisplayedItems()).GetAlignmentBounds((DisplayObject)null).Height;
-			((SwfNineSlice)scrollBar.Bar).ResizeHeight(GameMath.Min(itemShare, pixelShare) * ((DisplayObject)scrollBar.BG).Height);
-			((DisplayObject)scrollBar).Visible = !(float.IsNaN(itemShare) || itemShare == 1f) || pixelShare < 1f;
+			float itemShare = GameMath.Clamp01((float)TiersList.GetDisplayedItems().GetCount() / (float)list.Count);
+			float pixelShare = TiersList.OuterBounds.Height / TiersList.GetDisplayedItems().GetAlignmentBounds().Height;
+			scrollBar.Bar.ResizeHeight(GameMath.Min(itemShare, pixelShare) * scrollBar.BG.Height);
+			scrollBar.Visible = !(float.IsNaN(itemShare) || itemShare == 1f) || pixelShare < 1f;
 		}
 
 		private void OnTierListScroll(CSScrollEventArgs obj)
 		{
 			// Cancels a pending fade so the bar stays visible while scrolling.
 			TweenMax.KillAllByTag(kScrollTag);
-			((DisplayObject)mView.ScrollBar).Alpha = 1f;
+			mView.ScrollBar.Alpha = 1f;
 			UpdateScrollBarPosition(obj.Percent);
 		}
 
@@ -408,7 +408,7 @@ namespace Game.Components.UI
 		{
 			mAnimationTween?.Kill();
 			// Panel slides out to the right edge of the viewport.
-			Rectangle localViewport = ((DisplayObject)UIRootNode.Instance).LocalViewport;
+			Rectangle localViewport = UIRootNode.Instance.LocalViewport;
 			float freemiumBarHeight = 0f;
 			if (FreemiumBarController.Instance != null)
 			{
@@ -418,7 +418,7 @@ namespace Game.Components.UI
 			float width = localViewport.Width;
 			if (animate)
 			{
-				mAnimationTween = TweenLite.To((DisplayObject)mView, 250, new TweenLiteArgs
+				mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs
 				{
 					X = new float?(width),
 					Alpha = new float?(0f),
@@ -430,21 +430,21 @@ namespace Game.Components.UI
 			}
 			else
 			{
-				((DisplayObject)mView).X = width;
-				((DisplayObject)mView).Alpha = 0f;
+				mView.X = width;
+				mView.Alpha = 0f;
 				callback?.Invoke();
 			}
-			((InteractiveObject)mView).MouseEnabled = false;
-			((DisplayObjectContainer)mView).MouseChildren = false;
+			mView.MouseEnabled = false;
+			mView.MouseChildren = false;
 			// Resize tracking stops while hidden; Show attaches it again.
 			IsVisible = false;
-			((DisplayObject)mView).Stage.StageResized -= ResizePanelToScreen;
+			mView.Stage.StageResized -= ResizePanelToScreen;
 		}
 
 		public override void Show(bool animate, Action callback = null)
 		{
 			mAnimationTween?.Kill();
-			Rectangle localViewport = ((DisplayObject)UIRootNode.Instance).LocalViewport;
+			Rectangle localViewport = UIRootNode.Instance.LocalViewport;
 			float freemiumBarHeight = 0f;
 			if (FreemiumBarController.Instance != null)
 			{
@@ -452,13 +452,13 @@ namespace Game.Components.UI
 				localViewport.Height -= freemiumBarHeight;
 			}
 			// Resting X puts the panel's right edge against the safe-area inset.
-			float restingX = localViewport.Width - ((DisplayObject)mView.BG).Width - LayoutUtils.GetInsets().Right;
+			float restingX = localViewport.Width - mView.BG.Width - LayoutUtils.GetInsets().Right;
 			if (animate)
 			{
 				// Jumps to the hidden state first so the slide-in always starts off-screen and
 				// faded out.
 				Hide(false);
-				mAnimationTween = TweenLite.To((DisplayObject)mView, 250, new TweenLiteArgs
+				mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs
 				{
 					X = new float?(restingX),
 					Alpha = new float?(1f),
@@ -470,14 +470,14 @@ namespace Game.Components.UI
 			}
 			else
 			{
-				((DisplayObject)mView).X = restingX;
-				((DisplayObject)mView).Alpha = 1f;
+				mView.X = restingX;
+				mView.Alpha = 1f;
 				callback?.Invoke();
 			}
-			((InteractiveObject)mView).MouseEnabled = true;
-			((DisplayObjectContainer)mView).MouseChildren = true;
+			mView.MouseEnabled = true;
+			mView.MouseChildren = true;
 			IsVisible = true;
-			((DisplayObject)mView).Stage.StageResized += ResizePanelToScreen;
+			mView.Stage.StageResized += ResizePanelToScreen;
 			// Sizes to the current stage at once rather than waiting for a resize event.
 			ResizePanelToScreen();
 		}
@@ -486,10 +486,10 @@ namespace Game.Components.UI
 		{
 			if (TiersList != null)
 			{
-				((SwfScrollableList)TiersList).Init(typeof(AbilityTierListItem), (UILayout)(object)new VerticalLayout());
-				((SwfScrollableList)TiersList).OnItemSet += OnTierListItemSet;
-				((SwfScrollableList)TiersList).OnScroll += OnTierListScroll;
-				((SwfScrollableList)TiersList).OnIdle += OnTierListIdle;
+				TiersList.Init(typeof(AbilityTierListItem), (UILayout)(object)new VerticalLayout());
+				TiersList.OnItemSet += OnTierListItemSet;
+				TiersList.OnScroll += OnTierListScroll;
+				TiersList.OnIdle += OnTierListIdle;
 			}
 		}
 
@@ -516,7 +516,7 @@ namespace Game.Components.UI
 		protected void OnTierListItemSet(MovieClip sender, int index)
 		{
 			AbilityTierListItem item = sender as AbilityTierListItem;
-			if (((SwfCheckBox)mView.SeeMoreBtn).Checked)
+			if (mView.SeeMoreBtn.Checked)
 			{
 				SetExpandedTiersList(item, index);
 			}
@@ -524,7 +524,7 @@ namespace Game.Components.UI
 			{
 				SetContractedTiersList(item, index);
 			}
-			((DisplayObject)mView.SeeMoreBtn).Visible = AbilityRank > 0;
+			mView.SeeMoreBtn.Visible = AbilityRank > 0;
 		}
 
 		/// <summary>
@@ -571,9 +571,9 @@ namespace Game.Components.UI
 
 		private void SetCurrentEffectItemData(AbilityTierListItem item, string description)
 		{
-			((MovieClip)item).GotoAndStop(kFrameLabelDescription);
-			((SwfTextfield)item.DescriptionTF).AntiSpillType = (AntiSpillType)2;
-			((SwfTextfield)item.DescriptionTF).SetText(description);
+			item.GotoAndStop(kFrameLabelDescription);
+			item.DescriptionTF.AntiSpillType = (AntiSpillType)2;
+			item.DescriptionTF.SetText(description);
 		}
 
 		private void SetTierEffectItemData(AbilityTierListItem item, string description, int abilityIndex)
@@ -581,21 +581,21 @@ namespace Game.Components.UI
 			// Tiers up to and including the current rank are drawn unlocked; only the current one
 			// is tagged.
 			bool bIsUnlocked = AbilityRank >= abilityIndex;
-			((MovieClip)item).GotoAndStop(bIsUnlocked ? kFrameLabelTierUnlocked : kFrameLabelTierLocked);
-			((SwfTextfield)item.DescriptionTF).AntiSpillType = (AntiSpillType)2;
-			((SwfTextfield)item.DescriptionTF).SetText(description);
+			item.GotoAndStop(bIsUnlocked ? kFrameLabelTierUnlocked : kFrameLabelTierLocked);
+			item.DescriptionTF.AntiSpillType = (AntiSpillType)2;
+			item.DescriptionTF.SetText(description);
 			if (bIsUnlocked)
 			{
-				((SwfTextfield)item.Current.TF).SetText(Localization.ENTRY.TAG_CURRENT);
-				((DisplayObject)item.Current).Visible = (abilityIndex == AbilityRank);
+				item.Current.TF.SetText(Localization.ENTRY.TAG_CURRENT);
+				item.Current.Visible = (abilityIndex == AbilityRank);
 			}
 			MinifigUIUtils.SetRankOnStarStrip(bIsUnlocked ? item.Stars : item.StarsLocked, abilityIndex);
 		}
 
 		private void SetNextLevelItemData(AbilityTierListItem item)
 		{
-			((MovieClip)item).GotoAndStop(kFrameLabelNextLevel);
-			((SwfTextfield)item.NextRankTF).SetText(Localization.ENTRY.NEXT_RANK_TITLE);
+			item.GotoAndStop(kFrameLabelNextLevel);
+			item.NextRankTF.SetText(Localization.ENTRY.NEXT_RANK_TITLE);
 		}
 
 		protected void ToggleTiersExpansion(SwfCheckBox sender, bool state)
@@ -617,7 +617,7 @@ namespace Game.Components.UI
 			OnPanelStateChanged(true);
 			if (TiersList != null)
 			{
-				((SwfScrollableList)TiersList).DataLength = mAllTiersListData.Count + 1;
+				TiersList.DataLength = mAllTiersListData.Count + 1;
 			}
 			if (mView.SeeMoreBtn != null)
 			{
@@ -630,15 +630,15 @@ namespace Game.Components.UI
 			OnPanelStateChanged(false);
 			if (TiersList != null)
 			{
-				((SwfScrollableList)TiersList).DataLength = mCurrentTiersListData.Count + 1;
+				TiersList.DataLength = mCurrentTiersListData.Count + 1;
 				if (mView.SeeMoreBtn != null)
 				{
 					// The toggle is placed 10 below the last row, which may not exist yet; in that
 					// case it keeps its old position.
-					DisplayObject lastItem = ((ListView)((SwfScrollableList)TiersList).List).GetItemByDataIndex(((SwfScrollableList)TiersList).DataLength - 1);
+					DisplayObject lastItem = TiersList.List.GetItemByDataIndex(TiersList.DataLength - 1);
 					if (lastItem != null)
 					{
-						mView.SeeMoreBtn.Y = ((DisplayObject)TiersList).Y + lastItem.Y + lastItem.Height + 10f;
+						mView.SeeMoreBtn.Y = TiersList.Y + lastItem.Y + lastItem.Height + 10f;
 					}
 				}
 			}
@@ -650,9 +650,9 @@ namespace Game.Components.UI
 		/// </summary>
 		protected void OnPanelStateChanged(bool isExpanded)
 		{
-			((DisplayObject)mView.Shard).Visible = (!isExpanded && !bHasMaxRank);
-			((DisplayObject)mView.BuildBtn).Visible = (!isExpanded && bHasEnoughShards && !bHasMaxRank);
-			((DisplayObject)mView.FindBtn).Visible = (!isExpanded && !bHasEnoughShards && !bHasMaxRank);
+			mView.Shard.Visible = (!isExpanded && !bHasMaxRank);
+			mView.BuildBtn.Visible = (!isExpanded && bHasEnoughShards && !bHasMaxRank);
+			mView.FindBtn.Visible = (!isExpanded && !bHasEnoughShards && !bHasMaxRank);
 		}
 
 		private void OnFindShardPressed(object sender, EventArgs e)
@@ -669,7 +669,7 @@ namespace Game.Components.UI
 		{
 			base.OnDestroy();
 			mAnimationTween?.Kill();
-			((DisplayObject)mView).Stage.StageResized -= ResizePanelToScreen;
+			mView.Stage.StageResized -= ResizePanelToScreen;
 			UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, (DisplayObject)(object)mView);
 		}
 	}
