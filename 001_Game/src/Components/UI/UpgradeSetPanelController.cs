@@ -97,11 +97,11 @@ namespace Game.Components.UI
 
 		public void SetupLayout()
 		{
-			mView.LegoAnchor((VerticalAnchor)1, FreemiumBarBtm, true);
-			mView.LegoAnchor((HorizontalAnchor)3, 0f, true);
-			mView.Shard.Anchor((VerticalAnchor)3, 30f);
-			mView.BuildBtn.Anchor((VerticalAnchor)3, 20f);
-			mView.FindBtn.Anchor((VerticalAnchor)3, 20f);
+			mView.LegoAnchor(VerticalAnchor.TOP, FreemiumBarBtm, true);
+			mView.LegoAnchor(HorizontalAnchor.RIGHT, 0f, true);
+			mView.Shard.Anchor(VerticalAnchor.BOTTOM, 30f);
+			mView.BuildBtn.Anchor(VerticalAnchor.BOTTOM, 20f);
+			mView.FindBtn.Anchor(VerticalAnchor.BOTTOM, 20f);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace Game.Components.UI
 						Width = 200f,
 						Height = 200f
 					};
-					abilityIcon.Placeholder.SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
+					abilityIcon.Placeholder.SwapImage(setItem.GetFullIconImagePath(), MovieClipScaleMode.ConstrainAll);
 					mView.AddChild((DisplayObject)(object)abilityIcon);
 					mView.AbilityShard.Alpha = 0f;
 					// The real shard icon stays transparent during the flight and is shown again
@@ -232,7 +232,7 @@ namespace Game.Components.UI
 				mView.AbilityTitleTF.SetText(ability.NameLoc);
 				mView.AbilityTypeTF.SetText(ability.Type.ToString());
 				MinifigUIUtils.SetRankOnStarStrip(mView.Stars, legoSetData.Rank);
-				mView.AbilityShard.Placeholder.SwapImage(setItem.GetFullIconImagePath(), (MovieClipScaleMode)3);
+				mView.AbilityShard.Placeholder.SwapImage(setItem.GetFullIconImagePath(), MovieClipScaleMode.ConstrainAll);
 				mView.BuildBtn.Highlighted = true;
 				// Checked before the table reads below, which would otherwise look up a rank that
 				// has no entry.
@@ -271,7 +271,7 @@ namespace Game.Components.UI
 				ShardDataContainer shard = mView.Shard;
 				if (!bHasMaxRank)
 				{
-					shard.ShardPlaceholder.SwapImage(setItem.GetFullShardImagePath(), (MovieClipScaleMode)3);
+					shard.ShardPlaceholder.SwapImage(setItem.GetFullShardImagePath(), MovieClipScaleMode.ConstrainAll);
 					MinifigUIUtils.SetShardProgress(ownedShards, requiredShards, shard.ShardProgress, shard.ShardsTF, shard.ShardProgress.Complete, shard.ShardProgress.fillbar);
 					shard.Visible = true;
 				}
@@ -330,7 +330,7 @@ namespace Game.Components.UI
 					if (statusEffectComponent != null)
 					{
 						string iconName = statusEffectComponent?.UISettings.IconName;
-						statusEffectItem.Icon.SwapImage(iconName, (MovieClipScaleMode)3);
+						statusEffectItem.Icon.SwapImage(iconName, MovieClipScaleMode.ConstrainAll);
 						statusEffectItem.GotoAndStop((rank > i) ? kFrameLabelUnlocked : kFrameLabelLocked);
 						statusEffectItem.X = ((mView.Effects.NumChildren > 0) ? mView.Effects.Width : 0f);
 						mView.Effects.AddChild((DisplayObject)(object)statusEffectItem);
@@ -572,7 +572,7 @@ namespace Game.Components.UI
 		private void SetCurrentEffectItemData(AbilityTierListItem item, string description)
 		{
 			item.GotoAndStop(kFrameLabelDescription);
-			item.DescriptionTF.AntiSpillType = (AntiSpillType)2;
+			item.DescriptionTF.AntiSpillType = AntiSpillType.WordWrap;
 			item.DescriptionTF.SetText(description);
 		}
 
@@ -582,7 +582,7 @@ namespace Game.Components.UI
 			// is tagged.
 			bool bIsUnlocked = AbilityRank >= abilityIndex;
 			item.GotoAndStop(bIsUnlocked ? kFrameLabelTierUnlocked : kFrameLabelTierLocked);
-			item.DescriptionTF.AntiSpillType = (AntiSpillType)2;
+			item.DescriptionTF.AntiSpillType = AntiSpillType.WordWrap;
 			item.DescriptionTF.SetText(description);
 			if (bIsUnlocked)
 			{
