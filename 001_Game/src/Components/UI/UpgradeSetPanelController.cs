@@ -154,12 +154,12 @@ namespace Game.Components.UI
 		{
 			mView.FindBtn.TF.SetText(Localization.ENTRY.FIND_PAGES);
 			mView.BuildBtn.Disabled = true;
-			mView.FindBtn.ButtonTap -= new EventHandler(OnFindShardPressed);
-			mView.FindBtn.ButtonTap += new EventHandler(OnFindShardPressed);
-			mView.BuildBtn.ButtonTap -= new EventHandler(OnBuildButtonPressed);
-			mView.BuildBtn.ButtonTap += new EventHandler(OnBuildButtonPressed);
-			mView.CloseBtn.ButtonTap -= new EventHandler(OnCloseButtonPressed);
-			mView.CloseBtn.ButtonTap += new EventHandler(OnCloseButtonPressed);
+			mView.FindBtn.ButtonTap -= OnFindShardPressed;
+			mView.FindBtn.ButtonTap += OnFindShardPressed;
+			mView.BuildBtn.ButtonTap -= OnBuildButtonPressed;
+			mView.BuildBtn.ButtonTap += OnBuildButtonPressed;
+			mView.CloseBtn.ButtonTap -= OnCloseButtonPressed;
+			mView.CloseBtn.ButtonTap += OnCloseButtonPressed;
 			mView.SeeMoreBtn.OnStateChanged -= ToggleTiersExpansion;
 			mView.SeeMoreBtn.OnStateChanged += ToggleTiersExpansion;
 		}
