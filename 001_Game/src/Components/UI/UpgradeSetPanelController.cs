@@ -89,7 +89,7 @@ namespace Game.Components.UI
 
 		public override void Init()
 		{
-			UIRootNode.Instance.AddToLayer(UILayer.Menu, (DisplayObject)(object)mView);
+			UIRootNode.Instance.AddToLayer(UILayer.Menu, mView);
 			SetupLayout();
 			// Starts off-screen, faded out and non-interactive until Show is called.
 			Hide(false);
@@ -190,7 +190,7 @@ namespace Game.Components.UI
 						Height = 200f
 					};
 					abilityIcon.Placeholder.SwapImage(setItem.GetFullIconImagePath(), MovieClipScaleMode.ConstrainAll);
-					mView.AddChild((DisplayObject)(object)abilityIcon);
+					mView.AddChild(abilityIcon);
 					mView.AbilityShard.Alpha = 0f;
 					// The real shard icon stays transparent during the flight and is shown again
 					// when the copy is removed.
@@ -203,7 +203,7 @@ namespace Game.Components.UI
 						OnComplete = delegate
 						{
 							mView.AbilityShard.Alpha = 1f;
-							mView.RemoveChild((DisplayObject)(object)abilityIcon);
+							mView.RemoveChild(abilityIcon);
 						},
 						Ease = Easing.Quadratic.EaseOut
 					}, int.MinValue);
@@ -333,7 +333,7 @@ namespace Game.Components.UI
 						statusEffectItem.Icon.SwapImage(iconName, MovieClipScaleMode.ConstrainAll);
 						statusEffectItem.GotoAndStop((rank > i) ? kFrameLabelUnlocked : kFrameLabelLocked);
 						statusEffectItem.X = ((mView.Effects.NumChildren > 0) ? mView.Effects.Width : 0f);
-						mView.Effects.AddChild((DisplayObject)(object)statusEffectItem);
+						mView.Effects.AddChild(statusEffectItem);
 					}
 				}
 			}
@@ -377,7 +377,7 @@ namespace Game.Components.UI
 		{
 			TweenMax.KillAllByTag(kScrollTag);
 			// After 500 of stillness the bar fades out over 500.
-			TweenLite.To((DisplayObject)(object)mView.ScrollBar, 500, new TweenLiteArgs
+			TweenLite.To(mView.ScrollBar, 500, new TweenLiteArgs
 			{
 				Delay = 500,
 				Alpha = new float?(0f)
@@ -486,7 +486,7 @@ namespace Game.Components.UI
 		{
 			if (TiersList != null)
 			{
-				TiersList.Init(typeof(AbilityTierListItem), (UILayout)(object)new VerticalLayout());
+				TiersList.Init(typeof(AbilityTierListItem), new VerticalLayout());
 				TiersList.OnItemSet += OnTierListItemSet;
 				TiersList.OnScroll += OnTierListScroll;
 				TiersList.OnIdle += OnTierListIdle;
@@ -670,7 +670,7 @@ namespace Game.Components.UI
 			base.OnDestroy();
 			mAnimationTween?.Kill();
 			mView.Stage.StageResized -= ResizePanelToScreen;
-			UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, (DisplayObject)(object)mView);
+			UIRootNode.Instance.RemoveFromLayer(UILayer.Menu, mView);
 		}
 	}
 }
