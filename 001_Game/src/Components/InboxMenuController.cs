@@ -270,13 +270,13 @@ namespace Game.Components
             }
             if(data is IAPTransactionMessageData && !(data as IAPTransactionMessageData).ClaimedServerSide)
             {
-                var data2 = data as IAPTransactionMessageData;
+                var transactionData = data as IAPTransactionMessageData;
                 var profile = PlayerProfile.Instance;
                 if(profile != null)
                 {
                     // Each item tuple is an item id and an amount; with no player profile nothing
                     // is granted.
-                    foreach (var item in data2.Items)
+                    foreach (var item in transactionData.Items)
                     {
                         profile.InventoryData.AddItem(item.Item1, item.Item2);
                     }
