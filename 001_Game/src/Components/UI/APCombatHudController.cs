@@ -247,12 +247,12 @@ namespace Game.Components.UI
 
                     // The number shown is the larger of the cooldown and the block duration. For
                     // example, a cooldown of 1 with a block of 3 shows 3.
-                    int num = Math.Max(ability.CurrentCooldown, effectDuration);
+                    int shownCooldown = Math.Max(ability.CurrentCooldown, effectDuration);
                     // When both values are 0, for instance an ability that fails only its
                     // requirement, the text is left as it was.
-                    if (num > 0)
+                    if (shownCooldown > 0)
                     {
-                        CooldownTF.Text = num.ToString();
+                        CooldownTF.Text = shownCooldown.ToString();
                     }
                 }
                 else
