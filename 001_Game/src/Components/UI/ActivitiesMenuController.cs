@@ -365,15 +365,15 @@ namespace Game.Components.UI
 
 			public override void RefreshNotifications()
 			{
-				int num = 0;
+				int completedCount = 0;
 				// The badge count shows only while the list is hidden; while it is visible the
 				// count is set to 0.
 				if(this.List != null && !this.List.Visible)
 				{
-					num = this.NumberCompletedActivities(this.Manager.DailyActivities);
+					completedCount = this.NumberCompletedActivities(this.Manager.DailyActivities);
 				}
 				
-				base.SetNotifications(num);
+				base.SetNotifications(completedCount);
 			}
 
 			void CreateItemControllers()
@@ -546,13 +546,13 @@ namespace Game.Components.UI
 
 			public virtual void RefreshNotifications()
 			{
-				int num = 0;
+				int completedCount = 0;
 				if(this.List != null && !this.List.Visible)
 				{
-					num = this.NumberCompletedActivities(this.Manager.AllVisibleAchievements);
+					completedCount = this.NumberCompletedActivities(this.Manager.AllVisibleAchievements);
 				}
 				
-				base.SetNotifications(num);
+				base.SetNotifications(completedCount);
 			}
 
 			internal virtual void SetupItems()
