@@ -271,23 +271,23 @@ namespace Game.Components.UI
         /// </summary>
         private void HandleNotifications(TownSquareObjectType signType)
         {
-            int num = 0;
+            int notificationCount = 0;
             var manager = NotificationManager.Instance;
             switch (signType)
             {
                 case TownSquareObjectType.Sets:
-                    num = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.SetRankUpReady)?.Count ?? 0;
+                    notificationCount = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.SetRankUpReady)?.Count ?? 0;
                     break;
                 case TownSquareObjectType.Shop:
-                    num = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.FreeGachaReady)?.Count ?? 0;
+                    notificationCount = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.FreeGachaReady)?.Count ?? 0;
                     break;
                 case TownSquareObjectType.Events:
-                    num = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.EventAvailable)?.Count ?? 0;
+                    notificationCount = manager?.Get<CloneableList<ItemIdNotificationData>>(NotificationType.EventAvailable)?.Count ?? 0;
                     break;
                 default:
                     break;
             }
-            SetNotificationCount(signType, num);
+            SetNotificationCount(signType, notificationCount);
         }
 
         private void SetNotificationCount(TownSquareObjectType signType, int numNotifications)
