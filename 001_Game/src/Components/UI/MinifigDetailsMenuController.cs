@@ -802,12 +802,12 @@ namespace Game.Components.UI
                 rank = minifig.Growth.AbilityRanks[index];
             }
             var ability = mAbilityData[index];
-            SwfMovieClip local = (SwfMovieClip)button.Off.BG ?? button.Off.BG_Pressed;
-            SwfMovieClip local2 = button.On.BG_Pressed;
+            SwfMovieClip offBackground = (SwfMovieClip)button.Off.BG ?? button.Off.BG_Pressed;
+            SwfMovieClip onBackground = button.On.BG_Pressed;
             string type = ability.Type.ToString().ToLower();
             var stringType = rank <= 0 ? type + "_locked" : type;
-            local.GotoAndStop(stringType);
-            local2.GotoAndStop(stringType);
+            offBackground.GotoAndStop(stringType);
+            onBackground.GotoAndStop(stringType);
         }
         private void ActivateAbilities()
         {
