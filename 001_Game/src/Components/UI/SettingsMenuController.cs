@@ -302,7 +302,7 @@ namespace Game.Components.UI
 
         private void RefreshFocus()
         {
-            BottomBarCheckBox lCurrentChecked = (BottomBarCheckBox)((DisplayObjectContainer)mView.BottomBar).GetChildByName(mView.BottomBar.SelectedButton);
+            BottomBarCheckBox lCurrentChecked = (BottomBarCheckBox)mView.BottomBar.GetChildByName(mView.BottomBar.SelectedButton);
             FocusOn(lCurrentChecked);
         }
         
