@@ -196,10 +196,10 @@ namespace Game.Components.UI
 					// when the copy is removed.
 					mAnimationTween = TweenLite.To(abilityIcon, durationMS, new TweenLiteArgs
 					{
-						X = new float?(mView.AbilityShard.X),
-						Y = new float?(mView.AbilityShard.Y),
-						Width = new float?(mView.AbilityShard.Width),
-						Height = new float?(mView.AbilityShard.Height),
+						X = mView.AbilityShard.X,
+						Y = mView.AbilityShard.Y,
+						Width = mView.AbilityShard.Width,
+						Height = mView.AbilityShard.Height,
 						OnComplete = delegate
 						{
 							mView.AbilityShard.Alpha = 1f;
@@ -380,7 +380,7 @@ namespace Game.Components.UI
 			TweenLite.To(mView.ScrollBar, 500, new TweenLiteArgs
 			{
 				Delay = 500,
-				Alpha = new float?(0f)
+				Alpha = 0f
 			}, kScrollTag);
 		}
 
@@ -420,8 +420,8 @@ namespace Game.Components.UI
 			{
 				mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs
 				{
-					X = new float?(width),
-					Alpha = new float?(0f),
+					X = width,
+					Alpha = 0f,
 					OnComplete = delegate
 					{
 						callback?.Invoke();
@@ -460,8 +460,8 @@ namespace Game.Components.UI
 				Hide(false);
 				mAnimationTween = TweenLite.To(mView, 250, new TweenLiteArgs
 				{
-					X = new float?(restingX),
-					Alpha = new float?(1f),
+					X = restingX,
+					Alpha = 1f,
 					OnComplete = delegate
 					{
 						callback?.Invoke();
