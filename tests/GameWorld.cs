@@ -1,4 +1,4 @@
-// A small game world for the tests of the game's jobs (meta now; menus and battles may reuse it): a GameApplication
+// A small game world for the tests of the game's jobs: a GameApplication
 // rooted at a temporary folder that holds a copy of the shipped data folder (the game definition, data/Game.game,
 // and the online config it names), so the definition holds the shipped components; the world globals that the
 // game's scenes hold, added to the world as a scene adds them; and small tables written in the engine's table form:
