@@ -116,9 +116,9 @@ namespace XaLaunchGARRONIA
 		public override void OnCreate (Bundle bundle)
 		{
 			byte[] osString = afOsString;
-			IntPtr[] osOffsetsPtr = afOsOffsets;
+			IntPtr[] osOffsets = afOsOffsets;
 			byte[] constString = afConstString;
-			IntPtr[] constOffsetsPtr = afConstOffsets;
+			IntPtr[] constOffsets = afConstOffsets;
 
 			// The arrays are pinned so the garbage collector cannot move them while native code
 			// reads their raw addresses; pinning ends when these blocks exit.
@@ -126,16 +126,16 @@ namespace XaLaunchGARRONIA
 			{
 				fixed(byte *osStringPtr = osString)
 				{
-					fixed(IntPtr *osOffsets = osOffsetsPtr)
+					fixed(IntPtr *osOffsetsPtr = osOffsets)
 					{
 						fixed(byte *constStringPtr    = constString)
 						{
-							fixed(IntPtr *constOffsets = constOffsetsPtr)
+							fixed(IntPtr *constOffsetsPtr = constOffsets)
 							{								
 								// Passes base pointers, offset tables and entry counts for both
 								// string lists in a single call.
-								MainLoop.RegisterAndroidJNIClassList((IntPtr)osStringPtr, (IntPtr)osOffsets, osOffsetsPtr.Length,
-															       (IntPtr)constStringPtr, (IntPtr)constOffsets, constOffsetsPtr.Length);
+								MainLoop.RegisterAndroidJNIClassList((IntPtr)osStringPtr, (IntPtr)osOffsetsPtr, osOffsets.Length,
+															       (IntPtr)constStringPtr, (IntPtr)constOffsetsPtr, constOffsets.Length);
 
 
 								// With no launch arguments this stays empty, so only the base path
