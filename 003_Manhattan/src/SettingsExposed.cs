@@ -151,16 +151,11 @@ namespace Manhattan
 			i_deviceIdentifiers_items = new IntPtr();
 			SettingsAdapter_GetDeviceIdentifiers(
 			self, ref i_deviceIdentifiers_items, ref i_deviceIdentifiers_size);
-			// Copies the pointer array into managed memory so the native array can be released
-			// before the strings are converted.
+			// Copies the pointer array into managed memory before the strings are converted.
 			IntPtr[] i_deviceIdentifiers_itemsToCopy = new IntPtr[i_deviceIdentifiers_size];
 
 			// With a size of zero nothing is copied and an empty array is returned.
 			Marshal.Copy(i_deviceIdentifiers_items, i_deviceIdentifiers_itemsToCopy, 0, i_deviceIdentifiers_size);
-			// Freed right after copying the pointers but before reading the strings, so the
-			// strings themselves must stay valid after this call.
-			SettingsAdapter_GetDeviceIdentifiers_DeleteMemory(
-			i_deviceIdentifiers_items);
 			string[] i_deviceIdentifiers = new string[i_deviceIdentifiers_size];
 
 
@@ -168,6 +163,9 @@ namespace Manhattan
 			{
 				i_deviceIdentifiers[i] = Marshal.PtrToStringAnsi(i_deviceIdentifiers_itemsToCopy[i]);
 			}
+			// Freed only once every string has been read.
+			SettingsAdapter_GetDeviceIdentifiers_DeleteMemory(
+			i_deviceIdentifiers_items);
 			return i_deviceIdentifiers;
 		}
 
