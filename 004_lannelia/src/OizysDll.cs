@@ -447,9 +447,6 @@ namespace lannelia
         {
             if (!disposed)
             {
-                // Runs before CloseHandle, so the handles are freed before the native observer is
-                // destructed.
-                OnDispose(disposing);
                 if (disposing)
                 {
                     var handler = Disposing;
@@ -457,6 +454,9 @@ namespace lannelia
                         handler();
                 }
                 CloseHandle();
+                // Runs after CloseHandle, so the native observer is destructed before the handles
+                // and the delegate that it calls back with are freed.
+                OnDispose(disposing);
                 disposed = true;
             }
         }
