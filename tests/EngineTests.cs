@@ -331,5 +331,18 @@ namespace Tests
 
 			Assert.Equal(2, counter.Second);
 		}
+
+		[Fact]
+		public void GameSynchronizationContextSendFromAnotherThreadGetsTheCallbacksException()
+		{
+			var sent = Task.Run(() => app.Context.Send(_ => throw new InvalidOperationException("sent"), null));
+			for (int i = 0; i < 500 && !sent.IsCompleted; i++)
+			{
+				app.Update(Time.FromSeconds(1 / 60f));
+				System.Threading.Thread.Sleep(10);
+			}
+
+			Assert.Equal("sent", Assert.Throws<InvalidOperationException>(() => sent.GetAwaiter().GetResult()).Message);
+		}
 	}
 }

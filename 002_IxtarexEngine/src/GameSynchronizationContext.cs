@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Util;
@@ -44,6 +45,8 @@ namespace Ixtarex.Engine
 
 			internal readonly ManualResetEventSlim reset;
 
+			internal Exception exception;
+
 			public WorkItem(SendOrPostCallback callback, object state, ManualResetEventSlim reset)
 			{
 				if (callback == null)
@@ -56,13 +59,23 @@ namespace Ixtarex.Engine
 			}
 
 			/// <summary>
-			/// The waiter is released only after the callback returns; if the callback throws, Set
-			/// is skipped and a blocked Send keeps waiting.
+			/// The waiter is released once the callback has run, even if it throws; a sent
+			/// callback's exception is kept for the sending thread instead of escaping here.
 			/// </summary>
 			public void Execute()
 			{
-				callback(state);
-				reset?.Set();
+				try
+				{
+					callback(state);
+				}
+				catch (Exception ex) when (reset != null)
+				{
+					exception = ex;
+				}
+				finally
+				{
+					reset?.Set();
+				}
 			}
 		}
 
@@ -240,10 +253,16 @@ namespace Ixtarex.Engine
 				{
 					using (ManualResetEventSlim reset = new ManualResetEventSlim())
 					{
-						workItems.Enqueue(new WorkItem(callback, state, reset));
+						WorkItem item = new WorkItem(callback, state, reset);
+						workItems.Enqueue(item);
 						this.WorkItemAdded?.Invoke();
-						// Blocks the caller until the game thread reaches this item and runs it.
+						// Blocks the caller until the game thread reaches this item and runs it; the
+						// callback's exception is rethrown here, as when it runs inline.
 						reset.Wait();
+						if (item.exception != null)
+						{
+							ExceptionDispatchInfo.Capture(item.exception).Throw();
+						}
 					}
 				}
 			}
