@@ -30,21 +30,22 @@ namespace UserInterface
         {
             if (t != null)
             {
-                var file = UIUtils.LoadSwfFileForType(t);
-
-                if (file != null)
+                // Loading happens under the lock, as unloading does, so a cleanup can't unload the
+                // file between its load and its record; a type whose file is already recorded is
+                // merged into the existing entry rather than duplicated.
+                lock (mLockObject)
                 {
-                    var fileInfo = new SwfFileInfo
-                    {
-                        FileName = file.filename,
-                        ImportPaths = file.GetImportPaths().ToArray()
-                    };
-                    fileInfo.Types.Add(t);
+                    var file = UIUtils.LoadSwfFileForType(t);
 
-                    // Loading happens outside the lock; a type whose file is already recorded is
-                    // merged into the existing entry rather than duplicated.
-                    lock (mLockObject)
+                    if (file != null)
                     {
+                        var fileInfo = new SwfFileInfo
+                        {
+                            FileName = file.filename,
+                            ImportPaths = file.GetImportPaths().ToArray()
+                        };
+                        fileInfo.Types.Add(t);
+
                         var current = mSwfFileInfos.Find(f => f.FileName == fileInfo.FileName);
                         if (current != null)
                         {
@@ -57,9 +58,9 @@ namespace UserInterface
                         {
                             mSwfFileInfos.Add(fileInfo);
                         }
-                    }
 
-                    return true;
+                        return true;
+                    }
                 }
             }
 
@@ -91,10 +92,10 @@ namespace UserInterface
 
                     success = true;
                 }
-            }
 
-            //unload the files
-            filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+                //unload the files, under the lock so that no load can record them meanwhile
+                filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+            }
 
             return success;
         }
@@ -102,6 +103,7 @@ namespace UserInterface
         //маркировка внешних зависимостей
         public bool AddExternalDependency(string swfFile)
         {
+            // The load, like the lookup and the record, happens under the lock, as unloading does.
             lock (mLockObject)
             {
                 var fileInfo = mSwfFileInfos.Find(f => f.FileName == swfFile);
@@ -110,36 +112,36 @@ namespace UserInterface
                     fileInfo.HasExternalDependencies = true;
                     return true;
                 }
-            }
 
-            // Если не будет закешированно, то попытка сначала загрузить файл
-            var swf = UIUtils.LoadSwfFile(swfFile);
+                // Если не будет закешированно, то попытка сначала загрузить файл
+                var swf = UIUtils.LoadSwfFile(swfFile);
 
-            if (swf != null)
-            {
-                var newFileInfo = new SwfFileInfo
+                if (swf != null)
                 {
-                    FileName = swf.filename,
-                    ImportPaths = swf.GetImportPaths().ToArray(),
-                    HasExternalDependencies = true
-                };
+                    var newFileInfo = new SwfFileInfo
+                    {
+                        FileName = swf.filename,
+                        ImportPaths = swf.GetImportPaths().ToArray(),
+                        HasExternalDependencies = true
+                    };
 
-                lock (mLockObject)
-                {
-                    var current = mSwfFileInfos.Find(f => f.FileName == swfFile);
-                    if (current != null)
+                    lock (mLockObject)
                     {
-                        current.HasExternalDependencies = true;
-                    }
-                    else
-                    {
-                        mSwfFileInfos.Add(newFileInfo);
+                        var current = mSwfFileInfos.Find(f => f.FileName == swfFile);
+                        if (current != null)
+                        {
+                            current.HasExternalDependencies = true;
+                        }
+                        else
+                        {
+                            mSwfFileInfos.Add(newFileInfo);
+                        }
                     }
                 }
-            }
-            else
-            {
-                return false;
+                else
+                {
+                    return false;
+                }
             }
 
             return true;
@@ -171,10 +173,10 @@ namespace UserInterface
                 {
                     filesToUnload = CleanUpFileWithoutUnload(fileInfo);
                 }
-            }
 
-            //unload the files
-            filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+                //unload the files, under the lock so that no load can record them meanwhile
+                filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+            }
 
             return true;
         }
@@ -196,10 +198,10 @@ namespace UserInterface
                 // Distinct keeps a shared import from being unloaded twice.
                 loadedFilesForUnLoad = mSwfFileInfos.SelectMany(f => f.FileNameAndImportPaths).Distinct().ToArray();
                 mSwfFileInfos.Clear();
-            }
 
-            //unload the files
-            loadedFilesForUnLoad.ForEach(f => UIUtils.UnloadSwfFile(f));
+                //unload the files, under the lock so that no load can record them meanwhile
+                loadedFilesForUnLoad.ForEach(f => UIUtils.UnloadSwfFile(f));
+            }
         }
 
         bool CleanUpFile(SwfFileInfo file)
@@ -209,10 +211,10 @@ namespace UserInterface
             lock (mLockObject)
             {
                 filesToUnload = CleanUpFileWithoutUnload(file);
-            }
 
-            // unload the files
-            filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+                // unload the files, under the lock so that no load can record them meanwhile
+                filesToUnload.ForEach(f => UIUtils.UnloadSwfFile(f.FileName));
+            }
 
             return filesToUnload.Any();
         }
