@@ -208,5 +208,21 @@ namespace Tests
 				Ixtarex.Engine.GlfStream.PopZip();
 			}
 		}
+
+		// With no catalog version yet, an update check that fails for another cause than a slow connection
+		// reports the catalog unavailable and does not ask again.
+		[Fact]
+		public void TheGameStrategyStopsCheckingWhenTheCatalogCannotBeReadAndNoVersionExists()
+		{
+			AssetManager manager = new AssetManager(new Game.DLCAssetManagerStrategy(new RecordingObserver()));
+			Settings settings = CatalogSettings(null);
+			Directory.SetLastWriteTimeUtc(Path.Combine(mRoot, "catalog"), DateTime.UnixEpoch);
+			manager.Initialize(settings);
+			manager.Update();
+			Directory.Delete(Path.Combine(mRoot, "catalog"));
+			manager.Update();
+
+			Assert.False(manager.IsCheckingUpdate());
+		}
 	}
 }

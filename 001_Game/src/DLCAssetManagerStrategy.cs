@@ -86,7 +86,7 @@ namespace Game
 		{
 			if( i_result != ResultCode.ErrorSlowConnection )
 			{
-				return true;
+				return false;
 			}
 			else if( i_result == ResultCode.ErrorUpdatingMetaData )
 			{
