@@ -61,11 +61,11 @@ namespace Game
 
         public override void OnUpdate()
         {
-            // Without an effect object the base update is skipped, so hold detection never runs
-            // and CompleteOnHold cannot complete the step.
-            if (mVfxObject == null) return;
-
+            // Hold detection runs even without an effect object, so CompleteOnHold can complete
+            // the step; only the effect's replay needs the object.
             base.OnUpdate();
+
+            if (mVfxObject == null) return;
 
             if (VFXRepeatTime > 0)
             {
