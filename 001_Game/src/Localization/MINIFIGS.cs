@@ -2,7 +2,7 @@
 namespace Game.Localization
 {
 	/// <summary>
-	/// Holds the text-lookup keys for collectible characters and their shards. Most values follow
+	/// Holds the text-lookup keys for collectible characters and their shards. Every value follows
 	/// the "MINIFIGS.&lt;field name&gt;" pattern.
 	/// </summary>
 	public class MINIFIGS
@@ -78,7 +78,7 @@ namespace Game.Localization
 		public static string MINIFIG_CTY271_PARAMEDIC_DESC = "MINIFIGS.MINIFIG_CTY271_PARAMEDIC_DESC";
 		public static string MINIFIG_CTY271_PARAMEDIC_SHARD = "MINIFIGS.MINIFIG_CTY271_PARAMEDIC_SHARD";
 		public static string MINIFIG_CTY271_PARAMEDIC_SHARD_DESC = "MINIFIGS.MINIFIG_CTY271_PARAMEDIC_SHARD_DESC";
-		public static string MINIFIG_GL001_BRYAN = "MINIFIGS.MINIFIG_GL001_JORDAN";
+		public static string MINIFIG_GL001_BRYAN = "MINIFIGS.MINIFIG_GL001_BRYAN";
 		/// <summary>
 		/// Only the name key is declared for this character.
 		/// </summary>
