@@ -505,5 +505,16 @@ namespace Tests
 			Assert.Equal(100, PvpTierUtils.GetMaxRankForTier(6));
 		}
 
+		// A free-energy expiration saved before the game closed and passed since: the profile's load restarts its daily (5).
+		[Fact]
+		public void AFreeEnergyExpirationThatPassedWhileClosedRestartsItsDailyOnLoad()
+		{
+			game.Write("Json/Dailies.json", "{achievements:[{id:5,type:'Daily',subtype:'Free',targetValue:1,title:'',description:'',rewards:{Energy:5}}]}");
+			var profile = game.Profile();
+			long passed = DateTimeOffset.UtcNow.AddHours(-1).ToUnixTimeSeconds();
+			profile.Deserialize(JObject.Parse("{inventory:{items:{}},achievements:{Claimed:[5]},timers:{Offset:0,EndTimes:{FreeEnergyExpiration:" + passed + "}}}"));
+			Assert.False(profile.IsAchievementClaimed(5));
+		}
+
 	}
 }

@@ -281,16 +281,6 @@ namespace Game
                 profile.TimerProfileData.UpdateEndPoint(id, freeEnergyExpirationTimer);
             };
 
-            // Restore the end point from profile
-            var freeEnergyExpirationEndPoint = profile.TimerProfileData.RetrieveSavedEndPoint(id);
-            if (freeEnergyExpirationEndPoint.HasValue)
-            {
-                freeEnergyExpirationTimer.SetEndPoint(freeEnergyExpirationEndPoint.Value);
-                // It only runs when an end point was saved; otherwise it waits for the free energy
-                // timer to set one and start it.
-                freeEnergyExpirationTimer.Start();
-            }
-
             // Define what to do when timer has finished
             freeEnergyExpirationTimer.Elapsed = (TimeChecker.Context context, long executionCount) =>
             {
@@ -305,6 +295,16 @@ namespace Game
                         break;
                 }
             };
+
+            // Restore the end point from profile
+            var freeEnergyExpirationEndPoint = profile.TimerProfileData.RetrieveSavedEndPoint(id);
+            if (freeEnergyExpirationEndPoint.HasValue)
+            {
+                freeEnergyExpirationTimer.SetEndPoint(freeEnergyExpirationEndPoint.Value);
+                // It only runs when an end point was saved; otherwise it waits for the free energy
+                // timer to set one and start it.
+                freeEnergyExpirationTimer.Start();
+            }
         }
 
         // Setup timer for free energy refills
