@@ -87,7 +87,7 @@ namespace Game
             Game.Components.UI.TutorialUIController.Instance?.RemoveCTAText();
             if (mVfxObject != null)
             {
-                Game.Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.Tutorial, mVfxObject);
+                Game.Components.UI.UIRootNode.Instance?.RemoveFromLayer(UILayer.Hud, mVfxObject);
                 mVfxObject = null;
             }
         }
