@@ -188,5 +188,18 @@ namespace Tests
 			Assert.Contains("Cannot start the action phase with no Minifigs assigned", log.ToString());
 			Assert.Empty(manager.PlayerControllers);
 		}
+
+		// The scene's lights: an active atmosphere light whose height fog texture path is cleared unbinds the texture it disposes.
+		[Fact]
+		public void ClearedHeightFogPathUnbindsTheDisposedTexture()
+		{
+			game.Write("Textures/fog.tga", "");
+			game.World.WorldComponents.AddComponent("Game.LightManagerGameComponent");
+			var light = game.World.CreateObject(game.World.Root, "Atmosphere").AddComponent<AtmosphereLightGameComponent>();
+			light.HeightFogTextureFile = "Textures/fog.tga";
+			Assert.Same(light.heightFogTexture, Material.GetGlobalParameter("HeightFogTexture").GetTexture());
+			light.HeightFogTextureFile = "";
+			Assert.Null(Material.GetGlobalParameter("HeightFogTexture").GetTexture());
+		}
 	}
 }

@@ -281,8 +281,8 @@ namespace Game
                 if (texturePath != value)
                 {
                     texturePath = value;
-                    // If loading yields no texture, the shader keeps whatever texture it had
-                    // before.
+                    // If loading yields no texture, the shader's texture is cleared, as the old
+                    // one is disposed.
                     LoadTexture(value);
                     if (heightFogTexture != null)
                     {
@@ -291,6 +291,8 @@ namespace Game
                         if (Active)
                             LightManagerGameComponent.globalParameters.HeightFogTexture.SetValue(heightFogTexture);
                     }
+                    else if (Active)
+                        LightManagerGameComponent.globalParameters.HeightFogTexture.SetValue((Texture)null);
                 }
             }
         }
