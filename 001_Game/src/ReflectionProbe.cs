@@ -290,13 +290,16 @@ namespace Game
 
         public void ClearReflectionMap()
         {
-            // The same black texture is bound to both slots, but only cubemap takes ownership of
-            // it.
+            // Each slot gets a black texture of its own, owned by the cube map of that slot, so
+            // replacing one slot's map never disposes the texture that the other still shows.
             var black = TextureCube.FromSolidColor(Color.Black);
+            var blackAux = TextureCube.FromSolidColor(Color.Black);
             SetGlobalReflectionProbe(black);
-            SetAuxGlobalReflectionProbe(black);
+            SetAuxGlobalReflectionProbe(blackAux);
             cubemap?.Dispose();
             cubemap = black;
+            cubemap_aux?.Dispose();
+            cubemap_aux = blackAux;
         }
 
         private void ResetCachedReflectionProbe()
