@@ -201,5 +201,17 @@ namespace Tests
 			light.HeightFogTextureFile = "";
 			Assert.Null(Material.GetGlobalParameter("HeightFogTexture").GetTexture());
 		}
+
+		// A vertical-FOV camera on a screen narrower than its target aspect: the FOV grows so the target's width stays in view.
+		[Fact]
+		public void VerticalFOVGrowsOnAScreenNarrowerThanTheTarget()
+		{
+			var holder = game.World.CreateObject(game.World.Root, "Camera Holder");
+			var camera = holder.AddComponent<CameraComponent>();
+			var modifier = holder.AddComponent<CameraFOVModifier>();
+			modifier.TargetAspectRatio = 1.25f * RenderTarget.ScreenRenderTarget.Width / RenderTarget.ScreenRenderTarget.Height;
+			modifier.RecalculateFOV();
+			Assert.Equal(1.25 * Math.Tan(Math.PI / 6), Math.Tan(camera.FOV.Radians / 2), 3);
+		}
 	}
 }

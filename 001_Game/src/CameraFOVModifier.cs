@@ -120,11 +120,11 @@ namespace Game
                         case CameraComponent.FOVModeType.VERTICAL:
                         default:
                             {
-                                // A vertical FOV is kept for narrow screens and grows on wider
+                                // A vertical FOV is kept for wide screens and grows on narrower
                                 // ones so the horizontal extent of the target aspect is kept.
-                                if (aspectRatio > TargetAspectRatio)
+                                if (aspectRatio < TargetAspectRatio)
                                 {
-                                    newFov = Angle.FromRadians(2.0f * (float)Math.Atan(aspectRatio / TargetAspectRatio * Math.Tan(mCamFOVOriginal.Radians * 0.5f)));
+                                    newFov = Angle.FromRadians(2.0f * (float)Math.Atan(TargetAspectRatio / aspectRatio * Math.Tan(mCamFOVOriginal.Radians * 0.5f)));
                                 }
                                 else
                                 {
