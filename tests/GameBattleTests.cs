@@ -213,5 +213,18 @@ namespace Tests
 			modifier.RecalculateFOV();
 			Assert.Equal(1.25 * Math.Tan(Math.PI / 6), Math.Tan(camera.FOV.Radians / 2), 3);
 		}
+
+		// A horizontal-FOV camera on a screen wider than its target aspect: the FOV grows so the target's height stays in view.
+		[Fact]
+		public void HorizontalFOVGrowsOnAScreenWiderThanTheTarget()
+		{
+			var holder = game.World.CreateObject(game.World.Root, "Camera Holder");
+			var camera = holder.AddComponent<CameraComponent>();
+			camera.FOVMode = CameraComponent.FOVModeType.HORIZONTAL;
+			var modifier = holder.AddComponent<CameraFOVModifier>();
+			modifier.TargetAspectRatio = RenderTarget.ScreenRenderTarget.Width / (1.25f * RenderTarget.ScreenRenderTarget.Height);
+			modifier.RecalculateFOV();
+			Assert.Equal(1.25 * Math.Tan(Math.PI / 6), Math.Tan(camera.FOV.Radians / 2), 3);
+		}
 	}
 }

@@ -104,12 +104,12 @@ namespace Game
                     {
                         case CameraComponent.FOVModeType.HORIZONTAL:
                             {
-                                // A horizontal FOV is kept for wide screens. On narrower screens
-                                // it grows: target 16:9 on 4:3 with 60° gives
-                                // 2·atan(1.778/1.333·tan30°) ≈ 75°.
-                                if (aspectRatio < TargetAspectRatio)
+                                // A horizontal FOV is kept for narrow screens. On wider screens
+                                // it grows so the vertical extent of the target aspect is kept:
+                                // target 16:9 on 2:1 with 60° gives 2·atan(2/1.778·tan30°) ≈ 66°.
+                                if (aspectRatio > TargetAspectRatio)
                                 {
-                                    newFov = Angle.FromRadians(2.0f * (float)Math.Atan(TargetAspectRatio / aspectRatio * Math.Tan(mCamFOVOriginal.Radians * 0.5f)));
+                                    newFov = Angle.FromRadians(2.0f * (float)Math.Atan(aspectRatio / TargetAspectRatio * Math.Tan(mCamFOVOriginal.Radians * 0.5f)));
                                 }
                                 else
                                 {
