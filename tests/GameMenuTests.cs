@@ -102,6 +102,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ShopBundleWithATwoUpTileIsBoughtWithItsTwoUpButton()
+		{
+			UI();
+			// The store menu's item list (StoreMenuController.OnSetupView) given one bundle whose tile subcategory ends in "2up".
+			var list = new Game.Components.UI.Menus.Shop.ShopItemListController(new SwfInterface.Shop.SwfShopMenuView());
+			var item = Newtonsoft.Json.Linq.JObject.Parse("{_id:'b1',category:['bundle_tile_2up'],billing_methods:[{type:'cash',price:[{currency:'Cash',price:5}]}]}").ToObject<Game.Components.StoreOfflineItem>();
+			Game.Components.UI.Menus.Shop.StoreItemData bought = null;
+			var data = new Game.Components.UI.Menus.Shop.StoreItemData(StoreType.Bundles, "1", item) { Callback = d => bought = d };
+			list.SetData(new List<Game.Components.UI.Menus.Shop.StoreItemData> { data });
+			game.Frames(1);
+			var row = (DisplayObjectContainer)((DisplayObjectContainer)list.Target.List.GetDisplayedItems()[0]).GetChildAt(0);
+			Tap(((SwfInterface.Shop.ShopItem)row.GetChildByName("Item_b1")).TwoUpBtn);
+			Assert.Same(data, bought);
+		}
+
+		[Fact]
 		public void EachMenuStateReachesItsScreenWithItsViewOnItsLayer()
 		{
 			UI();

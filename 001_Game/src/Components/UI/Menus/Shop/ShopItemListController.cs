@@ -183,9 +183,9 @@ namespace Game.Components.UI.Menus.Shop
                 case "1up":
                     return new OneUpController(data);
                 case "2x2up":
-                    return new TwoUpController(data);
-                case "2up":
                     return new TwoByTwoUpController(data);
+                case "2up":
+                    return new TwoUpController(data);
                 default:
                     return new FourUpController(data);
             }
