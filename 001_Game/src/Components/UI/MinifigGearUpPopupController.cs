@@ -153,6 +153,10 @@ namespace Game.Components.UI
 		private const int kTextPopAnimTime = 300;
 		private const int kButtonDelayTime = 200;
 		private const int kAnimationTag = 395035395;
+		/// <summary>
+		/// The stats shown, in the order of their slots: Stat1, Stat2, Stat3.
+		/// </summary>
+		private static readonly MinifigAttributeId[] kStatOrder = { MinifigAttributeId.MaxHP, MinifigAttributeId.Attack, MinifigAttributeId.Defence };
 		private List<MinifigAbilityItem> mAbilities = new List<MinifigAbilityItem>();
 		private int mAbilityIndex = 0;
 		private List<TextAnimationController> mTextControllers = new List<TextAnimationController>();
@@ -241,7 +245,7 @@ namespace Game.Components.UI
 			var attributes = calc.GetAttributes(data.Growth);
 
 			
-			MinifigAttributeId[] wantedList = { MinifigAttributeId.MaxHP, MinifigAttributeId.Attack, MinifigAttributeId.Defence };
+			MinifigAttributeId[] wantedList = kStatOrder;
 			int statIndex = 0;
 
 			for(int i = 0; i < wantedList.Length; i++)
@@ -424,14 +428,13 @@ namespace Game.Components.UI
 		}
 
 		/// <summary>
-		/// Stat slots are numbered by the order of TierCompletionBonus here, not by wantedList, so
-		/// the two orders must match for each controller to land on the right stat. Each stat
-		/// starts 350 ms after the one before it.
+		/// Each bonus stat is animated in its own slot, found by its place in kStatOrder as
+		/// SetData fills the slots, whatever the order of TierCompletionBonus; a bonus stat not
+		/// shown there is skipped. Each stat starts 350 ms after the one before it.
 		/// </summary>
 		private void AnimateTextCombine() {
 			ClearTextAnimations();
 			 var delay = kTextDelayTime;
-			var attributeIndex = 0;
 			var newX = 0f;
 
 			var data = MinifigManagerComponent.Instance.GetUnlockedMinifigByStoreId(mParameters.MinifigId);
@@ -443,7 +446,7 @@ namespace Game.Components.UI
 				{
 					var attributeId = kvp.Key;
 					var amount = kvp.Value;
-					var statItem = mPopupView.Stats.GetChildByName<StatItemMovieClip>($"Stat{attributeIndex + 1}");
+					var statItem = mPopupView.Stats.GetChildByName<StatItemMovieClip>($"Stat{Array.IndexOf(kStatOrder, attributeId) + 1}");
 					if(statItem != null)
 					{
 						// The increase text slides so that its centre lines up with the centre of
@@ -452,7 +455,6 @@ namespace Game.Components.UI
 						var current = (int)attributes[attributeId] - mParameters.TierInfo.TierCompletionBonus[attributeId];
 						var ctrl = new TextAnimationController(statItem) { XPos = newX, DelayMS = delay, Start = current, End = (int)attributes[attributeId] };
 						mTextControllers.Add(ctrl);						
-						attributeIndex++;
 						delay = delay + kTextDelayTime;
 					}
 				});
