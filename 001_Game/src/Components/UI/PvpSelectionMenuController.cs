@@ -495,7 +495,7 @@ namespace Game.Components.UI
 
                     var minifigData = opponentData.PvpBattleTeam[i];
                     var minifigItem = GameDatabase.Instance?.TryGetMinifigItem(minifigData.StoreId);
-                    minifig.Avatar.SwapImage(minifigItem.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
+                    minifig.Avatar.SwapImage(minifigItem?.GetFullBustImagePath(), UIUtils.MovieClipScaleMode.ConstrainAll);
                     minifig.Level.MinifigLevelTF.SetText(minifigData.Growth.Level);
                     // Growth rank and gear level start at 1, but frames start at 0.
                     minifig.StarStrip.GotoAndStop(minifigData.Growth.Rank - 1);
