@@ -223,5 +223,22 @@ namespace Tests
 			Assert.Same(settings.SettingsMenu.View, TopView());
 			GameStateManager.Instance.ClearStates();
 		}
+
+		[Fact]
+		public void SetDescriptionPanelPlacesTheDescriptionBelowTheTitleOfTheSetItShows()
+		{
+			UI();
+			// A meta sheet whose set has its name's text, loaded as the scene's database loads it.
+			game.Write("Design/Meta2.xlsx", GameWorld.MetaSheet.Replace("[Sets]\nStoreId\tLocSingular", "[Sets]\nStoreId\tSetNameLoc"));
+			GameDatabase.Instance.MetaDatabasePath = "Design/Meta2.xlsx";
+			PlayerProfile.Instance.LegoSetsProfileData.UnlockSet(GameWorld.Castle);
+			GameStateManager.Instance.SetCurrentState(new GSSetDetailsMode(GameWorld.Castle, false));
+			game.Frames(1);
+			// The owned set's description panel, opened with the screen, over the HUD; the set has no tag badges.
+			var panel = UIRootNode.Instance.GetLayer(UserInterface.UILayer.OverHud).Children.OfType<SwfInterface.DescriptionPanel.SwfDescriptionPanelMenuView>().Single();
+			Assert.NotEqual(0, panel.TitleTF.RawTextField.TextHeight);
+			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
+			GameStateManager.Instance.ClearStates();
+		}
 	}
 }

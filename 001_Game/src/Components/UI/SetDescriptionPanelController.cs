@@ -53,6 +53,7 @@ namespace Game.Components.UI
             mStoreId = storeId;
 
             SetItem item = GameDatabase.Instance.TryGetSetItem(storeId);
+            mView.TitleTF.SetText(item.SetNameLoc);
 
             // Tags
             PopulateTags(item.GetTagsList());
@@ -60,7 +61,6 @@ namespace Game.Components.UI
             // The colour argument is the hex string of 0xF0C350 with a leading '#', used by the
             // localized description.
             mView.FlavourTF.SetText(item.SetDescLoc, new object[]{"#" + 0xF0C350u.ToString("x")});
-            mView.TitleTF.SetText(item.SetNameLoc);
 
             mView.LockIcon.Visible = false;
         }
