@@ -240,5 +240,19 @@ namespace Tests
 			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
 			GameStateManager.Instance.ClearStates();
 		}
+
+		[Fact]
+		public void SetLockedPanelPlacesTheDescriptionBelowTheTitleOfTheSetItShows()
+		{
+			UI();
+			game.Write("Design/Meta2.xlsx", GameWorld.MetaSheet.Replace("[Sets]\nStoreId\tLocSingular", "[Sets]\nStoreId\tSetNameLoc"));
+			GameDatabase.Instance.MetaDatabasePath = "Design/Meta2.xlsx";
+			GameStateManager.Instance.SetCurrentState(new GSSetDetailsMode(GameWorld.Castle, false));
+			game.Frames(1);
+			// The locked set's panel, opened with the screen, on the tutorial layer.
+			var panel = UIRootNode.Instance.GetLayer(UserInterface.UILayer.Tutorial).Children.OfType<SwfInterface.DescriptionPanel.SwfDescriptionPanelMenuView>().Single();
+			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
+			GameStateManager.Instance.ClearStates();
+		}
 	}
 }

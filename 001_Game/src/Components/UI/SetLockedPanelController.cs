@@ -28,15 +28,15 @@ namespace Game.Components.UI
             SetItem setItem = GameDatabase.Instance.TryGetSetItem(storeId);
 
             LogUtils.Assert(setItem != null, "Unable to get minifig item data from id " + storeId + ".");
-            // Tags are laid out before the title text is set, so their Y uses the title height as
-            // it stands at that moment.
-            PopulateTags(setItem.GetTagsList().ToArray());
 
             View.LockIcon.Visible = true;
             // Subscribing before SetText lets the lock icon be placed from the new title width.
             View.TitleTF.TextChanged += OnTitleTextChanged;
 
             View.TitleTF.SetText(setItem.SetNameLoc);
+            // Tags are laid out after the title text is set, so their Y uses this set's title
+            // height.
+            PopulateTags(setItem.GetTagsList().ToArray());
             View.FlavourTF.SetText(setItem.SetDescLoc, new object[1] { "#" + 0xffffff.ToString("x") });
         }
     }
