@@ -224,33 +224,24 @@ namespace Tests
 			GameStateManager.Instance.ClearStates();
 		}
 
-		[Fact]
-		public void SetDescriptionPanelPlacesTheDescriptionBelowTheTitleOfTheSetItShows()
+		// The set details screen's panel for an owned set (the description panel, over the HUD) and for a
+		// locked one (the locked panel, on the tutorial layer) places the description below its set's title.
+		[Theory]
+		[InlineData(true, UserInterface.UILayer.OverHud)]
+		[InlineData(false, UserInterface.UILayer.Tutorial)]
+		public void SetPanelPlacesTheDescriptionBelowTheTitleOfTheSetItShows(bool owned, UserInterface.UILayer layer)
 		{
 			UI();
 			// A meta sheet whose set has its name's text, loaded as the scene's database loads it.
 			game.Write("Design/Meta2.xlsx", GameWorld.MetaSheet.Replace("[Sets]\nStoreId\tLocSingular", "[Sets]\nStoreId\tSetNameLoc"));
 			GameDatabase.Instance.MetaDatabasePath = "Design/Meta2.xlsx";
-			PlayerProfile.Instance.LegoSetsProfileData.UnlockSet(GameWorld.Castle);
+			if (owned)
+				PlayerProfile.Instance.LegoSetsProfileData.UnlockSet(GameWorld.Castle);
 			GameStateManager.Instance.SetCurrentState(new GSSetDetailsMode(GameWorld.Castle, false));
 			game.Frames(1);
-			// The owned set's description panel, opened with the screen, over the HUD; the set has no tag badges.
-			var panel = UIRootNode.Instance.GetLayer(UserInterface.UILayer.OverHud).Children.OfType<SwfInterface.DescriptionPanel.SwfDescriptionPanelMenuView>().Single();
+			// The panel opened with the screen; the set has no tag badges.
+			var panel = UIRootNode.Instance.GetLayer(layer).Children.OfType<SwfInterface.DescriptionPanel.SwfDescriptionPanelMenuView>().Single();
 			Assert.NotEqual(0, panel.TitleTF.RawTextField.TextHeight);
-			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
-			GameStateManager.Instance.ClearStates();
-		}
-
-		[Fact]
-		public void SetLockedPanelPlacesTheDescriptionBelowTheTitleOfTheSetItShows()
-		{
-			UI();
-			game.Write("Design/Meta2.xlsx", GameWorld.MetaSheet.Replace("[Sets]\nStoreId\tLocSingular", "[Sets]\nStoreId\tSetNameLoc"));
-			GameDatabase.Instance.MetaDatabasePath = "Design/Meta2.xlsx";
-			GameStateManager.Instance.SetCurrentState(new GSSetDetailsMode(GameWorld.Castle, false));
-			game.Frames(1);
-			// The locked set's panel, opened with the screen, on the tutorial layer.
-			var panel = UIRootNode.Instance.GetLayer(UserInterface.UILayer.Tutorial).Children.OfType<SwfInterface.DescriptionPanel.SwfDescriptionPanelMenuView>().Single();
 			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
 			GameStateManager.Instance.ClearStates();
 		}
