@@ -125,18 +125,8 @@ namespace UserInterface
                         HasExternalDependencies = true
                     };
 
-                    lock (mLockObject)
-                    {
-                        var current = mSwfFileInfos.Find(f => f.FileName == swfFile);
-                        if (current != null)
-                        {
-                            current.HasExternalDependencies = true;
-                        }
-                        else
-                        {
-                            mSwfFileInfos.Add(newFileInfo);
-                        }
-                    }
+                    // The lookup above ran under the same lock, so the file is not recorded yet.
+                    mSwfFileInfos.Add(newFileInfo);
                 }
                 else
                 {
