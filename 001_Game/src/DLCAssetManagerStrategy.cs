@@ -84,16 +84,16 @@ namespace Game
 
 		private bool IsErrorRecoverable( ResultCode i_result )
 		{
-			if( i_result != ResultCode.ErrorSlowConnection )
+			if( i_result == ResultCode.ErrorSlowConnection )
 			{
-				return false;
+				return true;
 			}
 			else if( i_result == ResultCode.ErrorUpdatingMetaData )
 			{
 				return false;
 			}
 
-			return true;
+			return false;
 		}
 	}
 
