@@ -55,10 +55,11 @@ namespace Game
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            // The cube map is not disposed here, because materials still reference it. It is
-            // parked in the cache and disposed when another texture is bound.
-            if (cubemap == globalReflectionProbe) cachedReflectionProbe = cubemap;
-            if (cubemap_aux == globalReflectionProbe_aux) cachedReflectionProbe_aux = cubemap_aux;
+            // A cube map that is still bound is not disposed here, because materials still
+            // reference it. It is parked in the cache and disposed when another texture is bound.
+            // One that is no longer bound is disposed now.
+            if (cubemap == globalReflectionProbe) cachedReflectionProbe = cubemap; else cubemap?.Dispose();
+            if (cubemap_aux == globalReflectionProbe_aux) cachedReflectionProbe_aux = cubemap_aux; else cubemap_aux?.Dispose();
         }
 
         [Texture]
