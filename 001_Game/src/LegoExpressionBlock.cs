@@ -50,9 +50,11 @@ namespace Game
             }
             catch (Exception)
             {
-                // An expression that fails to tokenize is replaced with an empty string, and the
-                // old tokens and connections stay.
+                // An expression that fails to tokenize is replaced with an empty string, which has
+                // no tokens, so Run no longer executes the previous expression. The old
+                // connections stay.
                 ExpressionString = "";
+                tokenizedExpression = new List<Token>();
                 return;
             }
             // The fixed connections are listed first so that a variable sharing one of their names
