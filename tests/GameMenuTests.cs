@@ -245,5 +245,34 @@ namespace Tests
 			Assert.Equal(panel.TitleTF.Y + panel.TitleTF.RawTextField.TextHeight + 10, panel.FlavourTF.Y);
 			GameStateManager.Instance.ClearStates();
 		}
+
+		// The set dioramas, entered from the resource finder's explore button on an owned set's card: the bottom bar's camera
+		// button frees the camera (the top bar hides) and its cancel button brings the cards back (the top bar shows).
+		[Fact]
+		public void DioramaCameraButtonHidesTheTopBarAndItsCancelButtonShowsIt()
+		{
+			game.Write("Design/Sets/" + GameWorld.Castle + ".xlsx", "[Rewards]\nItem\tAmount\tWeight\tIsKeyItem\tPointsOfInterest\n" + GameWorld.Knight + "\t1\t1\tfalse\t0\n");
+			UI();
+			PlayerProfile.Instance.LegoSetsProfileData.UnlockSet(GameWorld.Castle);
+			PlayerProfile.Instance.FlaggedEventsData.CompleteEvent(FlaggedEventsType.ArchwayBuilt);
+			game.Write("Templates/Dioramas/City.tx", "{Type:'GameObject',Name:'City',Children:[{Type:'GameObject',Name:'Sets'}]}");
+			game.Write("Templates/Dioramas/Dioramas.tx", "{Type:'GameObject',Name:'Set Dioramas',Children:[{Type:'SetDioramaController',Values:{SetsDioramaCamera:{'$ref':'Camera'}," +
+				"Dioramas:[{Theme:'City',Template:'Templates/Dioramas/City.tx'}]}},{Type:'GameObject',Name:'Camera',Children:[{Type:'CameraComponent'},{Type:'CameraEaseInComponent'}]}]}");
+			Common.TemplateUtils.CreateObject(game.World.Root, "Templates/Dioramas/Dioramas.tx");
+			GameStateManager.Instance.SetCurrentState(new GSResourceFinder(GameWorld.Knight));
+			game.Frames(1);
+			var card = TopView().EnumerateAllChildren<SwfInterface.ResourceFinder.SwfResourceSourceCard>().Single(c => c.SetCardModule.Button.Data != null);
+			Settle();
+			Tap(card.SetCardModule.Button);
+			for (int i = 0; i < 50 && GameStateManager.Instance.CurrentGameState.GetTrackingScreen() != TRACKING_SCREEN.TRACKING_SCREEN_NEIGHBOURHOODS; i++)
+				game.Frames(1);
+			var bar = UIRootNode.Instance.GetLayer(UserInterface.UILayer.Hud).Children.OfType<SwfInterface.SetDiorama.BottomButtonsContainer>().Single();
+			Settle();
+			Tap(bar.CameraBtn);
+			Assert.False(FreemiumBarController.Instance.Visible);
+			Settle();
+			Tap(bar.CancelBtn);
+			Assert.True(FreemiumBarController.Instance.Visible);
+		}
 	}
 }

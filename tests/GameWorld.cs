@@ -23,7 +23,7 @@ namespace Tests
 		public const string MetaSheet =
 			"[Minifigs]\nStoreId\tLocSingular\tStartingRank\n" + Knight + "\tKnight\t1\n" + Wizard + "\tWizard\t2\n" +
 			"[Sets]\nStoreId\tLocSingular\n" + Castle + "\tCastle\n" +
-			"[Currencies]\nStoreId\tLocSingular\nSoftCurrency\tCoins\nHardCurrency\tGems\nPaidHardCurrency\tGems\nMinifigXP\tXP\nEnergy\tEnergy\n" +
+			"[Currencies]\nStoreId\tLocSingular\nSoftCurrency\tCoins\nHardCurrency\tGems\nPaidHardCurrency\tGems\nMinifigXP\tXP\nEnergy\tEnergy\nBinEnergy\tEnergy\n" +
 			"[ExperienceTable]\nLevel\tExperience\n2\t100\n3\t250\n" +
 			"[LevelUpCostTable]\nLevel\tCost\n2\t50\n3\t120\n" +
 			"[MinifigShardTable]\nRank\tShards\n1\t10\n2\t20\n3\t40\n" +

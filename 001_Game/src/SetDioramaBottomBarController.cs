@@ -71,6 +71,8 @@ namespace Game
             mDragTool.X = mToolIconInitPos.X;
             mDragTool.Y = mToolIconInitPos.Y;
             mDragTool.TouchBegin += OnToolButtonTouch;
+            BtnContainer.CameraBtn.ButtonTap += OnCameraButtonTapped;
+            BtnContainer.CancelBtn.ButtonTap += OnCancelCameraButtonTapped;
 
             // Shows the current count right away, because the inventory event below only fires on
             // later changes.
