@@ -202,27 +202,18 @@ namespace Tests
 			Assert.Null(Material.GetGlobalParameter("HeightFogTexture").GetTexture());
 		}
 
-		// A vertical-FOV camera on a screen narrower than its target aspect: the FOV grows so the target's width stays in view.
-		[Fact]
-		public void VerticalFOVGrowsOnAScreenNarrowerThanTheTarget()
+		// A camera on a screen off its target aspect, where its FOV's axis is the short one: a vertical FOV on a screen
+		// narrower than the target, a horizontal one on a screen wider; the FOV grows so the target's other extent stays in view.
+		[Theory]
+		[InlineData(CameraComponent.FOVModeType.VERTICAL, 1.25f)]
+		[InlineData(CameraComponent.FOVModeType.HORIZONTAL, 0.8f)]
+		public void FOVGrowsOnAScreenOffTheTargetAspect(CameraComponent.FOVModeType mode, float targetToScreenAspect)
 		{
 			var holder = game.World.CreateObject(game.World.Root, "Camera Holder");
 			var camera = holder.AddComponent<CameraComponent>();
+			camera.FOVMode = mode;
 			var modifier = holder.AddComponent<CameraFOVModifier>();
-			modifier.TargetAspectRatio = 1.25f * RenderTarget.ScreenRenderTarget.Width / RenderTarget.ScreenRenderTarget.Height;
-			modifier.RecalculateFOV();
-			Assert.Equal(1.25 * Math.Tan(Math.PI / 6), Math.Tan(camera.FOV.Radians / 2), 3);
-		}
-
-		// A horizontal-FOV camera on a screen wider than its target aspect: the FOV grows so the target's height stays in view.
-		[Fact]
-		public void HorizontalFOVGrowsOnAScreenWiderThanTheTarget()
-		{
-			var holder = game.World.CreateObject(game.World.Root, "Camera Holder");
-			var camera = holder.AddComponent<CameraComponent>();
-			camera.FOVMode = CameraComponent.FOVModeType.HORIZONTAL;
-			var modifier = holder.AddComponent<CameraFOVModifier>();
-			modifier.TargetAspectRatio = RenderTarget.ScreenRenderTarget.Width / (1.25f * RenderTarget.ScreenRenderTarget.Height);
+			modifier.TargetAspectRatio = targetToScreenAspect * RenderTarget.ScreenRenderTarget.Width / RenderTarget.ScreenRenderTarget.Height;
 			modifier.RecalculateFOV();
 			Assert.Equal(1.25 * Math.Tan(Math.PI / 6), Math.Tan(camera.FOV.Radians / 2), 3);
 		}
